@@ -1,0 +1,9 @@
+namespace solsaFen
+{
+    public class calsavikCS_Dummy
+    {  
+        public calsavikCS_Dummy()
+        {
+        }
+    }
+}

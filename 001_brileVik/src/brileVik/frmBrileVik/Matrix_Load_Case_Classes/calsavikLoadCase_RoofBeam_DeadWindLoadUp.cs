@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using static solsaFen.calsavikLoadCaseBase;
+
+using solsaFen.calsavikLoads;
+
+namespace solsaFen.Matrix.Matrix_Load_Case_Classes
+{
+    internal class calsavikLoadCase_RoofBeam_DeadWindLoadUp : calsavikLoadCaseBase
+    {
+        internal calsavikLoadCase_RoofBeam_DeadWindLoadUp(calsavikMatrixParameters MatrixParms, calsavikEnumTestOptions inTestOptions) : base(MatrixParms, inTestOptions)
+
+        {
+            try
+            {
+                mLoadCaseId = calsavikEnumLoadCases.PointLoadDeadLoadWindUp_ForRoofBeams;
+                mLoadCaseStrengthEquation = calsavikEnumReactionLoadCase.DeadAndWindUp6;
+                LoadingPoint_RoofConcentrated();
+                Loadings();
+                var matrixx = new calsavikMatrix(this);
+                matrixx.RunMatrix(out mMatrixResults);
+                CheckDeflection();
+                StrengthCalc(inTestOptions);
+            }
+
+            catch (calsavikCS_Exception cSharpUtilities_Err)
+            {
+                throw (cSharpUtilities_Err.AddTrace("SourceNameRequired"));
+            }
+        }
+        private void Loadings()
+        {
+            double sw = 0, rfsw = 0;
+            sw = mMatrixParameters.CalculateSW();
+            mMatrixLoads = new List<calsavikMatrixLoad>();
+            foreach (calsavikCombinedLoads item in mMatrixParameters.CombinedLoadsList)
+            {
+
+                var load = new calsavikMatrixLoad();
+                load.LoadLength = item.Position.Length;
+                rfsw = sw / 100;
+                load.LoadValue = -(Factors.DL_WIND_UPLIFT_FACTOR * rfsw);
+
+                mMatrixLoads.Add(load);
+            }
+        }
+
+
+    }
+}

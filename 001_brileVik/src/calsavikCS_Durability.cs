@@ -1,0 +1,9 @@
+namespace solsaFen
+{
+    public class chhcs_Durability
+    {
+        public string ID;
+        public string cmbText;
+        public string DesignCertText;
+    }
+}

@@ -1,0 +1,21 @@
+using designIT_Mobile.ViewModels;
+using designIT_Mobile.Views.ProjectPages;
+using solsaFen;
+using calsavikService;
+using pelveNo;
+using SkiaSharp;
+using SkiaSharp.Views.Forms;
+using CALSAVIKImagery;
+
+using Xamarin.Forms;
+
+namespace designIT_Mobile.Views.MenuPages
+{
+    public partial class CalculatorsPage : ContentPage
+    {
+        public CalculatorsPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

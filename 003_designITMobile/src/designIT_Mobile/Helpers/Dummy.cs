@@ -1,0 +1,23 @@
+//#################################################################
+// The following is here to make sure all nuget packages are downloaded
+//#################################################################
+using SkiaSharp.Extended.Svg;
+using Newtonsoft.Json;
+using Plugin.Settings;
+using Plugin.Settings.Abstractions;
+using Xamarin.Forms;
+using Plugin.Messaging;
+using solsaFen;
+using Xamarin.Essentials;
+
+//#################################################################
+
+namespace designIT_Mobile.Helpers
+{
+    class Dummy
+    {
+        public Dummy()
+        {
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using Xamarin.Forms;
+using calsavikNetStd;
+using solsaFen;
+using solsaFen.Members;
+using Xamarin.Essentials;
+using solsaFen.Results;
+using solsaFen.Engineering_Simple.EnumsAndSettings;
+
+namespace designIT_Mobile.Views.ProjectPages
+{
+    public partial class DesignCertificatePage : BaseContentPage
+    {
+        public DesignCertificatePage(CustomControls.designITNavigationPage.eBackButtonStyle backbuttonstyle) : base(backbuttonstyle)
+        {
+            this.ShowMenu = true;
+            
+
+            InitializeComponent();
+            
+        }
+
+
+
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+
+            string html = Globals.CreateHtmlFromReportElements(
+                Globals.CurrentJobElement.CurrentJob1.DesignCertificate(true),
+                (int)width);
+
+            webViewCert.Source = new HtmlWebViewSource
+                                    {
+                                        Html = html
+                                    };
+        }
+
+
+    }
+    public class DesignCertificateView : ContentView
+    {
+
+        WebView mWebView;
+
+        public DesignCertificateView()
+        {
+            ScrollView scrol = new ScrollView()
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+
+            mWebView = new WebView();
+            scrol.Content = mWebView;
+            this.Content = scrol;
+
+        }
+
+        public void PrintCert(int wid)
+        {
+            string html = Globals.CreateHtmlFromReportElements(Globals.CurrentJobElement.CurrentJob1.DesignCertificate(true), wid);
+            mWebView.Source = new HtmlWebViewSource
+            {
+                Html = html
+            };
+
+        }
+    }
+}
