@@ -1,11 +1,8 @@
 using solsaFen.Parameters;
-using solsaFen.TransferBeam;
 using System;
 using System.Linq;
 using solsaFen.calsavikLoads;
-using solsaFen.Base;
 using solsaFen;
-using calsavikNS_Lib;
 
 namespace solsaFen.Matrix
 {
@@ -104,7 +101,7 @@ namespace solsaFen.Matrix
                             else if (LoadCaseId == calsavikEnumLoadCases.SnowServiceability)
                             {
                                 dblTemp = (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadServiceability * PL.RLW * dblSpacing + mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadOHServiceability * dblSpacing)*1000;
-                                if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != ENUM_SnowRegion.RegionNotSpecified)
+                                if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != calsavikCS_SnowLoad.calsavikEnumAlpineType.RegionNotSpecified)
                                 {
                                     dblTemp = (mMatrixParameters.ProductAndSection.Product.J2.DeadLoad * PointLoadRoof * 1000 + mMatrixParameters.ProductAndSection.Product.J2.SnowLoad * dblTemp) / mMatrixParameters.ProductAndSection.Product.J2.DeadLoad;
                                 }
@@ -161,7 +158,7 @@ namespace solsaFen.Matrix
                             else if (LoadCaseId == calsavikEnumLoadCases.SnowServiceability)
                             {
                                 dblTemp = 0;
-                                if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != ENUM_SnowRegion.RegionNotSpecified)
+                                if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != calsavikCS_SnowLoad.calsavikEnumAlpineType.RegionNotSpecified)
                                 {
                                     dblTemp = PointLoadFloor * 1000;
                                 }
@@ -287,7 +284,7 @@ namespace solsaFen.Matrix
                                 else if (LoadCaseId == calsavikEnumLoadCases.SnowServiceability)
                                 {
                                     dblTemp = (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadServiceability * dblEquivWidth * mMatrixParameters.Spacing / 1000 + mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadOHServiceability * mMatrixParameters.Spacing / 1000) * 1000;
-                                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != ENUM_SnowRegion.RegionNotSpecified)
+                                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != calsavikCS_SnowLoad.calsavikEnumAlpineType.RegionNotSpecified)
                                     {
                                         dblTemp = (mMatrixParameters.Product.J2.DeadLoad * PointLoadRoof * 1000 + mMatrixParameters.Product.J2.SnowLoad * dblTemp) / mMatrixParameters.Product.J2.DeadLoad;
                                     }
@@ -373,7 +370,7 @@ namespace solsaFen.Matrix
                                 else if (LoadCaseId == calsavikEnumLoadCases.SnowServiceability)
                                 {
                                     dblTemp = 0;
-                                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != ENUM_SnowRegion.RegionNotSpecified)
+                                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != calsavikCS_SnowLoad.calsavikEnumAlpineType.RegionNotSpecified)
                                     {
                                         dblTemp = PointLoadFloor * 1000;
                                     }
@@ -472,7 +469,7 @@ namespace solsaFen.Matrix
                 else
                 {
                     dblS1 = Convert.ToDouble(mMatrixParameters.Spacing);
-                    if (mMatrixParameters.ProductAndSection.Product.CrossSection == ENUM_CrossSectionType.SolidSawn)
+                    if (mMatrixParameters.ProductAndSection.Product.CrossSection == calsavikEnumCrossSection.Solid)
                     {
                         dblS2 = Convert.ToDouble(mMatrixParameters.ProductAndSection.NumSections * mMatrixParameters.ProductAndSection.Product.E.X * Math.Pow(dblDepth, 3) * dblBreadth / 12);
 
@@ -553,7 +550,7 @@ namespace solsaFen.Matrix
                     dblG85EI = 2.66e6;
                 }
 
-                if (mMatrixParameters.Product.CrossSection == ENUM_CrossSectionType.SolidSawn)
+                if (mMatrixParameters.Product.CrossSection == calsavikEnumCrossSection.Solid)
                 {
                     dblProductEI = mMatrixParameters.ProductAndSection.NumSections * mMatrixParameters.Product.E.X * Math.Pow(mMatrixParameters.Section.DepthEffective, 3) * mMatrixParameters.Section.BreadthEffective / 12;
                 }
@@ -685,7 +682,7 @@ namespace solsaFen.Matrix
                     else if (LoadCaseId == calsavikEnumLoadCases.SnowServiceability)
                     {
 
-                        if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != ENUM_SnowRegion.RegionNotSpecified)
+                        if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != calsavikCS_SnowLoad.calsavikEnumAlpineType.RegionNotSpecified)
                         {
                             WR = WA * 1000;
                         }

@@ -1,11 +1,9 @@
 using System;
 using solsaFen.Members;
-using solsaFen.SupplementaryObjects;
 using System.IO;
 using System.Reflection;
 using System.Resources;
 using System.Threading.Tasks;
-using solsaFen.JsonDataClasses;
 using solsaFen.Parameters;
 
 namespace solsaFen

@@ -141,7 +141,7 @@ namespace solsaFen.Engineering_Simple
           calsavikDesignITEngineering_RoofBeams.RoofBeams(designITParameters, Product, AllResults);
           break;
         case calsavikEnumScreenNames.VERANDAHBEAMS:
-          if (designITParameters.Spantype == calsavikEnumSpantype.Simple)
+          if (designITParameters.Spantype == calsavikEnumSpanType.Single)
           {  //Lintel Calc
             calsavikDesignITEngineering_Lintels.Lintels(designITParameters, Product, AllResults);
           }
@@ -151,7 +151,7 @@ namespace solsaFen.Engineering_Simple
           }
           break;
         case calsavikEnumScreenNames.UNDERPURLINS:
-          if (designITParameters.Spantype == calsavikEnumSpantype.Simple)
+          if (designITParameters.Spantype == calsavikEnumSpanType.Single)
           {  //Lintel Calc
             calsavikDesignITEngineering_Lintels.Lintels(designITParameters, Product, AllResults);
           }
@@ -161,7 +161,7 @@ namespace solsaFen.Engineering_Simple
           }
           break;
         case calsavikEnumScreenNames.PITCHINGBEAMS:
-          if (designITParameters.Spantype == calsavikEnumSpantype.Simple)
+          if (designITParameters.Spantype == calsavikEnumSpanType.Single)
           {  //Lintel Calc
             calsavikDesignITEngineering_Lintels.Lintels(designITParameters, Product, AllResults);
           }

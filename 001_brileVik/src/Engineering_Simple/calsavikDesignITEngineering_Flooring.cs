@@ -6,7 +6,7 @@ using solsaFen.Results;
 
 namespace solsaFen.Engineering_Simple
 {
-    internal static class calsavikDesignITEngineering_Flooring
+    internal static partial class calsavikDesignITEngineering_Flooring
     {
     internal static void SubAFloorC(double lrequired, double reqSpacing, double FloorDeadLoad, bool CeilingAttached, bool WaterProofDeck, calsavikCS_LiveLoad FloorLiveLoad, calsavikLimit Limit, calsavikDesignITParameters designITParameters, calsavikCS_Product Product, List<calsavikCS_Section> SizeList, calsavikColl_CalcResults_AllSimple AllCalcResults, int SectionOverride)
     {

@@ -1,7 +1,6 @@
 using solsaFen.calsavikLoads;
 using System;
 using System.Collections.Generic;
-using static solsaFen.Matrix.calsavikBearer;
 namespace solsaFen.Matrix
 {
     public abstract partial class calsavikLoadCaseBase

@@ -1,4 +1,3 @@
-using calsavikLimitCollection = solsaFen.Parameters.calsavikColl_Limits;
 
 
 namespace solsaFen.Parameters

@@ -1,5 +1,4 @@
 using System;
-using calsavikLimitCollection = solsaFen.Parameters.calsavikColl_Limits;
 
 namespace solsaFen.Parameters
 {

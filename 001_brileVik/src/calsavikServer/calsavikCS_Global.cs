@@ -11,7 +11,6 @@ using Newtonsoft.Json.Linq;
 using solsaFen.Results;
 using hy = solsaFen;
 using solsaFen.Parameters;
-using solsaFen.Instructions;
 using solsaFen.Matrix;
 using solsaFen.Members;
 using solsaFen.Engineering_Simple;

@@ -21,7 +21,7 @@ namespace solsaFen
 		{
 			get
 			{
-				if (designITLists.CallingSystem != default(eCallingSystem))
+				if (designITLists.CallingSystem != default(calsavikEnumSystem))
 					return true;
 				return mUseForCalculations;
 			}

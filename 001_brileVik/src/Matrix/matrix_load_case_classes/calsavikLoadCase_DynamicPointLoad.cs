@@ -193,7 +193,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                 }
 
                 // if twin then calculate EIEQ otherwise EIEQ is EdI, run same job on the 240x63 as a comparison
-                if (DynamicJoist.Product.CrossSection != calsavikCS_Product.enumCrossSection.Solid)
+                if (DynamicJoist.Product.CrossSection != calsavikEnumCrossSection.Solid)
                 {
                     mMatrixParameters.DebugResults.AddRow("Testing for 240 x 63 " + mVariousLists.GetDefaultProduct(mMatrixParameters.Country) + " equivalent", "", true);
 
@@ -364,7 +364,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                 // run this calc on overhang joists
                 if (mMatrixParameters.SpanSupportModified.CantileverALength > 0)
                 {
-                    if (mMatrixParameters.Product.CrossSection != calsavikCS_Product.enumCrossSection.Solid)
+                    if (mMatrixParameters.Product.CrossSection != calsavikEnumCrossSection.Solid)
                     {
                         var thisJoist = OHJoist.CloneParameters();
                         thisJoist.AllLoads.ClearPointLoads();
@@ -413,7 +413,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 
                 if (mMatrixParameters.SpanSupportModified.CantileverBLength > 0)
                 {
-                    if (mMatrixParameters.Product.CrossSection != calsavikCS_Product.enumCrossSection.Solid)
+                    if (mMatrixParameters.Product.CrossSection != calsavikEnumCrossSection.Solid)
                     {
                         var thisJoist = OHJoist.CloneParameters();
                         thisJoist.AllLoads = new solsaFen.calsavikLoads.calsavikAllLoads();

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using solsaFen.Misc;
-using solsaFen.Element.Member;
-using solsaFen.Element.Base;
 
 namespace solsaFen.Matrix {
     public abstract partial class calsavikLoadCaseBase {

@@ -1,16 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using solsaFen.Exceptions;
-using Cpl.Counter;
 using solsaFen.Parameters;
-using static solsaFen.Support.controlOfCRPlywood;
-using calsavikNS_ConcreteSlab;
-using calsavikNS_VibrationSpreadsheet;
-using Vibration;
-using solsaFen.Support;
-using calsavikNS_ConnectionQuerySpreadsheet;
-using calsavikNS_ConnectionDesignSpreadsheet;
 
 
 namespace solsaFen.Matrix
@@ -20,6 +11,11 @@ namespace solsaFen.Matrix
 	/// </summary>
 	public abstract partial class calsavikLoadCaseBase
     {
+		/// <summary>
+		/// The kind of member a matrix run is for.
+		/// </summary>
+		public enum eMatrixRunType { Joist, Bearer, Rafter, RoofBeam, Generic, Product, CalcIT }
+
 		// Store the various loads
 		protected List<calsavikMatrixLoad> mMatrixLoads;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using designIT_Analysis;
 
 namespace solsaFen.Members
 {

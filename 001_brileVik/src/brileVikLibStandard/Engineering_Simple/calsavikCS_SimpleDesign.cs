@@ -1,4 +1,3 @@
-using solsaFen.Engineering_Refactor;
 using solsaFen.Members;
 using solsaFen.Parameters;
 using solsaFen.Results;
@@ -32,7 +31,7 @@ namespace solsaFen.Engineering_Simple
 
 		private calsavikDesignITParameters mDesignITParameters;
 
-		public delegate void MessageEvent(object sender, MesageEventArgs e);
+		public delegate void MessageEvent(object sender, ScreenMesageEventArgs e);
 		public event MessageEvent AnalysisMessageEvent;
 
 		private calsavikColl_Products mProductCollection;
@@ -168,7 +167,7 @@ namespace solsaFen.Engineering_Simple
 				string modelValidationResult = calsavikCS_Validations.ValidateScreenInputs(mDesignITParameters, chosenProducts);
 				if (!string.IsNullOrWhiteSpace(modelValidationResult))
 				{
-					MesageEventArgs mes = new MesageEventArgs(modelValidationResult);
+					ScreenMesageEventArgs mes = new ScreenMesageEventArgs(modelValidationResult);
 					AnalysisMessageEvent?.Invoke(this, mes);
 				}
 
@@ -205,7 +204,7 @@ namespace solsaFen.Engineering_Simple
 					}
 					if (!string.IsNullOrWhiteSpace(tMsg_FormatErr))
 					{
-						AnalysisMessageEvent?.Invoke(this, new MesageEventArgs(tMsg_FormatErr));
+						AnalysisMessageEvent?.Invoke(this, new ScreenMesageEventArgs(tMsg_FormatErr));
 					}
 				}
 

@@ -1,9 +1,6 @@
 using solsaFen.Matrix;
 using solsaFen.Parameters;
-using solsaFen.Shared;
 using solsaFen.calsavikLoads;
-using solsaFen.Utils;
-using solsaFen.calsavikProduct;
 using System;
 
 
@@ -111,7 +108,7 @@ namespace solsaFen.Matrix
                         case calsavikEnumLoadCases.SnowServiceability:
                         case calsavikEnumLoadCases.SnowServiceability_ForRoof:
                             Val = mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadServiceability * s.Area * 1000;
-                            if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != calsavikEnumAlpine.Subalpine) {
+                            if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != calsavikCS_SnowLoad.calsavikEnumAlpineType.SubAlpine) {
                                 Val = (mMatrixParameters.Product.J2.DeadLoad * roofload * 1000 + mMatrixParameters.Product.J2.SnowLoad * Val) / mMatrixParameters.Product.J2.DeadLoad;
                             }
                             break;
@@ -268,7 +265,7 @@ namespace solsaFen.Matrix
                     break;
 
                 case calsavikEnumLoadCases.SnowStrength:
-                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd == calsavikEnumAlpine.Subalpine)
+                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd == calsavikCS_SnowLoad.calsavikEnumAlpineType.SubAlpine)
                     {
                         KOne = DurationFactorL.DL_AND_SNOW_DURATION_FACTOR_SUBALPINE;
                     }
@@ -304,7 +301,7 @@ namespace solsaFen.Matrix
                     break;
 
                 case calsavikEnumLoadCases.SnowServiceability_ForRoof:
-                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd == calsavikEnumAlpine.Subalpine )
+                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd == calsavikCS_SnowLoad.calsavikEnumAlpineType.SubAlpine )
                     {
                         KOne = DurationFactorL.DL_AND_SNOW_DURATION_FACTOR_SUBALPINE;
                         KOne_f = DurationFactorL.DL_AND_SNOW_DURATION_FACTOR_SUBALPINE_FASTENER;
@@ -318,7 +315,7 @@ namespace solsaFen.Matrix
                     break;
 
                 case calsavikEnumLoadCases.SnowStrength_ForRoof:
-                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd == calsavikEnumAlpine.Subalpine)
+                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd == calsavikCS_SnowLoad.calsavikEnumAlpineType.SubAlpine)
                     {
                         KOne = DurationFactorL.DL_AND_SNOW_DURATION_FACTOR_SUBALPINE;
                         KOne_f = DurationFactorL.DL_AND_SNOW_DURATION_FACTOR_SUBALPINE_FASTENER;
@@ -400,7 +397,7 @@ namespace solsaFen.Matrix
                     break;
 
                 case calsavikEnumLoadCases.SnowServiceability_ForRoofBeams:
-                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd == calsavikEnumAlpine.Subalpine)
+                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd == calsavikCS_SnowLoad.calsavikEnumAlpineType.SubAlpine)
                     {
                         KOne = DurationFactorL.DL_AND_SNOW_DURATION_FACTOR_SUBALPINE;
                         KOne_f = DurationFactorL.DL_AND_SNOW_DURATION_FACTOR_SUBALPINE_FASTENER;
@@ -414,7 +411,7 @@ namespace solsaFen.Matrix
                     break;
 
                 case calsavikEnumLoadCases.SnowStrength_ForRoofBeams:
-                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd == calsavikEnumAlpine.Subalpine)
+                    if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd == calsavikCS_SnowLoad.calsavikEnumAlpineType.SubAlpine)
                     {
                         KOne = DurationFactorL.DL_AND_SNOW_DURATION_FACTOR_SUBALPINE;
                         KOne_f = DurationFactorL.DL_AND_SNOW_DURATION_FACTOR_SUBALPINE_FASTENER;

@@ -196,7 +196,7 @@ namespace solsaFen
             // description must be 'D x B' format
             // we are currently only interested in plywood solid sections
             // which are not predefined
-            if (mProduct != null && mProduct.CrossSection == calsavikCS_Enums.calsavikEnumCrossSectionType.Solid)
+            if (mProduct != null && mProduct.CrossSection == calsavikEnumCrossSection.Solid)
             {
                 string[] DxB = Id.ToUpper().Replace(" ", "").Split('X');
                 double D;
@@ -373,7 +373,7 @@ namespace solsaFen
                 {
                     PopulateGlulamSizeList(product, product.SizeListName);
                 }
-                else if (product.CrossSection == calsavikCS_Enums.calsavikEnumCrossSectionType.Solid)
+                else if (product.CrossSection == calsavikEnumCrossSection.Solid)
                 {
                     PopulateSolidSizeList(product, product.SizeListName);
                 }

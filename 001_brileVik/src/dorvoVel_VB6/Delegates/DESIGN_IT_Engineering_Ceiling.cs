@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using solsaFen.Results;
 using mainFunctions = solsaFen.modFunctions;
-using modLookAndLists = solsaFen.designITLists.VARIOUSLISTS;
 namespace solsaFen.Engineering_Simple
 {
     internal static class calsavikDesignITEngineering_Ceiling
@@ -13,7 +12,7 @@ namespace solsaFen.Engineering_Simple
             calsavikCS_SimpleCalcResults NormalCalcResults;
             calsavikCS_IbeamSection thisCS_Ibeam = null;
             calsavikCS_SolidSection thisCS_Solid = null;
-            solsaFen.Parameters.calsavikCS_Factors DesignFactors = modLookAndLists.GetFactors(designITParameters.Country);
+            solsaFen.Parameters.calsavikCS_Factors DesignFactors = designITLists.VARIOUSLISTS.GetFactors(designITParameters.Country);
             double phiADJ = 0d;
             int loadcase;
             int instances = 0;
@@ -371,7 +370,7 @@ namespace solsaFen.Engineering_Simple
             calsavikCS_SimpleCalcResults NormalCalcResults;
             calsavikCS_IbeamSection thisCS_Ibeam = null;
             calsavikCS_SolidSection thisCS_Solid = null;
-            solsaFen.Parameters.calsavikCS_Factors DesignFactors = modLookAndLists.GetFactors(designITParameters.Country);
+            solsaFen.Parameters.calsavikCS_Factors DesignFactors = designITLists.VARIOUSLISTS.GetFactors(designITParameters.Country);
             double phiADJ = 0d;
             int loadcase;
             int instances = 0;
@@ -842,7 +841,7 @@ namespace solsaFen.Engineering_Simple
             bool rigidity_OK = false;
             try
             {
-                solsaFen.Parameters.calsavikCS_Factors DesignFactors = modLookAndLists.GetFactors(designITParameters.Country);
+                solsaFen.Parameters.calsavikCS_Factors DesignFactors = designITLists.VARIOUSLISTS.GetFactors(designITParameters.Country);
                 loadcase = 1;
                 // =============================Dead load deflection====================================
                 // ------------------------START OF COUNT LOOP-----------------------------------------
@@ -1075,7 +1074,7 @@ namespace solsaFen.Engineering_Simple
                 double.TryParse(designITParameters.ExtractParameter("CLW", true), out CLW);
                 double.TryParse(designITParameters.ExtractParameter("CEILING_MASS_COUNTER", true), out CeilingMass);
                 WindC = designITParameters.ExtractWindParameter;
-                DesignFactors = modLookAndLists.GetFactors(designITParameters.Country);
+                DesignFactors = designITLists.VARIOUSLISTS.GetFactors(designITParameters.Country);
                 try
                 {
                     Limit3 = solsaFen.Parameters.calsavikLimitCollection.GetLimitObject(designITParameters, solsaFen.Parameters.calsavikLimitCollection.calsavikEnum_LimitName.Counter, Product);
@@ -1416,7 +1415,7 @@ namespace solsaFen.Engineering_Simple
             double CeilingMass;
             double.TryParse(designITParameters.ExtractParameter("CEILING_LINING_MASS", true), out CeilingMass);
             calsavikCS_WindClass WindC = designITParameters.ExtractWindParameter;
-            solsaFen.Parameters.calsavikCS_Factors DesignFactors = modLookAndLists.GetFactors(designITParameters.Country);
+            solsaFen.Parameters.calsavikCS_Factors DesignFactors = designITLists.VARIOUSLISTS.GetFactors(designITParameters.Country);
             var Limit = solsaFen.Parameters.calsavikLimitCollection.GetLimitObject(designITParameters, solsaFen.Parameters.calsavikLimitCollection.calsavikEnum_LimitName.Hanging, Product);
             var SectionCount = Limit.SectionsCount;
             var SectionList = new List<calsavikCS_ProductAndSection>();

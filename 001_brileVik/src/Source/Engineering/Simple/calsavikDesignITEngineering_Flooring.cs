@@ -1,5 +1,3 @@
-using solsaFen.Engineering;
-using solsaFen.Engineering.Messages;
 using solsaFen.Parameters;
 using solsaFen.Results;
 using System;
@@ -7,7 +5,7 @@ using System.Linq;
 
 namespace solsaFen.Engineering_Simple
 {
-    internal static class calsavikDesignITEngineering_Flooring
+    internal static partial class calsavikDesignITEngineering_Flooring
     {
 
         internal static void SubABlockingLB2s(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllCalcResults)
@@ -42,7 +40,7 @@ namespace solsaFen.Engineering_Simple
             FloorLoad = designITParameters.ExtractParameter("FLOORLL", true);
             LL = designITLists.VARIOUSLISTS.GetLiveLoadList(designITParameters.Country)[FloorLoad];
 
-            calsavikCS_WindLoad WindLoad = designITParameters.ExtractWindParameter;
+            calsavikCS_WindClass WindLoad = designITParameters.ExtractWindParameter;
             calsavikCS_SnowLoad SnowLoad = designITParameters.ExtractSnowParameter;
             calsavikCS_SimpleCalcResults CalcResult;
             solsaFen.Parameters.calsavikCS_Factors Factors = designITLists.VARIOUSLISTS.GetFactors(designITParameters.Country);

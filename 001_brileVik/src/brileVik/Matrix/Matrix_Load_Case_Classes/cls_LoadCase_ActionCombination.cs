@@ -1,6 +1,6 @@
 using solsaFen.Parameters;
 using System.Collections.Generic;
-using static solsaFen.calsavikLoadCaseBase;
+using static solsaFen.Matrix.calsavikLoadCaseBase;
 
 namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 {
@@ -14,7 +14,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         {
             try
             {
-                this.LoadCaseId = solsaFen.calsavikLoadCaseBase.calsavikEnumLoadCases.ActionCombination;
+                this.LoadCaseId = solsaFen.calsavikEnumLoadCases.ActionCombination;
                 this.LoadCase_Type = inLoadCaseType;
             
                 GetActionCombinationLoadings();

@@ -1,6 +1,6 @@
 using solsaFen.Parameters;
 using System.Collections.Generic;
-using static solsaFen.calsavikLoadCaseBase;
+using static solsaFen.Matrix.calsavikLoadCaseBase;
 
 namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 {
@@ -11,7 +11,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         {
             try
             {
-                LoadCaseId = solsaFen.calsavikLoadCaseBase.calsavikEnumLoadCases.Generic;
+                LoadCaseId = solsaFen.calsavikEnumLoadCases.Generic;
                 LoadCase_Type = inLoadCaseType;
 
                 GetGenericLoadings();

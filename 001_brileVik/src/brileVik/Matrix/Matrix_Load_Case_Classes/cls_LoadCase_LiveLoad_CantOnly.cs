@@ -2,7 +2,7 @@ using solsaFen.calsavikLoads;
 using solsaFen.Parameters;
 using System;
 using System.Collections.Generic;
-using static solsaFen.calsavikLoadCaseBase;
+using static solsaFen.Matrix.calsavikLoadCaseBase;
 
 
 namespace solsaFen.Matrix.Matrix_Load_Case_Classes

@@ -1,7 +1,7 @@
 using solsaFen.Parameters;
 using System;
 using System.Collections.Generic;
-using static solsaFen.calsavikLoadCaseBase;
+using static solsaFen.Matrix.calsavikLoadCaseBase;
 
 namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 {

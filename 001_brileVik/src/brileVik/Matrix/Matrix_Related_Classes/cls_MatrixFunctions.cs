@@ -1,7 +1,6 @@
-using solsaFen.Extensions;
 using System;
 using System.Data.Common;
-using static solsaFen.calsavikLoadCaseBase;
+using static solsaFen.Matrix.calsavikLoadCaseBase;
 
 namespace solsaFen.Matrix.Matrix_Related_Classes
 {
@@ -284,7 +283,7 @@ namespace solsaFen.Matrix.Matrix_Related_Classes
                 else
                 {
                     S = mparms.Spacing;
-                    if (mparms.Product.CrossSection == calsavikNS_Products.calsavikProductWNS_Propertary_System.eCrossSectionClass.Notched)
+                    if (mparms.Product.CrossSection == calsavikEnumCrossSection.Solid)
                     {
                         EI = mparms.ProductAndSection.NumSections * mparms.Product.E.X * Math.Pow(mparms.Section.DepthEffective, 3.0) * mparms.Section.BreadthEffective / 12.0;
                     } else

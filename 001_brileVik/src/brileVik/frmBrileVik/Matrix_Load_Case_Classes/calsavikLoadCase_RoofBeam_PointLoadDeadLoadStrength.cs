@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using static solsaFen.calsavikLoadCaseBase;
+using static solsaFen.Matrix.calsavikLoadCaseBase;
 
 using solsaFen.calsavikLoads;
 

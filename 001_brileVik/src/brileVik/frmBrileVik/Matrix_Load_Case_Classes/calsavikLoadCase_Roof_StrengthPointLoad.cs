@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using static solsaFen.calsavikLoadCaseBase;
+using static solsaFen.Matrix.calsavikLoadCaseBase;
 
 using solsaFen.calsavikLoads;
 

@@ -1,5 +1,5 @@
 using System;
-using static solsaFen.calsavikLoadCaseBase;
+using static solsaFen.Matrix.calsavikLoadCaseBase;
 using solsaFen;
 using solsaFen.calsavikLoads;
 
@@ -96,7 +96,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                     t += JoistClone.SpanSupportModified.ItemSpan(n).Pos.Length;
                 }
 
-                if (JoistClone.Product.CrossSection != enumCrossSection.SoildTimber)
+                if (JoistClone.Product.CrossSection != calsavikEnumCrossSection.Solid)
                 {
                     mMatrixParameters.DebugResults.AddRow("Testing for 240 x 63 " + mVariousLists.GetDefaultProduct(mMatrixParameters.Country) + " equivalent", "", true);
                     StandardSpanClone = JoistClone.CloneParameters();

@@ -1,5 +1,5 @@
 using System;
-using static solsaFen.calsavikLoadCaseBase;
+using static solsaFen.Matrix.calsavikLoadCaseBase;
 
 using solsaFen.calsavikLoads;
 
@@ -38,7 +38,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 
                 if (mMatrixParameters.SpanSupportModified.CantileverALength > 0)
                 {
-                    if (mMatrixParameters.Product.CrossSection != enumCrossSection.SoildTimber)
+                    if (mMatrixParameters.Product.CrossSection != calsavikEnumCrossSection.Solid)
                     {
                         JoistClone = JoistClone2.CloneParameters();
                         JoistClone.AllLoadsMinusSupports.ClearPointLoads();
@@ -81,7 +81,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 
                 if (mMatrixParameters.SpanSupportModified.CantileverBLength > 0)
                 {
-                    if (mMatrixParameters.Product.CrossSection != enumCrossSection.SoildTimber)
+                    if (mMatrixParameters.Product.CrossSection != calsavikEnumCrossSection.Solid)
                     {
                         JoistClone = JoistClone2.CloneParameters();
                         JoistClone.AllLoads = new calsavikAllLoads();

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using solsaFen.Members;
+using solsaFen.Results;
 
 namespace solsaFen
 {

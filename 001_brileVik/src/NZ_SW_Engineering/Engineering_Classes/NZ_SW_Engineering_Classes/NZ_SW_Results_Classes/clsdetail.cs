@@ -1,4 +1,3 @@
-using GlblConstants;
 using Newtonsoft.Json;
 using System;
 

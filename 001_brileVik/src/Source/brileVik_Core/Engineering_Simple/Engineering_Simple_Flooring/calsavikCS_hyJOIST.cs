@@ -80,7 +80,7 @@ namespace solsaFen.Engineering_Simple
             if (!designITParameters.CALSAVIKSpecialOptions.CALSAVIKOption_RunSpanTables)
             {
                 thisProductSectionList = Product.SizeList();
-                if (designITParameters.Spantype == calsavikDesignITParameters.calsavikEnumSpanType.Simple)
+                if (designITParameters.Spantype == calsavikEnumSpanType.Single)
                 {
                     SubAFloor(Span, Spacing, FloorDeadLoad, ceilingAttached, waterProof, selectedLiveLoad, Limits, designITParameters, Product, thisProductSectionList, AllCalcResults, sectionCount);
                 }
@@ -114,7 +114,7 @@ namespace solsaFen.Engineering_Simple
                         do
                         {
                             goodResults = new calsavikColl_CalcResults_AllSimple();
-                            if (designITParameters.Spantype == calsavikDesignITParameters.calsavikEnumSpanType.Simple)
+                            if (designITParameters.Spantype == calsavikEnumSpanType.Single)
                             {
                                 SubAFloor(Span, spac, FloorDeadLoad, ceilingAttached, waterProof, selectedLiveLoad, Limits, designITParameters, Product, thisProductSectionList, goodResults, 1);
                             }
@@ -178,7 +178,7 @@ namespace solsaFen.Engineering_Simple
             {
                 fail = false;
                 int joistlen = overhang + len + 180;  // aty minimum add 180 (90 either side) to span to get reactions at stump
-                if (designITParameters.Spantype == calsavikDesignITParameters.calsavikEnumSpanType.Continuous)
+                if (designITParameters.Spantype == calsavikEnumSpanType.Continuous)
                 {
                     joistlen += (len + 90); // and if it is continuous add length of the span + 90 each side to get to next stump
                 }
@@ -190,7 +190,7 @@ namespace solsaFen.Engineering_Simple
                 Scenario.AddSupport(joistlen, overhang, 90);
                 Scenario.AddSupport(joistlen, overhang + 90 + len, 90);
 
-                if (designITParameters.Spantype == calsavikDesignITParameters.calsavikEnumSpanType.Continuous)
+                if (designITParameters.Spantype == calsavikEnumSpanType.Continuous)
                 {
                     Scenario.AddSupport(joistlen, overhang + 90 + len + 90 + len, 90);
                 }
@@ -281,7 +281,7 @@ namespace solsaFen.Engineering_Simple
             {
                 double RLW;
                 double.TryParse(designITParameters.ExtractParameter("RLW"), out RLW);
-                if (designITParameters.Spantype == calsavikDesignITParameters.calsavikEnumSpanType.Simple)
+                if (designITParameters.Spantype == calsavikEnumSpanType.Single)
                 {
                     SubAFJLBWS(Span, RLW, CeilingDeadLoad, FloorDeadLoad, FloorLiveLoad, WallLoad, Limits, Snow_Load, Wind_Load, designITParameters, Product, designITProductList, AllCalcResults);
                 }
@@ -317,7 +317,7 @@ namespace solsaFen.Engineering_Simple
                         do
                         {
                             goodResults = new calsavikColl_CalcResults_AllSimple();
-                            if (designITParameters.Spantype == calsavikDesignITParameters.calsavikEnumSpanType.Simple)
+                            if (designITParameters.Spantype == calsavikEnumSpanType.Single)
                             {
                                 SubAFJLBWS(Span, entry, CeilingDeadLoad, FloorDeadLoad, FloorLiveLoad, WallLoad, Limits, Snow_Load, Wind_Load, designITParameters, Product, Product2, goodResults);
                             }

@@ -1,4 +1,4 @@
-using solsaFen.designITLists;
+using static solsaFen.designITLists;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

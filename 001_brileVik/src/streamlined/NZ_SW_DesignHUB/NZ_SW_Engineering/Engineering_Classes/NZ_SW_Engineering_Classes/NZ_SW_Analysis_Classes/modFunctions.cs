@@ -1,5 +1,4 @@
 using System;
-using solsaFen.Engineering_Classes;
 using solsaFen.Results;
 
 namespace solsaFen
