@@ -147,7 +147,7 @@ namespace solsaFen.Engineering_Simple
 
                     dblState = dblResult;
                     strngLeastLimitState = "D_L_Deflection";
-                    SectionCalcResult.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection1, calsavikEnumLoadCaseEquation.DeadLoadInclFloor1, dblCheck_Value, dblDefinite_Limit, dblRigidity, dblRatio));
+                    SectionCalcResult.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection1, calsavikEnumLoadCaseEquation.DeadLoadInclFloor1, dblCheck_Value, dblDefinite_Limit, dblRigidity, dblRatio));
 
                     dblStronger_medium_dead_load = dblRigidity;
                     if (1 <= dblRigidity)
@@ -178,7 +178,7 @@ namespace solsaFen.Engineering_Simple
                         modFunctions.UDL_continuous_span_Ibeam_DIFFERENT_loading_PER_SPAN(dblQ, dblLoad_2, dblPR1, Ibeam.EIX, Ibeam.GAW, intSpan, dblInternalSupportSlope, Limit.Span_On_LL, Limit.Definite_Limit_LL, out dblResult, intLimitState, lrequired, out dblRigidity, out dblCheck_Value, out dblDefinite_Limit);
                     }
 
-                    SectionCalcResult.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection3, calsavikEnumLoadCaseEquation.LiveLoadUniform3, dblCheck_Value, dblDefinite_Limit, dblRigidity, dblRatio));
+                    SectionCalcResult.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection3, calsavikEnumLoadCaseEquation.LiveLoadUniform3, dblCheck_Value, dblDefinite_Limit, dblRigidity, dblRatio));
 
                     dblLL = dblResult;
 
@@ -225,7 +225,7 @@ namespace solsaFen.Engineering_Simple
                             dblStronger_medium_dead_load = dblRigidity;
                         }
 
-                        SectionCalcResult.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DynamicDeflection5, calsavikEnumLoadCaseEquation.FloorFlexibility5, Limit.DynamicDeflectionLimit, dblCheck_Value, dblRigidity));
+                        SectionCalcResult.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DynamicDeflection5, calsavikEnumLoadCaseEquation.FloorFlexibility5, Limit.DynamicDeflectionLimit, dblCheck_Value, dblRigidity));
                         if (1 <= dblRigidity && bolRigidity_Ok != false)
                         {
                             bolRigidity_Ok = true;
@@ -253,7 +253,7 @@ namespace solsaFen.Engineering_Simple
                             strngLeastLimitState = "Concentrated point load serviceability";
                         }
 
-                        SectionCalcResult.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadConcentrated4, dblCheck_Value, dblDefinite_Limit, dblRigidity));
+                        SectionCalcResult.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadConcentrated4, dblCheck_Value, dblDefinite_Limit, dblRigidity));
 
                         if (dblRigidity < dblStronger_medium_dead_load)
                         {

@@ -20,7 +20,7 @@ namespace solsaFen.Members
             mElementType = CALSAVIKEnumDCElementType.Table;
         }
 
-        public calsavikCS_DCElementTable(string tableclass, int Columns, string[] inColumnClasses, calsavikEnumAlignment[] inColumnAlign)
+        public calsavikCS_DCElementTable(string tableclass, int Columns, string[] inColumnClasses, params calsavikEnumAlignment[] inColumnAlign)
         {
             mColumns = Columns;
             mColumnClasses = new string[mColumns];
@@ -234,7 +234,7 @@ namespace solsaFen.Members
             return tr;
         }
 
-        public calsavikCS_DCElementTableRow AddRow(calsavikCS_DCElement[] Cells)
+        public calsavikCS_DCElementTableRow AddRow(params calsavikCS_DCElement[] Cells)
         {
             calsavikCS_DCElementTableRow tr = new calsavikCS_DCElementTableRow(Cells);
 

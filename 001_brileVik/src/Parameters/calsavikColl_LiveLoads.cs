@@ -65,6 +65,24 @@ namespace solsaFen.Parameters
         }
 
 
+        [System.Runtime.CompilerServices.IndexerName("LiveLoad")]
+        public calsavikCS_LiveLoad this[string IdToCheck]
+        {
+            get { return get_Item(IdToCheck); }
+        }
+
+        [System.Runtime.CompilerServices.IndexerName("LiveLoad")]
+        public calsavikCS_LiveLoad this[double UDL]
+        {
+            get { return get_Item(UDL); }
+        }
+
+        [System.Runtime.CompilerServices.IndexerName("LiveLoad")]
+        public calsavikCS_LiveLoad this[double UDL, double PointLoad]
+        {
+            get { return get_Item(UDL, PointLoad); }
+        }
+
         public calsavikColl_LiveLoads(calsavikEnumCountry Country)
         {
             Add(new calsavikCS_LiveLoad(Country, 1.5, 1.8, 0.333333, 1, 1, 0.4));

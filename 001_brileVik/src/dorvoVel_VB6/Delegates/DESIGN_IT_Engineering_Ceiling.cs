@@ -81,7 +81,7 @@ namespace solsaFen.Engineering_Simple
                     // =========================================================================================
                     CeilingDeflectionMax = DLProject_mm;
                     DeflectionModeProject = "D_L_Deflection";
-                    NormalCalcResults.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection2, calsavikEnumLoadCaseEquation.DeadLoad2, PMid, P3, PNull, j2Factor));
+                    NormalCalcResults.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection2, calsavikEnumLoadCaseEquation.DeadLoad2, PMid, P3, PNull, j2Factor));
                     RigidityMax = PNull;
                     if (1d <= PNull) rigidity_OK = true;
                     else rigidity_OK = false;
@@ -103,7 +103,7 @@ namespace solsaFen.Engineering_Simple
                         DeflectionModeProject = "LL_Deflection - point";
                     }
 
-                    NormalCalcResults.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadConcentrated4, PMid, P3, PNull));
+                    NormalCalcResults.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadConcentrated4, PMid, P3, PNull));
                     if (PNull < RigidityMax)
                     {
                         RigidityMax = PNull;
@@ -443,7 +443,7 @@ namespace solsaFen.Engineering_Simple
                     CeilingDeflectionMax = DLProject_mm;
                     DeflectionModeProject = "D_L_Deflection";
                     RigidityMax = PNull;
-                    NormalCalcResults.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection2, calsavikEnumLoadCaseEquation.DeadLoad2, PMid, P3, PNull));
+                    NormalCalcResults.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection2, calsavikEnumLoadCaseEquation.DeadLoad2, PMid, P3, PNull));
                     if (1d <= PNull) rigidity_OK = true;
                     else rigidity_OK = false;
                     // =============================     live load  =====================================================
@@ -464,7 +464,7 @@ namespace solsaFen.Engineering_Simple
                         DeflectionModeProject = "LL_Deflection - point";
                     }
 
-                    NormalCalcResults.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadConcentrated4, PMid, P3, PNull));
+                    NormalCalcResults.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadConcentrated4, PMid, P3, PNull));
                     if (PNull < RigidityMax)
                     {
                         RigidityMax = PNull;
@@ -866,7 +866,7 @@ namespace solsaFen.Engineering_Simple
                     mainFunctions.UDL_single_SPAN_deflection(true, DLRProject_mm, Product, instances, thisCS_Solid.Ixx, DLProject_mm, Limits.Span_On_DL, Limits.Definite_Limit_DL, out DeflectionDL, loadcase, lrequired, out PNull, out PMid, out P3);
                     DeflectionCompare = DeflectionDL;
                     DeflectionMode = "D_L_Deflection";
-                    NormalCalcResults.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection2, calsavikEnumLoadCaseEquation.DeadLoad2, PMid, P3, PNull, j2Factor));
+                    NormalCalcResults.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection2, calsavikEnumLoadCaseEquation.DeadLoad2, PMid, P3, PNull, j2Factor));
                     DeflectionCapMax = PNull;
                     if (1d <= PNull)
                         rigidity_OK = true;
@@ -877,7 +877,7 @@ namespace solsaFen.Engineering_Simple
                     WindUDLMin = DesignFactors.CeilingPointLoad * 1000d;
                     mainFunctions.Point_single_SPAN_deflection(Product, instances, thisCS_Solid.Ixx, DLProject_mm, Limits.Span_On_LL, Limits.Definite_Limit_LL, WindUDLMin, out DeflectionL, loadcase, lrequired, out PNull, out PMid, out P3);
                     DeflectionCj = DeflectionL;
-                    NormalCalcResults.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadConcentrated4, PMid, P3, PNull));
+                    NormalCalcResults.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadConcentrated4, PMid, P3, PNull));
                     if (DeflectionCj < DeflectionCompare)
                     {
                         DeflectionCompare = DeflectionCj;
@@ -1097,7 +1097,7 @@ namespace solsaFen.Engineering_Simple
                             var j2Factor = Product.J2.DeadLoad / DLProject_mm;
                             mainFunctions.UDL_and_point_single_SPAN_rigidity(true, SelfWeightUDL, DLRProject_mm, Product, SectionCount, sq.Ixx, DLProject_mm, Limit3.Span_On_DL, Limit3.Definite_Limit_DL, spanC, out DeflectionMid, out PMid, out P3);
                             DeflectionModeProject = "Dead Load Deflection";
-                            NormalCalcResults.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection2, calsavikEnumLoadCaseEquation.DeadLoad2, PMid, P3, DeflectionMid, j2Factor));
+                            NormalCalcResults.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection2, calsavikEnumLoadCaseEquation.DeadLoad2, PMid, P3, DeflectionMid, j2Factor));
                             RigidityMax = DeflectionMid;
                             if (1d <= DeflectionMid)
                                 rigidity_OK = true;
@@ -1108,7 +1108,7 @@ namespace solsaFen.Engineering_Simple
                             DefPoint = DesignFactors.CeilingPointLoad * 1000d;
                             mainFunctions.point_single_SPAN_rigidity(DefPoint, Product, SectionCount, sq.Ixx, DLProject_mm, Limit3.Span_On_LL, Limit3.Definite_Limit_LL, spanC, out DeflectionMid, out PMid, out P3);
                             DeflectionModeProject = "LL_Deflection";
-                            NormalCalcResults.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadConcentrated4, PMid, P3, DeflectionMid));
+                            NormalCalcResults.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadConcentrated4, PMid, P3, DeflectionMid));
                             if (DeflectionMid < RigidityMax)
                             {
                                 RigidityMax = DeflectionMid;

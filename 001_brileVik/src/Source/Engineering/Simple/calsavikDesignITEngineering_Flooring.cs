@@ -483,7 +483,7 @@ namespace solsaFen.Engineering_Simple
                                 }
                                 Deflection = TotalDeflection;
                                 DefledtionMessage = "D_L_Deflection";
-                                CalcResult.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection1, calsavikEnumLoadCaseEquation.DeadLoadInclFloor1, definite_limit, CalculatedDeflection, Ridgidity));
+                                CalcResult.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.DeadLoadDeflection1, calsavikEnumLoadCaseEquation.DeadLoadInclFloor1, definite_limit, CalculatedDeflection, Ridgidity));
                                 message += ",   Deflection_limit_for_calculation=" + Convert.ToString(definite_limit);
                                 message += ",   Calculated_deflection=" + Convert.ToString(CalculatedDeflection);
                                 message += ",   ridgidity_ratio=" + Convert.ToString(Ridgidity);
@@ -506,7 +506,7 @@ namespace solsaFen.Engineering_Simple
                                 }
                                 message += ",Serviceability (Q_UDL) both spans loaded, 1 span half loaded";
                                 modFunctions.UDL_continuous_SPAN_deflection_half_load_on_second_span_plywood(ver_load, Product, j, PlyInfo.IX, Iy, obj_limit.Span_On_LL, obj_limit.Definite_Limit_LL, ref TotalDeflection, loop_limit, Width, ref Ridgidity, ref definite_limit, ref CalculatedDeflection);
-                                CalcResult.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection3, calsavikEnumLoadCaseEquation.LiveLoadUniform3, definite_limit, CalculatedDeflection, Ridgidity));
+                                CalcResult.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection3, calsavikEnumLoadCaseEquation.LiveLoadUniform3, definite_limit, CalculatedDeflection, Ridgidity));
                                 message += ",   Deflection_limit_for_calculation=" + Convert.ToString(definite_limit);
                                 message += ",   Calculated_deflection=" + Convert.ToString(CalculatedDeflection);
                                 message += ",   ridgidity_ratio=" + Convert.ToString(Ridgidity);
@@ -542,7 +542,7 @@ namespace solsaFen.Engineering_Simple
                                     Deflection = PointDeflection;
                                     DefledtionMessage = "Concentrated point load serviceability";
                                 }
-                                CalcResult.LoadcaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadUniform3, definite_limit, CalculatedDeflection, Ridgidity));
+                                CalcResult.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.LiveLoadDeflection4, calsavikEnumLoadCaseEquation.LiveLoadUniform3, definite_limit, CalculatedDeflection, Ridgidity));
                                 message += ",   Deflection_limit_for_calculation=" + Convert.ToString(definite_limit);
                                 message += ",   Calculated_deflection=" + Convert.ToString(CalculatedDeflection);
                                 message += ",   ridgidity_ratio=" + Convert.ToString(Ridgidity);

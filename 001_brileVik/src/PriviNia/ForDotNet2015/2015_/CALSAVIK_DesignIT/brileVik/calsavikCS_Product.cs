@@ -742,7 +742,7 @@ namespace solsaFen
             {
                 if (mlstPostSectionList == null)
                 {
-                    mlstPostSectionList = new calsavikColl_Sections(mProductCollection, mRegion, this, IsPostList: true);
+                    mlstPostSectionList = new calsavikColl_Sections(mProductCollection, mRegion, this, Posts: true);
                 }
                 return mlstPostSectionList;
             }
