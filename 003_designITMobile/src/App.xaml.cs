@@ -23,7 +23,7 @@ namespace designIT_Mobile
         public App()
         {
             InitializeComponent();
-            Globals.CHHOptions = new chhCS_SpecialOptions();
+            Globals.CHHOptions = new calsavikCS_SpecialOptions();
             SetMainPage(new LicencePage(false));
         }
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using galriTia;
 using solsaFen;
-using solsaFen.chhLoads;
+using solsaFen.calsavikLoads;
 using chhNS_CHHImagery;
 using Xamarin.Forms;
 using Xamarin.Essentials;
@@ -38,10 +38,10 @@ namespace designIT_Mobile
 
     public class SpanSupportEventArgs : EventArgs
     {
-        public chhCS_SpanSupportCollection SpanSuppColl { get; set; }
+        public calsavikCS_SpanSupportCollection SpanSuppColl { get; set; }
         public byte[] SpanSupportImage { get; set; }
 
-        public SpanSupportEventArgs(chhCS_SpanSupportCollection inSpanSuppColl, byte[] inSpanSuppImg)
+        public SpanSupportEventArgs(calsavikCS_SpanSupportCollection inSpanSuppColl, byte[] inSpanSuppImg)
         {
             SpanSuppColl = inSpanSuppColl;
             SpanSupportImage = inSpanSuppImg;
@@ -51,13 +51,13 @@ namespace designIT_Mobile
 
     public class ImageClickedEventArgs : EventArgs
     {
-        public chhSCR_InputField InptField { get; set; }
+        public calsavikSCR_InputField InptField { get; set; }
 
-        public chhSCR_DisplayAction AltDisplyActn { get; set; }
+        public calsavikSCR_DisplayAction AltDisplyActn { get; set; }
 
         public string Caption { get; set; }
 
-        public ImageClickedEventArgs(chhSCR_InputField inptfield, chhSCR_DisplayAction displyactn, string caption)
+        public ImageClickedEventArgs(calsavikSCR_InputField inptfield, calsavikSCR_DisplayAction displyactn, string caption)
         {
             InptField = inptfield;
             AltDisplyActn = displyactn;
@@ -67,9 +67,9 @@ namespace designIT_Mobile
 
     public class LoadsEventArgs : EventArgs
     {
-        public chhAllLoads AllLoads { get; set; }
+        public calsavikAllLoads AllLoads { get; set; }
 
-        public LoadsEventArgs(chhAllLoads allloads)
+        public LoadsEventArgs(calsavikAllLoads allloads)
         {
             AllLoads = allloads;
         }
@@ -77,10 +77,10 @@ namespace designIT_Mobile
 
     public class UserComboEntryEventArgs : EventArgs
     {
-        public designIT_Mobile.CustomControls.chhPicker thePicker { get; set; }
+        public designIT_Mobile.CustomControls.calsavikPicker thePicker { get; set; }
         public string ValueEntered { get; set; }
 
-        public UserComboEntryEventArgs(designIT_Mobile.CustomControls.chhPicker chhpicker, string valueentered)
+        public UserComboEntryEventArgs(designIT_Mobile.CustomControls.calsavikPicker chhpicker, string valueentered)
         {
             thePicker = chhpicker;
             ValueEntered = valueentered;
@@ -126,8 +126,8 @@ namespace designIT_Mobile
             set { mSavedJson = value; }
         }
 
-        public chhCS_Analysis CurrentAnalysis { get; set; }
-        public chhCS_Job CurrentJob1 { get; set; } 
+        public calsavikCS_Analysis CurrentAnalysis { get; set; }
+        public calsavikCS_Job CurrentJob1 { get; set; } 
         public string FilePath { get; set; }
         public string FileName { get; set; }
 

@@ -15,10 +15,10 @@ namespace designIT_Mobile.Models
         public chhRelativeLayout Container { get; set; }
         public View ViewFld { get; set; }
         public Label ErrorLabel { get; set; }
-        public chhLabel FieldLabel { get; set; }
-        public chhSCR_InputField InpFld { get; set; }
+        public calsavikLabel FieldLabel { get; set; }
+        public calsavikSCR_InputField InpFld { get; set; }
 
-        public InpFldXrefItem(string inName, chhRelativeLayout inContainer, View inViewFld, chhSCR_InputField inInpFld, Label inErrorLabel = null)
+        public InpFldXrefItem(string inName, chhRelativeLayout inContainer, View inViewFld, calsavikSCR_InputField inInpFld, Label inErrorLabel = null)
         {
             {
                 var withBlock = this;

@@ -172,7 +172,7 @@ namespace designIT_Mobile.Views.ResultDetails
                 mcount = Globals.CurrentJobElement.CurrentJob1.Members.IndexOf(smemb) + 1;
 
             }
-            this.ReportElements = smemb.GenerateMemberOnlyDesignCert(mcount, Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultSnowClass, calsavikEnumSystem.OneSpan);
+            this.ReportElements = smemb.GenerateMemberOnlyDesignCert(mcount, Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultSnowClass, calsavikEnumSystem.designIT);
             scrol.Content = wv;
             this.Content = scrol;
         }
@@ -193,7 +193,7 @@ namespace designIT_Mobile.Views.ResultDetails
                 mcount = Globals.CurrentJobElement.CurrentJob1.Members.IndexOf(member) + 1;
 
             }
-            this.ReportElements = member.GenerateMemberOnlyDesignCert(mcount, Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultSnowClass, calsavikEnumSystem.OneSpan);
+            this.ReportElements = member.GenerateMemberOnlyDesignCert(mcount, Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultSnowClass, calsavikEnumSystem.designIT);
             scrol.Content = wv;
             this.Content = scrol;
         }
@@ -531,7 +531,7 @@ namespace designIT_Mobile.Views.ResultDetails
 
             calsavikCS_Member smemb = Globals.CurrentJobElement.CurrentAnalysis.SimpleDesign.CreateMember(Results);
             wv = new WebView();
-            this.ReportElements = smemb.ResultsBase().GenerateServiceabilityTableWithStyle(true, calsavikEnumSystem.OneSpan);
+            this.ReportElements = smemb.ResultsBase().GenerateServiceabilityTableWithStyle(true, calsavikEnumSystem.designIT);
             scrol.Content = wv;
             this.Content = scrol;
 
@@ -546,7 +546,7 @@ namespace designIT_Mobile.Views.ResultDetails
             };
 
             wv = new WebView();
-            this.ReportElements = memb.ResultsBase().GenerateServiceabilityTableWithStyle(true, calsavikEnumSystem.OneSpan);
+            this.ReportElements = memb.ResultsBase().GenerateServiceabilityTableWithStyle(true, calsavikEnumSystem.designIT);
             scrol.Content = wv;
             this.Content = scrol;
 

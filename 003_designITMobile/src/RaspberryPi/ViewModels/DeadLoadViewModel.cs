@@ -1,5 +1,5 @@
 using solsaFen;
-using solsaFen.chhLoads;
+using solsaFen.calsavikLoads;
 using designIT_Mobile.Helpers;
 using System;
 using System.Collections.Generic;
@@ -10,17 +10,17 @@ namespace designIT_Mobile.ViewModels
 {
     public class DeadLoadViewModel : ObservableObject
     {
-        public ObservableRangeCollection<chhDeadLoadUDL> Items { get; set; }
-        private chhAllLoads mAllLoads;
-        private chhCS_SpanSupportCollection mSpanSuppColl;
+        public ObservableRangeCollection<calsavikDeadLoadUDL> Items { get; set; }
+        private calsavikAllLoads mAllLoads;
+        private calsavikCS_SpanSupportCollection mSpanSuppColl;
 
         public ObservableRangeCollection<string> DeadLoadItems { get; set; }
 
-        public DeadLoadViewModel(chhCS_SpanSupportCollection spansuppcoll, chhAllLoads allloads) : base()
+        public DeadLoadViewModel(calsavikCS_SpanSupportCollection spansuppcoll, calsavikAllLoads allloads) : base()
         {
             this.mAllLoads = allloads;
             this.mSpanSuppColl = spansuppcoll;
-            Items = new ObservableRangeCollection<chhDeadLoadUDL>();
+            Items = new ObservableRangeCollection<calsavikDeadLoadUDL>();
             this.Items.AddRange(allloads.DeadLoadUDLColl);
 
             DeadLoadItems = new ObservableRangeCollection<string>() { "40", "100" };
@@ -33,13 +33,13 @@ namespace designIT_Mobile.ViewModels
         public string EndDeadLoad { get => mEndDeadLoad; set => SetProperty(ref mEndDeadLoad, value); }
 
 
-        public chhAllLoads AllLoads
+        public calsavikAllLoads AllLoads
         {
             get { return mAllLoads; }
             set
             {
                 this.mAllLoads = value;
-                Items = new ObservableRangeCollection<chhDeadLoadUDL>();
+                Items = new ObservableRangeCollection<calsavikDeadLoadUDL>();
                 this.Items.AddRange(mAllLoads.DeadLoadUDLColl);
             }
         }
@@ -107,7 +107,7 @@ namespace designIT_Mobile.ViewModels
 
             for (int i = 0; i < startpos.Count(); i++)
             {
-                mAllLoads.DeadLoadUDLColl.Add(new chhDeadLoadUDL(new chhCS_Position(startpos[i], finishpos[i] - startpos[i]), values[i]));
+                mAllLoads.DeadLoadUDLColl.Add(new calsavikDeadLoadUDL(new calsavikCS_Position(startpos[i], finishpos[i] - startpos[i]), values[i]));
             }
 
             Items.Clear();

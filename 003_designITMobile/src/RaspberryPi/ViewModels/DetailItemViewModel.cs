@@ -5,17 +5,17 @@ namespace designIT_Mobile.ViewModels
 {
     public class DetailItemViewModel : ObservableObject
     {
-        private chhCS_InstallationNote mTheDetail;
-        public chhCS_InstallationNote TheDetail { get => mTheDetail; set { mTheDetail = value; } }
+        private calsavikCS_InstallationNote mTheDetail;
+        public calsavikCS_InstallationNote TheDetail { get => mTheDetail; set { mTheDetail = value; } }
 
         public DetailItemViewModel()
         {
 
         }
 
-        ObservableRangeCollection<chhCS_InstallationNote> mDetailsList = new ObservableRangeCollection<chhCS_InstallationNote>();
+        ObservableRangeCollection<calsavikCS_InstallationNote> mDetailsList = new ObservableRangeCollection<calsavikCS_InstallationNote>();
 
-        public ObservableRangeCollection<chhCS_InstallationNote> DetailsList
+        public ObservableRangeCollection<calsavikCS_InstallationNote> DetailsList
         { get => mDetailsList; set => SetProperty(ref mDetailsList, value); }
     }
 }

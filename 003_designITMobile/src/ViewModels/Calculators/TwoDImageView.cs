@@ -336,7 +336,7 @@ namespace designIT_Mobile.Views.Calculators
                         // determine where on the line the middle is to go
                         canvas.DrawLine(new SKPoint(0, _top), new SKPoint(0, _bottom), DimsAndCentroid);
 
-                        if (hole.HoleShape == calsavikEnumHoleShape.Circle)
+                        if (hole.HoleShape == calsavikEnumHoleShape.Circular)
                         {
                             txtpos = hole.CentrePosition;
                         }
@@ -387,7 +387,7 @@ namespace designIT_Mobile.Views.Calculators
 
                         canvas.DrawLine(new SKPoint(0, _top), new SKPoint(0, _bottom), DimsAndCentroid);
 
-                        if (mTempHole.HoleShape == calsavikEnumHoleShape.Circle)
+                        if (mTempHole.HoleShape == calsavikEnumHoleShape.Circular)
                         {
                             txtpos = mTempHole.CentrePosition;
                         }
@@ -459,7 +459,7 @@ namespace designIT_Mobile.Views.Calculators
 
                 // depending on webhole shape choose color and dimensions ( notice width used for the width of the web)
                 float size = (float)hle.HeightDiameter;
-                if (hle.HoleShape == calsavikEnumHoleShape.Circle)
+                if (hle.HoleShape == calsavikEnumHoleShape.Circular)
                 {
                     // fill circle then draw outline of circle
                     canvas.DrawCircle(new SKPoint((float)hle.CentrePosition, beamtop + thisbeamhgt / 2), size / 2, paintused);
@@ -472,7 +472,7 @@ namespace designIT_Mobile.Views.Calculators
                     canvas.DrawRect(r, paintused);
                     canvas.DrawRect(r, Hole);
                 }
-                else if (hle.HoleShape == calsavikEnumHoleShape.Rectangle)
+                else if (hle.HoleShape == calsavikEnumHoleShape.Rectangular)
                 {
                     // fill Rectangle then draw outline of Rectangle
                     r = new SKRect(hle.CentrePosition - size / 2, beamtop + thisbeamhgt / 2 - size / 2, hle.CentrePosition + size / 2, beamtop + thisbeamhgt / 2 + size / 2);

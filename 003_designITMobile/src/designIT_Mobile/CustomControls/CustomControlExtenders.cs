@@ -47,14 +47,14 @@ namespace designIT_Mobile.CustomControls
         }
         public string chhId { get; set; }
         public string Name { get; set; }
-        public galriTia.chhSCR_InputFieldRadioButton chhInputFld{ get; set; }
+        public galriTia.calsavikSCR_InputFieldRadioButton calsavikInputFld{ get; set; }
         public event EventHandler<int> CheckedChanged;
         public List<CustomRadioButton> rads;
           
         //this is a stack of rows
-        public BindableRadioGroup(galriTia.chhSCR_InputFieldRadioButton inchhInputFld) 
+        public BindableRadioGroup(galriTia.calsavikSCR_InputFieldRadioButton inchhInputFld) 
         {
-            chhInputFld = inchhInputFld;
+            calsavikInputFld = inchhInputFld;
             Name = System.Guid.NewGuid().ToString();
             rads = new List<CustomRadioButton>();
             BackgroundColor = (Color)Application.Current.Resources["CHHInput"];
@@ -94,7 +94,7 @@ namespace designIT_Mobile.CustomControls
                     g.Children.Add(rad, 2, index);
 
                     //col0: label + column info
-                    var label = new chhLabel(control.chhInputFld)
+                    var label = new calsavikLabel(control.calsavikInputFld)
                     {
                         Text = i.ToString(),
                         HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -104,21 +104,21 @@ namespace designIT_Mobile.CustomControls
                     var lblColInfoView = new RelativeLayout { HorizontalOptions = LayoutOptions.FillAndExpand };
                     lblColInfoView.Children.Add(label, Constraint.Constant(0),Constraint.Constant(0),null,null);
 
-                    if (control.chhInputFld.FocusAction != null)
+                    if (control.calsavikInputFld.FocusAction != null)
                     {
-                        galriTia.chhSCR_DisplayAction curAct = Globals.AllScreens.GetActionObject(control.chhInputFld.FocusAction);
-                        AddAction(lblColInfoView, label, control.chhInputFld, control, curAct);
+                        galriTia.calsavikSCR_DisplayAction curAct = Globals.AllScreens.GetActionObject(control.calsavikInputFld.FocusAction);
+                        AddAction(lblColInfoView, label, control.calsavikInputFld, control, curAct);
                     }
-                    else if (control.chhInputFld.ValueChangedAction != null)
+                    else if (control.calsavikInputFld.ValueChangedAction != null)
                     {
-                        galriTia.chhSCR_DisplayAction curAct = Globals.AllScreens.GetActionObject(control.chhInputFld.ValueChangedAction);
-                        AddAction(lblColInfoView, label, control.chhInputFld, control, curAct);
+                        galriTia.calsavikSCR_DisplayAction curAct = Globals.AllScreens.GetActionObject(control.calsavikInputFld.ValueChangedAction);
+                        AddAction(lblColInfoView, label, control.calsavikInputFld, control, curAct);
                     }
-                    else if ((control.chhInputFld.ValueChangedActionsArray != null) &&
-                             (control.chhInputFld.ValueChangedActionsArray.Count() == control.chhInputFld.CaptionsAndValues.Count))
+                    else if ((control.calsavikInputFld.ValueChangedActionsArray != null) &&
+                             (control.calsavikInputFld.ValueChangedActionsArray.Count() == control.calsavikInputFld.CaptionsAndValues.Count))
                     {
-                        galriTia.chhSCR_DisplayAction curAct = Globals.AllScreens.GetActionObject(control.chhInputFld.ValueChangedActionsArray[index]);
-                        AddAction(lblColInfoView, label, control.chhInputFld, control, curAct);
+                        galriTia.calsavikSCR_DisplayAction curAct = Globals.AllScreens.GetActionObject(control.calsavikInputFld.ValueChangedActionsArray[index]);
+                        AddAction(lblColInfoView, label, control.calsavikInputFld, control, curAct);
                     }
                     
 
@@ -128,14 +128,14 @@ namespace designIT_Mobile.CustomControls
 
                
 
-                if (!string.IsNullOrEmpty(control.chhInputFld.Caption))
+                if (!string.IsNullOrEmpty(control.calsavikInputFld.Caption))
                 {
                     //caption is enclosing RelativeLayout
                     var caption = new RelativeLayout { HorizontalOptions = LayoutOptions.FillAndExpand };
 
                     var label = new Label
                     {
-                        Text = control.chhInputFld.Caption,
+                        Text = control.calsavikInputFld.Caption,
                         FontSize = Device.GetNamedSize(NamedSize.Default, typeof(Label))
                     };
 
@@ -205,7 +205,7 @@ namespace designIT_Mobile.CustomControls
                 control.Children.Add(redLine3);
             }
         }
-        private static void AddAction(RelativeLayout rl, chhLabel lbl, galriTia.chhSCR_InputFieldRadioButton inp, BindableRadioGroup radButtons, galriTia.chhSCR_DisplayAction Act)
+        private static void AddAction(RelativeLayout rl, calsavikLabel lbl, galriTia.calsavikSCR_InputFieldRadioButton inp, BindableRadioGroup radButtons, galriTia.calsavikSCR_DisplayAction Act)
         {
 
             

@@ -13,12 +13,12 @@ namespace designIT_Mobile.Helpers
     public class DITEnvironmentSettings
     {
         //Temporary variables for the current job (if exists) -------------------
-        private solsaFen.chhCS_Region mRegion;
-        private solsaFen.chhEnumCountry mCountry;
-        private solsaFen.chhCS_WindClass mWindClass;
-        private solsaFen.chhCS_SnowLoad mSnowClass;
-        private solsaFen.chhEnum_GLTAAServiceabilityCriteria mGLTAAServiceabilityCriteria;
-        private solsaFen.chhEnum_GLTAAServiceClass mGLTAAServiceClass;
+        private solsaFen.calsavikCS_Region mRegion;
+        private solsaFen.calsavikEnumCountry mCountry;
+        private solsaFen.calsavikCS_WindClass mWindClass;
+        private solsaFen.calsavikCS_SnowLoad mSnowClass;
+        private solsaFen.calsavikEnum_GLTAAServiceabilityCriteria mGLTAAServiceabilityCriteria;
+        private solsaFen.calsavikEnum_GLTAAServiceClass mGLTAAServiceClass;
 
         /// <summary>
         /// Determines whether the local user preferences for the environment are valid,
@@ -51,10 +51,10 @@ namespace designIT_Mobile.Helpers
         /// </summary>
         /// <returns><c>true</c>, if project settings against environment was valided, <c>false</c> otherwise.</returns>
         /// <param name="inJob">In job.</param>
-        public bool ValidateProjectSettings(solsaFen.Members.chhCS_Job inJob)
+        public bool ValidateProjectSettings(solsaFen.Members.calsavikCS_Job inJob)
         {
             if (mCountry != inJob.ProjectCountry) return false;
-            if (mCountry == solsaFen.chhEnumCountry.Australia)
+            if (mCountry == solsaFen.calsavikEnumCountry.Australia)
             {
                 if (mRegion.Id != inJob.ProjectRegion.Id) return false;
                 if (this.mGLTAAServiceabilityCriteria != inJob.GLTAAServiceabilityCriteria) return false;
@@ -71,7 +71,7 @@ namespace designIT_Mobile.Helpers
         /// using the settings from the project, setting the globals and then resetting analysis
         /// </summary>
         /// <param name="inJob">In job.</param>
-        public DITEnvironmentSettings(solsaFen.Members.chhCS_Job inJob)
+        public DITEnvironmentSettings(solsaFen.Members.calsavikCS_Job inJob)
         {
             mCountry = inJob.ProjectCountry;
             mRegion = inJob.ProjectRegion;
@@ -118,32 +118,32 @@ namespace designIT_Mobile.Helpers
             //set the country number as an enum
             if (DITSettings.Country.ToUpper().StartsWith("AUS"))
             {
-                mCountry = solsaFen.chhEnumCountry.Australia;
+                mCountry = solsaFen.calsavikEnumCountry.Australia;
             }
             else
             {
-                mCountry = solsaFen.chhEnumCountry.NewZealand;
+                mCountry = solsaFen.calsavikEnumCountry.NewZealand;
             }
 
             //check existing saved region as a string, convert to correct object given country for environment
             string myString = DITSettings.ProjectRegion;
             if (!string.IsNullOrEmpty(myString))
             {
-                mRegion = solsaFen.chhColl_Lists.GetRegions(this.mCountry).GetItem(myString);
+                mRegion = solsaFen.calsavikColl_Lists.GetRegions(this.mCountry).GetItem(myString);
             }
 
             //check existing saved wind class as a string, convert to correct object given country and region for environment
             myString = DITSettings.ProjectWindClass;
             if (!string.IsNullOrEmpty(myString))
             {
-                mWindClass = solsaFen.chhColl_Lists.GetWindClasses(this.mCountry, this.mRegion).GetItem(myString);
+                mWindClass = solsaFen.calsavikColl_Lists.GetWindClasses(this.mCountry, this.mRegion).GetItem(myString);
             }
 
             //check existing saved snow class as a string, convert to correct object given country
             myString = DITSettings.ProjectSnowDetails;
             if (!string.IsNullOrEmpty(myString))
             {
-                mSnowClass = new solsaFen.chhCS_SnowLoad(mCountry, myString);
+                mSnowClass = new solsaFen.calsavikCS_SnowLoad(mCountry, myString);
             }
 
             //check existing saved glulam criteria as a string, convert to correct enum
@@ -151,15 +151,15 @@ namespace designIT_Mobile.Helpers
 
             if (!string.IsNullOrEmpty(myString))
             {
-                mGLTAAServiceabilityCriteria = (solsaFen.chhEnum_GLTAAServiceabilityCriteria)Enum.Parse(
-                    typeof(solsaFen.chhEnum_GLTAAServiceabilityCriteria), myString);
+                mGLTAAServiceabilityCriteria = (solsaFen.calsavikEnum_GLTAAServiceabilityCriteria)Enum.Parse(
+                    typeof(solsaFen.calsavikEnum_GLTAAServiceabilityCriteria), myString);
 
                 //as there is only a choice between two classes for default aus environment, there must be a crit before a class choice
                 myString = DITSettings.ProjectGlulamClass;
                 if (!string.IsNullOrEmpty(myString))
                 {
-                    mGLTAAServiceClass = (solsaFen.chhEnum_GLTAAServiceClass)Enum.Parse(
-                        typeof(solsaFen.chhEnum_GLTAAServiceClass), myString);
+                    mGLTAAServiceClass = (solsaFen.calsavikEnum_GLTAAServiceClass)Enum.Parse(
+                        typeof(solsaFen.calsavikEnum_GLTAAServiceClass), myString);
                 }
 
             }
@@ -172,7 +172,7 @@ namespace designIT_Mobile.Helpers
         /// </summary>
         public void ResetAnalysis()
         {
-            Globals.CurrentJobElement.CurrentAnalysis = new solsaFen.chhCS_Analysis(mCountry, mRegion);
+            Globals.CurrentJobElement.CurrentAnalysis = new solsaFen.calsavikCS_Analysis(mCountry, mRegion);
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace designIT_Mobile.Helpers
         /// Gets or sets the country enum.
         /// </summary>
         /// <value>The country enum.</value>
-        public solsaFen.chhEnumCountry CountryEnum
+        public solsaFen.calsavikEnumCountry CountryEnum
         {
             get
             {
@@ -207,7 +207,7 @@ namespace designIT_Mobile.Helpers
         /// Gets or sets the default region.
         /// </summary>
         /// <value>The default region.</value>
-        public solsaFen.chhCS_Region DefaultRegion
+        public solsaFen.calsavikCS_Region DefaultRegion
         {
             get
             {
@@ -225,7 +225,7 @@ namespace designIT_Mobile.Helpers
         /// Gets or sets the default wind class.
         /// </summary>
         /// <value>The default wind class.</value>
-        public solsaFen.chhCS_WindClass DefaultWindClass
+        public solsaFen.calsavikCS_WindClass DefaultWindClass
         {
             get
             {
@@ -243,7 +243,7 @@ namespace designIT_Mobile.Helpers
         /// Gets or sets the default snow class.
         /// </summary>
         /// <value>The default snow class.</value>
-        public solsaFen.chhCS_SnowLoad DefaultSnowClass
+        public solsaFen.calsavikCS_SnowLoad DefaultSnowClass
         {
             get
             {
@@ -259,7 +259,7 @@ namespace designIT_Mobile.Helpers
         /// Gets or sets the default glulam criteria (AUS).
         /// </summary>
         /// <value>The default glulam serviceability.</value>
-        public solsaFen.chhEnum_GLTAAServiceabilityCriteria DefaultGLTAAServiceabilityCriteria
+        public solsaFen.calsavikEnum_GLTAAServiceabilityCriteria DefaultGLTAAServiceabilityCriteria
         {
             get { return mGLTAAServiceabilityCriteria; }
             set { mGLTAAServiceabilityCriteria = value; }
@@ -269,7 +269,7 @@ namespace designIT_Mobile.Helpers
         /// Gets or sets the default glulam class criteria (NZ) or sub criteria (AUS).
         /// </summary>
         /// <value>The default glulam service class.</value>
-        public solsaFen.chhEnum_GLTAAServiceClass DefaultGLTAAServiceClass
+        public solsaFen.calsavikEnum_GLTAAServiceClass DefaultGLTAAServiceClass
         {
             get { return mGLTAAServiceClass; }
             set { mGLTAAServiceClass = value; }

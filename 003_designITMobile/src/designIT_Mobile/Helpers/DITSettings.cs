@@ -142,10 +142,10 @@ namespace designIT_Mobile.Helpers
         /// so any unnecessary DB writes are avoided. Used when starting an app job and before the job is written to the database.
         /// </summary>
         /// <param name="TheProject">The current job project information.</param>
-        public static void SaveProjectAndSpecifierSettings(solsaFen.Members.chhCS_Job TheProject)
+        public static void SaveProjectAndSpecifierSettings(solsaFen.Members.calsavikCS_Job TheProject)
     {
       //Now save the settings back to DITSettings
-      if (TheProject.ProjectCountry == solsaFen.chhEnumCountry.Australia)
+      if (TheProject.ProjectCountry == solsaFen.calsavikEnumCountry.Australia)
       {
         Country = "Australia";
       }
@@ -167,8 +167,8 @@ namespace designIT_Mobile.Helpers
       ProjectRegion = TheProject.ProjectRegion.Id;
       ProjectWindClass = TheProject.ProjectWindClass.Id;
       ProjectSnowDetails = TheProject.ProjectSnowClass.SnowString;
-      ProjectGlulamClass = Enum.GetName(typeof(solsaFen.chhEnum_GLTAAServiceClass), TheProject.GLTAAServiceClass);
-      ProjectGlulamCriteria = Enum.GetName(typeof(solsaFen.chhEnum_GLTAAServiceabilityCriteria), TheProject.GLTAAServiceabilityCriteria);
+      ProjectGlulamClass = Enum.GetName(typeof(solsaFen.calsavikEnum_GLTAAServiceClass), TheProject.GLTAAServiceClass);
+      ProjectGlulamCriteria = Enum.GetName(typeof(solsaFen.calsavikEnum_GLTAAServiceabilityCriteria), TheProject.GLTAAServiceabilityCriteria);
         }
 
         /// <summary>
@@ -177,17 +177,17 @@ namespace designIT_Mobile.Helpers
         /// other items into the project.
         /// </summary>
         /// <param name="TheProject">The project where specifier and project details are to be loaded.</param>
-    public static void LoadProjectAndSpecifierSettings( solsaFen.Members.chhCS_Job TheProject)
+    public static void LoadProjectAndSpecifierSettings( solsaFen.Members.calsavikCS_Job TheProject)
     {
       //Get the right country enum
-      solsaFen.chhEnumCountry myEnumCountry;
-      if (TheProject.ProjectCountry == solsaFen.chhEnumCountry.Australia)
+      solsaFen.calsavikEnumCountry myEnumCountry;
+      if (TheProject.ProjectCountry == solsaFen.calsavikEnumCountry.Australia)
       {
-        myEnumCountry = solsaFen.chhEnumCountry.Australia;
+        myEnumCountry = solsaFen.calsavikEnumCountry.Australia;
       }
       else
       {
-        myEnumCountry = solsaFen.chhEnumCountry.NewZealand;
+        myEnumCountry = solsaFen.calsavikEnumCountry.NewZealand;
       }
       //Do specifier Stuff
       TheProject.SpecifierName = SpecifierName;
@@ -205,15 +205,15 @@ namespace designIT_Mobile.Helpers
       TheProject.ProjectWindClass.Id = ProjectWindClass;
 
       //Snow levels  - solsaFen.chhCS_SnowLoads is dodgy, do not use collection methods
-      TheProject.ProjectSnowClass = new solsaFen.chhCS_SnowLoad(myEnumCountry, ProjectSnowDetails);
+      TheProject.ProjectSnowClass = new solsaFen.calsavikCS_SnowLoad(myEnumCountry, ProjectSnowDetails);
 
       //Glulam class and criteria are only loaded for Australia
       if (Country == "Australia")
       {
-        TheProject.GLTAAServiceClass = (solsaFen.chhEnum_GLTAAServiceClass)Enum.Parse(
-        typeof(solsaFen.chhEnum_GLTAAServiceClass), ProjectGlulamClass);
-        TheProject.GLTAAServiceabilityCriteria = (solsaFen.chhEnum_GLTAAServiceabilityCriteria)Enum.Parse(
-            typeof(solsaFen.chhEnum_GLTAAServiceabilityCriteria), ProjectGlulamCriteria);
+        TheProject.GLTAAServiceClass = (solsaFen.calsavikEnum_GLTAAServiceClass)Enum.Parse(
+        typeof(solsaFen.calsavikEnum_GLTAAServiceClass), ProjectGlulamClass);
+        TheProject.GLTAAServiceabilityCriteria = (solsaFen.calsavikEnum_GLTAAServiceabilityCriteria)Enum.Parse(
+            typeof(solsaFen.calsavikEnum_GLTAAServiceabilityCriteria), ProjectGlulamCriteria);
       }
 
     }
@@ -403,11 +403,11 @@ namespace designIT_Mobile.Helpers
         /// for the country. Assumes globals are already set from items in Dit Settings
         /// </summary>
         /// <value>The project region object.</value>
-    public static solsaFen.chhCS_Region ProjectRegionObject
+    public static solsaFen.calsavikCS_Region ProjectRegionObject
     {
       get 
       {
-        return solsaFen.chhColl_Lists.GetRegions(Globals.COUNTRY).GetItem(ProjectRegion);
+        return solsaFen.calsavikColl_Lists.GetRegions(Globals.COUNTRY).GetItem(ProjectRegion);
       }
     }
 

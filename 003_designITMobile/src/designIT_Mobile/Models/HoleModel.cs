@@ -4,7 +4,7 @@ using Xamarin.Forms;
 
 namespace designIT_Mobile.Models
 {
-    public class HoleModel : chhMemberHole
+    public class HoleModel : calsavikMemberHole
     {
         public enum eHoleStatus
         {
@@ -15,7 +15,7 @@ namespace designIT_Mobile.Models
 
         public eHoleStatus HoleStatus { get; set; }
 
-        public HoleModel(int CentrePosition, chhEnumHoleShape HoleShape, int HeightDiameter, int Width) : base(CentrePosition, HoleShape, HeightDiameter, Width)
+        public HoleModel(int CentrePosition, calsavikEnumHoleShape HoleShape, int HeightDiameter, int Width) : base(CentrePosition, HoleShape, HeightDiameter, Width)
         {
         }
 

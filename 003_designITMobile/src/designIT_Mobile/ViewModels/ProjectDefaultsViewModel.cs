@@ -14,16 +14,16 @@ namespace designIT_Mobile.ViewModels
     string mSnowHeader;
     string mWindHeader;
 
-    public ObservableRangeCollection<chhCS_Region> Regions { get; set; }
-    public ObservableRangeCollection<chhCS_WindClass> WindClasses { get; set; }
+    public ObservableRangeCollection<calsavikCS_Region> Regions { get; set; }
+    public ObservableRangeCollection<calsavikCS_WindClass> WindClasses { get; set; }
 
     public ProjectDefaultsViewModel(DITEnvironmentSettings inSettings) : base()
     {
       mSettings = inSettings;
 
-      Regions = new ObservableRangeCollection<chhCS_Region>();
-      chhColl_Regions regionList = chhColl_Lists.GetRegions(inSettings.CountryEnum);
-      foreach (chhCS_Region reg in regionList)
+      Regions = new ObservableRangeCollection<calsavikCS_Region>();
+      calsavikColl_Regions regionList = calsavikColl_Lists.GetRegions(inSettings.CountryEnum);
+      foreach (calsavikCS_Region reg in regionList)
       {
         if (reg.Id.ToUpper() != "ALL")
         {
@@ -32,7 +32,7 @@ namespace designIT_Mobile.ViewModels
       }
       if (mSettings.DefaultRegion == null)
       {
-        if (mSettings.CountryEnum == chhEnumCountry.Common)
+        if (mSettings.CountryEnum == calsavikEnumCountry.Australia)
         {
           mSettings.DefaultRegion = Regions[0];
         }
@@ -50,9 +50,9 @@ namespace designIT_Mobile.ViewModels
     public void RePopulate()
     {
       bool isCurrentWindClass = false;
-      WindClasses = new ObservableRangeCollection<chhCS_WindClass>();
-      chhColl_WindClasses windList = chhColl_Lists.GetWindClasses(mSettings.CountryEnum, mSettings.DefaultRegion);
-      foreach (chhCS_WindClass wind in windList)
+      WindClasses = new ObservableRangeCollection<calsavikCS_WindClass>();
+      calsavikColl_WindClasses windList = calsavikColl_Lists.GetWindClasses(mSettings.CountryEnum, mSettings.DefaultRegion);
+      foreach (calsavikCS_WindClass wind in windList)
       {
         WindClasses.Add(wind);
         if (mSettings.DefaultWindClass != null && wind.Id == mSettings.DefaultWindClass.Id)

@@ -4,14 +4,14 @@ namespace designIT_Mobile.ViewModels
 {
   public class ProjectDetailsViewModel : BaseViewModel
   {
-    chhCS_Job mDesignITProject;
+    calsavikCS_Job mDesignITProject;
 
-    public ProjectDetailsViewModel(chhCS_Job inProject)
+    public ProjectDetailsViewModel(calsavikCS_Job inProject)
     {
       mDesignITProject = inProject;
     }
 
-    public chhCS_Job TheProject
+    public calsavikCS_Job TheProject
     {
       get { return mDesignITProject; }
       set

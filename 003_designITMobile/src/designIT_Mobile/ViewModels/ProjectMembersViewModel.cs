@@ -10,29 +10,29 @@ namespace designIT_Mobile.ViewModels
 {
   public class ProjectMembersViewModel : ObservableObject
   {
-    public ObservableRangeCollection<chhCS_MemberBase> Items { get; set; }
-    chhCS_Job mProject;
+    public ObservableRangeCollection<calsavikCS_MemberBase> Items { get; set; }
+    calsavikCS_Job mProject;
 
     public bool IsBusy = false;
-    public EventHandler<EventArgs<chhCS_MemberBase>> ItemDetailSelected;
+    public EventHandler<EventArgs<calsavikCS_MemberBase>> ItemDetailSelected;
 
     Command mViewMember;
 
-    public ProjectMembersViewModel(chhCS_Job inProject)
+    public ProjectMembersViewModel(calsavikCS_Job inProject)
     {
       mProject = inProject;
-      Items = new ObservableRangeCollection<chhCS_MemberBase>();
+      Items = new ObservableRangeCollection<calsavikCS_MemberBase>();
     }
     public void LoadItems()
     {
       try
       {
         IsBusy = true;
-        ObservableRangeCollection<chhCS_MemberBase> list = new ObservableRangeCollection<chhCS_MemberBase>();
+        ObservableRangeCollection<calsavikCS_MemberBase> list = new ObservableRangeCollection<calsavikCS_MemberBase>();
 
         Items.Clear();
 
-        foreach (chhCS_MemberBase member in mProject.Members)
+        foreach (calsavikCS_MemberBase member in mProject.Members)
         {
           list.Add(member);
         }
@@ -47,14 +47,14 @@ namespace designIT_Mobile.ViewModels
       }
     }//EoM
 
-    public void DeleteMember(chhCS_MemberBase member)
+    public void DeleteMember(calsavikCS_MemberBase member)
     {
       mProject.Members.Remove(member);
     }
 
     public Command ViewMember
     {
-      get { return mViewMember ?? (mViewMember = new Command<chhCS_MemberBase>((taskobject) => ItemDetailSelected?.Invoke(this, taskobject))); }
+      get { return mViewMember ?? (mViewMember = new Command<calsavikCS_MemberBase>((taskobject) => ItemDetailSelected?.Invoke(this, taskobject))); }
     }
 
 

@@ -5,9 +5,9 @@ namespace designIT_Mobile.ViewModels
 {
   public class ResultsDetailViewModel : BaseViewModel
   {
-    public chhCS_SimpleCalcResults Results { get; set; }
+    public calsavikCS_SimpleCalcResults Results { get; set; }
 
-    public ResultsDetailViewModel(chhCS_SimpleCalcResults results) : base()
+    public ResultsDetailViewModel(calsavikCS_SimpleCalcResults results) : base()
     {
       Results = results;
     }

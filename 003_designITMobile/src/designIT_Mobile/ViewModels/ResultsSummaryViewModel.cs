@@ -8,23 +8,23 @@ namespace designIT_Mobile.ViewModels
 {
   public class ResultsSummaryViewModel
   {
-    chhCS_SimpleDesign mSimple;
+    calsavikCS_SimpleDesign mSimple;
 
-    public ObservableRangeCollection<chhCS_SimpleCalcResults> ResultsItems { get; set; }
-    public ObservableRangeCollection<chhCS_SimpleCalcResults> mOrigRefinedResults { get; set; }
+    public ObservableRangeCollection<calsavikCS_SimpleCalcResults> ResultsItems { get; set; }
+    public ObservableRangeCollection<calsavikCS_SimpleCalcResults> mOrigRefinedResults { get; set; }
     public ObservableRangeCollection<String> DepthOptions { get; set; }
 
-    public EventHandler<EventArgs<chhCS_SimpleCalcResults>> ItemDetailSelected;
+    public EventHandler<EventArgs<calsavikCS_SimpleCalcResults>> ItemDetailSelected;
     Command mViewMember;
 
-    public ResultsSummaryViewModel(chhCS_SimpleDesign simple)
+    public ResultsSummaryViewModel(calsavikCS_SimpleDesign simple)
     {
       mSimple = simple;
 
-      ResultsItems = new ObservableRangeCollection<chhCS_SimpleCalcResults>(); //the items that are being displayed - both orig and all panels. 
-      mOrigRefinedResults = new ObservableRangeCollection<chhCS_SimpleCalcResults>(); //a referennce of the orig refined results.
+      ResultsItems = new ObservableRangeCollection<calsavikCS_SimpleCalcResults>(); //the items that are being displayed - both orig and all panels. 
+      mOrigRefinedResults = new ObservableRangeCollection<calsavikCS_SimpleCalcResults>(); //a referennce of the orig refined results.
       //load up the defaults
-      foreach (chhCS_SimpleCalcResults item in mSimple.RefinedResults)
+      foreach (calsavikCS_SimpleCalcResults item in mSimple.RefinedResults)
       {
         ResultsItems.Add(item);
         mOrigRefinedResults.Add(item);
@@ -53,16 +53,16 @@ namespace designIT_Mobile.ViewModels
       get
       {
         return mViewMember ??
-            (mViewMember = new Command<chhCS_SimpleCalcResults>((taskobject) => ItemDetailSelected?.Invoke(this, taskobject)));
+            (mViewMember = new Command<calsavikCS_SimpleCalcResults>((taskobject) => ItemDetailSelected?.Invoke(this, taskobject)));
       }
     }//EoComm
 
     public void SetDepthOption(string strItem)
     {
-      List<chhCS_SimpleCalcResults> myOptions = new List<chhCS_SimpleCalcResults>();
+      List<calsavikCS_SimpleCalcResults> myOptions = new List<calsavikCS_SimpleCalcResults>();
       if (strItem.ToLower() == "all")
       {
-        foreach(chhCS_SimpleCalcResults item in mSimple.AllPassedResults)
+        foreach(calsavikCS_SimpleCalcResults item in mSimple.AllPassedResults)
         {
           myOptions.Add(item);
         }
@@ -70,7 +70,7 @@ namespace designIT_Mobile.ViewModels
       }
       else if (strItem.ToLower() == "optimised")
       {
-        foreach (chhCS_SimpleCalcResults item in mOrigRefinedResults)
+        foreach (calsavikCS_SimpleCalcResults item in mOrigRefinedResults)
         {
           myOptions.Add(item);
         }
@@ -82,7 +82,7 @@ namespace designIT_Mobile.ViewModels
         int.TryParse(strItem, out intVal);
         if (intVal == 0)
         {
-          foreach (chhCS_SimpleCalcResults item in mSimple.AllPassedResults)
+          foreach (calsavikCS_SimpleCalcResults item in mSimple.AllPassedResults)
           {
             myOptions.Add(item);
           }
@@ -90,7 +90,7 @@ namespace designIT_Mobile.ViewModels
         }
         else
         {
-          foreach (chhCS_SimpleCalcResults item in mSimple.GetDepthResults(intVal))
+          foreach (calsavikCS_SimpleCalcResults item in mSimple.GetDepthResults(intVal))
           {
             myOptions.Add(item);
           }

@@ -7,17 +7,17 @@ namespace designIT_Mobile.ViewModels
     {
         #region " ### CLASS MEMBERS ### "
         private DITEnvironmentSettings mSettings;
-        public ObservableRangeCollection<chhCS_SnowLoad> SnowLoads { get; set; }
+        public ObservableRangeCollection<calsavikCS_SnowLoad> SnowLoads { get; set; }
         #endregion
 
         #region " ### CONSTRUCTORS ### "
         public SnowSettingsViewModel(DITEnvironmentSettings inSettings)
         {
             mSettings = inSettings;
-            SnowLoads = new ObservableRangeCollection<chhCS_SnowLoad>();
-            foreach (chhCS_SnowLoad snowload in chhColl_Lists.GetSnowZones(mSettings.CountryEnum, mSettings.DefaultRegion))
+            SnowLoads = new ObservableRangeCollection<calsavikCS_SnowLoad>();
+            foreach (calsavikCS_SnowLoad snowload in calsavikColl_Lists.GetSnowZones(mSettings.CountryEnum, mSettings.DefaultRegion))
             {
-                chhCS_SnowLoad selectedsnowload;
+                calsavikCS_SnowLoad selectedsnowload;
                 if (mSettings.DefaultSnowClass.SnowZone == snowload.SnowZone)
                 {
                     selectedsnowload = mSettings.DefaultSnowClass;
@@ -26,7 +26,7 @@ namespace designIT_Mobile.ViewModels
                 {
                     selectedsnowload = snowload;
                 }
-                if (mSettings.CountryEnum == chhEnumCountry.Aus)
+                if (mSettings.CountryEnum == calsavikEnumCountry.Australia)
                 {
                     //Only add to list if its an allowable one
                     bool addit = false;

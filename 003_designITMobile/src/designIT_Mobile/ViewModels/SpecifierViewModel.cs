@@ -5,13 +5,13 @@ namespace designIT_Mobile.ViewModels
 {
     public class SpecifierViewModel : BaseViewModel
     {
-        private chhCS_Job mDesignITProject;
+        private calsavikCS_Job mDesignITProject;
 
-        public SpecifierViewModel(chhCS_Job inProject)
+        public SpecifierViewModel(calsavikCS_Job inProject)
         {
             mDesignITProject = inProject;
         }
 
-        public chhCS_Job TheProject { get => mDesignITProject; set => SetProperty(ref mDesignITProject, value); }
+        public calsavikCS_Job TheProject { get => mDesignITProject; set => SetProperty(ref mDesignITProject, value); }
     }
 }

@@ -25,11 +25,11 @@ namespace designIT_Mobile.Views
             cont.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             mSvg = new InteractiveSvg(true) { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
             cont.Children.Add(mSvg, 0, 0);
-            chhCheckBox chk = new chhCheckBox() { HorizontalOptions = LayoutOptions.FillAndExpand, CheckedText = "This will not be shown again", UncheckedText = "Do not show this image again" };
+            calsavikCheckBox chk = new calsavikCheckBox() { HorizontalOptions = LayoutOptions.FillAndExpand, CheckedText = "This will not be shown again", UncheckedText = "Do not show this image again" };
             chk.CheckedChanged += Chk_CheckedChanged;
             cont.Children.Add(chk, 0, 1);
 
-            chhButton btn = new chhButton() { HorizontalOptions = LayoutOptions.FillAndExpand, Text = "Continue", Margin = 5 };
+            calsavikButton btn = new calsavikButton() { HorizontalOptions = LayoutOptions.FillAndExpand, Text = "Continue", Margin = 5 };
             btn.Clicked += async (sender, e) => { await Application.Current.MainPage.Navigation.PopAsync(); };
             cont.Children.Add(btn, 0, 2);
             DirectoryInfo diri = Globals.GetDownloadsFolder();

@@ -49,7 +49,7 @@ namespace designIT_Mobile.Views
             cont.Children.Add(this.lblFileName);
             cont.Children.Add(prog);
             btnCancel = new Button() { Text = " Cancel " };
-            btnCancel.Style = (Style)Xamarin.Forms.Application.Current.Resources["chhButton"];
+            btnCancel.Style = (Style)Xamarin.Forms.Application.Current.Resources["calsavikButton"];
             btnCancel.Clicked += BtnCancel_Clicked;
             cont.Children.Add(btnCancel);
             lblCancelling = new Label { Text = "Cancelling ...", IsVisible = false, HorizontalTextAlignment = TextAlignment.Center };

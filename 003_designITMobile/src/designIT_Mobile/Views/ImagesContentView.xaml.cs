@@ -13,7 +13,7 @@ namespace designIT_Mobile.Views
     public partial class ImagesContentView : ContentView
     {
         private const double mPadding = 10;
-        private chhSCR_DisplayAction mActionObj;
+        private calsavikSCR_DisplayAction mActionObj;
         public Size ParentSize { get; set; }
 
         List<StackLayout> Stacklist = new List<StackLayout>();
@@ -38,7 +38,7 @@ namespace designIT_Mobile.Views
                 if (ImagesStack != null) ImagesStack.Children.Clear();
             }
         }
-        public chhSCR_DisplayAction ProcessAction()
+        public calsavikSCR_DisplayAction ProcessAction()
         {
             try
             {

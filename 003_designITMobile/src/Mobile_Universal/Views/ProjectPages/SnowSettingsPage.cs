@@ -15,10 +15,10 @@ namespace designIT_Mobile.Views.ProjectPages
         private StackLayout slMap;
         private Grid mGrid;
         private Grid gridNotes;
-        private chhCS_SnowLoad mSnowClass;
+        private calsavikCS_SnowLoad mSnowClass;
         private Picker cmbZones;
-        private chhEntry txtAltitude;
-        public event EventHandler<EventArgs<chhCS_SnowLoad>> AcceptPressed;
+        private calsavikEntry txtAltitude;
+        public event EventHandler<EventArgs<calsavikCS_SnowLoad>> AcceptPressed;
         private SnowSettingsViewModel ViewModel;
         private Label lblError;
         private Label lblNote1;
@@ -136,7 +136,7 @@ namespace designIT_Mobile.Views.ProjectPages
             cmbZones.ItemDisplayBinding = new Binding(path: "SnowZone");
             cmbZones.SelectedIndexChanged += CmbZones_SelectedIndexChanged;
 
-            txtAltitude = new chhEntry() { Text = "0" };
+            txtAltitude = new calsavikEntry() { Text = "0" };
             txtAltitude.Keyboard = Keyboard.Numeric;
             txtAltitude.WidthRequest = 70;
             txtAltitude.TextChanged += TxtAltitude_TextChanged;
@@ -237,7 +237,7 @@ namespace designIT_Mobile.Views.ProjectPages
             {
                 Text = "Accept",
                 WidthRequest = 150,
-                Style = (Style)Application.Current.Resources["chhButton"],
+                Style = (Style)Application.Current.Resources["calsavikButton"],
                 IsEnabled = false,
                 HorizontalOptions = LayoutOptions.End
             };
@@ -271,7 +271,7 @@ namespace designIT_Mobile.Views.ProjectPages
 
 
             bool bEnableAlt = true;
-            switch (((chhCS_SnowLoad)cmbZones.SelectedItem).SnowZone)
+            switch (((calsavikCS_SnowLoad)cmbZones.SelectedItem).SnowZone)
             {
                 case "N0": imgMap = Globals.GetImage("nz_n0.png");bEnableAlt = false; break;
                 case "N1": imgMap = Globals.GetImage("nz_n1.png"); break;
@@ -285,7 +285,7 @@ namespace designIT_Mobile.Views.ProjectPages
                 case "-":
                     bEnableAlt = false;
                    
-                        if (mSettings.CountryEnum == chhEnumCountry.Australia)
+                        if (mSettings.CountryEnum == calsavikEnumCountry.Australia)
                         {
                             imgMap = Globals.GetImage("au_snow_noselection.png") as Image;
                         }
@@ -359,11 +359,11 @@ namespace designIT_Mobile.Views.ProjectPages
                 //calc go
                 if (!lblError.IsVisible)
                 {
-                    mSnowClass = new chhCS_SnowLoad((chhEnumCountry)mSettings.CountryEnum, ((chhCS_SnowLoad)cmbZones.SelectedItem).SnowZone, iAlt);
+                    mSnowClass = new calsavikCS_SnowLoad((calsavikEnumCountry)mSettings.CountryEnum, ((calsavikCS_SnowLoad)cmbZones.SelectedItem).SnowZone, iAlt);
                     btnAccept.IsEnabled = true;
 
                     string sIndicies = "1,2";
-                    if (((chhCS_SnowLoad)cmbZones.SelectedItem).SnowZone == "-")
+                    if (((calsavikCS_SnowLoad)cmbZones.SelectedItem).SnowZone == "-")
                     {
                         //hide notes
                         gridNotes.IsVisible = false;
@@ -375,7 +375,7 @@ namespace designIT_Mobile.Views.ProjectPages
                         gridNotes.IsVisible = true;
                         gridNotes.HeightRequest = -1;
 
-                        if (mSettings.CountryEnum == chhEnumCountry.Australia)
+                        if (mSettings.CountryEnum == calsavikEnumCountry.Australia)
                         {
                             if (mSnowClass.Ground_SnowLoad_Strength >= 0.2)
                             {

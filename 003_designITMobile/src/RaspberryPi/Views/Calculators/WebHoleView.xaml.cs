@@ -15,8 +15,8 @@ namespace designIT_Mobile.Views.Calculators
         TwoDImageView WebImg;
         byte[] mSpanImg;
         bool mAfterLoad;
-        chhCS_MemberCalculator mMember;
-        chhCS_ScenarioDesign OrigDesign;
+        calsavikCS_MemberCalculator mMember;
+        calsavikCS_ScenarioDesign OrigDesign;
 
         public WebHoleView(ScreenViewModel viewmodel, byte[] SpanImg)
         {
@@ -152,14 +152,14 @@ namespace designIT_Mobile.Views.Calculators
                 {
                     case "SQUARE":
                         x += y / 2;
-                        HM = new HoleModel(x, chhEnumHoleShape.Square, y, y);
+                        HM = new HoleModel(x, calsavikEnumHoleShape.Square, y, y);
                         break;
                     case "CIRCULAR":
-                        HM = new HoleModel(x, chhEnumHoleShape.Circular, y, y);
+                        HM = new HoleModel(x, calsavikEnumHoleShape.Circular, y, y);
                         break;
                     case "RECTANGULAR":
                         x += z / 2;
-                        HM = new HoleModel(x, chhEnumHoleShape.Rectangular, y, z);
+                        HM = new HoleModel(x, calsavikEnumHoleShape.Rectangular, y, z);
                         break;
                 }
                 ViewModel.ValidateHoleEntry(HM);
@@ -250,13 +250,13 @@ namespace designIT_Mobile.Views.Calculators
             this.cmbGeometry.SelectedIndex = -1;
             switch (HM.HoleShape)
             {
-                case chhEnumHoleShape.Circular:
+                case calsavikEnumHoleShape.Circular:
                     this.cmbGeometry.SelectedIndex = 0;
                     break;
-                case chhEnumHoleShape.Square:
+                case calsavikEnumHoleShape.Square:
                     this.cmbGeometry.SelectedIndex = 1;
                     break;
-                case chhEnumHoleShape.Rectangular:
+                case calsavikEnumHoleShape.Rectangular:
                     this.cmbGeometry.SelectedIndex = 2;
                     break;
             }
@@ -272,12 +272,12 @@ namespace designIT_Mobile.Views.Calculators
             {
                 int[] Codes = new int[1];
                 string ErrorMessage = "";
-                chhCS_ScenarioDesign TempMem = ViewModel.dit6Member.CloneWithoutResults();
+                calsavikCS_ScenarioDesign TempMem = ViewModel.dit6Member.CloneWithoutResults();
                 TempMem.SpanSupportList.Member_Holes.Clear();
 
                 foreach (HoleModel hm in ViewModel.HoleItems)
                 {
-                    TempMem.SpanSupportList.Member_Holes.Add(new chhMemberHole(hm));
+                    TempMem.SpanSupportList.Member_Holes.Add(new calsavikMemberHole(hm));
                 }
 
                 if (!TempMem.AnalyseFloorJoistHole(ref Codes, ref ErrorMessage))

@@ -35,12 +35,12 @@ namespace designIT_Mobile.Views.ProjectPages
         StackLayout stckCurrent;
         StackLayout mstckAction;
         Label lblCurrent;
-        chhButton btnNew;
-        designIT_Mobile.CustomControls.chhEntry mTxtFileName;
+        calsavikButton btnNew;
+        designIT_Mobile.CustomControls.calsavikEntry mTxtFileName;
 
-        designIT_Mobile.CustomControls.chhButton mBtnOpenSaveProject;
-        designIT_Mobile.CustomControls.chhButton mBtnPickAFile;
-        chhCS_Job TheProject;
+        designIT_Mobile.CustomControls.calsavikButton mBtnOpenSaveProject;
+        designIT_Mobile.CustomControls.calsavikButton mBtnPickAFile;
+        calsavikCS_Job TheProject;
         eManageContext mManageContext;
 
         designIT_Mobile.Models.FileData mFileData;
@@ -52,7 +52,7 @@ namespace designIT_Mobile.Views.ProjectPages
             ShowLogo = true;
             ShowProject = true;
             Title = "Manage Projects";
-            btnNew = new chhButton();
+            btnNew = new calsavikButton();
             btnNew.Text = "Create a new Project";
             btnNew.Clicked += new EventHandler(btnNewClicked);
 
@@ -74,7 +74,7 @@ namespace designIT_Mobile.Views.ProjectPages
                                  null
                                 );
             //'pick a file
-            mBtnPickAFile = new chhButton();
+            mBtnPickAFile = new calsavikButton();
             mBtnPickAFile.Margin = new Thickness(5);
             mBtnPickAFile.Text = "File explorer";
             mBtnPickAFile.HorizontalOptions = LayoutOptions.FillAndExpand;
@@ -94,10 +94,10 @@ namespace designIT_Mobile.Views.ProjectPages
 
             //'Actions section
             mstckAction = new StackLayout() { HeightRequest = 110, HorizontalOptions = LayoutOptions.FillAndExpand };
-            mLblFileName = new chhLabel() { TextColor = Color.SlateGray };
+            mLblFileName = new calsavikLabel() { TextColor = Color.SlateGray };
             mstckAction.Children.Add(mLblFileName);
 
-            mTxtFileName = new chhEntry() { HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = Color.LightGray };
+            mTxtFileName = new calsavikEntry() { HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = Color.LightGray };
             mTxtFileName.TextChanged += new EventHandler<TextChangedEventArgs>(MTxtFileName_TextChanged);
             mstckAction.Children.Add(mTxtFileName);
 
@@ -106,7 +106,7 @@ namespace designIT_Mobile.Views.ProjectPages
             pGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
             pGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
 
-            mBtnOpenSaveProject = new chhButton();
+            mBtnOpenSaveProject = new calsavikButton();
             if (managecontext == eManageContext.open)
             {
                 mBtnOpenSaveProject.Text = "Open";
@@ -558,14 +558,14 @@ namespace designIT_Mobile.Views.ProjectPages
         {
             try
             {
-                chhCS_Job finishedworking = null;
+                calsavikCS_Job finishedworking = null;
                 var ok = true;
 
 
                 var settings = new Newtonsoft.Json.JsonSerializerSettings();
-                settings.Converters = new Newtonsoft.Json.JsonConverter[] { new solsaFen.chhCS_ResultsConverter(),
-                                                                            new chhCS_WebConverter() };
-                finishedworking = Newtonsoft.Json.JsonConvert.DeserializeObject<chhCS_Job>(mFileData.JsonString, settings);
+                settings.Converters = new Newtonsoft.Json.JsonConverter[] { new solsaFen.calsavikCS_ResultsConverter(),
+                                                                            new calsavikCS_WebConverter() };
+                finishedworking = Newtonsoft.Json.JsonConvert.DeserializeObject<calsavikCS_Job>(mFileData.JsonString, settings);
 
                 //'Check the JSON file is the same country as the current environment
                 if (Globals.CURRENT_ENVIRONMENT_SETTINGS.CountryEnum != finishedworking.ProjectCountry)

@@ -13,9 +13,9 @@ namespace designIT_Mobile.Views.ProjectPages
 {
     public partial class MemberViewPage : BaseContentPage
     {
-        chhCS_MemberBase mMember;
+        calsavikCS_MemberBase mMember;
 
-        public MemberViewPage(chhCS_MemberBase inMember, designITNavigationPage.eBackButtonStyle backbuttonstyle) : base(backbuttonstyle)
+        public MemberViewPage(calsavikCS_MemberBase inMember, designITNavigationPage.eBackButtonStyle backbuttonstyle) : base(backbuttonstyle)
         {
             ShowMenu = true;
             mMember = inMember;
@@ -37,7 +37,7 @@ namespace designIT_Mobile.Views.ProjectPages
 
             string report =Globals.CreateHtmlFromReportElements(mMember.GenerateMemberOnlyDesignCert(memberposition,
                                                                                                      Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultSnowClass,
-                                                                                                     chhEnumSystem.System_SI),
+                                                                                                     calsavikEnumSystem.designIT),
                                                                  (int)width);
 
             viewMember.Source = new HtmlWebViewSource { Html = report };

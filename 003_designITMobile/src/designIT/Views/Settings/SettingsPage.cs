@@ -150,7 +150,7 @@ namespace designIT_Mobile.Views.Settings
 
 		private async void SaveSettings()
 		{
-		    if (mNewSettings.CountryEnum == calsavikEnumCountry.UK && mNewSettings.DefaultRegion == null)
+		    if (mNewSettings.CountryEnum == calsavikEnumCountry.Australia && mNewSettings.DefaultRegion == null)
 		    {
 		        Globals.MessageBox("Please enter the default Region", "");
             }

@@ -55,7 +55,7 @@ namespace designIT_Mobile.Views.ProjectPages {
         public event EventHandler DoRefreshFileList;
         public event EventHandler ProjectClosed;
 
-        public ProjectPage(chhCS_Job inProject, ProjectMode inMode, designITNavigationPage.eBackButtonStyle backbuttonstyle) : base(backbuttonstyle) {
+        public ProjectPage(calsavikCS_Job inProject, ProjectMode inMode, designITNavigationPage.eBackButtonStyle backbuttonstyle) : base(backbuttonstyle) {
             try {
                 ShowMenu = true;
                 ShowLogo = true;
@@ -91,7 +91,7 @@ namespace designIT_Mobile.Views.ProjectPages {
 
 
                 mbtnSaveProject = new Button {
-                    Style = Application.Current.Resources["chhButton"] as Style,
+                    Style = Application.Current.Resources["calsavikButton"] as Style,
                     HeightRequest = 50
                 };
                 if (string.IsNullOrWhiteSpace(Globals.CurrentJobElement.FileName)){
@@ -101,10 +101,10 @@ namespace designIT_Mobile.Views.ProjectPages {
                 }
                 mbtnSaveProject.Clicked += MbtnSaveProject_Clicked;
 
-                mbtnEmailProject = new Button { Text = "Email", Style = Application.Current.Resources["chhButton"] as Style, HeightRequest = 50 };
+                mbtnEmailProject = new Button { Text = "Email", Style = Application.Current.Resources["calsavikButton"] as Style, HeightRequest = 50 };
                 mbtnEmailProject.Clicked += MbtnEmailProject_Clicked;
 
-                mbtnCloseProject = new Button { Text = Constants.Close_Project, Style = Application.Current.Resources["chhButton"] as Style, HeightRequest = 50 };
+                mbtnCloseProject = new Button { Text = Constants.Close_Project, Style = Application.Current.Resources["calsavikButton"] as Style, HeightRequest = 50 };
                 mbtnCloseProject.Clicked += MbtnCloseProject_Clicked;
 
                 btnctn.Children.Add(mbtnSaveProject, 0, 0);

@@ -58,8 +58,8 @@ namespace designIT_Mobile.Views.Settings
             grdButtons.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
 
             relLayout.Children.Add(grdButtons, Constraint.Constant(0), Constraint.RelativeToParent((parent) => parent.Height - 60), Constraint.RelativeToParent((parent) => parent.Width), Constraint.Constant(60));
-            mbtnAccept = new Button() { Text = "Accept", WidthRequest = 150, Style = (Style)Application.Current.Resources["chhButton"] };
-            mbtnCancel = new Button() { Text = "Cancel", WidthRequest = 150, Style = (Style)Application.Current.Resources["chhButton"] };
+            mbtnAccept = new Button() { Text = "Accept", WidthRequest = 150, Style = (Style)Application.Current.Resources["calsavikButton"] };
+            mbtnCancel = new Button() { Text = "Cancel", WidthRequest = 150, Style = (Style)Application.Current.Resources["calsavikButton"] };
             mbtnAccept.Clicked += MbtnAccept_Clicked;
             mbtnCancel.Clicked += MbtnCancel_Clicked;
             grdButtons.Children.Add(mbtnCancel, 0, 0);

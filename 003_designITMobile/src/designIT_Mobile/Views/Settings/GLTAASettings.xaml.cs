@@ -80,14 +80,14 @@ namespace designIT_Mobile.Views.Settings
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
-            Button btnClose = new Button() { Text = "Close", WidthRequest = 150, Style = (Style)Application.Current.Resources["chhButton"] };
+            Button btnClose = new Button() { Text = "Close", WidthRequest = 150, Style = (Style)Application.Current.Resources["calsavikButton"] };
             btnClose.Clicked += BtnClose_Clicked;
             stkBottom.Children.Add(btnClose);
-            Button btnAccept = new Button() { Text = "Accept", WidthRequest = 150, Style = (Style)Application.Current.Resources["chhButton"] };
+            Button btnAccept = new Button() { Text = "Accept", WidthRequest = 150, Style = (Style)Application.Current.Resources["calsavikButton"] };
             btnAccept.Clicked += btnAccept_Clicked;
             stkBottom.Children.Add(btnAccept);
 
-            if (mSettings.DefaultGLTAAServiceabilityCriteria == chhEnum_GLTAAServiceabilityCriteria.DesignTo_AS1170)
+            if (mSettings.DefaultGLTAAServiceabilityCriteria == calsavikEnum_GLTAAServiceabilityCriteria.AS1720)
             {
                 brgCriteria.rads[0].Checked = true;
                 brgServiceClass.rads[0].Checked = true;
@@ -99,7 +99,7 @@ namespace designIT_Mobile.Views.Settings
                 brgServiceClass.IsVisible = true;
 
                 brgCriteria.rads[1].Checked = true;
-                if (mSettings.DefaultGLTAAServiceClass == chhEnum_GLTAAServiceClass.ServiceClass12)
+                if (mSettings.DefaultGLTAAServiceClass == calsavikEnum_GLTAAServiceClass.ServiceClass12)
                 {
                     brgServiceClass.rads[0].Checked = true;
                 }
@@ -120,18 +120,18 @@ namespace designIT_Mobile.Views.Settings
         {
             if (brgCriteria.rads[0].Checked)
             {
-                mSettings.DefaultGLTAAServiceabilityCriteria = chhEnum_GLTAAServiceabilityCriteria.DesignTo_AS1170;
+                mSettings.DefaultGLTAAServiceabilityCriteria = calsavikEnum_GLTAAServiceabilityCriteria.AS1720;
             }
             else
             {
-                mSettings.DefaultGLTAAServiceabilityCriteria = chhEnum_GLTAAServiceabilityCriteria.DesignTo_GLTAA;
+                mSettings.DefaultGLTAAServiceabilityCriteria = calsavikEnum_GLTAAServiceabilityCriteria.GLTAACriteria;
                 if (brgServiceClass.rads[0].Checked)
                 {
-                    mSettings.DefaultGLTAAServiceClass = chhEnum_GLTAAServiceClass.ServiceClass12;
+                    mSettings.DefaultGLTAAServiceClass = calsavikEnum_GLTAAServiceClass.ServiceClass12;
                 }
                 else
                 {
-                    mSettings.DefaultGLTAAServiceClass = chhEnum_GLTAAServiceClass.ServiceClass3;
+                    mSettings.DefaultGLTAAServiceClass = calsavikEnum_GLTAAServiceClass.ServiceClass3;
                 }
             }
 

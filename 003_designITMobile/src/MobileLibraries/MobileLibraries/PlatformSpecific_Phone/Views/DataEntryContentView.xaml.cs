@@ -5,7 +5,7 @@ using designIT_Mobile.Views.Settings;
 using Newtonsoft.Json;
 using solsaFen;
 using solsaFen.chhAnalysisResults;
-using solsaFen.chhLoads;
+using solsaFen.calsavikLoads;
 using galriTia;
 using solsaFen.Geometries;
 using solsaFen.Members;
@@ -28,10 +28,10 @@ namespace designIT_Mobile.Views
         private const int mInpHgt = 50;
         private const int mPadding = 5;
 
-        private chhSCR_InputField mLastInputFieldFocused;
+        private calsavikSCR_InputField mLastInputFieldFocused;
         private string mLastActionId;
-        public event EventHandler<EventArgs<chhCS_SimpleDesign>> SimpleCalcClicked;
-        public event EventHandler<EventArgs<chhCS_MemberCalculator>> ComplexCalcClicked;
+        public event EventHandler<EventArgs<calsavikCS_SimpleDesign>> SimpleCalcClicked;
+        public event EventHandler<EventArgs<calsavikCS_MemberCalculator>> ComplexCalcClicked;
         public event EventHandler<ImageClickedEventArgs> ImgBtnClicked;
         public event EventHandler MemberAdded;
         public event EventHandler<EventArgs<bool>> RedrawBeam;
@@ -93,7 +93,7 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private void CreateScreenInputs(string Caption, bool DrawBorder, CustomControls.chhRelativeLayout parentview, List<chhSCR_InputField> InputFields, int X1pos, int X2pos, bool ForCalculator, bool KeepCurrentValue, Image btnMinimise = null, int HdrLevel = 1)
+        private void CreateScreenInputs(string Caption, bool DrawBorder, CustomControls.chhRelativeLayout parentview, List<calsavikSCR_InputField> InputFields, int X1pos, int X2pos, bool ForCalculator, bool KeepCurrentValue, Image btnMinimise = null, int HdrLevel = 1)
         {
             try
             {
@@ -140,40 +140,40 @@ namespace designIT_Mobile.Views
 
                 double Wid = parentview.Width;
 
-                foreach (chhSCR_InputField Inp in InputFields)
+                foreach (calsavikSCR_InputField Inp in InputFields)
                 {
 
-                    if (Inp is chhSCR_InputFieldNumericTextBox)
+                    if (Inp is calsavikSCR_InputFieldNumericTextBox)
                     {
-                        PriorLayout = CreateNumericTextInput((chhSCR_InputFieldNumericTextBox)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
+                        PriorLayout = CreateNumericTextInput((calsavikSCR_InputFieldNumericTextBox)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
                     }
                     else if (Inp.ID == "LINE")
                     {
                         PriorLayout = CreateLine(Inp, parentview, PriorLayout);
                     }
-                    else if (Inp is chhSCR_InputFieldGroupBox)
+                    else if (Inp is calsavikSCR_InputFieldGroupBox)
                     {
-                        PriorLayout = CreateGroupInput((chhSCR_InputFieldGroupBox)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
+                        PriorLayout = CreateGroupInput((calsavikSCR_InputFieldGroupBox)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
                     }
-                    else if (Inp is chhSCR_InputFieldRadioButton)
+                    else if (Inp is calsavikSCR_InputFieldRadioButton)
                     {
-                        PriorLayout = CreateRadioButtonInput((chhSCR_InputFieldRadioButton)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
+                        PriorLayout = CreateRadioButtonInput((calsavikSCR_InputFieldRadioButton)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
                     }
-                    else if (Inp is chhSCR_InputFieldCheckBox)
+                    else if (Inp is calsavikSCR_InputFieldCheckBox)
                     {
-                        PriorLayout = CreateCheckboxInput((chhSCR_InputFieldCheckBox)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
+                        PriorLayout = CreateCheckboxInput((calsavikSCR_InputFieldCheckBox)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
                     }
-                    else if (Inp is chhSCR_InputFieldCombo)
+                    else if (Inp is calsavikSCR_InputFieldCombo)
                     {
-                        PriorLayout = CreateComboInput((chhSCR_InputFieldCombo)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
+                        PriorLayout = CreateComboInput((calsavikSCR_InputFieldCombo)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
                     }
-                    else if (Inp is chhSCR_InputFieldLabelAndCommand)
+                    else if (Inp is calsavikSCR_InputFieldLabelAndCommand)
                     {
-                        PriorLayout = CreateLabelAndCommand((chhSCR_InputFieldLabelAndCommand)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
+                        PriorLayout = CreateLabelAndCommand((calsavikSCR_InputFieldLabelAndCommand)Inp, parentview, PriorLayout, X1pos, X2pos, ForCalculator, KeepCurrentValue);
                     } 
-                    else if (Inp is chhSCR_InputFieldLabel)
+                    else if (Inp is calsavikSCR_InputFieldLabel)
                     {
-                        CreateLabel((chhSCR_InputFieldLabel)Inp, parentview, PriorLayout, X1pos, X2pos);
+                        CreateLabel((calsavikSCR_InputFieldLabel)Inp, parentview, PriorLayout, X1pos, X2pos);
                     }
                 }
             }
@@ -184,7 +184,7 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private CustomControls.chhRelativeLayout CreateLine(chhSCR_InputField inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout)
+        private CustomControls.chhRelativeLayout CreateLine(calsavikSCR_InputField inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout)
         {
             try
             {
@@ -214,7 +214,7 @@ namespace designIT_Mobile.Views
                 return null;
             }
         }
-        private CustomControls.chhRelativeLayout CreateColumnGroupInput(chhSCR_InputFieldGroupBox inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
+        private CustomControls.chhRelativeLayout CreateColumnGroupInput(calsavikSCR_InputFieldGroupBox inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
         {
             try
             {
@@ -256,7 +256,7 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private CustomControls.chhRelativeLayout CreateGroupInput(chhSCR_InputFieldGroupBox inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
+        private CustomControls.chhRelativeLayout CreateGroupInput(calsavikSCR_InputFieldGroupBox inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
         {
             try
             {
@@ -338,13 +338,13 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private CustomControls.chhRelativeLayout CreateLabel(chhSCR_InputFieldLabel inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos)
+        private CustomControls.chhRelativeLayout CreateLabel(calsavikSCR_InputFieldLabel inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos)
         {
             try
             {
                 var tview = AddRelativeLayout(parentview, PriorLayout, inp);
 
-                var lbl = new CustomControls.chhLabel(inp);
+                var lbl = new CustomControls.calsavikLabel(inp);
                 lbl.Text = inp.Caption;
                 inp.ControlResourceId.Add(lbl.Name);
                 inp.ContainerResourceId = tview.Name;
@@ -369,7 +369,7 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private CustomControls.chhRelativeLayout CreateLabelAndCommand(chhSCR_InputFieldLabelAndCommand inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
+        private CustomControls.chhRelativeLayout CreateLabelAndCommand(calsavikSCR_InputFieldLabelAndCommand inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
         {
             try
             {
@@ -377,7 +377,7 @@ namespace designIT_Mobile.Views
 
                 var btn = new CustomControls.chhLabelButton(inp);
 
-                btn.Style = (Style)Xamarin.Forms.Application.Current.Resources["chhButton"];
+                btn.Style = (Style)Xamarin.Forms.Application.Current.Resources["calsavikButton"];
                 
 
                 btn.Text = inp.ButtonText;
@@ -414,7 +414,7 @@ namespace designIT_Mobile.Views
             try
             {
                 chhLabelButton btn = (chhLabelButton)sender;
-                switch (((chhSCR_InputFieldLabelAndCommand)(chhSCR_InputField)btn.chhInputFld).ID)
+                switch (((calsavikSCR_InputFieldLabelAndCommand)(calsavikSCR_InputField)btn.calsavikInputFld).ID)
                 {
                     case "SPANS_AND_SUPPORTS_CMD":
                         if (Device.Idiom == TargetIdiom.Phone)
@@ -469,7 +469,7 @@ namespace designIT_Mobile.Views
             {
                 bool btnCalc = false;
 
-                chhSCR_InputFieldLabelAndCommand inpcmd = (chhSCR_InputFieldLabelAndCommand)FindInputFieldByInputFieldName("CALC_DEADLOAD_CMD").InpFld;
+                calsavikSCR_InputFieldLabelAndCommand inpcmd = (calsavikSCR_InputFieldLabelAndCommand)FindInputFieldByInputFieldName("CALC_DEADLOAD_CMD").InpFld;
                 inpcmd.Caption = "Floor Dead Loads applied";
                 PostProcessScreenEvents(ref btnCalc);
                 RedrawBeam?.Invoke(this, true);
@@ -486,7 +486,7 @@ namespace designIT_Mobile.Views
             {
                 bool btnCalc = false;
 
-                chhSCR_InputFieldLabelAndCommand inpcmd = (chhSCR_InputFieldLabelAndCommand)FindInputFieldByInputFieldName("CALC_LIVELOAD_CMD").InpFld;
+                calsavikSCR_InputFieldLabelAndCommand inpcmd = (calsavikSCR_InputFieldLabelAndCommand)FindInputFieldByInputFieldName("CALC_LIVELOAD_CMD").InpFld;
                 inpcmd.Caption = "Floor Live Loads applied";
                 PostProcessScreenEvents(ref btnCalc);
                 RedrawBeam?.Invoke(this, true);
@@ -505,9 +505,9 @@ namespace designIT_Mobile.Views
                 if (SSuiitem != null)
                 {
                     mSpanImg = args.SpanSupportImage;
-                    switch ((chhEnumScreenNames)ViewModel.ScreenObj.ScreenID)
+                    switch ((calsavikEnumScreenNames)ViewModel.ScreenObj.ScreenID)
                     {
-                        case chhEnumScreenNames.SIMPLE_DECK4:
+                        case calsavikEnumScreenNames.SIMPLE_DECK4:
                             UpdateSpansSuppColl_Simple(SSuiitem);
                             break;
                         default:
@@ -537,9 +537,9 @@ namespace designIT_Mobile.Views
                 InpFldXrefItem SSuiXi = FindInputFieldByInputFieldName("SPANS_AND_SUPPORTS_CMD");
                 InpFldXrefItem DLuiXi = FindInputFieldByInputFieldName("CALC_DEADLOAD_CMD");
                 InpFldXrefItem LLuiXi = FindInputFieldByInputFieldName("CALC_LIVELOAD_CMD");
-                chhSCR_InputFieldLabelAndCommand SSpsui = (chhSCR_InputFieldLabelAndCommand)SSuiXi.InpFld;
-                chhSCR_InputFieldLabelAndCommand DLpsui = (chhSCR_InputFieldLabelAndCommand)DLuiXi.InpFld;
-                chhSCR_InputFieldLabelAndCommand LLpsui = (chhSCR_InputFieldLabelAndCommand)LLuiXi.InpFld;
+                calsavikSCR_InputFieldLabelAndCommand SSpsui = (calsavikSCR_InputFieldLabelAndCommand)SSuiXi.InpFld;
+                calsavikSCR_InputFieldLabelAndCommand DLpsui = (calsavikSCR_InputFieldLabelAndCommand)DLuiXi.InpFld;
+                calsavikSCR_InputFieldLabelAndCommand LLpsui = (calsavikSCR_InputFieldLabelAndCommand)LLuiXi.InpFld;
                 bool BtnCalcEnabled = false;
                 if (ViewModel.SpanSuppColl.IsValidFordrawing)
                 {
@@ -555,10 +555,10 @@ namespace designIT_Mobile.Views
                     {
                         if (ViewModel.AllLoads == null)
                         {
-                            ViewModel.AllLoads = new chhAllLoads();
+                            ViewModel.AllLoads = new calsavikAllLoads();
                         }
-                        ViewModel.AllLoads.DeadLoadUDLColl = new List<chhDeadLoadUDL>();
-                        ViewModel.AllLoads.DeadLoadUDLColl.Add(new chhDeadLoadUDL(new chhCS_Position(0, ViewModel.SpanSuppColl.TotalLengthSpansAndSupports), 40));
+                        ViewModel.AllLoads.DeadLoadUDLColl = new List<calsavikDeadLoadUDL>();
+                        ViewModel.AllLoads.DeadLoadUDLColl.Add(new calsavikDeadLoadUDL(new calsavikCS_Position(0, ViewModel.SpanSuppColl.TotalLengthSpansAndSupports), 40));
                         DLpsui.Caption = "Default Floor Dead Loads applied";
                         DLuiXi.InpFld.Value = "true";
                     }
@@ -567,24 +567,24 @@ namespace designIT_Mobile.Views
                     {
                         if (ViewModel.AllLoads == null)
                         {
-                            ViewModel.AllLoads = new chhAllLoads();
+                            ViewModel.AllLoads = new calsavikAllLoads();
                         }
 
-                        ViewModel.AllLoads.LiveLoadUDLColl = new List<chhLiveLoadUDL>();
-                        chhCS_LiveLoad LL;
+                        ViewModel.AllLoads.LiveLoadUDLColl = new List<calsavikLiveLoadUDL>();
+                        calsavikCS_LiveLoad LL;
                         if (ViewModel.SpanSuppColl.CantileverALength > 0)
                         {
                             LL = Globals.CurrentJobElement.CurrentAnalysis.LiveLoadCollection[1];
-                            ViewModel.AllLoads.LiveLoadUDLColl.Add(new chhLiveLoadUDL(new chhCS_Position(0, ViewModel.SpanSuppColl.CantileverALength), LL));
+                            ViewModel.AllLoads.LiveLoadUDLColl.Add(new calsavikLiveLoadUDL(new calsavikCS_Position(0, ViewModel.SpanSuppColl.CantileverALength), LL));
                         }
 
                         LL = Globals.CurrentJobElement.CurrentAnalysis.LiveLoadCollection[0];
-                        ViewModel.AllLoads.LiveLoadUDLColl.Add(new chhLiveLoadUDL(new chhCS_Position(ViewModel.SpanSuppColl.CantileverALength, ViewModel.SpanSuppColl.TotalLengthSpansAndSupportsNoOH), LL));
+                        ViewModel.AllLoads.LiveLoadUDLColl.Add(new calsavikLiveLoadUDL(new calsavikCS_Position(ViewModel.SpanSuppColl.CantileverALength, ViewModel.SpanSuppColl.TotalLengthSpansAndSupportsNoOH), LL));
 
                         if (ViewModel.SpanSuppColl.CantileverBLength > 0)
                         {
                             LL = Globals.CurrentJobElement.CurrentAnalysis.LiveLoadCollection[1];
-                            ViewModel.AllLoads.LiveLoadUDLColl.Add(new chhLiveLoadUDL(new chhCS_Position(ViewModel.SpanSuppColl.CantileverALength + ViewModel.SpanSuppColl.TotalLengthSpansAndSupportsNoOH, ViewModel.SpanSuppColl.CantileverBLength), LL));
+                            ViewModel.AllLoads.LiveLoadUDLColl.Add(new calsavikLiveLoadUDL(new calsavikCS_Position(ViewModel.SpanSuppColl.CantileverALength + ViewModel.SpanSuppColl.TotalLengthSpansAndSupportsNoOH, ViewModel.SpanSuppColl.CantileverBLength), LL));
                         }
 
                         LLpsui.Caption = "Default Floor Live Loads applied";
@@ -627,15 +627,15 @@ namespace designIT_Mobile.Views
 
 
 
-                chhSCR_InputFieldLabel SSpsui = (chhSCR_InputFieldLabel)SSuiitem.InpFld;
+                calsavikSCR_InputFieldLabel SSpsui = (calsavikSCR_InputFieldLabel)SSuiitem.InpFld;
 
-                chhSCR_InputFieldLabel DLpsui = (chhSCR_InputFieldLabel)DLuiitem.InpFld;
-                chhSCR_InputFieldLabelAndCommand DLui2 = (chhSCR_InputFieldLabelAndCommand)DLuiitem.InpFld;
+                calsavikSCR_InputFieldLabel DLpsui = (calsavikSCR_InputFieldLabel)DLuiitem.InpFld;
+                calsavikSCR_InputFieldLabelAndCommand DLui2 = (calsavikSCR_InputFieldLabelAndCommand)DLuiitem.InpFld;
 
-                chhSCR_InputFieldLabel LLpsui = (chhSCR_InputFieldLabel)LLuiitem.InpFld;
-                chhSCR_InputFieldLabelAndCommand LLui2 = (chhSCR_InputFieldLabelAndCommand)LLuiitem.InpFld;
+                calsavikSCR_InputFieldLabel LLpsui = (calsavikSCR_InputFieldLabel)LLuiitem.InpFld;
+                calsavikSCR_InputFieldLabelAndCommand LLui2 = (calsavikSCR_InputFieldLabelAndCommand)LLuiitem.InpFld;
 
-                chhSCR_InputFieldLabelAndCommand PPui2 = (chhSCR_InputFieldLabelAndCommand)PPuiitem.InpFld;
+                calsavikSCR_InputFieldLabelAndCommand PPui2 = (calsavikSCR_InputFieldLabelAndCommand)PPuiitem.InpFld;
 
                 bool BtnCalcEnabled = false;
 
@@ -652,10 +652,10 @@ namespace designIT_Mobile.Views
                     {
                         if (ViewModel.AllLoads == null)
                         {
-                            ViewModel.AllLoads = new chhAllLoads();
+                            ViewModel.AllLoads = new calsavikAllLoads();
                         }
-                        ViewModel.AllLoads.DeadLoadUDLColl = new List<chhDeadLoadUDL>();
-                        ViewModel.AllLoads.DeadLoadUDLColl.Add(new chhDeadLoadUDL(new chhCS_Position(0, ViewModel.SpanSuppColl.TotalLengthSpansAndSupports), 40));
+                        ViewModel.AllLoads.DeadLoadUDLColl = new List<calsavikDeadLoadUDL>();
+                        ViewModel.AllLoads.DeadLoadUDLColl.Add(new calsavikDeadLoadUDL(new calsavikCS_Position(0, ViewModel.SpanSuppColl.TotalLengthSpansAndSupports), 40));
                         DLpsui.Caption = "Default Floor Dead Loads appllied";
                     }
 
@@ -663,11 +663,11 @@ namespace designIT_Mobile.Views
                     {
                         if (ViewModel.AllLoads == null)
                         {
-                            ViewModel.AllLoads = new chhAllLoads();
+                            ViewModel.AllLoads = new calsavikAllLoads();
                         }
-                        ViewModel.AllLoads.LiveLoadUDLColl = new List<chhLiveLoadUDL>();
-                        chhCS_LiveLoad LL = Globals.CurrentJobElement.CurrentAnalysis.LiveLoadCollection[0];
-                        ViewModel.AllLoads.LiveLoadUDLColl.Add(new chhLiveLoadUDL(new chhCS_Position(0, ViewModel.SpanSuppColl.TotalLengthSpansAndSupports), LL));
+                        ViewModel.AllLoads.LiveLoadUDLColl = new List<calsavikLiveLoadUDL>();
+                        calsavikCS_LiveLoad LL = Globals.CurrentJobElement.CurrentAnalysis.LiveLoadCollection[0];
+                        ViewModel.AllLoads.LiveLoadUDLColl.Add(new calsavikLiveLoadUDL(new calsavikCS_Position(0, ViewModel.SpanSuppColl.TotalLengthSpansAndSupports), LL));
                         LLpsui.Caption = "Default Floor Live Loads appllied";
                     }
                     ViewModel.RefreshObservableCollections();
@@ -696,13 +696,13 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private CustomControls.chhRelativeLayout CreateNumericTextInput(chhSCR_InputFieldNumericTextBox inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
+        private CustomControls.chhRelativeLayout CreateNumericTextInput(calsavikSCR_InputFieldNumericTextBox inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
         {
             try
             {
                 var tview = AddRelativeLayout(parentview, PriorLayout, inp);
 
-                chhEntry txt = new chhEntry(inp);
+                calsavikEntry txt = new calsavikEntry(inp);
                 txt.TextChanged += Txt_TextChanged;
                 txt.Focused += Txt_Focused;
                 txt.Unfocused += Txt_Unfocused;
@@ -748,13 +748,13 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private CustomControls.chhRelativeLayout CreateComboInput(chhSCR_InputFieldCombo inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
+        private CustomControls.chhRelativeLayout CreateComboInput(calsavikSCR_InputFieldCombo inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
         {
             try
             {
                 var tview = AddRelativeLayout(parentview, PriorLayout, inp);
 
-                chhPicker cmb = new chhPicker(inp);
+                calsavikPicker cmb = new calsavikPicker(inp);
                 cmb.Focused += Pckr_Focused;
                 cmb.Unfocused += Pckr_Unfocused;
                 cmb.SelectedIndexChanged += Pckr_SelectedIndexChanged;
@@ -827,7 +827,7 @@ namespace designIT_Mobile.Views
             }
         }
 
-        public void AddComboItems(chhPicker Pckr, string ValueEntered = null)
+        public void AddComboItems(calsavikPicker Pckr, string ValueEntered = null)
         {
             try
             {
@@ -835,9 +835,9 @@ namespace designIT_Mobile.Views
                 List<string> Captions = new List<string>();
                 if (ValueEntered != null)
                 {
-                    ((chhSCR_InputFieldMultiOption)(chhSCR_InputFieldCombo)Pckr.chhInputFld).AddCaptionAndValue(ValueEntered, ValueEntered);
+                    ((calsavikSCR_InputFieldMultiOption)(calsavikSCR_InputFieldCombo)Pckr.calsavikInputFld).AddCaptionAndValue(ValueEntered, ValueEntered);
                 }
-                var inpfld = (chhSCR_InputFieldCombo)Pckr.chhInputFld;
+                var inpfld = (calsavikSCR_InputFieldCombo)Pckr.calsavikInputFld;
 
                 foreach (string s in inpfld.GetSelectionCaptions())
                 {
@@ -862,7 +862,7 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private CustomControls.chhRelativeLayout CreateRadioButtonInput(chhSCR_InputFieldRadioButton inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
+        private CustomControls.chhRelativeLayout CreateRadioButtonInput(calsavikSCR_InputFieldRadioButton inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
         {
             try
             {
@@ -910,13 +910,13 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private CustomControls.chhRelativeLayout CreateCheckboxInput(chhSCR_InputFieldCheckBox inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
+        private CustomControls.chhRelativeLayout CreateCheckboxInput(calsavikSCR_InputFieldCheckBox inp, CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, int x1pos, int x2pos, bool ForCalculator, bool KeepCurrentValue)
         {
             try
             {
                 var tview = AddRelativeLayout(parentview, PriorLayout, inp);
 
-                CustomControls.chhCheckBox btn = new CustomControls.chhCheckBox(inp);
+                CustomControls.calsavikCheckBox btn = new CustomControls.calsavikCheckBox(inp);
                 btn.CheckedChanged += Chk_Toggled;
                 btn.Focused += Chk_Focused;
                 btn.Unfocused += Chk_Unfocused;
@@ -953,8 +953,8 @@ namespace designIT_Mobile.Views
             {
                 if (mInpFldsCreated)
                 {
-                    chhCheckBox chk = (chhCheckBox)sender;
-                    chhSCR_InputFieldCheckBox inp = (chhSCR_InputFieldCheckBox)chk.chhInputFld;
+                    calsavikCheckBox chk = (calsavikCheckBox)sender;
+                    calsavikSCR_InputFieldCheckBox inp = (calsavikSCR_InputFieldCheckBox)chk.calsavikInputFld;
                     inp.Value = chk.Checked.ToString();
                     ScreenStateChanged(inp);
                     ProcessFocusAction(inp, inp.FocusAction);
@@ -968,7 +968,7 @@ namespace designIT_Mobile.Views
 
         private void Txt_Unfocused(object sender, FocusEventArgs e)
         {
-            chhEntry txt = (chhEntry)sender;
+            calsavikEntry txt = (calsavikEntry)sender;
             ToggleImageContextButton(txt.Name, false);
         }
 
@@ -976,7 +976,7 @@ namespace designIT_Mobile.Views
         {
             if (mInpFldsCreated)
             {
-                chhEntry txt = (chhEntry)sender;
+                calsavikEntry txt = (calsavikEntry)sender;
                 ToggleImageContextButton(txt.Name, true);
             }
 
@@ -999,8 +999,8 @@ namespace designIT_Mobile.Views
             {
                 if (mInpFldsCreated)
                 {
-                    chhEntry txt = (chhEntry)sender;
-                    chhSCR_InputFieldNumericTextBox inp = (chhSCR_InputFieldNumericTextBox)txt.chhInputFld;
+                    calsavikEntry txt = (calsavikEntry)sender;
+                    calsavikSCR_InputFieldNumericTextBox inp = (calsavikSCR_InputFieldNumericTextBox)txt.calsavikInputFld;
                     inp.Value = txt.Text;
                     ValidateEntry(txt.Name, inp);
 
@@ -1021,10 +1021,10 @@ namespace designIT_Mobile.Views
             {
                 if (mInpFldsCreated)
                 {
-                    chhPicker cmb = (chhPicker)sender;
+                    calsavikPicker cmb = (calsavikPicker)sender;
                     if (cmb.SelectedItem != null)
                     {
-                        chhSCR_InputFieldCombo inp = (chhSCR_InputFieldCombo)cmb.chhInputFld;
+                        calsavikSCR_InputFieldCombo inp = (calsavikSCR_InputFieldCombo)cmb.calsavikInputFld;
 
                         if ((cmb.SelectedItem).ToString() == Constants.EnterAValue)
                         {
@@ -1071,7 +1071,7 @@ namespace designIT_Mobile.Views
             {
                 if (mInpFldsCreated)
                 {
-                    chhPicker cmb = (chhPicker)sender;
+                    calsavikPicker cmb = (calsavikPicker)sender;
                     ToggleImageContextButton(cmb.Name, false);
                 }
             }
@@ -1087,7 +1087,7 @@ namespace designIT_Mobile.Views
             {
                 if (mInpFldsCreated)
                 {
-                    chhPicker cmb = (chhPicker)sender;
+                    calsavikPicker cmb = (calsavikPicker)sender;
                     ToggleImageContextButton(cmb.Name, true);
                 }
             }
@@ -1102,8 +1102,8 @@ namespace designIT_Mobile.Views
             if (mInpFldsCreated)
             {
                 chhListView lv = (chhListView)sender;
-                var inp = lv.chhInputFld;
-                ((chhSCR_InputFieldMultiOption)inp).OptionChanged((lv.SelectedItem).ToString());
+                var inp = lv.calsavikInputFld;
+                ((calsavikSCR_InputFieldMultiOption)inp).OptionChanged((lv.SelectedItem).ToString());
 
                 ScreenStateChanged(inp);
             }
@@ -1116,9 +1116,9 @@ namespace designIT_Mobile.Views
                 CustomControls.CustomRadioButton rb = (CustomControls.CustomRadioButton)sender;
                 BindableRadioGroup theGrp = (BindableRadioGroup)rb.Parent.Parent;
 
-                var inp = theGrp.chhInputFld;
-                string[] capts = ((chhSCR_InputFieldMultiOption)inp).GetSelectionCaptions();
-                ((chhSCR_InputFieldMultiOption)inp).OptionChanged(capts[rb.Id]);
+                var inp = theGrp.calsavikInputFld;
+                string[] capts = ((calsavikSCR_InputFieldMultiOption)inp).GetSelectionCaptions();
+                ((calsavikSCR_InputFieldMultiOption)inp).OptionChanged(capts[rb.Id]);
 
                 ScreenStateChanged(inp);
 
@@ -1129,7 +1129,7 @@ namespace designIT_Mobile.Views
 
         private void OnCalcClicked(object Sender, EventArgs args)
         {
-            if ((chhEnumScreenNames)ViewModel.ScreenObj.ScreenID == chhEnumScreenNames.SIMPLE_DECK4)
+            if ((calsavikEnumScreenNames)ViewModel.ScreenObj.ScreenID == calsavikEnumScreenNames.SIMPLE_DECK4)
             {
                 PerformComplexCalculate();
             }
@@ -1138,7 +1138,7 @@ namespace designIT_Mobile.Views
                 if (SimpleCalcClicked != null)
                 {
 
-                    chhCS_SimpleDesign sd = PerformSimpleCalculate();
+                    calsavikCS_SimpleDesign sd = PerformSimpleCalculate();
                     if (sd != null)
                     {
                         SimpleCalcClicked.Invoke(this, sd);
@@ -1158,7 +1158,7 @@ namespace designIT_Mobile.Views
         {
             Dictionary<string, string> vals = new Dictionary<string, string>();
 
-            foreach (chhSCR_InputField inp in ViewModel.ScreenObj.InputFieldsRecursive)
+            foreach (calsavikSCR_InputField inp in ViewModel.ScreenObj.InputFieldsRecursive)
             {
                 if (!vals.ContainsKey(inp.ID))
                 {
@@ -1191,7 +1191,7 @@ namespace designIT_Mobile.Views
         {
             try
             {
-                foreach (chhSCR_InputField inp in ViewModel.ScreenObj.InputFields)
+                foreach (calsavikSCR_InputField inp in ViewModel.ScreenObj.InputFields)
                 {
 
                     bool btnCalc = true;
@@ -1207,7 +1207,7 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private void ScreenStateChanged(chhSCR_InputField inp)
+        private void ScreenStateChanged(calsavikSCR_InputField inp)
         {
             try
             {
@@ -1218,7 +1218,7 @@ namespace designIT_Mobile.Views
                 btnCalc.IsEnabled = btnCalcEnabled;
                 this.ForceLayout();
             }
-            catch (chhSCR_Exception ex)
+            catch (calsavikSCR_Exception ex)
             {
                 Globals.MessageBox(ex.Message, "Note");
             }
@@ -1231,7 +1231,7 @@ namespace designIT_Mobile.Views
 
 
 
-        private void ValidateEntry(string FieldName, chhSCR_InputFieldNumericTextBox inp)
+        private void ValidateEntry(string FieldName, calsavikSCR_InputFieldNumericTextBox inp)
         {
             try
             {
@@ -1284,7 +1284,7 @@ namespace designIT_Mobile.Views
         {
             try
             {
-                foreach (chhSCR_InputField inp in ViewModel.ScreenObj.InputFields)
+                foreach (calsavikSCR_InputField inp in ViewModel.ScreenObj.InputFields)
                 {
                     PostProcessScreenEventsRecursive(inp, ref btnCalcEnabled);
                 }
@@ -1307,14 +1307,14 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private void PostProcessScreenEventsRecursive(chhSCR_InputField inp, ref bool btnCalcEnabled)
+        private void PostProcessScreenEventsRecursive(calsavikSCR_InputField inp, ref bool btnCalcEnabled)
         {
             try
             {
                 RelativeLayout tv = null;
                 if (inp.HasChildInputs & inp.Active)
                 {
-                    foreach (chhSCR_InputField child in inp.ChildInputFields)
+                    foreach (calsavikSCR_InputField child in inp.ChildInputFields)
                     {
                         PostProcessScreenEventsRecursive(child, ref btnCalcEnabled);
                     }
@@ -1358,9 +1358,9 @@ namespace designIT_Mobile.Views
                     InpFldXrefItem aa = FindInputFieldByInputFieldName(inp.ID);
                     if (aa != null)
                     {
-                        if (aa.ViewFld is chhLabel)
+                        if (aa.ViewFld is calsavikLabel)
                         {
-                            chhLabel LbU = (chhLabel)aa.ViewFld;
+                            calsavikLabel LbU = (calsavikLabel)aa.ViewFld;
                             LbU.Text = inp.Caption;
                         }
                     }
@@ -1369,25 +1369,25 @@ namespace designIT_Mobile.Views
                 if (inp.RefreshUIValue)
                 {
                     inp.RefreshUIValue = false;
-                    if (inp is chhSCR_InputFieldCombo)
+                    if (inp is calsavikSCR_InputFieldCombo)
                     {
-                        RefreshCombo((chhSCR_InputFieldCombo)inp);
+                        RefreshCombo((calsavikSCR_InputFieldCombo)inp);
                     }
-                    else if (inp is chhSCR_InputFieldNumericTextBox)
+                    else if (inp is calsavikSCR_InputFieldNumericTextBox)
                     {
-                        RefreshNumericTextbox((chhSCR_InputFieldNumericTextBox)inp);
+                        RefreshNumericTextbox((calsavikSCR_InputFieldNumericTextBox)inp);
                     }
-                    else if (inp is chhSCR_InputFieldCheckBox)
+                    else if (inp is calsavikSCR_InputFieldCheckBox)
                     {
-                        RefreshCheckBox((chhSCR_InputFieldCheckBox)inp);
+                        RefreshCheckBox((calsavikSCR_InputFieldCheckBox)inp);
                     }
-                    else if (inp is chhSCR_InputFieldRadioButton)
+                    else if (inp is calsavikSCR_InputFieldRadioButton)
                     {
-                        RefreshRadioButton((chhSCR_InputFieldRadioButton)inp);
+                        RefreshRadioButton((calsavikSCR_InputFieldRadioButton)inp);
                     }
-                    else if (inp is chhSCR_InputFieldLabelAndCommand)
+                    else if (inp is calsavikSCR_InputFieldLabelAndCommand)
                     {
-                        RefreshCommandLabel((chhSCR_InputFieldLabelAndCommand)inp);
+                        RefreshCommandLabel((calsavikSCR_InputFieldLabelAndCommand)inp);
                     }
                 }
 
@@ -1410,7 +1410,7 @@ namespace designIT_Mobile.Views
         }
 
 
-        private void RefreshCommandLabel(chhSCR_InputFieldLabelAndCommand inpcmd)
+        private void RefreshCommandLabel(calsavikSCR_InputFieldLabelAndCommand inpcmd)
         {
             try
             {
@@ -1426,16 +1426,16 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private void RefreshNumericTextbox(chhSCR_InputFieldNumericTextBox inptxt)
+        private void RefreshNumericTextbox(calsavikSCR_InputFieldNumericTextBox inptxt)
         {
             try
             {
                 InpFldXrefItem entxtUIitem = FindInputFieldByInputFieldName(inptxt.ID);
                 if (entxtUIitem != null)
                 {
-                    if (entxtUIitem.ViewFld is chhEntry)
+                    if (entxtUIitem.ViewFld is calsavikEntry)
                     {
-                        ((chhEntry)(entxtUIitem.ViewFld)).Text = inptxt.Value;
+                        ((calsavikEntry)(entxtUIitem.ViewFld)).Text = inptxt.Value;
                     }
                 }
             }
@@ -1445,7 +1445,7 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private void RefreshRadioButton(chhSCR_InputFieldRadioButton inpchk)
+        private void RefreshRadioButton(calsavikSCR_InputFieldRadioButton inpchk)
         {
             try
             {
@@ -1477,16 +1477,16 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private void RefreshCheckBox(chhSCR_InputFieldCheckBox inpchk)
+        private void RefreshCheckBox(calsavikSCR_InputFieldCheckBox inpchk)
         {
             try
             {
                 InpFldXrefItem chkUIitem = FindInputFieldByInputFieldName(inpchk.ID);
                 if (chkUIitem != null)
                 {
-                    if (chkUIitem.ViewFld is chhCheckBox)
+                    if (chkUIitem.ViewFld is calsavikCheckBox)
                     {
-                        chhCheckBox chk = (chhCheckBox)chkUIitem.ViewFld;
+                        calsavikCheckBox chk = (calsavikCheckBox)chkUIitem.ViewFld;
                         chk.Checked = (inpchk.Value.ToLower() == "true");
                     }
                 }
@@ -1501,7 +1501,7 @@ namespace designIT_Mobile.Views
 
 
 
-        private void RefreshCombo(chhSCR_InputFieldCombo inpcmb)
+        private void RefreshCombo(calsavikSCR_InputFieldCombo inpcmb)
         {
             try
             {
@@ -1515,7 +1515,7 @@ namespace designIT_Mobile.Views
                 InpFldXrefItem cbUIitem = FindInputFieldByInputFieldName(inpcmb.ID);
                 if (cbUIitem != null)
                 {
-                    if (cbUIitem.ViewFld is chhPicker)
+                    if (cbUIitem.ViewFld is calsavikPicker)
                     {
                         string CapLbl = "";
 
@@ -1538,11 +1538,11 @@ namespace designIT_Mobile.Views
                             int SelIdx = ViewModel.ComboLists[inpcmb.ID].IndexOf(CapLbl);
                             if (SelIdx >= 0)
                             {
-                                ((chhPicker)cbUIitem.ViewFld).SelectedIndex = SelIdx;
+                                ((calsavikPicker)cbUIitem.ViewFld).SelectedIndex = SelIdx;
                             }
                             else
                             {
-                                ((chhPicker)cbUIitem.ViewFld).SelectedIndex = 0;
+                                ((calsavikPicker)cbUIitem.ViewFld).SelectedIndex = 0;
                             }
                         }
                     }
@@ -1554,10 +1554,10 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private void SetEnabled(RelativeLayout theview, chhSCR_InputField inp)
+        private void SetEnabled(RelativeLayout theview, calsavikSCR_InputField inp)
         {
             theview.IsEnabled = inp.Enabled;
-            if ((inp is chhSCR_InputFieldButton) | (inp is chhSCR_InputFieldLabelAndCommand) | (inp is chhSCR_InputFieldNumericTextBox) | (inp is chhSCR_InputFieldCombo))
+            if ((inp is calsavikSCR_InputFieldButton) | (inp is calsavikSCR_InputFieldLabelAndCommand) | (inp is calsavikSCR_InputFieldNumericTextBox) | (inp is calsavikSCR_InputFieldCombo))
             {
                 foreach (View view in theview.Children)
                 {
@@ -1565,23 +1565,23 @@ namespace designIT_Mobile.Views
                     {
                         ((chhLabelButton)view).IsEnabled = inp.Enabled;
                     }
-                    else if (view is chhEntry)
+                    else if (view is calsavikEntry)
                     {
-                        ((chhEntry)view).IsEnabled = inp.Enabled;
+                        ((calsavikEntry)view).IsEnabled = inp.Enabled;
                     }
-                    else if (view is chhPicker)
+                    else if (view is calsavikPicker)
                     {
-                        ((chhPicker)view).IsEnabled = inp.Enabled;
+                        ((calsavikPicker)view).IsEnabled = inp.Enabled;
                     }
                 }
             }
         }
 
-        private void ProcessFocusAction(chhSCR_InputField inp, string FocusActionId)
+        private void ProcessFocusAction(calsavikSCR_InputField inp, string FocusActionId)
         {
             try
             {
-                chhSCR_DisplayAction act = ProcessAction(FocusActionId, false, inp.IsCalculatorInputField);
+                calsavikSCR_DisplayAction act = ProcessAction(FocusActionId, false, inp.IsCalculatorInputField);
                 if (!inp.IsCalculatorInputField)
                 {
                     mLastInputFieldFocused = inp;
@@ -1602,14 +1602,14 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private chhSCR_DisplayAction ProcessAction(string ActionId, bool KeepBackButton = false, bool CalledByCalcInput = false)
+        private calsavikSCR_DisplayAction ProcessAction(string ActionId, bool KeepBackButton = false, bool CalledByCalcInput = false)
         {
             try
             {
                 mLastActionId = ActionId;
                 if (!string.IsNullOrWhiteSpace(ActionId))
                 {
-                    chhSCR_DisplayAction act = Globals.AllScreens.GetActionObject(ActionId);
+                    calsavikSCR_DisplayAction act = Globals.AllScreens.GetActionObject(ActionId);
                     int fileCount = act.FilePaths.Length;
                     return act;
                 }
@@ -1705,7 +1705,7 @@ namespace designIT_Mobile.Views
                             if (xref != null)
                             {
                                 var inpfld = xref.InpFld;
-                                chhSCR_DisplayAction act = Globals.AllScreens.GetActionObject(inpfld.FocusAction);
+                                calsavikSCR_DisplayAction act = Globals.AllScreens.GetActionObject(inpfld.FocusAction);
 
                                 ImgBtnClicked.Invoke(this, new ImageClickedEventArgs(inpfld, act, inpfld.Caption));
                             }
@@ -1717,18 +1717,18 @@ namespace designIT_Mobile.Views
         }
 
 
-        private chhLabel AddLabelToContainer(string Caption, chhRelativeLayout rl, chhSCR_InputField inp, int LabelLevel = 3, bool AddErrorLabel = true)
+        private calsavikLabel AddLabelToContainer(string Caption, chhRelativeLayout rl, calsavikSCR_InputField inp, int LabelLevel = 3, bool AddErrorLabel = true)
         {
             InpFldXrefItem UIItm = null;
             return AddLabelToContainer(Caption, rl, inp, ref UIItm, LabelLevel);
         }
 
-        private chhLabel AddLabelToContainer(string Caption, chhRelativeLayout rl, chhSCR_InputField inp, ref InpFldXrefItem UIItm, int LabelLevel = 3, bool AddErrorLabel = true)
+        private calsavikLabel AddLabelToContainer(string Caption, chhRelativeLayout rl, calsavikSCR_InputField inp, ref InpFldXrefItem UIItm, int LabelLevel = 3, bool AddErrorLabel = true)
         {
 
             try
             {
-                var lbl = new chhLabel(inp);
+                var lbl = new calsavikLabel(inp);
 
                 Constraint bvLbl1, bvLbl2;
 
@@ -1760,7 +1760,7 @@ namespace designIT_Mobile.Views
                         if (Device.Idiom == TargetIdiom.Phone & LabelLevel == 3 && inp.InputType != "GB")
                         {
 
-                            chhSCR_DisplayAction Act = Globals.AllScreens.GetActionObject(inp.FocusAction);
+                            calsavikSCR_DisplayAction Act = Globals.AllScreens.GetActionObject(inp.FocusAction);
                             if (Act != null)
                             {
                                 TapGestureRecognizer TapMessage = new TapGestureRecognizer();
@@ -1841,13 +1841,13 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private CustomControls.chhStackLayout AddStackLayout(CustomControls.chhStackLayout parentview, chhSCR_InputFieldNumericTextBox inp, StackOrientation thisorientation = StackOrientation.Horizontal)
+        private CustomControls.chhStackLayout AddStackLayout(CustomControls.chhStackLayout parentview, calsavikSCR_InputFieldNumericTextBox inp, StackOrientation thisorientation = StackOrientation.Horizontal)
         {
             var view = new CustomControls.chhStackLayout(inp);
             parentview.Children.Add(view);
             return view;
         }
-        private CustomControls.chhRelativeLayout AddRelativeLayout(CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, chhSCR_InputField inp)
+        private CustomControls.chhRelativeLayout AddRelativeLayout(CustomControls.chhRelativeLayout parentview, CustomControls.chhRelativeLayout PriorLayout, calsavikSCR_InputField inp)
         {
             try
             {
@@ -1878,9 +1878,9 @@ namespace designIT_Mobile.Views
             }
         }
 
-        private double GetInputWidth(chhSCR_InputField inp)
+        private double GetInputWidth(calsavikSCR_InputField inp)
         {
-            if (inp is chhSCR_InputFieldCheckBox)
+            if (inp is calsavikSCR_InputFieldCheckBox)
             {
                 return 35;
             }
@@ -1905,14 +1905,14 @@ namespace designIT_Mobile.Views
         }
 
 
-        public chhCS_SimpleDesign PerformSimpleCalculate()
+        public calsavikCS_SimpleDesign PerformSimpleCalculate()
         {
             try
             {
                 var engi = Globals.CurrentJobElement.CurrentAnalysis.CreateSimpleDesign(Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultWindClass, Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultSnowClass);
 
 
-                chhColl_CalcResults_AllSimple allres = null;
+                calsavikColl_CalcResults_AllSimple allres = null;
 
                 string s = CreateEngineeringInterfaceInputs();
 
@@ -1933,7 +1933,7 @@ namespace designIT_Mobile.Views
         {
             try
             {
-                chhCS_Settings SCen = new chhCS_Settings(Globals.CURRENT_ENVIRONMENT_SETTINGS.CountryEnum, Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultRegion);
+                calsavikCS_Settings SCen = new calsavikCS_Settings(Globals.CURRENT_ENVIRONMENT_SETTINGS.CountryEnum, Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultRegion);
                 SCen.K6HighTempFactor = 1;
                 SCen.GLTAAMode = false;
 
@@ -1947,7 +1947,7 @@ namespace designIT_Mobile.Views
                 bool ceilAttached = false;
                 bool.TryParse(FindInputFieldByInputFieldName("CEILING_ATTACHED_CHK").InpFld.Value, out ceilAttached);
 
-                chhCS_ScenarioDesign dit6sm = Globals.CurrentJobElement.CurrentAnalysis.CreateScenarioMember(
+                calsavikCS_ScenarioDesign dit6sm = Globals.CurrentJobElement.CurrentAnalysis.CreateScenarioMember(
                          ViewModel.SpanSuppColl.TotalLengthInSpansAndCantilevers,
                         ViewModel.ProductAndSection,
                         joist_spacing,
@@ -1975,7 +1975,7 @@ namespace designIT_Mobile.Views
             MemberAdded.Invoke(this, new EventArgs());
         }
 
-        private void PopulateOutput(chhColl_CalcResults_AllSimple Allresults)
+        private void PopulateOutput(calsavikColl_CalcResults_AllSimple Allresults)
         {
         }
 

@@ -11,19 +11,19 @@ namespace designIT_Mobile.Views.Calculators
 {
     public class CalcResultsPage : BaseContentPage
     {
-        private chhCS_ScenarioDesign mDesign;
+        private calsavikCS_ScenarioDesign mDesign;
         private ScreenViewModel      mViewModel;
         private Grid                 mgrdResults;
         private StackLayout          mStckButtons;
 
         private byte [] mSpanBytes;
 
-        private chhButton     btnAddMember;
+        private calsavikButton     btnAddMember;
         private TwoDImageView mSpanImg;
 
         public EventHandler MemberAdded;
 
-        public CalcResultsPage(ScreenViewModel ViewModel, chhCS_ScenarioDesign design, byte [] SpanImg) :
+        public CalcResultsPage(ScreenViewModel ViewModel, calsavikCS_ScenarioDesign design, byte [] SpanImg) :
                 base(designITNavigationPage.eBackButtonStyle.Back)
         {
             mSpanBytes = SpanImg;
@@ -100,7 +100,7 @@ namespace designIT_Mobile.Views.Calculators
                                    Padding           = 10
                            };
 
-            btnAddMember = new chhButton {HorizontalOptions = LayoutOptions.FillAndExpand};
+            btnAddMember = new calsavikButton {HorizontalOptions = LayoutOptions.FillAndExpand};
 
             if (Globals.CurrentJobElement.CurrentJob1 != null)
                 btnAddMember.Text = Constants.Add_Member_CurrentProject;
@@ -110,7 +110,7 @@ namespace designIT_Mobile.Views.Calculators
             btnAddMember.Clicked += BtnAddMember_Clicked;
             mStckButtons.Children.Add(btnAddMember);
 
-            var btnHoles = new chhButton {Text = "Include holes", HorizontalOptions = LayoutOptions.FillAndExpand};
+            var btnHoles = new calsavikButton {Text = "Include holes", HorizontalOptions = LayoutOptions.FillAndExpand};
             btnHoles.Clicked += BtnHoles_Clicked;
             mStckButtons.Children.Add(btnHoles);
 
@@ -122,13 +122,13 @@ namespace designIT_Mobile.Views.Calculators
         private async void BtnHoles_Clicked(object sender, EventArgs e)
         {
             mViewModel.ResetHoles();
-            if (mViewModel.ProductAndSection.Product.CrossSection == chhEnumCrossSection.Web)
+            if (mViewModel.ProductAndSection.Product.CrossSection == calsavikEnumCrossSection.iJoist)
             {
                 WebHolesPage WHolesPage = new WebHolesPage(mViewModel, mSpanBytes);
                 WHolesPage.MemberAdded += CpHoles_OnMemberAdded;
                 await Application.Current.MainPage.Navigation.PushAsync(WHolesPage);
             }
-            else if (mViewModel.ProductAndSection.Product.CrossSection == chhEnumCrossSection.Solid)
+            else if (mViewModel.ProductAndSection.Product.CrossSection == calsavikEnumCrossSection.Solid)
             {
                 var SHolesPage = new SolidHolePage(mViewModel);
                 SHolesPage.MemberAdded += CpHoles_OnMemberAdded;
@@ -272,7 +272,7 @@ namespace designIT_Mobile.Views.Calculators
                 mgrdResults.Children.Add(CreateRatioLabel(mDesign.Results.LowestRigidityRatio), 1, 3);
                 mgrdResults.Children.Add(CreateRatioLabel(mDesign.Results.LowestStrengthRatio), 2, 3);
 
-                var View1Button = new chhButton
+                var View1Button = new calsavikButton
                                   {
                                           Image             = (FileImageSource) "notemagnify.png",
                                           HorizontalOptions = LayoutOptions.Center
@@ -353,7 +353,7 @@ namespace designIT_Mobile.Views.Calculators
 
         private async void View_Clicked(object sender, EventArgs e)
         {
-            chhCS_MemberBase member = mViewModel.CreateMember(mSpanBytes, null);
+            calsavikCS_MemberBase member = mViewModel.CreateMember(mSpanBytes, null);
 
             var detailPage = new ResultDetailsPage(member);
 

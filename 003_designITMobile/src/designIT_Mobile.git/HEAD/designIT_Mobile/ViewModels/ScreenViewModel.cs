@@ -15,7 +15,7 @@ namespace designIT_Mobile.ViewModels
 {
     public class ScreenViewModel : ObservableObject
     {
-        galriTia.chhSCR_Screen mScreenObj;
+        galriTia.calsavikSCR_Screen mScreenObj;
         #region constants
         public const string CIRCULAR_HOLE = "Circular";
         public const string SQUARE_HOLE = "Square";
@@ -25,25 +25,25 @@ namespace designIT_Mobile.ViewModels
 
 
         #region public properties
-        public chhCS_ScenarioDesign dit6Member { get; set; }
+        public calsavikCS_ScenarioDesign dit6Member { get; set; }
         public DITMenuItem MenuItemSelected { get; set; }
-        public chhCS_Settings Settings { get; set; }
-        public chhCS_SpanSupportCollection SpanSuppColl { get; set; }
-        public chhCS_SpanSupportCollection TempSpanSuppColl { get; set; }
-        public chhCS_SpanSupportCollection AltSpanSuppColl { get; set; }
-        solsaFen.chhLoads.chhAllLoads TempLoads { get; set; }
-        public solsaFen.chhLoads.chhAllLoads AllLoads { get; set; }
-        public ObservableRangeCollection<solsaFen.chhLoads.chhDeadLoadUDL> DLItems { get; set; }
-        public ObservableRangeCollection<solsaFen.chhLoads.chhLiveLoadUDL> LLItems { get; set; }
+        public calsavikCS_Settings Settings { get; set; }
+        public calsavikCS_SpanSupportCollection SpanSuppColl { get; set; }
+        public calsavikCS_SpanSupportCollection TempSpanSuppColl { get; set; }
+        public calsavikCS_SpanSupportCollection AltSpanSuppColl { get; set; }
+        solsaFen.calsavikLoads.calsavikAllLoads TempLoads { get; set; }
+        public solsaFen.calsavikLoads.calsavikAllLoads AllLoads { get; set; }
+        public ObservableRangeCollection<solsaFen.calsavikLoads.calsavikDeadLoadUDL> DLItems { get; set; }
+        public ObservableRangeCollection<solsaFen.calsavikLoads.calsavikLiveLoadUDL> LLItems { get; set; }
         public ObservableRangeCollection<string> DeadLoadList { get; set; }
-        public ObservableRangeCollection<chhCS_LiveLoad> LiveLoadList { get; set; }
+        public ObservableRangeCollection<calsavikCS_LiveLoad> LiveLoadList { get; set; }
         public ObservableRangeCollection<HoleModel> HoleItems { get; set; }
         public ObservableRangeCollection<string> WebHoleGeometryList { get; set; }
         public Dictionary<string, ObservableRangeCollection<string>> ComboLists { get; set; }
 
-        public chhCS_ProductAndSection ProductAndSection { get; set; }
+        public calsavikCS_ProductAndSection ProductAndSection { get; set; }
 
-        public galriTia.chhSCR_Screen ScreenObj
+        public galriTia.calsavikSCR_Screen ScreenObj
         {
             get { return mScreenObj; }
             set
@@ -85,7 +85,7 @@ namespace designIT_Mobile.ViewModels
             {
                 var product = Globals.CurrentJobElement.CurrentAnalysis.ProductCollection.ItemByIDorDescription(strProduct, true);
                 var section = product.FullSizeList.Item(strSection, true);
-                ProductAndSection = new solsaFen.chhCS_ProductAndSection(Globals.COUNTRY,
+                ProductAndSection = new solsaFen.calsavikCS_ProductAndSection(Globals.COUNTRY,
                     Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultRegion,
                     numsections,
                     product,
@@ -114,7 +114,7 @@ namespace designIT_Mobile.ViewModels
             }
             
         }
-        public List<solsaFen.chhLoads.chhDeadLoadUDL> DeadLoadUDLColl { 
+        public List<solsaFen.calsavikLoads.calsavikDeadLoadUDL> DeadLoadUDLColl { 
             get { return TempLoads.DeadLoadUDLColl; }
             set {
                 TempLoads.DeadLoadUDLColl = value;
@@ -123,20 +123,20 @@ namespace designIT_Mobile.ViewModels
             }
         }
         
-        public List<solsaFen.chhLoads.chhLiveLoadUDL> LiveLoadUDLColl {
+        public List<solsaFen.calsavikLoads.calsavikLiveLoadUDL> LiveLoadUDLColl {
             get { return TempLoads.LiveLoadUDLColl; }
             set {
                 TempLoads.LiveLoadUDLColl = value;
                 LLItems.ReplaceRange(TempLoads.LiveLoadUDLColl);
             }
         }
-        public solsaFen.chhLoads.chhAllLoads AllLoadsImageColl { get { return TempLoads; } 
+        public solsaFen.calsavikLoads.calsavikAllLoads AllLoadsImageColl { get { return TempLoads; } 
         
         }
         /// <summary>
         /// a SpanSupp object for a complete loads / supports picture - one or more spans with UDL
         /// </summary>
-        public chhCS_SpanSupportCollection SpanSuppImageColl { 
+        public calsavikCS_SpanSupportCollection SpanSuppImageColl { 
             get {
                 if (TempSpanSuppColl.IsValidFordrawing)
                 {
@@ -151,7 +151,7 @@ namespace designIT_Mobile.ViewModels
 
         public void RebuildAltSpanSupp(int SupportCount)
         {
-            AltSpanSuppColl = new chhCS_SpanSupportCollection();
+            AltSpanSuppColl = new calsavikCS_SpanSupportCollection();
             AltSpanSuppColl.IsValidFordrawing = false;
             int SL = 2400;
             SL = SL + (SupportCount * 90);
@@ -177,22 +177,22 @@ namespace designIT_Mobile.ViewModels
             try
             {
                 MenuItemSelected = inMenuItem;
-                SpanSuppColl = new chhCS_SpanSupportCollection();
+                SpanSuppColl = new calsavikCS_SpanSupportCollection();
 
                 SpanSuppColl.IsValidFordrawing = false;
                 TempSpanSuppColl = SpanSuppColl;
-                TempLoads = new solsaFen.chhLoads.chhAllLoads();
+                TempLoads = new solsaFen.calsavikLoads.calsavikAllLoads();
 
                 RebuildAltSpanSupp(2);
 
 
-                LiveLoadList = new ObservableRangeCollection<chhCS_LiveLoad>();
+                LiveLoadList = new ObservableRangeCollection<calsavikCS_LiveLoad>();
                 LiveLoadList.AddRange(Globals.CurrentJobElement.CurrentAnalysis.LiveLoadCollection, NotifyCollectionChangedAction.Add);
 
                 DeadLoadList = new ObservableRangeCollection<string>(new[] { "40", "100", Constants.EnterAValue });
 
-                DLItems = new ObservableRangeCollection<solsaFen.chhLoads.chhDeadLoadUDL>();
-                LLItems = new ObservableRangeCollection<solsaFen.chhLoads.chhLiveLoadUDL>();
+                DLItems = new ObservableRangeCollection<solsaFen.calsavikLoads.calsavikDeadLoadUDL>();
+                LLItems = new ObservableRangeCollection<solsaFen.calsavikLoads.calsavikLiveLoadUDL>();
 
                 HoleItems = new ObservableRangeCollection<HoleModel>();
                 WebHoleGeometryList = new ObservableRangeCollection<string>(new[] { CIRCULAR_HOLE, SQUARE_HOLE, RECT_HOLE });
@@ -360,7 +360,7 @@ namespace designIT_Mobile.ViewModels
             int length = 0;
             int hiDdiameter;
             int position = 0;
-            chhEnumHoleShape choleshape = chhEnumHoleShape.Circular;
+            calsavikEnumHoleShape choleshape = calsavikEnumHoleShape.Circular;
             Int32.TryParse(HolePositionEntry, out position);
             Int32.TryParse(HoleHeightDiamEntry, out hiDdiameter);
             Int32.TryParse(HoleLengthEntry, out length);
@@ -368,17 +368,17 @@ namespace designIT_Mobile.ViewModels
             switch (inWebHoleGeometry)
             {
                 case CIRCULAR_HOLE:
-                    choleshape = chhEnumHoleShape.Circular;
+                    choleshape = calsavikEnumHoleShape.Circular;
                     length = hiDdiameter;
                     break;
                 case SQUARE_HOLE:
                     position += hiDdiameter / 2;
-                    choleshape = chhEnumHoleShape.Square;
+                    choleshape = calsavikEnumHoleShape.Square;
                     length = hiDdiameter;
                     break;
                 case RECT_HOLE:
                     position += length / 2;
-                    choleshape = chhEnumHoleShape.Rectangular;
+                    choleshape = calsavikEnumHoleShape.Rectangular;
                     break;
             }
 
@@ -433,12 +433,12 @@ namespace designIT_Mobile.ViewModels
 
         public bool ValidateHoleEntry(HoleModel newhole)
         {
-            if (ProductAndSection.Product.CrossSection == chhEnumCrossSection.Web)
+            if (ProductAndSection.Product.CrossSection == calsavikEnumCrossSection.iJoist)
             {
                 return ValidateWebHoleEntry(newhole);
 
             }
-            else if (ProductAndSection.Product.CrossSection == chhEnumCrossSection.Solid)
+            else if (ProductAndSection.Product.CrossSection == calsavikEnumCrossSection.Solid)
             {
                 return ValidateSolidHoleEntry(newhole);
             }
@@ -459,7 +459,7 @@ namespace designIT_Mobile.ViewModels
 
             newhole.HoleErrorMessage = "";
             if ((hiDdiameter == 0)
-                | ((newhole.HoleShape == chhEnumHoleShape.Rectangular) & (length == 0)))
+                | ((newhole.HoleShape == calsavikEnumHoleShape.Rectangular) & (length == 0)))
             {
                 return true;
             }
@@ -472,11 +472,11 @@ namespace designIT_Mobile.ViewModels
             
             char ch = System.Convert.ToChar(64 + HoleItems.Count + 1);
             NewHole.HoleLabel = ch.ToString();
-            List<chhMemberHole> holes = new List<chhMemberHole>(HoleItems);
+            List<calsavikMemberHole> holes = new List<calsavikMemberHole>(HoleItems);
 
-            chhCS_SolidSection sec = (chhCS_SolidSection)(ProductAndSection.Section);
+            calsavikCS_SolidSection sec = (calsavikCS_SolidSection)(ProductAndSection.Section);
 
-            chhCS_SpanSupportCollection.ValidateSolidHoles(sec,
+            calsavikCS_SpanSupportCollection.ValidateSolidHoles(sec,
                 TempSpanSuppColl,
                 holes,
                 NewHole,
@@ -516,7 +516,7 @@ namespace designIT_Mobile.ViewModels
 
             newhole.HoleErrorMessage = "";
 
-            if (newhole.HeightDiameter > ((chhCS_IbeamSection)(ProductAndSection.Section)).MaximumHoleHeight) 
+            if (newhole.HeightDiameter > ((calsavikCS_IbeamSection)(ProductAndSection.Section)).MaximumHoleHeight) 
             {
                 newhole.HoleErrorMessage = "The height/diameter is too large for this section size";
                 return false;
@@ -527,7 +527,7 @@ namespace designIT_Mobile.ViewModels
                 return true;
             }
             if ((hiDdiameter == 0)
-                | ((newhole.HoleShape == chhEnumHoleShape.Rectangular) & (length == 0)))
+                | ((newhole.HoleShape == calsavikEnumHoleShape.Rectangular) & (length == 0)))
             {
                 return true;
             }
@@ -542,11 +542,11 @@ namespace designIT_Mobile.ViewModels
             char ch = System.Convert.ToChar(64 + HoleItems.Count + 1);
             NewHole.HoleLabel = ch.ToString();
 
-            double MaximumHoleHeight = ((chhCS_IbeamSection)(ProductAndSection.Section)).MaximumHoleHeight;
+            double MaximumHoleHeight = ((calsavikCS_IbeamSection)(ProductAndSection.Section)).MaximumHoleHeight;
             // create a list of the new holes (ie. hypothetical)
-            List<chhMemberHole> holes = new List<chhMemberHole>(HoleItems);
+            List<calsavikMemberHole> holes = new List<calsavikMemberHole>(HoleItems);
 
-            chhCS_SpanSupportCollection.ValidateHoles(TempSpanSuppColl,
+            calsavikCS_SpanSupportCollection.ValidateHoles(TempSpanSuppColl,
                 holes,
                 NewHole,
                 TempLoads.PointLoadColl );
@@ -631,7 +631,7 @@ namespace designIT_Mobile.ViewModels
             List<int> ends = new List<int>();
             List<double> values = new List<double>();
 
-            foreach (solsaFen.chhLoads.chhDeadLoadUDL udl in TempLoads.DeadLoadUDLColl)
+            foreach (solsaFen.calsavikLoads.calsavikDeadLoadUDL udl in TempLoads.DeadLoadUDLColl)
             {
                 starts.Add(udl.StartPosition);
                 ends.Add(udl.RightPosition);
@@ -680,7 +680,7 @@ namespace designIT_Mobile.ViewModels
             TempLoads.DeadLoadUDLColl.Clear();
             for (int i = 0; i < newStarts.Count; i++)
             {
-                TempLoads.DeadLoadUDLColl.Add(new solsaFen.chhLoads.chhDeadLoadUDL(new chhCS_Position(newStarts[i], newEnds[i] - newStarts[i]), newValues[i]));
+                TempLoads.DeadLoadUDLColl.Add(new solsaFen.calsavikLoads.calsavikDeadLoadUDL(new calsavikCS_Position(newStarts[i], newEnds[i] - newStarts[i]), newValues[i]));
             }
             DLItems.Clear();
             DLItems.AddRange(TempLoads.DeadLoadUDLColl, NotifyCollectionChangedAction.Add);
@@ -699,11 +699,11 @@ namespace designIT_Mobile.ViewModels
             List<int> ends = new List<int>();
             List<string> loadIds = new List<string>();
 
-            foreach (solsaFen.chhLoads.chhLiveLoadUDL udl in TempLoads.LiveLoadUDLColl)
+            foreach (solsaFen.calsavikLoads.calsavikLiveLoadUDL udl in TempLoads.LiveLoadUDLColl)
             {
                 starts.Add(udl.StartPosition);
                 ends.Add(udl.RightPosition);
-                chhCS_LiveLoad liveLoad = udl.Value;
+                calsavikCS_LiveLoad liveLoad = udl.Value;
                 loadIds.Add(liveLoad.Id());
             }
             Int32.TryParse(StartLoadEntry, out startPos);
@@ -727,7 +727,7 @@ namespace designIT_Mobile.ViewModels
             int index = 0;
             List<int> newStarts = new List<int>();
             List<int> newEnds = new List<int>();
-            List<chhCS_LiveLoad> newLoads = new List<chhCS_LiveLoad>();
+            List<calsavikCS_LiveLoad> newLoads = new List<calsavikCS_LiveLoad>();
             foreach (string id in loadAtPos)
             {
                 if (id != lastId & lastId != null)
@@ -747,7 +747,7 @@ namespace designIT_Mobile.ViewModels
             TempLoads.LiveLoadUDLColl.Clear();
             for (int i = 0; i < newStarts.Count; i++)
             {
-                TempLoads.LiveLoadUDLColl.Add(new solsaFen.chhLoads.chhLiveLoadUDL(new chhCS_Position(newStarts[i], newEnds[i] - newStarts[i]), newLoads[i]));
+                TempLoads.LiveLoadUDLColl.Add(new solsaFen.calsavikLoads.calsavikLiveLoadUDL(new calsavikCS_Position(newStarts[i], newEnds[i] - newStarts[i]), newLoads[i]));
             }
             LLItems.Clear();
             LLItems.AddRange(TempLoads.LiveLoadUDLColl, NotifyCollectionChangedAction.Add);
@@ -763,8 +763,8 @@ namespace designIT_Mobile.ViewModels
         public void RedesignHole(HoleModel Orighole)
         {
             HoleHeightDiamEntry = Orighole.HeightDiameter.ToString();
-            if ((Orighole.HoleShape == chhEnumHoleShape.Rectangular)
-                | (Orighole.HoleShape == chhEnumHoleShape.Square))
+            if ((Orighole.HoleShape == calsavikEnumHoleShape.Rectangular)
+                | (Orighole.HoleShape == calsavikEnumHoleShape.Square))
             {
                 HoleLengthEntry = Orighole.Width.ToString();
                 HolePositionEntry = (Orighole.CentrePosition - Orighole.Width / 2).ToString();
@@ -835,10 +835,10 @@ namespace designIT_Mobile.ViewModels
         /// <summary>
         /// // Creates a calculator member to add to a project
         /// </summary>
-        public chhCS_MemberCalculator CreateMember( byte[] SpanImage, byte[] WebHoleImage = null)
+        public calsavikCS_MemberCalculator CreateMember( byte[] SpanImage, byte[] WebHoleImage = null)
         {
 
-            chhCS_MemberCalculator paMemb = new chhCS_MemberCalculator(chhEnumScreenNames.dIT6, Globals.CurrentJobElement.CurrentAnalysis.Country, Globals.CurrentJobElement.CurrentAnalysis.Region, dit6Member, DateTime.Now, this.Settings);
+            calsavikCS_MemberCalculator paMemb = new calsavikCS_MemberCalculator(calsavikEnumScreenNames.dIT6, Globals.CurrentJobElement.CurrentAnalysis.Country, Globals.CurrentJobElement.CurrentAnalysis.Region, dit6Member, DateTime.Now, this.Settings);
 
             CreateCalculatorMember("Floor Joist supporting floor loads only", ref paMemb, SpanImage, WebHoleImage);
 
@@ -847,7 +847,7 @@ namespace designIT_Mobile.ViewModels
             return paMemb;
         }
 
-        public async Task<chhCS_MemberCalculator> AddMemberToProject(byte[] SpanImage, byte[] WebHoleImage = null)
+        public async Task<calsavikCS_MemberCalculator> AddMemberToProject(byte[] SpanImage, byte[] WebHoleImage = null)
         {
             try
             {
@@ -857,7 +857,7 @@ namespace designIT_Mobile.ViewModels
 
                 }
                 
-                chhCS_MemberCalculator item = this.CreateMember(SpanImage, WebHoleImage);
+                calsavikCS_MemberCalculator item = this.CreateMember(SpanImage, WebHoleImage);
 
                 if (await Globals.AddMemberToProject(item))
                 {
@@ -877,7 +877,7 @@ namespace designIT_Mobile.ViewModels
         }
 
 
-        void CreateCalculatorMember(string Title, ref chhCS_MemberCalculator memb, byte[] SpanImage, byte[] WebHoleImage)
+        void CreateCalculatorMember(string Title, ref calsavikCS_MemberCalculator memb, byte[] SpanImage, byte[] WebHoleImage)
         {
             string strU = "";
             memb.MemberDescription = Title;
@@ -903,24 +903,24 @@ namespace designIT_Mobile.ViewModels
                 strU = strU + this.SpanSuppColl.CantileverBLengthM.ToString("####0.00") + " m cantilever";
             }
             // Calculator input-output.
-            chhCS_DesignInput DI;
+            calsavikCS_DesignInput DI;
 
-            memb.DesignInputs.Add(new chhCS_DesignInput("SUFFIX", "FJ")); // FJ Floor Joist
-            chhCS_DesignCertFieldData DCFD;
-            DCFD = new chhCS_DesignCertFieldData("", "", "", true, "");
+            memb.DesignInputs.Add(new calsavikCS_DesignInput("SUFFIX", "FJ")); // FJ Floor Joist
+            calsavikCS_DesignCertFieldData DCFD;
+            DCFD = new calsavikCS_DesignCertFieldData("", "", "", true, "");
 
-            memb.DesignInputs.Add(new chhCS_DesignInput("Span/s", "See drawing under Loading & support", DCFD));
-            DCFD = new chhCS_DesignCertFieldData("Spacing", "[0] mm c/c", "Spacing", false, "");
+            memb.DesignInputs.Add(new calsavikCS_DesignInput("Span/s", "See drawing under Loading & support", DCFD));
+            DCFD = new calsavikCS_DesignCertFieldData("Spacing", "[0] mm c/c", "Spacing", false, "");
 
-            memb.DesignInputs.Add(new chhCS_DesignInput("Spacing", dit6Member.Spacing.ToString(), DCFD));
+            memb.DesignInputs.Add(new calsavikCS_DesignInput("Spacing", dit6Member.Spacing.ToString(), DCFD));
             memb.ScenarioDesign.Spacing = dit6Member.Spacing;
 
             if (this.dit6Member.CeilingAttached)
             {
-                memb.DesignInputs.Add(new chhCS_DesignInput("Lateral restraint condition", "Bottom edge restrained by ceiling / ceiling battens at 600 crs max."));
+                memb.DesignInputs.Add(new calsavikCS_DesignInput("Lateral restraint condition", "Bottom edge restrained by ceiling / ceiling battens at 600 crs max."));
             }
             //Added 19/03/2013 - to ensure report produced SNOWZONE if Snowload was done. Needed to select the correct instruction line
-            DI = new chhCS_DesignInput();
+            DI = new calsavikCS_DesignInput();
 
             if (Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultSnowClass != null) //FIX FOR NZ, Where the SnowZone is undefined
             {
@@ -934,8 +934,8 @@ namespace designIT_Mobile.ViewModels
             }
             //End 19/03/2013 
 
-            DI = new chhCS_DesignInput();
-            chhCS_Image im1 = new chhCS_Image();
+            DI = new calsavikCS_DesignInput();
+            calsavikCS_Image im1 = new calsavikCS_Image();
             im1.ImageBytes = SpanImage;
             DI.Images.Add(im1);
             memb.DesignInputs.Add(DI);
@@ -946,17 +946,17 @@ namespace designIT_Mobile.ViewModels
             }
         }
 
-        public void AddWebHoleCase(ref chhCS_MemberCalculator memb, byte[] WebHoleImage)
+        public void AddWebHoleCase(ref calsavikCS_MemberCalculator memb, byte[] WebHoleImage)
         {
             string Case = "Common joists only - not supporting concentrated loads from jamb studs";
-            chhCS_MemberCalculator.chhColl_WebPenetrationCase wpc;
-            wpc = new chhCS_MemberCalculator.chhColl_WebPenetrationCase();
+            calsavikCS_MemberCalculator.calsavikColl_WebPenetrationCase wpc;
+            wpc = new calsavikCS_MemberCalculator.calsavikColl_WebPenetrationCase();
             wpc.Heading = Case;
-            wpc.Image = new chhCS_Image();
+            wpc.Image = new calsavikCS_Image();
             wpc.Image.ImageBytes = WebHoleImage;
-            foreach (chhMemberHole h in this.SpanSuppColl.Member_Holes)
+            foreach (calsavikMemberHole h in this.SpanSuppColl.Member_Holes)
             {
-                wpc.Holes.Add(new chhMemberHole(h));
+                wpc.Holes.Add(new calsavikMemberHole(h));
             }
             memb.WebPenetrationCases.Add(wpc);
         }
@@ -1016,12 +1016,12 @@ namespace designIT_Mobile.ViewModels
             return !Inadequate;
         }
 
-        public static List<chhCS_InstallationNote> BearingNotes(chhCS_ScenarioDesign ScenarioDesign)
+        public static List<calsavikCS_InstallationNote> BearingNotes(calsavikCS_ScenarioDesign ScenarioDesign)
         {
-            List<chhCS_InstallationNote> lstINotes = new List<chhCS_InstallationNote>();
-            chhCS_InstallationNote INote = null;
+            List<calsavikCS_InstallationNote> lstINotes = new List<calsavikCS_InstallationNote>();
+            calsavikCS_InstallationNote INote = null;
             short I;
-            chhCS_LoadCaseReaction LoadCaseReaction = null;
+            calsavikCS_LoadCaseReaction LoadCaseReaction = null;
             short Br;
             short Wb;
             short[] br = null;
@@ -1038,7 +1038,7 @@ namespace designIT_Mobile.ViewModels
                 I++;
                 Br = 0;
                 Wb = 0;
-                foreach (chhCS_LoadCaseReaction lcr in ScenarioDesign.Results.Reactions.GetLoadCaseSupportReactions(I))
+                foreach (calsavikCS_LoadCaseReaction lcr in ScenarioDesign.Results.Reactions.GetLoadCaseSupportReactions(I))
                 {
                     LoadCaseReaction = lcr;
                     if (LoadCaseReaction.Br > Br)
@@ -1071,7 +1071,7 @@ namespace designIT_Mobile.ViewModels
             }
             if (!string.IsNullOrEmpty(mNote))
             {
-                INote = new chhCS_InstallationNote();
+                INote = new calsavikCS_InstallationNote();
                 INote.ShortText = $"Install web stiffeners at support/s {mNote} as per Detail F6";
                 lstINotes.Add(INote);
             }
@@ -1079,24 +1079,24 @@ namespace designIT_Mobile.ViewModels
             return lstINotes;
         }
 
-        void FinishMember(ref chhCS_MemberCalculator Member, chhCS_ScenarioDesign dit6)
+        void FinishMember(ref calsavikCS_MemberCalculator Member, calsavikCS_ScenarioDesign dit6)
         {
-            chhOutrigger outi = null;
+            calsavikOutrigger outi = null;
 
-            chhCS_InstallationNote INote = null;
+            calsavikCS_InstallationNote INote = null;
             bool banLocSp;
             bool banLocBal;
             bool banMultiPr;
             bool blnIsCommCL = false;
             bool banCtsSpans = false;
             bool banShortCant = false;
-            if (dit6.Product().CrossSection == chhEnumCrossSection.Solid)
+            if (dit6.Product().CrossSection == calsavikEnumCrossSection.Solid)
             {
                 INote = designITLists.ALLINSTALLATIONNOTES.GetNote("ID=DETAILH20");
                 Member.ScenarioDesign.Results.Notes.Add(INote);
                 if ((dit6.Section().DepthDisplay / dit6.Section().BreadthDisplay) > 4)
                 {
-                    INote = new chhCS_InstallationNote();
+                    INote = new calsavikCS_InstallationNote();
                     if (blnIsCommCL)
                     {
                         INote.ShortText = "Provide intermittent blocking along lines of support - refer Commercial Floors Guide for Installation";
@@ -1114,14 +1114,14 @@ namespace designIT_Mobile.ViewModels
                 }
                 if (this.SpanSuppColl.Member_Holes.Count > 0)
                 {
-                    INote = new chhCS_InstallationNote();
+                    INote = new calsavikCS_InstallationNote();
                     INote.ShortText = "Drill holes carefully";
                     Member.ScenarioDesign.Results.Notes.Add(INote);
 
                     bool blnGT200 = false;
                     bool blnLE8 = false;
                     bool blnGT8LE4 = false;
-                    foreach (chhMemberHole h in this.SpanSuppColl.Member_Holes)
+                    foreach (calsavikMemberHole h in this.SpanSuppColl.Member_Holes)
                     {
                         if (Member.ProductAndSection().Section.DepthDisplay >= 200)
                         {
@@ -1151,43 +1151,43 @@ namespace designIT_Mobile.ViewModels
                     }
                     if (intHole == 1)
                     {
-                        INote = new chhCS_InstallationNote();
+                        INote = new calsavikCS_InstallationNote();
                         INote.ShortText = "Not more than one hole per 1.8m of span";
                         Member.ScenarioDesign.Results.Notes.Add(INote);
-                        INote = new chhCS_InstallationNote();
+                        INote = new calsavikCS_InstallationNote();
                         INote.ShortText = "Edge of hole not less than 50 mm from either edge of joist";
                         Member.ScenarioDesign.Results.Notes.Add(INote);
                     }
                     else if (intHole == 2)
                     {
-                        INote = new chhCS_InstallationNote();
+                        INote = new calsavikCS_InstallationNote();
                         INote.ShortText = "Not more than three holes per 1.8m of span";
                         Member.ScenarioDesign.Results.Notes.Add(INote);
-                        INote = new chhCS_InstallationNote();
+                        INote = new calsavikCS_InstallationNote();
                         INote.ShortText = "Maximum spacing between edges of holes of not less than the depth of the joist";
                         Member.ScenarioDesign.Results.Notes.Add(INote);
                     }
                     else if (intHole == 4)
                     {
-                        INote = new chhCS_InstallationNote();
+                        INote = new calsavikCS_InstallationNote();
                         INote.ShortText = "Not more than one hole per 1.8m of span";
                         Member.ScenarioDesign.Results.Notes.Add(INote);
-                        INote = new chhCS_InstallationNote();
+                        INote = new calsavikCS_InstallationNote();
                         INote.ShortText = "Edge of hole not less than D/3 of either edge of the joist";
                         Member.ScenarioDesign.Results.Notes.Add(INote);
                     }
                     else if (intHole == 6)
                     {
-                        INote = new chhCS_InstallationNote();
+                        INote = new calsavikCS_InstallationNote();
                         INote.ShortText = "Not more than three holes <= D/8 per 1.8m of span";
                         Member.ScenarioDesign.Results.Notes.Add(INote);
-                        INote = new chhCS_InstallationNote();
+                        INote = new calsavikCS_InstallationNote();
                         INote.ShortText = "Maximum spacing between edges of holes <= D/8 of not less than the depth of the joist";
                         Member.ScenarioDesign.Results.Notes.Add(INote);
-                        INote = new chhCS_InstallationNote();
+                        INote = new calsavikCS_InstallationNote();
                         INote.ShortText = "Not more than one hole between D/8 and D/4 per 1.8m of span";
                         Member.ScenarioDesign.Results.Notes.Add(INote);
-                        INote = new chhCS_InstallationNote();
+                        INote = new calsavikCS_InstallationNote();
                         INote.ShortText = "Edge of hole between D/8 and D/4 not less tha n D/3 of either edge of the joist";
                         Member.ScenarioDesign.Results.Notes.Add(INote);
                     }
@@ -1201,7 +1201,7 @@ namespace designIT_Mobile.ViewModels
                 }
                 else if (dit6.Product().IsCHHProduct)
                 {
-                    if (Globals.CURRENT_ENVIRONMENT_SETTINGS.CountryEnum == chhEnumCountry.NZL)
+                    if (Globals.CURRENT_ENVIRONMENT_SETTINGS.CountryEnum == calsavikEnumCountry.NewZealand)
                     {
                         INote = GetGenericNote("HYJOIST_INSTALLATIONNZ");
                     }
@@ -1212,7 +1212,7 @@ namespace designIT_Mobile.ViewModels
                 }
                 else //Non Hyjoist products
                 {
-                    INote = new chhCS_InstallationNote();
+                    INote = new calsavikCS_InstallationNote();
                     INote.ShortText = "Install in accordance with manufacturers details";
                 }
                 Member.ScenarioDesign.Results.Notes.Add(INote);
@@ -1223,7 +1223,7 @@ namespace designIT_Mobile.ViewModels
             if ((dit6.CantileverALength() > 0) | (dit6.CantileverBLength() > 0))
             {
                 // 'Check if a cantilever is required!
-                foreach (solsaFen.chhLoads.chhPointLoad_Wall pw in dit6.AllLoads.PointLoadWallColl)
+                foreach (solsaFen.calsavikLoads.calsavikPointLoad_Wall pw in dit6.AllLoads.PointLoadWallColl)
                 {
                     if (pw.SpanNo < 0)
                     {
@@ -1246,7 +1246,7 @@ namespace designIT_Mobile.ViewModels
                     banLocSp = false;
                     banLocBal = false;
                 }
-                if (dit6.Product().CrossSection == chhEnumCrossSection.Web && !banLocSp)
+                if (dit6.Product().CrossSection == calsavikEnumCrossSection.iJoist && !banLocSp)
                 {
                     if ((dit6.CantileverAOutrigger() != null) | (dit6.CantileverBOutrigger() != null))
                     {
@@ -1265,7 +1265,7 @@ namespace designIT_Mobile.ViewModels
                         {
                             string intNoSctns = System.Convert.ToString(outi.ProdSect.NumSections) + "/";
                         }
-                        if (outi.Positioning == chhOutrigger.ePositioning.Internal)
+                        if (outi.Positioning == calsavikOutrigger.ePositioning.Internal)
                         {
                             INote = GetGenericNote("DETAILF11");
                         }
@@ -1274,7 +1274,7 @@ namespace designIT_Mobile.ViewModels
                             INote = GetGenericNote("BALCCANT");
                         }
                         Member.ScenarioDesign.Results.Notes.Add(INote);
-                        INote = new chhCS_InstallationNote();
+                        INote = new calsavikCS_InstallationNote();
                         INote.ShortText = "Install trimmer of same size and stress grade as outriggers to cantilevered ends of outriggers";
                         Member.ScenarioDesign.Results.Notes.Add(INote);
                     }
@@ -1290,12 +1290,12 @@ namespace designIT_Mobile.ViewModels
                         }
                     }
                 }
-                if (dit6.Product().CrossSection == chhEnumCrossSection.Solid)
+                if (dit6.Product().CrossSection == calsavikEnumCrossSection.Solid)
                 {
                     if ((dit6.CantileverALength() > 0) | (dit6.CantileverBLength() > 0))
                     {
                         banLocSp = true;
-                        foreach (solsaFen.chhLoads.chhPointLoad_Wall pw in dit6.AllLoads.PointLoadWallColl)
+                        foreach (solsaFen.calsavikLoads.calsavikPointLoad_Wall pw in dit6.AllLoads.PointLoadWallColl)
                         {
                             if (pw.SpanNo < 0)
                             {
@@ -1310,7 +1310,7 @@ namespace designIT_Mobile.ViewModels
                         }
                         if (banLocSp)
                         {
-                            INote = new chhCS_InstallationNote();
+                            INote = new calsavikCS_InstallationNote();
                             if (blnIsCommCL)
                             {
                                 INote.ShortText = "Install trimmer of same size and stress grade as joists to ends of cantilevered joists";
@@ -1324,7 +1324,7 @@ namespace designIT_Mobile.ViewModels
                     }
                 }
                 
-                if (dit6.Product().CrossSection == chhEnumCrossSection.Web)
+                if (dit6.Product().CrossSection == calsavikEnumCrossSection.iJoist)
                 {
                     // 'Determine cantilever lengths for each side
                     string intXL = "";
@@ -1332,7 +1332,7 @@ namespace designIT_Mobile.ViewModels
                     string intXT = "";
                     if (banMultiPr)
                     {
-                        foreach (solsaFen.chhLoads.chhPointLoad_Wall pw in dit6.AllLoads.PointLoadWallColl)
+                        foreach (solsaFen.calsavikLoads.calsavikPointLoad_Wall pw in dit6.AllLoads.PointLoadWallColl)
                         {
                             if (pw.SpanNo == -1)
                             {
@@ -1435,11 +1435,11 @@ namespace designIT_Mobile.ViewModels
                         }
                     }
                 }
-                else if ((dit6.Product().CrossSection == chhEnumCrossSection.Solid) && banMultiPr && !blnIsCommCL)
+                else if ((dit6.Product().CrossSection == calsavikEnumCrossSection.Solid) && banMultiPr && !blnIsCommCL)
                 {
                     Member.ScenarioDesign.Results.Notes.Add(GetGenericNote("DETAILH13"));
                 }
-                else if ((dit6.Product().CrossSection == chhEnumCrossSection.Solid) && !banMultiPr && blnIsCommCL)
+                else if ((dit6.Product().CrossSection == calsavikEnumCrossSection.Solid) && !banMultiPr && blnIsCommCL)
                 {
                     Member.ScenarioDesign.Results.Notes.Add(GetGenericNote("DETAILH13a"));
                 }
@@ -1447,10 +1447,10 @@ namespace designIT_Mobile.ViewModels
 
         }
 
-        protected chhCS_InstallationNote GetGenericNote(string sNote)
+        protected calsavikCS_InstallationNote GetGenericNote(string sNote)
         {
-            chhCS_InstallationNote iNote = null;
-            chhCS_InstallationNote iNote1 = null;
+            calsavikCS_InstallationNote iNote = null;
+            calsavikCS_InstallationNote iNote1 = null;
             string uIDGenericNote = "";
             string substitutedText = "";
             char sepChar = Convert.ToChar("%");//Seperator for Substitution
@@ -1460,7 +1460,7 @@ namespace designIT_Mobile.ViewModels
                 substitutedText = Convert.ToString(sNote.Split(sepChar)[1]);//Substituted text in the Note
                 //Get the Generic Note From the Unique Identifier in list
                 iNote = Globals.CurrentJobElement.CurrentAnalysis.AllInstallationNotes.GetNote(uIDGenericNote);
-                iNote1 = new chhCS_InstallationNote();
+                iNote1 = new calsavikCS_InstallationNote();
                 iNote1.ImageName = iNote.ImageName;
                 iNote1.SubNotes = iNote.SubNotes;
                 iNote1.ImageName = iNote.ImageName;
@@ -1477,7 +1477,7 @@ namespace designIT_Mobile.ViewModels
             iNote = Globals.CurrentJobElement.CurrentAnalysis.AllInstallationNotes.GetNote(uIDGenericNote);
             if (iNote == null)
             {
-                iNote = new chhCS_InstallationNote();
+                iNote = new calsavikCS_InstallationNote();
                 iNote.ShortText = sNote;
             }
             return iNote;

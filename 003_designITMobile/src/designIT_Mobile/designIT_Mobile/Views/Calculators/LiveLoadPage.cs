@@ -56,7 +56,7 @@ namespace designIT_Mobile.Views.Calculators
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
             btnAccept.Clicked += BtnAccept_Clicked;
-            btnAccept.Style = (Style)Application.Current.Resources["chhButton"];
+            btnAccept.Style = (Style)Application.Current.Resources["calsavikButton"];
             btnAccept.IsEnabled = true;
 
             footer.Children.Add(btnAccept);

@@ -23,8 +23,8 @@ namespace designIT_Mobile.Views.Calculators
         bool mAfterLoad;
 
         public byte[] SpanSupportImage;
-        chhCS_MemberCalculator mMember;
-        chhCS_ScenarioDesign OrigDesign;
+        calsavikCS_MemberCalculator mMember;
+        calsavikCS_ScenarioDesign OrigDesign;
         public SolidHoleView(ScreenViewModel viewmodel)
         {
             try
@@ -138,7 +138,7 @@ namespace designIT_Mobile.Views.Calculators
 
 
 
-                tempHole = new HoleModel(iPos, chhEnumHoleShape.Round, iHgt, iHgt);
+                tempHole = new HoleModel(iPos, calsavikEnumHoleShape.Circular, iHgt, iHgt);
 
                 ViewModel.ValidateHoleEntry(tempHole);
 

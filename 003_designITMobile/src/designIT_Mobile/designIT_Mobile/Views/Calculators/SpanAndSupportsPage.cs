@@ -51,7 +51,7 @@ namespace designIT_Mobile.Views.Calculators
             };
             btnAccept.Clicked += BtnAccept_Clicked;
 
-            btnAccept.Style = (Style)Application.Current.Resources["chhButton"];
+            btnAccept.Style = (Style)Application.Current.Resources["calsavikButton"];
             btnAccept.IsEnabled = false;
             footer.Children.Add(btnAccept);
 

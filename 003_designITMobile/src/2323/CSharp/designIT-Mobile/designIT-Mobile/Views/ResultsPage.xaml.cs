@@ -13,9 +13,9 @@ namespace designIT_Mobile.Views
             InitializeComponent();
         }
 
-        private solsaFen.Engineering_Simple.chhCS_SimpleDesign mSimple;
+        private solsaFen.Engineering_Simple.calsavikCS_SimpleDesign mSimple;
 
-        public ResultsPage(solsaFen.Engineering_Simple.chhCS_SimpleDesign simple, CustomControls.designITNavigationPage.eBackButtonStyle backbuttonstyle) : base(backbuttonstyle)
+        public ResultsPage(solsaFen.Engineering_Simple.calsavikCS_SimpleDesign simple, CustomControls.designITNavigationPage.eBackButtonStyle backbuttonstyle) : base(backbuttonstyle)
         {
             try
             {

@@ -21,7 +21,7 @@ namespace designIT_Mobile.Views
             InitializeComponent();
         }
 
-        public ResultsSummaryView(chhCS_SimpleDesign simple)
+        public ResultsSummaryView(calsavikCS_SimpleDesign simple)
         {
             InitializeComponent();
 
@@ -143,11 +143,11 @@ namespace designIT_Mobile.Views
         }
 
 
-        async void OnDetailsSelected(object sender, EventArgs<chhCS_SimpleCalcResults> e)
+        async void OnDetailsSelected(object sender, EventArgs<calsavikCS_SimpleCalcResults> e)
         {
             btnAdd.IsEnabled = true;
 
-            chhCS_SimpleCalcResults result = e.Value;
+            calsavikCS_SimpleCalcResults result = e.Value;
             if (result == null) return;
 
             ResultsListView1.SelectedItem = result;
@@ -180,7 +180,7 @@ namespace designIT_Mobile.Views
 
 
                 
-                chhCS_SimpleCalcResults sr = (chhCS_SimpleCalcResults)ResultsListView1.SelectedItem;
+                calsavikCS_SimpleCalcResults sr = (calsavikCS_SimpleCalcResults)ResultsListView1.SelectedItem;
 
                 if (await Globals.AddMemberToProject(Globals.CurrentJobElement.CurrentAnalysis.SimpleDesign.CreateMember(sr)))
                 {

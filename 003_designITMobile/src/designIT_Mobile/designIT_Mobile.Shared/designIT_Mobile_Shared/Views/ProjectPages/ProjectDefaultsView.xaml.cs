@@ -25,7 +25,7 @@ namespace designIT_Mobile.Views.ProjectPages
             this.BindingContext = viewmodel;
             lblGlulamText.Text = calsavikCS_Job.GLTAA_ToString(mNewSettings.DefaultGLTAAServiceabilityCriteria,
                                                           mNewSettings.DefaultGLTAAServiceClass);
-            if (mNewSettings.CountryEnum == calsavikEnumCountry.AUSTRALIA)
+            if (mNewSettings.CountryEnum == calsavikEnumCountry.Australia)
             {
                 cmbRegions.SetBinding(Picker.ItemsSourceProperty, "Regions");
                 cmbRegions.ItemDisplayBinding = new Binding("Description");
@@ -138,7 +138,7 @@ namespace designIT_Mobile.Views.ProjectPages
 
                 mNewSettings.DefaultRegion = (calsavikCS_Region)cmbRegions.SelectedItem;
                 // change environment's snowzone
-                calsavikColl_SnowZones aList = designITLists.VARIOUSLISTS.GetSnowZoneList(calsavikEnumCountry.AUSTRALIA, mNewSettings.DefaultRegion);
+                calsavikColl_SnowZones aList = designITLists.VARIOUSLISTS.GetSnowZoneList(calsavikEnumCountry.Australia, mNewSettings.DefaultRegion);
                 if (aList.Count > 0)
                 {
                     mNewSettings.DefaultSnowClass = aList[0];
@@ -149,7 +149,7 @@ namespace designIT_Mobile.Views.ProjectPages
                 }
 
                 // change environment's windclass if not contained in new list
-                calsavikColl_WindClasses aWindClasses = designITLists.VARIOUSLISTS.GetWindClassList(calsavikEnumCountry.AUSTRALIA, mNewSettings.DefaultRegion);
+                calsavikColl_WindClasses aWindClasses = designITLists.VARIOUSLISTS.GetWindClassList(calsavikEnumCountry.Australia, mNewSettings.DefaultRegion);
                 bool exists = false;
                 foreach (calsavikCS_WindClass aWind in aWindClasses)
                 {
@@ -177,7 +177,7 @@ namespace designIT_Mobile.Views.ProjectPages
         {
             btnSnow.IsEnabled = true;
             lblSnowText.Text = mNewSettings.DefaultSnowClass.ToStringPretty();
-            if (mNewSettings.CountryEnum == calsavikEnumCountry.AUSTRALIA)
+            if (mNewSettings.CountryEnum == calsavikEnumCountry.Australia)
             {
                 switch (mNewSettings.DefaultRegion.Id)
                 {
