@@ -308,7 +308,7 @@ namespace solsaFen.Engineering_Simple
 
                     if (Product.K9Type == calsavikCS_Product.calsavikK9Type.Timber)
                     {
-                        dblK9 = solsaFen.Engineering_Simple.modFunctions.k9_calculation(reqSpacing, lrequired * 1000);
+                        dblK9 = solsaFen.modFunctions.k9_calculation(reqSpacing, lrequired * 1000);
                     }
                     else
                     {
