@@ -51,6 +51,18 @@ namespace designIT.Tests
         }
 
         [Fact]
+        public void FloorPointLoadIsReducedByPsiAndSharedByG41()
+        {
+            double span, rigidity, limit, deflection, share;
+            // EI/L^3 = 15.625 against flooring 1.72e6 * 4000 / 450^3: g41 = 0.2 log10(0.2070) + 0.95; P = 0.5 * 2000 N
+            var liveLoad = new solsaFen.Parameters.calsavikCS_LiveLoad(calsavikEnumCountry.Australia, 1.5, 2, 0.4, 0.7, 0.5, 0.4);
+            modFunctions.point_load_Deflection_Ibeam_continuous_span_including_g41(1e12, 0, 300, 0, 2000, 450, 4, out rigidity, out span, 1, 1, 1, out limit, out deflection, out share, liveLoad);
+            Assert.Equal(0.81317, share, 5);
+            Assert.Equal(0.78127, deflection, 4);   // g41 * 0.015012 P L^3 / EI
+            Assert.Equal(1.0, modFunctions.g41(1e15, 4000, 450));
+        }
+
+        [Fact]
         public void CapacitiesAndBearing()
         {
             // flanges: tension flange governs while k12 f'c exceeds f't
