@@ -16,7 +16,7 @@ namespace solsaFen
         private static readonly double[] mBearingLengths = { 12, 25, 50, 75, 125, 150 };
         private static readonly double[] mBearingK7 = { 1.85, 1.60, 1.30, 1.15, 1.05, 1.00 };
 
-        // Height of the load above the shear centre and load-height factor for elastic lateral buckling
+        // Load-height factor e of the elastic lateral buckling moment (load on the top edge, d/2 above the shear centre)
         private const double CONST_LoadHeightFactor = 1.7;
 
         #region Min and Max
