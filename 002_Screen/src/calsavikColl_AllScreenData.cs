@@ -64,7 +64,7 @@ namespace galriTia
         }
         #endregion
 
-        internal bool LoadData(calsavikEnumSystems ForSystem)
+        public bool LoadData(calsavikEnumSystems ForSystem)
         {
             try
             {
@@ -89,6 +89,11 @@ namespace galriTia
                 }
 
                 if (PopulateInputFieldCalc() == false)
+                {
+                    return false;
+                }
+
+                if (PopulateMenus() == false)
                 {
                     return false;
                 }

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using calsavikNS_GeneralUtils;
 using solsaFen;
 using solsaFen.Engineering_Simple;
-using solsaFen.Bracing_Calculator;
 
 namespace galriTia
 {
@@ -562,7 +560,7 @@ namespace galriTia
                         {
                             prod = mAnalysis.ProductCollection.ItemByIDorDescription(kvp.Key, true);
                             if (((prod.CrossSection == calsavikEnumCrossSection.IBeam && ScreenAllowsIJoist()) ||
-                                 prod.CrossSection == calsavikEnumCrossSection.timber) && (!(ProductCombo.CaptionsAndValues).ContainsKey(kvp.Key)))
+                                 prod.CrossSection == calsavikEnumCrossSection.Timber) && (!(ProductCombo.CaptionsAndValues).ContainsKey(kvp.Key)))
                             {
                                 ProductCombo.CaptionsAndValues.Add(kvp.Key, kvp.Value);
                                 ProductCombo.RefreshUIValue = true;
@@ -653,6 +651,7 @@ namespace galriTia
                         FJCalcInputFields_StateChanged(ChangedInputField);
                         break;
                     case calsavikEnumScreenNames.FLOORJOIST_HOLES:
+                    case calsavikEnumScreenNames.SIMPLE_DECK4:
                         FJHolesInputFields_StateChanged(ChangedInputField);
                         break;
                 }
@@ -1114,7 +1113,7 @@ namespace galriTia
         {
             try
             {
-                string DCString = calsavikSCR_InputField.GetDCInfoString();
+                string DCString = calsavikSCR_InputField.GetDCInfoString("", "", false);
                 string result = "SCREEN=" + ID + DCString + calsavikSCR_General.DELIM_PIPE;
                 result += "SCREENTEXT=" + mCaption + DCString + calsavikSCR_General.DELIM_PIPE;
                 result += "SUFFIX=" + mMemberCode + DCString + calsavikSCR_General.DELIM_PIPE;
@@ -1247,16 +1246,16 @@ namespace galriTia
                             {
                                 if (mScreenID == calsavikEnumScreenNames.DECK_EDGE_JOISTS)
                                 {
-                                    if (Prod.CrossSection == calsavikEnumCrossSection.timber && (Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.always ||
-                                        ((Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.sometimes) && WaterproofDeck)))
+                                    if (Prod.CrossSection == calsavikEnumCrossSection.Timber && (Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.Always ||
+                                        ((Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.WaterproofedOnly) && WaterproofDeck)))
                                     {
                                         Dict.Add(kvp.Key, kvp.Value);
                                     }
                                 }
                                 else if (mScreenID == calsavikEnumScreenNames.DECKJOIST)
                                 {
-                                    if ((Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.always) ||
-                                        ((Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.sometimes) && WaterproofDeck))
+                                    if ((Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.Always) ||
+                                        ((Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.WaterproofedOnly) && WaterproofDeck))
                                     {
                                         Dict.Add(kvp.Key, kvp.Value);
                                     }
@@ -1269,15 +1268,15 @@ namespace galriTia
                             Prod = mAnalysis.ProductCollection.ItemByIDorDescription(kvp.Key, true);
                             if (WaterproofDeck)
                             {
-                                if (Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.always ||
-                                    ((Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.sometimes) && WaterproofDeck))
+                                if (Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.Always ||
+                                    ((Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.WaterproofedOnly) && WaterproofDeck))
                                 {
                                     Dict.Add(kvp.Key, kvp.Value);
                                 }
                             }
                             else
                             {
-                                if (Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.always)
+                                if (Prod.AllowInDecks == calsavikCS_Product.calsavikAllowInDecks.Always)
                                 {
                                     Dict.Add(kvp.Key, kvp.Value);
                                 }

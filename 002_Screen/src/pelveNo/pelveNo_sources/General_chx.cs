@@ -3,7 +3,8 @@ using System.Resources;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using galriTia.solsaFen.Parameters;
+using solsaFen;
+using solsaFen.Parameters;
 
 namespace galriTia
 {

@@ -1,13 +1,15 @@
+using solsaFen;
+
 namespace galriTia
 {
     public class calsavikSCR_HelpAbout
     {
         #region "Private variables"
-        private galriTia.calsavikEnumCountry mCountry;
+        private calsavikEnumCountry mCountry;
         #endregion
 
         #region "Constructors"
-        public calsavikSCR_HelpAbout(galriTia.calsavikEnumCountry Country)
+        public calsavikSCR_HelpAbout(calsavikEnumCountry Country)
         {
             mCountry = Country;
         }
