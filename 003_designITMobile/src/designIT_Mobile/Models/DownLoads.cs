@@ -187,6 +187,7 @@ namespace designIT_Mobile.Models
                         writer.Close();
                     }
                 }
+                progress?.Report(new DownloadBytesProgress(itm.TargetFileName, stuff.Length, stuff.Length));
                 return true;
             }
             catch (OperationCanceledException)

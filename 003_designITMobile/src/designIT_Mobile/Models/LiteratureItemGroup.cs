@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using static designIT_Mobile.ViewModels.DownloadCentreViewModel;
 
 namespace designIT_Mobile.Models
 {

@@ -43,7 +43,7 @@ namespace designIT_Mobile.Views.ProjectPages
         calsavikCS_Job TheProject;
         eManageContext mManageContext;
 
-        designIT_Mobile.Models.FileData mFileData;
+        designIT_Mobile.Services.FileData mFileData;
 
         public ManageProjectsPage_Phone(eManageContext managecontext, designITNavigationPage.eBackButtonStyle backbuttonstyle) : base(backbuttonstyle)
         {
