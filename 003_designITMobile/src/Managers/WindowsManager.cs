@@ -5,12 +5,10 @@ using solsaFen;
 using solsaFen.chhLoads;
 using chhNS_CHHImagery;
 using Xamarin.Forms;
-using Xamarin.Essentials;
 using solsaFen.Members;
 using designIT_Mobile.Managers;
 using SkiaSharp.Views.Forms;
 using SkiaSharp;
-using SkiaSharp.Extended.Svg;
 using designIT_Mobile.Helpers;
 using solsaFen.Parameters;
 

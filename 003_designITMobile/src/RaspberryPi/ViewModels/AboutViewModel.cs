@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace designIT_Mobile.ViewModels

@@ -2,7 +2,6 @@ using solsaFen;
 using designIT_Mobile.Models;
 using designIT_Mobile.ViewModels;
 using SkiaSharp;
-using SkiaSharp.Extended.Svg;
 using SkiaSharp.Views.Forms;
 using System;
 using System.Collections.Generic;

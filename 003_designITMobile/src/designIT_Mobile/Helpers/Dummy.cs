@@ -1,14 +1,12 @@
 //#################################################################
 // The following is here to make sure all nuget packages are downloaded
 //#################################################################
-using SkiaSharp.Extended.Svg;
 using Newtonsoft.Json;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 using Xamarin.Forms;
 using Plugin.Messaging;
 using solsaFen;
-using Xamarin.Essentials;
 
 //#################################################################
 

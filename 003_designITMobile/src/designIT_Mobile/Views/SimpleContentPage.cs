@@ -9,7 +9,6 @@ using galriTia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace designIT_Mobile.Views

@@ -4,7 +4,6 @@ using System.Linq;
 using solsaFen;
 using solsaFen.Results;
 using designIT_Mobile.CustomControls;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace designIT_Mobile.Views.InstallationNotes {

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using calsavikNetStd;
 using solsaFen;
 using solsaFen.Members;
-using Xamarin.Essentials;
 using solsaFen.Results;
 using solsaFen.Engineering_Simple.EnumsAndSettings;
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Net.Http;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using System.Windows.Input;
 using designIT_Mobile.Models;
-using Xamarin.Essentials;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Internals;
 using System.Collections.ObjectModel;

@@ -3,7 +3,6 @@ using System.IO;
 using designIT_Mobile.Helpers;
 using designIT_Mobile.Models;
 using Xamarin.Forms;
-using Xamarin.Essentials;
 using static designIT_Mobile.Globals;
 using solsaFen.calsavikLoads;
 using solsaFen;

@@ -17,7 +17,6 @@ using Xamarin.Forms.Xaml;
 using designIT_Mobile.ViewModels;
 using solsaFen.Engineering_Simple;
 using Plugin.Messaging;
-using Xamarin.Essentials;
 
 namespace designIT_Mobile.Views
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 using CHHImagery;

@@ -3,7 +3,6 @@ using System;
 using designIT_Mobile.ViewModels;
 using designIT_Mobile.Models;
 
-using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace designIT_Mobile.Views.Literature

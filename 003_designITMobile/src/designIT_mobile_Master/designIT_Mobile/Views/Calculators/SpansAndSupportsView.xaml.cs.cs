@@ -16,7 +16,6 @@ using static calsavikNS_Unit.calsavikCS_Unit_Conversion;
 using calsavikNS_CalcsSteelBeam;
 using solsaFen;
 using Plugin.Messaging;
-using Xamarin.Essentials;
 using System.Security.Cryptography;
 using System.Net.NetworkInformation;
 using Xamarin.Forms;

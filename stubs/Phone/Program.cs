@@ -1,0 +1,119 @@
+// The phone: does the platform's part for the app and no more. It sets the idiom (--tablet, else a phone),
+// makes the app, starts it, shows the page on top as text, and reads one action a line from standard input
+// (typed or piped), pumping the UI loop between actions. README.md "Start" lists the commands.
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Threading;
+using Xamarin.Forms;
+
+namespace Phone
+{
+    internal static class Program
+    {
+        private const string AppTypeName = "designIT_Mobile.App, designIT_Mobile";
+
+        private static int Main(string[] args)
+        {
+            bool tablet = args.Contains("--tablet");
+            Device.Idiom = tablet ? TargetIdiom.Tablet : TargetIdiom.Phone;
+            Device.RuntimePlatform = Device.Android;
+            PhonePlatform.ScreenSize = tablet ? new Size(1024, 768) : new Size(360, 640);
+            PhonePlatform.DialogShown = d => Screen.PrintDialog(d);
+            PhonePlatform.OpenUriHandler = uri => Console.WriteLine("[phone] opening " + uri);
+            PhonePlatform.UnhandledException = ex => Console.WriteLine("[phone] the app threw: " + ex);
+            SynchronizationContext.SetSynchronizationContext(PhonePlatform.Loop);
+
+            Type appType = Type.GetType(AppTypeName);
+            if (appType == null)
+            {
+                Console.WriteLine("The app class " + AppTypeName + " is not built yet: App.xaml.cs is still in 003's exclusion list,");
+                Console.WriteLine("waiting for the app classes it needs (Globals, LicencePage, ...). Nothing to run.");
+                return 2;
+            }
+            Application app;
+            try
+            {
+                app = (Application)Activator.CreateInstance(appType);
+            }
+            catch (System.Reflection.TargetInvocationException ex)
+            {
+                Console.WriteLine("The app could not start: " + ex.InnerException);
+                return 1;
+            }
+            app.SendStart();
+            app.UpdateShownPage();
+            Pump(app);
+            Screen.Print(app);
+            return Run(app);
+        }
+
+        /// <summary>Runs the loop's work, then lays the shown page out at the screen size.</summary>
+        private static void Pump(Application app)
+        {
+            for (int i = 0; i < 20 && PhonePlatform.Loop.Pump() > 0; i++)
+                Relayout(app);
+            Relayout(app);
+        }
+
+        private static void Relayout(Application app)
+        {
+            app.UpdateShownPage();
+            Page top = app.ShownPage;
+            for (Element e = top; e != null; e = e.Parent)
+                if (e.Parent is Application)
+                    ((VisualElement)e).Layout(new Rectangle(0, 0, PhonePlatform.ScreenSize.Width, PhonePlatform.ScreenSize.Height));
+        }
+
+        private static int Run(Application app)
+        {
+            BlockingCollection<string> lines = new BlockingCollection<string>();
+            Thread reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                    lines.Add(line);
+                lines.CompleteAdding();
+            }) { IsBackground = true };
+            reader.Start();
+            Page shownBefore = app.ShownPage;
+            while (true)
+            {
+                string line;
+                if (!lines.TryTake(out line, 100))
+                {
+                    if (lines.IsCompleted)
+                        return 0;
+                    // Waiting for the user: timers still tick.
+                    if (PhonePlatform.Loop.Pump() > 0)
+                    {
+                        Pump(app);
+                        if (app.ShownPage != shownBefore)
+                        {
+                            Screen.Print(app);
+                            shownBefore = app.ShownPage;
+                        }
+                    }
+                    continue;
+                }
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("//"))
+                    continue;
+                Console.WriteLine("> " + line);
+                if (line == "quit")
+                    return 0;
+                try
+                {
+                    Commands.Do(app, line);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("[phone] the app threw: " + ex);
+                }
+                Pump(app);
+                Screen.Print(app);
+                shownBefore = app.ShownPage;
+            }
+        }
+    }
+}
