@@ -51,8 +51,22 @@ namespace Phone
         /// <summary>Runs the loop's work, then lays the shown page out at the screen size.</summary>
         private static void Pump(Application app)
         {
-            for (int i = 0; i < 20 && PhonePlatform.Loop.Pump() > 0; i++)
-                Relayout(app);
+            // Let the action's async work settle: run until the loop has been quiet for 150 ms (at most 3 s).
+            DateTime end = DateTime.UtcNow.AddSeconds(3);
+            int quiet = 0;
+            while (quiet < 150 && DateTime.UtcNow < end)
+            {
+                if (PhonePlatform.Loop.Pump() > 0)
+                {
+                    quiet = 0;
+                    Relayout(app);
+                }
+                else
+                {
+                    quiet += 15;
+                }
+                Thread.Sleep(15);
+            }
             Relayout(app);
         }
 
@@ -87,7 +101,7 @@ namespace Phone
                     // Waiting for the user: timers still tick.
                     if (PhonePlatform.Loop.Pump() > 0)
                     {
-                        Pump(app);
+                        Relayout(app);
                         if (app.ShownPage != shownBefore)
                         {
                             Screen.Print(app);

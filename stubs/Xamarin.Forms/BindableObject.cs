@@ -151,11 +151,11 @@ namespace Xamarin.Forms
             mValues[property] = value;
             if (Equals(old, value))
                 return;
-            property.mPropertyChanged?.Invoke(this, old, value);
-            OnPropertyChanged(property.PropertyName);
             BindingBase b;
             if (pushToSource && mBindings.TryGetValue(property, out b))
                 b.PushBack(this, property, value);
+            property.mPropertyChanged?.Invoke(this, old, value);
+            OnPropertyChanged(property.PropertyName);
         }
 
         public void ClearValue(BindableProperty property)

@@ -339,10 +339,22 @@ namespace Xamarin.Forms
             }
             mSyncing = false;
             int index = SelectedItem != null ? source.IndexOf(SelectedItem) : -1;
-            if (index < 0 && SelectedIndex >= mItems.Count)
-                index = mItems.Count - 1;
-            SelectedIndex = index >= 0 ? index : (SelectedIndex < mItems.Count ? SelectedIndex : -1);
-            OnSelectedIndexChanged();
+            if (index < 0)
+                index = SelectedIndex < mItems.Count ? SelectedIndex : mItems.Count - 1;
+            if (index != SelectedIndex)
+            {
+                SelectedIndex = index;
+                return;
+            }
+            mRaising = true;
+            try
+            {
+                SelectedItem = index >= 0 ? source[index] : null;
+            }
+            finally
+            {
+                mRaising = false;
+            }
         }
 
         private bool mRaising;
