@@ -13,13 +13,20 @@ namespace Phone
     {
         private const string AppTypeName = "designIT_Mobile.App, designIT_Mobile";
 
+        /// <summary>Whether an action is running: its screen, printed after it, shows the alerts it opened.</summary>
+        private static bool sActing;
+
         private static int Main(string[] args)
         {
             bool tablet = args.Contains("--tablet");
             Device.Idiom = tablet ? TargetIdiom.Tablet : TargetIdiom.Phone;
             Device.RuntimePlatform = Device.Android;
             PhonePlatform.ScreenSize = tablet ? new Size(1024, 768) : new Size(360, 640);
-            PhonePlatform.DialogShown = d => Screen.PrintDialog(d);
+            PhonePlatform.DialogShown = d =>
+            {
+                if (!sActing)
+                    Screen.PrintDialog(d);
+            };
             PhonePlatform.OpenUriHandler = uri => Console.WriteLine("[phone] opening " + uri);
             PhonePlatform.UnhandledException = ex => Console.WriteLine("[phone] the app threw: " + ex);
             SynchronizationContext.SetSynchronizationContext(PhonePlatform.Loop);
@@ -41,9 +48,11 @@ namespace Phone
                 Console.WriteLine("The app could not start: " + ex.InnerException);
                 return 1;
             }
+            sActing = true;
             app.SendStart();
             app.UpdateShownPage();
             Pump(app);
+            sActing = false;
             Screen.Print(app);
             return Run(app);
         }
@@ -116,15 +125,21 @@ namespace Phone
                 Console.WriteLine("> " + line);
                 if (line == "quit")
                     return 0;
+                sActing = true;
                 try
                 {
                     Commands.Do(app, line);
+                }
+                catch (InvalidOperationException ex) when (ex.Source == typeof(Program).Assembly.GetName().Name)
+                {
+                    Console.WriteLine("[phone] " + ex.Message);
                 }
                 catch (Exception ex)
                 {
                     Console.WriteLine("[phone] the app threw: " + ex);
                 }
                 Pump(app);
+                sActing = false;
                 Screen.Print(app);
                 shownBefore = app.ShownPage;
             }
