@@ -17,6 +17,7 @@ namespace Xamarin.Forms
         private static int sChangeDepth;
         private Page mMainPage;
         private Page mShown;
+        private bool mShowing;
         internal readonly List<Page> ModalPages = new List<Page>();
 
         public event EventHandler<ModalPushedEventArgs> ModalPushed;
@@ -79,14 +80,17 @@ namespace Xamarin.Forms
 
         protected virtual void OnStart()
         {
+            // The app overrides it; the phone calls it through SendStart.
         }
 
         protected virtual void OnSleep()
         {
+            // The app overrides it; the phone calls it through SendSleep.
         }
 
         protected virtual void OnResume()
         {
+            // The app overrides it; the phone calls it through SendResume.
         }
 
         public void SendStart()
@@ -134,13 +138,15 @@ namespace Xamarin.Forms
             {
                 sChangeDepth--;
             }
-            if (sChangeDepth == 0)
-                sCurrent?.UpdateShownPage();
+            if (sChangeDepth == 0 && sCurrent != null && sCurrent.mShowing)
+                sCurrent.UpdateShownPage();
         }
 
         /// <summary>Sends Disappearing to the page that went and Appearing to the one shown, laid out at the screen size.</summary>
         public void UpdateShownPage()
         {
+            // The first call is the phone showing the app (after OnStart); from then on each change of the stacks updates it.
+            mShowing = true;
             Page now = ShownPage;
             if (now == mShown)
                 return;

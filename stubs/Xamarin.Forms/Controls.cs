@@ -39,7 +39,6 @@ namespace Xamarin.Forms
     {
         public string Text { get; set; }
         public Color TextColor { get; set; }
-        public Color ForegroundColor { get { return TextColor; } set { TextColor = value; } }
         public Color BackgroundColor { get; set; }
         public double FontSize { get; set; }
         public FontAttributes FontAttributes { get; set; }
@@ -57,13 +56,6 @@ namespace Xamarin.Forms
             foreach (Span span in Spans)
                 s += span.Text;
             return s;
-        }
-
-        public static implicit operator FormattedString(string text)
-        {
-            FormattedString f = new FormattedString();
-            f.Spans.Add(new Span { Text = text });
-            return f;
         }
     }
 
@@ -102,8 +94,6 @@ namespace Xamarin.Forms
         public FontAttributes FontAttributes { get { return (FontAttributes)GetValue(FontAttributesProperty); } set { SetValue(FontAttributesProperty, value); } }
         public TextAlignment HorizontalTextAlignment { get { return (TextAlignment)GetValue(HorizontalTextAlignmentProperty); } set { SetValue(HorizontalTextAlignmentProperty, value); } }
         public TextAlignment VerticalTextAlignment { get { return (TextAlignment)GetValue(VerticalTextAlignmentProperty); } set { SetValue(VerticalTextAlignmentProperty, value); } }
-        public TextAlignment XAlign { get { return HorizontalTextAlignment; } set { HorizontalTextAlignment = value; } }
-        public TextAlignment YAlign { get { return VerticalTextAlignment; } set { VerticalTextAlignment = value; } }
         public LineBreakMode LineBreakMode { get { return (LineBreakMode)GetValue(LineBreakModeProperty); } set { SetValue(LineBreakModeProperty, value); } }
         public string FontFamily { get; set; }
 
@@ -227,7 +217,6 @@ namespace Xamarin.Forms
         public Color TextColor { get; set; }
         public double FontSize { get; set; } = 14;
         public FontAttributes FontAttributes { get; set; }
-        public int MaxLength { get; set; } = int.MaxValue;
 
         protected virtual void OnTextChanged(string oldValue, string newValue)
         {

@@ -90,11 +90,6 @@ namespace Xamarin.Forms
             sMapped[typeof(T)] = typeof(TImpl);
         }
 
-        public static void RegisterSingleton<T>(T instance) where T : class
-        {
-            sInstances[typeof(T)] = instance;
-        }
-
         /// <summary>The one instance of the implementation registered for T, or null.</summary>
         public static T Get<T>(DependencyFetchTarget fetchTarget = DependencyFetchTarget.GlobalInstance) where T : class
         {

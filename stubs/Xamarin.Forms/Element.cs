@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Collections.Specialized;
 using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms
@@ -29,13 +28,8 @@ namespace Xamarin.Forms
                 mParent = value;
                 if (value != null)
                     InheritBindingContext(value.BindingContext);
-                OnParentSet();
                 OnPropertyChanged(nameof(Parent));
             }
-        }
-
-        protected virtual void OnParentSet()
-        {
         }
 
         /// <summary>The child elements in order.</summary>
@@ -122,7 +116,6 @@ namespace Xamarin.Forms
         public static readonly BindableProperty WidthRequestProperty = BindableProperty.Create(nameof(WidthRequest), typeof(double), typeof(VisualElement), -1d);
         public static readonly BindableProperty HeightRequestProperty = BindableProperty.Create(nameof(HeightRequest), typeof(double), typeof(VisualElement), -1d);
         public static readonly BindableProperty MinimumHeightRequestProperty = BindableProperty.Create(nameof(MinimumHeightRequest), typeof(double), typeof(VisualElement), -1d);
-        public static readonly BindableProperty MinimumWidthRequestProperty = BindableProperty.Create(nameof(MinimumWidthRequest), typeof(double), typeof(VisualElement), -1d);
         public static readonly BindableProperty StyleProperty = BindableProperty.Create(nameof(Style), typeof(Style), typeof(VisualElement), null,
             propertyChanged: (b, o, n) => ((Style)n)?.ApplyTo(b));
 
@@ -138,7 +131,6 @@ namespace Xamarin.Forms
         public double WidthRequest { get { return (double)GetValue(WidthRequestProperty); } set { SetValue(WidthRequestProperty, value); } }
         public double HeightRequest { get { return (double)GetValue(HeightRequestProperty); } set { SetValue(HeightRequestProperty, value); } }
         public double MinimumHeightRequest { get { return (double)GetValue(MinimumHeightRequestProperty); } set { SetValue(MinimumHeightRequestProperty, value); } }
-        public double MinimumWidthRequest { get { return (double)GetValue(MinimumWidthRequestProperty); } set { SetValue(MinimumWidthRequestProperty, value); } }
         public Style Style { get { return (Style)GetValue(StyleProperty); } set { SetValue(StyleProperty, value); } }
         public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
         public bool IsFocused { get; private set; }
@@ -181,11 +173,13 @@ namespace Xamarin.Forms
 
         protected virtual void OnSizeAllocated(double width, double height)
         {
+            // Pages and views override it to build or resize their content for the new size.
         }
 
         /// <summary>Places the children inside (x, y, width, height).</summary>
         protected virtual void LayoutChildren(double x, double y, double width, double height)
         {
+            // A view without children has nothing to place; layouts override it.
         }
 
         /// <summary>The size the element wants within the given room.</summary>
@@ -312,7 +306,6 @@ namespace Xamarin.Forms
         protected Layout()
         {
             mChildren = CreateChildren();
-            mChildren.CollectionChanged += (s, e) => OnChildrenChanged(e);
         }
 
         public IList<T> Children
@@ -333,10 +326,6 @@ namespace Xamarin.Forms
         public override IEnumerable<Element> LogicalChildren
         {
             get { return mChildren; }
-        }
-
-        internal virtual void OnChildrenChanged(NotifyCollectionChangedEventArgs e)
-        {
         }
     }
 }

@@ -379,7 +379,7 @@ namespace Xamarin.Forms
 
     /// <summary>A view holding one Content view.</summary>
     [ContentProperty("Content")]
-    public class ContentView : TemplatedView
+    public class ContentView : Layout
     {
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ContentView), null,
             propertyChanged: (b, o, n) =>
@@ -413,10 +413,6 @@ namespace Xamarin.Forms
                     Math.Max(0, width - Padding.HorizontalThickness - c.Margin.HorizontalThickness),
                     Math.Max(0, height - Padding.VerticalThickness - c.Margin.VerticalThickness)));
         }
-    }
-
-    public class TemplatedView : Layout
-    {
     }
 
     /// <summary>A view whose Content may be taller than the room it has.</summary>

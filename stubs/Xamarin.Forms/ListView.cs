@@ -182,15 +182,6 @@ namespace Xamarin.Forms
         public event EventHandler<ItemVisibilityEventArgs> ItemDisappearing;
         public event EventHandler Refreshing;
 
-        public ListView()
-        {
-        }
-
-        public ListView(ListViewCachingStrategy strategy)
-        {
-            CachingStrategy = strategy;
-        }
-
         public IEnumerable ItemsSource { get { return (IEnumerable)GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
         public object SelectedItem { get { return GetValue(SelectedItemProperty); } set { SetValue(SelectedItemProperty, value); } }
         public DataTemplate ItemTemplate { get { return (DataTemplate)GetValue(ItemTemplateProperty); } set { SetValue(ItemTemplateProperty, value); } }
@@ -205,8 +196,6 @@ namespace Xamarin.Forms
         public bool IsGroupingEnabled { get; set; }
         public BindingBase GroupDisplayBinding { get; set; }
         public DataTemplate GroupHeaderTemplate { get; set; }
-        public View Header { get; set; }
-        public View Footer { get; set; }
 
         /// <summary>The rows made from the items, in order.</summary>
         public IReadOnlyList<ListViewRow> Rows

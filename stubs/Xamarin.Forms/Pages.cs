@@ -69,10 +69,12 @@ namespace Xamarin.Forms
 
         protected virtual void OnAppearing()
         {
+            // A page overrides it; SendAppearing calls it when the page comes on top.
         }
 
         protected virtual void OnDisappearing()
         {
+            // A page overrides it; SendDisappearing calls it when the page leaves the top.
         }
 
         protected virtual bool OnBackButtonPressed()

@@ -149,18 +149,6 @@ namespace Xamarin.Forms
         }
     }
 
-    public struct Point
-    {
-        public double X { get; set; }
-        public double Y { get; set; }
-
-        public Point(double x, double y)
-        {
-            X = x;
-            Y = y;
-        }
-    }
-
     public struct Rectangle
     {
         public double X { get; set; }
