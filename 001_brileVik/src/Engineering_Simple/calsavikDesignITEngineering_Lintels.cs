@@ -54,6 +54,8 @@ namespace solsaFen.Engineering_Simple
             internal bool IncludeSelfWeight = true;
             internal bool Continuous;
             internal double LoadArea;
+            // the widest the members side by side may be together (mm), the wall thickness for a lintel; 0 where there is no limit
+            internal double MaxBreadth;
             // spacing (mm) of the restraints of the top edge; 0 where the edge is restrained all along
             internal double TopRestraintSpacing;
             // spacing (mm) of the torsional restraints for bending under uplift (bottom edge in compression)
@@ -145,7 +147,7 @@ namespace solsaFen.Engineering_Simple
 
         /// <summary>
         /// The roof loads on a beam from its roof load width: RLW (m), OPT_ROOF_MASS_CEILING (kg/m2), the wall above (WALLLOAD),
-        /// wind and snow. The rafters or trusses restrain the top edge at their spacing.
+        /// wind and snow. The rafters or trusses restrain the top edge at their spacing. A lintel is no wider than its wall (WALL_THICKNESS, mm).
         /// </summary>
         internal static calsavikCS_BeamLoads RoofLoads(calsavikDesignITParameters designITParameters, double lrequired)
         {
@@ -172,6 +174,7 @@ namespace solsaFen.Engineering_Simple
             Loads.LoadArea = lrequired * RLW;
             Loads.TopRestraintSpacing = modFunctions.CalculateTrussSpacingFromRoofMass(RoofMass) * 1000;
             Loads.UpliftRestraintSpacing = lrequired * 1000;
+            double.TryParse(designITParameters.ExtractParameter("WALL_THICKNESS", false), out Loads.MaxBreadth);
             return Loads;
         }
 
@@ -216,7 +219,7 @@ namespace solsaFen.Engineering_Simple
                 double SnowServ, SnowStr, SnowOHServ, SnowOHStr;
                 modFunctions.GetSnowValues(designITParameters.ExtractSnowParameter, out SnowServ, out SnowStr, out SnowOHServ, out SnowOHStr);
                 double PointSnow = SnowStr * CornerArea;
-                if (lrequired * (Loads.LoadArea / Math.Max(lrequired + Overhang, 0.001)) * 2 + CornerArea < 25)
+                if ((Loads.LoadArea + CornerArea) * 2 < 25)
                 {
                     Product.PHI = Product.PHI1;
                 }
@@ -237,6 +240,10 @@ namespace solsaFen.Engineering_Simple
                     calsavikCS_SolidSection Solid = (calsavikCS_SolidSection)Section;
                     for (int intSpan = 1; intSpan <= designITParameters.GetSectionCount(Limit.SectionsCount); intSpan++)
                     {
+                        if (Loads.MaxBreadth > 0 && intSpan * Section.BreadthDisplay > Loads.MaxBreadth)
+                        {
+                            break;
+                        }
                         calsavikCS_SimpleCalcResults SectionCalcResult = new calsavikCS_SimpleCalcResults(designITParameters.Country, designITParameters.Region, calsavikEnumSpanType.Single, intSpan, Product, Section);
                         double k9 = Product.K9Type == calsavikCS_Product.calsavikK9Type.Timber ? modFunctions.k9_for_multiple_sections_only(intSpan) : 1;
                         double G = Loads.DeadUDL + intSpan * Section.SelfWeight;
@@ -387,6 +394,10 @@ namespace solsaFen.Engineering_Simple
                 calsavikCS_SolidSection Solid = (calsavikCS_SolidSection)Section;
                 for (int intSpan = 1; intSpan <= designITParameters.GetSectionCount(Limit.SectionsCount); intSpan++)
                 {
+                    if (Loads.MaxBreadth > 0 && intSpan * Section.BreadthDisplay > Loads.MaxBreadth)
+                    {
+                        break;
+                    }
                     calsavikCS_SimpleCalcResults SectionCalcResult = new calsavikCS_SimpleCalcResults(designITParameters.Country, designITParameters.Region, Loads.Continuous ? calsavikEnumSpanType.Continuous : calsavikEnumSpanType.Single, intSpan, Product, Section);
                     double k9 = Product.K9Type == calsavikCS_Product.calsavikK9Type.Timber ? modFunctions.k9_for_multiple_sections_only(intSpan) : 1;
                     double G = Loads.DeadUDL + (Loads.IncludeSelfWeight ? intSpan * Section.SelfWeight : 0);

@@ -61,6 +61,14 @@ namespace designIT.Tests
         }
 
         [Fact]
+        public void LintelIsNoWiderThanItsWall()
+        {
+            calsavikColl_CalcResults_AllSimple results = Design(LINTEL + "WALL_THICKNESS=90|");
+            Assert.Contains(results, r => r.ProductAndSection.NumSections == 2 && r.ProductAndSection.Section.BreadthDisplay == 45);
+            Assert.All(results, r => Assert.True(r.ProductAndSection.NumSections * r.ProductAndSection.Section.BreadthDisplay <= 90));
+        }
+
+        [Fact]
         public void LintelOverLongSpanHasNoPassingSection()
         {
             calsavikColl_CalcResults_AllSimple results = Design(LINTEL.Replace("SPAN_M=2.4", "SPAN_M=12"));
