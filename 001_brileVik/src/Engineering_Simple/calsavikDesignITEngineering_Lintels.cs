@@ -30,7 +30,7 @@ namespace solsaFen.Engineering_Simple
         internal const double STRUT_MASS_ALLOWANCE = 10;
 
         /// <summary>
-        /// The loads on a beam, as characteristic actions: uniform (kN/m) and at midspan (kN).
+        /// The loads on a beam, as characteristic actions: uniform (kN/m) and at midspan (kN). The live load is a roof load.
         /// </summary>
         internal class calsavikCS_BeamLoads
         {
@@ -38,7 +38,6 @@ namespace solsaFen.Engineering_Simple
             internal double DeadPoint;
             internal double LiveUDL;
             internal double LivePoint;
-            internal bool FloorLiveLoad;
             internal bool RoofPointLiveLoad;
             internal double WindDownUDL;
             internal double WindDownPoint;
@@ -358,7 +357,7 @@ namespace solsaFen.Engineering_Simple
         /// <summary>
         /// Designs each section of the product, 1 to the limit's number of members side by side, as a single span beam
         /// (or the first of two equal continuous spans) under the loads:
-        /// strength under 1.35G, 1.2G + 1.5Q, 1.2G + Wd (+ psi_c Q on floors), 0.9G - Wu and 1.2G + Su (AS/NZS 1170.0),
+        /// strength under 1.35G, 1.2G + 1.5Q, 1.2G + Wd, 0.9G - Wu and 1.2G + Su (AS/NZS 1170.0; psi_c of roof live load is 0),
         /// deflection under G (with J2), Q, Ws and Ss, and the bearing at the supports.
         /// </summary>
         internal static void SubABeam(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllCalcResults, calsavikLimit Limit, double lrequired, calsavikCS_BeamLoads Loads)
@@ -380,8 +379,6 @@ namespace solsaFen.Engineering_Simple
             double MomentPoint = Loads.Continuous ? 3d / 16d : 1d / 4d;
             double ShearUDL = Loads.Continuous ? 5d / 8d : 1d / 2d;
             double ShearPoint = Loads.Continuous ? 11d / 16d : 1d / 2d;
-            double psiC = Loads.FloorLiveLoad ? 0.4 : 0;
-            double k1Live = Loads.FloorLiveLoad ? factors.DLANDLL_FLOOR_DURATION_FACTOR : factors.DLANDLL_ROOF_DURATION_FACTOR;
             double k1Snow = Loads.SubAlpineSnow ? factors.DL_AND_SNOW_DURATION_FACTOR_SUBALPINE : factors.DL_AND_SNOW_DURATION_FACTOR_ALPINE;
 
             foreach (calsavikCS_Section Section in Product.SizeList())
@@ -415,9 +412,9 @@ namespace solsaFen.Engineering_Simple
                     Cases.Add(calsavikEnumReactionLoadCase.DeadLoadOnly1);
                     if (Loads.LiveUDL > 0 || Loads.LivePoint > 0)
                     {
-                        Combinations.Add(new double[] { factors.DL_COMBINED_DOWN_FACTOR, factors.Q_LOAD_FACTOR * Loads.LiveUDL, factors.Q_LOAD_FACTOR * Loads.LivePoint, k1Live });
+                        Combinations.Add(new double[] { factors.DL_COMBINED_DOWN_FACTOR, factors.Q_LOAD_FACTOR * Loads.LiveUDL, factors.Q_LOAD_FACTOR * Loads.LivePoint, factors.DLANDLL_ROOF_DURATION_FACTOR });
                         Names.Add("Dead and live load");
-                        Cases.Add(Loads.FloorLiveLoad ? calsavikEnumReactionLoadCase.DeadAndLiveLoadFloor2 : calsavikEnumReactionLoadCase.DeadAndLiveLoadOther3);
+                        Cases.Add(calsavikEnumReactionLoadCase.DeadAndLiveLoadOther3);
                     }
                     if (Loads.RoofPointLiveLoad)
                     {
@@ -427,7 +424,7 @@ namespace solsaFen.Engineering_Simple
                     }
                     if (Loads.WindDownUDL > 0 || Loads.WindDownPoint > 0)
                     {
-                        Combinations.Add(new double[] { factors.DL_COMBINED_DOWN_FACTOR, Loads.WindDownUDL + psiC * Loads.LiveUDL, Loads.WindDownPoint + psiC * Loads.LivePoint, factors.WIND_DURATION_FACTOR });
+                        Combinations.Add(new double[] { factors.DL_COMBINED_DOWN_FACTOR, Loads.WindDownUDL, Loads.WindDownPoint, factors.WIND_DURATION_FACTOR });
                         Names.Add("Dead and wind load");
                         Cases.Add(calsavikEnumReactionLoadCase.DeadAndWindDown5);
                     }
@@ -439,7 +436,7 @@ namespace solsaFen.Engineering_Simple
                     }
                     if (Loads.SnowUDL > 0 || Loads.SnowPoint > 0)
                     {
-                        Combinations.Add(new double[] { factors.DL_COMBINED_DOWN_FACTOR, Loads.SnowUDL + psiC * Loads.LiveUDL, Loads.SnowPoint + psiC * Loads.LivePoint, k1Snow });
+                        Combinations.Add(new double[] { factors.DL_COMBINED_DOWN_FACTOR, Loads.SnowUDL, Loads.SnowPoint, k1Snow });
                         Names.Add("Dead and snow load");
                         Cases.Add(calsavikEnumReactionLoadCase.DeadAndSnowLoad4);
                     }
