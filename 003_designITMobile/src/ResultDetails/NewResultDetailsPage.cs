@@ -7,16 +7,11 @@ using CALSAVIKImagery;
 
 using solsaFen;
 using solsaFen.Engineering_Simple;
-using solsaFen.Engineering_Simple.EnumsAndSettings;
 
-using solsaFen.BlockAnalysis;
-using solsaFen.Configurations.HeadFlashings;
 
-using solsaFen.Configurations;
 using solsaFen.Members;
 using solsaFen.Results;
 
-using solsaFen.Materials;
 
 using designIT_Mobile.CustomControls;
 

@@ -1,8 +1,6 @@
 using designIT_Mobile.ViewModels;
 using designIT_Mobile.Views.ProjectPages;
 using solsaFen;
-using calsavikService;
-using pelveNo;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using CALSAVIKImagery;

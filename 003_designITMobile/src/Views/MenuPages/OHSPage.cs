@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 
 using solsaFen;
-using designIT_Mobile.CustomControls.designITNavigationPage;
+using static designIT_Mobile.CustomControls.designITNavigationPage;
 
 using designIT_Mobile.Models;
 

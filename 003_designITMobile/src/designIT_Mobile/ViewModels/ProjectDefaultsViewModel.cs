@@ -1,5 +1,4 @@
 using solsaFen;
-using solsaFen.Hardware;
 
 using designIT_Mobile.Helpers;
 using System;

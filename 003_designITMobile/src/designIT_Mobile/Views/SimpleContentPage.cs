@@ -1,8 +1,6 @@
 using solsaFen.Engineering_Simple;
-using CALSAVIKSystemLibrary.Operations;
 using designIT_Mobile.CustomControls;
 using designIT_Mobile.Models;
-using designIT_Mobile.Util;
 using designIT_Mobile.ViewModels;
 using designIT_Mobile.Views.Calculators;
 using galriTia;

@@ -9,17 +9,14 @@ using designIT_Mobile.Views.ProjectPages;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SkiaSharp;
-using VentVal;
 using Xamarin.Forms;
 using static System.TimeZoneInfo;
 using solsaFen;
 using solsaFen.Members;
 using designIT_Mobile.Models;
-using designIT_Mobile.Resources;
 using designIT_Mobile.Views.MenuPages;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
-using PelveNo;
 namespace designIT_Mobile.Views.Settings
 {
 	/// <summary>

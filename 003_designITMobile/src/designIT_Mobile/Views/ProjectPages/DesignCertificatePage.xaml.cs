@@ -1,9 +1,7 @@
 using Xamarin.Forms;
-using calsavikNetStd;
 using solsaFen;
 using solsaFen.Members;
 using solsaFen.Results;
-using solsaFen.Engineering_Simple.EnumsAndSettings;
 
 namespace designIT_Mobile.Views.ProjectPages
 {

@@ -1,4 +1,3 @@
-using solsaFen.Imagery;
 using designIT_Mobile.CustomControls;
 using designIT_Mobile.Models;
 using designIT_Mobile.Services;

@@ -4,7 +4,6 @@ using System.IO;
 
 using Xamarin.Forms;
 
-using chhAnalysis;
 using CHHImagery;
 
 using designIT_Mobile.ViewModels;

@@ -6,7 +6,6 @@ using Xamarin.Forms;
 
 using CHHImagery;
 
-using designIT_Mobile.Controls;
 using designIT_Mobile.Models;
 using designIT_Mobile.ViewModels;
 using designIT_Mobile.CustomControls;

@@ -1,7 +1,7 @@
 using System;
 using solsaFen;
 using designIT_Mobile.CustomControls;
-using designIT_Mobile.CustomControls.designITNavigationPage;
+using static designIT_Mobile.CustomControls.designITNavigationPage;
 using designIT_Mobile.Models;
 using designIT_Mobile.ViewModels;
 using Xamarin.Forms;

@@ -4,7 +4,7 @@ using solsaFen;
 using solsaFen.Members;
 using solsaFen.Results;
 using designIT_Mobile.CustomControls;
-using designIT_Mobile.CustomControls.designITNavigationPage;
+using static designIT_Mobile.CustomControls.designITNavigationPage;
 using designIT_Mobile.Models;
 using designIT_Mobile.ViewModels;
 using Xamarin.Forms;

@@ -1,6 +1,6 @@
 using System;
 using designIT_Mobile.CustomControls;
-using designIT_Mobile.CustomControls.designITNavigationPage;
+using static designIT_Mobile.CustomControls.designITNavigationPage;
 using designIT_Mobile.ViewModels;
 using Xamarin.Forms;
 

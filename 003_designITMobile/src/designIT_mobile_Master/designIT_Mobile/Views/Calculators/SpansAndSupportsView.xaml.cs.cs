@@ -1,9 +1,5 @@
-using calsavikNS_Unit;
-using calsavikNS_Imagery;
-using calsavikNS_Utility;
 using designIT_Mobile.CustomControls;
 using designIT_Mobile.Services;
-using designIT_Mobile.Utilities;
 using designIT_Mobile.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -12,8 +8,6 @@ using Newtonsoft.Json.Converters;
 using SkiaSharp.Views.Forms;
 using SkiaSharp;
 using System.Resources;
-using static calsavikNS_Unit.calsavikCS_Unit_Conversion;
-using calsavikNS_CalcsSteelBeam;
 using solsaFen;
 using Plugin.Messaging;
 using System.Security.Cryptography;
