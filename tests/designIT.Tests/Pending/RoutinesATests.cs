@@ -102,5 +102,17 @@ namespace designIT.Tests.Pending
             Assert.True(calsavikCS_Validations.JS_RA_TGT_GT_Validation(ids, values, ref message));
             Assert.True(calsavikCS_Validations.Calc_RA_TGT1(ids, values) > 0);
         }
+
+        [Fact]
+        public void ScreenInputsReportAZeroSpanAndNoProduct()
+        {
+            calsavikDesignITParameters parameters = new calsavikDesignITParameters(null, calsavikEnumCountry.NewZealand, null, null);
+            parameters.ScreenName = calsavikEnumScreenNames.BEARERNOLOAD;
+            parameters.AddDesignInput = new calsavikCS_DesignInput("SPAN_M", "2.4");
+            Assert.Equal("", calsavikCS_Validations.ValidateScreenInputs(parameters, new List<calsavikCS_Product>() { new calsavikCS_Product() }));
+            Assert.Contains("product", calsavikCS_Validations.ValidateScreenInputs(parameters, new List<calsavikCS_Product>()));
+            parameters.DesignInputs[0].FieldValue = "0";
+            Assert.Contains("span", calsavikCS_Validations.ValidateScreenInputs(parameters, new List<calsavikCS_Product>() { new calsavikCS_Product() }));
+        }
     }
 }

@@ -12,8 +12,6 @@ namespace solsaFen.Engineering_Simple
     /// </summary>
     internal static partial class calsavikDesignITEngineering_Rafters
     {
-        private const double TILE_ROOF_MASS = 40;
-        private const double TILE_BATTEN_SPACING = 330;
         private const double SHEET_BATTEN_SPACING = 1200;
         /// <summary>Concentrated roof live load, AS/NZS 1170.1 (kN)</summary>
         private const double ROOF_POINT_LOAD = 1.1;
@@ -39,7 +37,7 @@ namespace solsaFen.Engineering_Simple
                 {
                     for (int NoSections = Inputs.MinimumSections; NoSections <= Inputs.MaximumSections(Limits); NoSections++)
                     {
-                        calsavikCS_SimpleBeamLoads Loads = Inputs.MemberLoads(Product, Section, NoSections, Inputs.Spacing / 1000, Inputs.Spacing);
+                        calsavikCS_SimpleBeamLoads Loads = Inputs.MemberLoads(Product, Section, NoSections, Inputs.Spacing / 1000, Inputs.BattenSpacing);
                         calsavikCS_SimpleCalcResults CalcResult = calsavikDesignITEngineering_SimpleBeam.DesignSection(designITParameters, Product, Section, NoSections, Continuous, Inputs.Span, Loads, Limits);
                         if (Overhang > 0)
                         {
@@ -113,7 +111,7 @@ namespace solsaFen.Engineering_Simple
                         {
                             CalcResult.StoreNote("Prop the hip at mid-length with a strut carrying " + (1.25 * Loads.G * Inputs.Span).ToString("####0.0") + " kN dead load");
                         }
-                        AddRoofNotes(Inputs, CalcResult);
+                        CalcResult.StoreNote("Fix the jack rafters to both sides of the hip at " + Inputs.Spacing.ToString() + " mm centres or closer");
                         AllResults.Add(CalcResult);
                     }
                 }
@@ -133,8 +131,9 @@ namespace solsaFen.Engineering_Simple
         /// <summary>
         /// Rafter overhang of OverHangRequested mm past its support, without a notch at the support: the cantilever for 1.35G,
         /// 1.2G + 1.5 x 1.1 kN at its end, 1.2G + snow (with the snow overhanging the eaves) and 0.9G - Wu (eaves uplift, Cpt 1.6 or 2.1);
-        /// its end deflection under dead load (less the lift of the loaded back span) and the 1.1 kN; bearing at the overhang support.
+        /// its end deflection under dead load (with the back span unloaded) and the 1.1 kN; bearing at the overhang support.
         /// Lowers CalcResult's capacity ratio and stores the overhang load cases; true when the overhang passes.
+        /// A ceiling stops at the wall, so CeilingAttached does not restrain the overhang.
         /// </summary>
         internal static bool SubRafterOverhang_no_notch(calsavikDesignITParameters Parms, calsavikCS_ProductAndSection PS, calsavikCS_SimpleCalcResults CalcResult, double RoofMass, double Span,
             bool ContSpan, int OverHangRequested, double RafterSpacing, bool CeilingAttached, calsavikCS_SnowLoad SnowLoad, calsavikCS_WindClass WindClass, ref int OverhangBearing, ref string Message, bool StructuralFasciaApplied)
@@ -157,7 +156,7 @@ namespace solsaFen.Engineering_Simple
             {
                 dblK9 = modFunctions.k9_for_multiple_sections_only(NoSections);
             }
-            double BattenSpacing = RoofMass > TILE_ROOF_MASS ? TILE_BATTEN_SPACING : SHEET_BATTEN_SPACING;
+            double BattenSpacing = SHEET_BATTEN_SPACING;
             double dblVcap;
             if (Ibeam == null)
             {
@@ -172,14 +171,14 @@ namespace solsaFen.Engineering_Simple
             string strIndicator = "";
             double dblReaction = 0;
             // cantilever moment and shear of w (kN/m) along it and P (kN) at its end; the support reaction includes the back span half
-            CheckOverhang(Parms, PS, a, Span, factors.DL_ONLY_FACTOR * G, 0, 0, factors.DL_DURATIONFACTOR, false, BattenSpacing, dblK9, dblVcap, "Overhang dead load", ref dblRatio, ref strIndicator, ref dblReaction);
-            CheckOverhang(Parms, PS, a, Span, factors.DL_COMBINED_DOWN_FACTOR * G, factors.Q_LOAD_FACTOR * ROOF_POINT_LOAD, factors.Q_LOAD_FACTOR * ROOF_POINT_LOAD * a, factors.DLANDLL_ROOF_DURATION_FACTOR, false, BattenSpacing, dblK9, dblVcap, "Overhang dead and live load", ref dblRatio, ref strIndicator, ref dblReaction);
+            CheckOverhang(Parms, PS, a, Span, ContSpan, factors.DL_ONLY_FACTOR * G, 0, 0, factors.DL_DURATIONFACTOR, false, BattenSpacing, dblK9, dblVcap, "Overhang dead load", ref dblRatio, ref strIndicator, ref dblReaction);
+            CheckOverhang(Parms, PS, a, Span, ContSpan, factors.DL_COMBINED_DOWN_FACTOR * G, factors.Q_LOAD_FACTOR * ROOF_POINT_LOAD, factors.Q_LOAD_FACTOR * ROOF_POINT_LOAD * a, factors.DLANDLL_ROOF_DURATION_FACTOR, false, BattenSpacing, dblK9, dblVcap, "Overhang dead and live load", ref dblRatio, ref strIndicator, ref dblReaction);
             if (SnowLoad != null && SnowLoad.Ground_SnowLoad_Strength > 0)
             {
                 double kSnow = SnowLoad.SubAlpine ? factors.DL_AND_SNOW_DURATION_FACTOR_SUBALPINE : factors.DL_AND_SNOW_DURATION_FACTOR_ALPINE;
                 double Su = 0.8 * SnowLoad.Ground_SnowLoad_Strength * s;
                 double Pu = SnowLoad.Ground_SnowLoad_Overhang_Strength * s;
-                CheckOverhang(Parms, PS, a, Span, factors.DL_COMBINED_DOWN_FACTOR * G + Su, Pu, Su * Math.Pow(a, 2) / 2 + Pu * a, kSnow, false, BattenSpacing, dblK9, dblVcap, "Overhang dead and snow load", ref dblRatio, ref strIndicator, ref dblReaction);
+                CheckOverhang(Parms, PS, a, Span, ContSpan, factors.DL_COMBINED_DOWN_FACTOR * G + Su, Pu, Su * Math.Pow(a, 2) / 2 + Pu * a, kSnow, false, BattenSpacing, dblK9, dblVcap, "Overhang dead and snow load", ref dblRatio, ref strIndicator, ref dblReaction);
             }
             if (WindClass != null)
             {
@@ -187,7 +186,7 @@ namespace solsaFen.Engineering_Simple
                 double Wup = WindClass.CalcWindPressureU(Cpt) * s - factors.DL_WIND_UPLIFT_FACTOR * G;
                 if (Wup > 0)
                 {
-                    CheckOverhang(Parms, PS, a, Span, Wup, 0, Wup * Math.Pow(a, 2) / 2, factors.WIND_DURATION_FACTOR, true, BattenSpacing, dblK9, dblVcap, "Overhang wind uplift", ref dblRatio, ref strIndicator, ref dblReaction);
+                    CheckOverhang(Parms, PS, a, Span, ContSpan, Wup, 0, Wup * Math.Pow(a, 2) / 2, factors.WIND_DURATION_FACTOR, true, BattenSpacing, dblK9, dblVcap, "Overhang wind uplift", ref dblRatio, ref strIndicator, ref dblReaction);
                 }
             }
             if (dblRatio < CalcResult.CapacityRatio)
@@ -216,9 +215,8 @@ namespace solsaFen.Engineering_Simple
             calsavikLimit Limits = calsavikLimitCollection.GetLimitObject(Parms, calsavikLimitCollection.calsavikEnum_LimitName.Rafter, Product);
             double aMM = a * 1000;
             double LMM = Span * 1000;
-            // the loaded back span turns the support and lifts the end: by w L^3 a / 24EI on a single span, half that when continuous
-            double BackSpanRelief = ContSpan ? 0.5 : 1;
-            double dblDead = dblJ2 * Math.Abs(G * aMM * (4 * Math.Pow(aMM, 2) * LMM + 3 * Math.Pow(aMM, 3) - BackSpanRelief * Math.Pow(LMM, 3))) / (24 * dblEI);
+            // the overhang loaded and the back span not (its load would lift the end): w a^3 (4L + 3a) / 24EI
+            double dblDead = dblJ2 * G * Math.Pow(aMM, 3) * (4 * LMM + 3 * aMM) / (24 * dblEI);
             double dblLive = dblJ2Short * ROOF_POINT_LOAD * 1000 * Math.Pow(aMM, 2) * (LMM + aMM) / (3 * dblEI);
             double dblDeadLimit = Math.Min(Limits.DL_DL_C, aMM / Limits.SO_DL_C);
             double dblLiveLimit = Math.Min(Limits.DL_LL_C, aMM / Limits.SO_LL_C);
@@ -260,7 +258,7 @@ namespace solsaFen.Engineering_Simple
             return dblRatio >= 1 && dblDeadRR >= 1 && dblLiveRR >= 1;
         }
 
-        private static void CheckOverhang(calsavikDesignITParameters Parms, calsavikCS_ProductAndSection PS, double a, double Span, double w, double P, double MExtraLive, double k1, bool Uplift,
+        private static void CheckOverhang(calsavikDesignITParameters Parms, calsavikCS_ProductAndSection PS, double a, double Span, bool ContSpan, double w, double P, double MExtraLive, double k1, bool Uplift,
             double BattenSpacing, double dblK9, double dblVcap, string Indicator, ref double Ratio, ref string StrengthIndicator, ref double Reaction)
         {
             double dblM = w * Math.Pow(a, 2) / 2 + P * a;
@@ -291,8 +289,8 @@ namespace solsaFen.Engineering_Simple
             }
             if (!Uplift)
             {
-                // support reaction: the overhang and half the back span, plus the end load turning about the far support
-                double dblR = w * (a + Span / 2) + P * (Span + a) / Span;
+                // support reaction: the overhang and the end share of the back span (half, or 3/8 when continuous), plus the end load turning about the next support
+                double dblR = w * (a + (ContSpan ? 3 * Span / 8 : Span / 2)) + P * (Span + a) / Span;
                 Reaction = Math.Max(Reaction, dblR / k1);
             }
         }
@@ -334,6 +332,11 @@ namespace solsaFen.Engineering_Simple
                 double.TryParse(designITParameters.ExtractParameter("ROOF_PITCH", false), out value);
                 Pitch = Math.Max(0, Math.Min(75, value));
                 CeilingAttached = IsTrue(designITParameters.ExtractParameter("CEILING_ATTACHED", false));
+                if (!double.TryParse(designITParameters.ExtractParameter("BATTEN_SPACING", false), out value) || value <= 0)
+                {
+                    value = SHEET_BATTEN_SPACING;
+                }
+                BattenSpacing = value;
                 int sections;
                 int.TryParse(designITParameters.ExtractParameter("SECTION_OVERRIDE", false), out sections);
                 SectionOverride = sections;
@@ -359,10 +362,11 @@ namespace solsaFen.Engineering_Simple
                 get { return Math.Cos(Pitch * Math.PI / 180); }
             }
 
-            internal double BattenSpacing
-            {
-                get { return RoofMass > TILE_ROOF_MASS ? TILE_BATTEN_SPACING : SHEET_BATTEN_SPACING; }
-            }
+            /// <summary>
+            /// Spacing (mm) of the battens restraining the top edge: BATTEN_SPACING, or that of sheet roofs where it is not given
+            /// (tile battens are closer, so this never overstates the restraint).
+            /// </summary>
+            internal double BattenSpacing { get; private set; }
 
             internal int MinimumSections
             {
