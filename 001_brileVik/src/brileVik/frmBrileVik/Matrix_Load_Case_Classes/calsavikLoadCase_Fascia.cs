@@ -7,7 +7,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
             try
             {
                 var matrixx = new calsavikMatrix(this);
-                matrixx.RunMatrix(out mMatrixResults);
+                matrixx.RunMatrix(ref mMatrixResults);
 
             }
         catch (calsavikCS_Exception cSharpUtilities_Err)

@@ -16,7 +16,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                 LoadingPoint_RoofConcentrated();
                 Loadings();
                 var matrixx = new calsavikMatrix(this);
-                matrixx.RunMatrix(out mMatrixResults);
+                matrixx.RunMatrix(ref mMatrixResults);
                 CheckDeflection();
                 StrengthCalc(inTestOptions);
             }

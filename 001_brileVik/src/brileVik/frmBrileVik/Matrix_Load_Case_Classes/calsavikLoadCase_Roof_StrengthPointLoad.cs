@@ -22,7 +22,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                     mMatrixParameters = JoistCloned;
                     ResetMemberNodes(mMatrixParameters);
                     var matrixx = new calsavikMatrix(this);
-                    matrixx.RunMatrix(out mMatrixResults);
+                    matrixx.RunMatrix(ref mMatrixResults);
                     CheckDeflection();
                     StrengthCalc(inTestOptions);
                 }

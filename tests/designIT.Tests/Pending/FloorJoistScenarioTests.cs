@@ -1,0 +1,45 @@
+using solsaFen;
+using solsaFen.Matrix;
+using Xunit;
+
+namespace designIT.Tests
+{
+    // The whole scenario chain: calsavikCS_ScenarioDesign.AnalyseFloorJoist -> calsavikRunScenarioAnalysis.FloorJoist
+    // -> the load cases -> calsavikMatrix, on a 3.6 m hyJOIST HJ240 63 floor joist at 450 centres.
+    public class FloorJoistScenarioTests
+    {
+        [Fact]
+        public void FloorJoistRunsItsLoadCasesAndCollatesTheResults()
+        {
+            calsavikEnumCountry country = calsavikEnumCountry.NewZealand;
+            designITLists.CallingSystem = calsavikEnumSystem.designIT;
+            calsavikCS_Region region = new calsavikColl_Regions(country).GetItem("All");
+            calsavikColl_Products products = new calsavikColl_Products(country, region);
+            calsavikCS_Product hyJoist = products.Item("hyJOIST", true);
+            calsavikCS_Section section = null;
+            foreach (calsavikCS_Section s in hyJoist.SizeList())
+            {
+                if ((int)s.DepthDisplay == 240 && (int)s.BreadthDisplay == 63)
+                {
+                    section = s;
+                }
+            }
+            calsavikCS_WindClass wind = designITLists.VARIOUSLISTS.GetWindClassList(country, region)[0];
+            var joist = new calsavikCS_ScenarioDesign(country, region, products, 3600,
+                new calsavikCS_ProductAndSection(country, region, 1, hyJoist, section), 450, wind, new calsavikCS_SnowLoad(), new calsavikCS_Settings(country, region));
+            joist.AddSupport(3600, 0, 90);
+            joist.AddSupport(3600, 3510, 90);
+            joist.AddDeadLoad(0, 3600, 40);
+            joist.AddLiveLoad(0, 3600, designITLists.VARIOUSLISTS.GetLiveLoadList(country)[1.5]);
+
+            string message = "";
+            Assert.True(joist.AnalyseFloorJoist(ref message), message);
+
+            calsavikCS_MatrixCollatedScenarioResults results = joist.Results;
+            Assert.NotEmpty(results.LoadCaseCollection);
+            Assert.InRange(results.LowestStrengthRatio, 0.5, 100);   // a 240 mm I-joist is neither far under- nor over-loaded
+            Assert.InRange(results.LowestRigidityRatio, 0.5, 100);
+            Assert.Equal(2, results.Reactions.SupportCount);
+        }
+    }
+}
