@@ -77,9 +77,9 @@ namespace solsaFen.Engineering_Simple
             }
         }
 
-        public string ExtractParameter(string FieldName, bool MustExist = true)
+        public string ExtractParameter(string FieldName, bool NumericValue = false)
         {
-            return mDesignInputs.ExtractParameter(FieldName, MustExist);
+            return mDesignInputs.ExtractParameter(FieldName, NumericValue);
         }
 
         [JsonIgnore]
@@ -216,7 +216,10 @@ namespace solsaFen.Engineering_Simple
     /// </summary>
     public class calsavikColl_DesignInputs : List<calsavikCS_DesignInput>
     {
-        public string ExtractParameter(string FieldName, bool MustExist = true)
+        /// <summary>
+        /// The value of a design input; where the screen has no such input, "0" for a numeric value, else "".
+        /// </summary>
+        public string ExtractParameter(string FieldName, bool NumericValue = false)
         {
             foreach (calsavikCS_DesignInput item in this)
             {
@@ -225,11 +228,7 @@ namespace solsaFen.Engineering_Simple
                     return item.FieldValue ?? "";
                 }
             }
-            if (MustExist)
-            {
-                throw new calsavikCS_Exception("Design input %1 not found", FieldName, "ExtractParameter");
-            }
-            return "";
+            return NumericValue ? "0" : "";
         }
 
         /// <summary>

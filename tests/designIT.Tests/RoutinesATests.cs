@@ -4,7 +4,7 @@ using solsaFen;
 using solsaFen.Engineering_Simple;
 using Xunit;
 
-namespace designIT.Tests.Pending
+namespace designIT.Tests
 {
     /// <summary>
     /// Bearer, rafter and hip designs through AnalyseMember, and the roof area of the girder truss diagrams.
