@@ -81,6 +81,36 @@ namespace solsaFen
 
         public calsavikCS_ProductAndSection TrimmerProductAndSection { get; set; }
 
+        public calsavikCS_Product Product()
+        {
+            return ProductAndSection.Product;
+        }
+
+        public calsavikCS_Section Section()
+        {
+            return ProductAndSection.Section;
+        }
+
+        public int CantileverALength()
+        {
+            return SpanSupportList.CantileverALength;
+        }
+
+        public int CantileverBLength()
+        {
+            return SpanSupportList.CantileverBLength;
+        }
+
+        public calsavikOutrigger CantileverAOutrigger()
+        {
+            return SpanSupportList.OHA?.Outrigger;
+        }
+
+        public calsavikOutrigger CantileverBOutrigger()
+        {
+            return SpanSupportList.OHB?.Outrigger;
+        }
+
         /// <summary>
         /// Adds a support of the given width (mm) starting at StartPosition (mm) along the member.
         /// </summary>

@@ -82,12 +82,15 @@ namespace solsaFen.Matrix
                     case calsavikEnumLoadCases.SnowServiceability:
                     case calsavikEnumLoadCases.SnowServiceability_ForRoof:
                     case calsavikEnumLoadCases.SnowServiceability_ForRoofBeams:
-                        // the snow loads are scaled to the dead load creep factor by the load case
+                        // alpine snow: the load case scaled G + S to the dead load creep factor; sub-alpine snow is short term
                         Ratio = Limit.LiveLoadRoofDeflectionRatio;
                         Definite = Limit.LiveLoadRoofDeflectionLimit;
                         CantRatio = Limit.CantLiveLoadRoofDeflectionRatio;
                         CantDefinite = Limit.CantLiveLoadRoofDeflectionLimit;
-                        Factor = calsavikMatrixStaticMethods.DetermineJ2DeadLoad(mMatrixParameters, mMatrixParameters.Section.BreadthEffective);
+                        if (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.AlpineInd != calsavikCS_SnowLoad.calsavikEnumAlpineType.SubAlpine)
+                        {
+                            Factor = calsavikMatrixStaticMethods.DetermineJ2DeadLoad(mMatrixParameters, mMatrixParameters.Section.BreadthEffective);
+                        }
                         break;
                     case calsavikEnumLoadCases.PointLoadRoofLiveLoad:
                     case calsavikEnumLoadCases.PointLoadRoofLiveLoad_ForRoof:

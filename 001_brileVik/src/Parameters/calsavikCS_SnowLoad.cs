@@ -47,6 +47,20 @@ namespace solsaFen
             mAltitude = inAltitude;
         }
 
+        /// <summary>
+        /// A snow load saved as its SnowString, "zone,altitude".
+        /// </summary>
+        public calsavikCS_SnowLoad(calsavikEnumCountry inCountry, string inSnowString)
+            : this(inCountry, inSnowString.Split(',')[0], inSnowString.Contains(",") ? int.Parse(inSnowString.Split(',')[1]) : 0)
+        {
+        }
+
+        [JsonIgnore]
+        public string SnowString
+        {
+            get { return mSnowZone + "," + mAltitude.ToString(); }
+        }
+
         public calsavikEnumCountry Country { get { return mCountry; } set { mCountry = value; } }
 
         public string SnowZone { get { return mSnowZone; } set { mSnowZone = value; } }
@@ -156,6 +170,13 @@ namespace solsaFen
         public override string ToString()
         {
             return mSnowZone;
+        }
+
+        public string ToStringPretty()
+        {
+            if (!HasSnow)
+                return "No snow";
+            return "Zone " + mSnowZone + " at " + mAltitude.ToString() + " m: " + Ground_SnowLoad_Strength.ToString("####0.00") + " kPa";
         }
     }
 

@@ -1,10 +1,9 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using solsaFen.Engineering_Simple;
 using solsaFen.Results;
 
-namespace solsaFen
+namespace solsaFen.Engineering_Simple
 {
     /// <summary>
     /// The results of one span-table design: a product and section with its capacity and rigidity ratios,

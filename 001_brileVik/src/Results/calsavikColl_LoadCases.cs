@@ -239,6 +239,20 @@ namespace solsaFen.Results
             support.Add(Reaction);
         }
 
+        /// <summary>
+        /// The largest bearing and web bearing (mm) any reaction load case needs at a support (1 based).
+        /// </summary>
+        public void GetBearing(int SupportNo, ref int Bearing, ref int WebBearing)
+        {
+            Bearing = 0;
+            WebBearing = 0;
+            foreach (calsavikCS_LoadCaseReaction reaction in GetLoadCaseSupportReactions(SupportNo))
+            {
+                Bearing = System.Math.Max(Bearing, reaction.Br);
+                WebBearing = System.Math.Max(WebBearing, reaction.WB);
+            }
+        }
+
         public calsavikCS_LoadCaseSupportReactions GetLoadCaseSupportReactions(int SupportNo)
         {
             if (SupportNo < 1 || SupportNo > this.Count)

@@ -15,9 +15,11 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         {
             try
             {
+                // any point loads at their dead load values
+                mLoadCaseId = calsavikEnumLoadCases.PointLoadDeadLoadDeflection;
+                EstablishPointLoads(0);
                 mLoadCaseId = calsavikEnumLoadCases.DeadLoadDeflection;
                 mLoadCaseEquation = calsavikEnumLoadCaseEquation.DeadLoadInclFloor1;
-                EstablishPointLoads(0);
                 Loadings();
                 calsavikMatrix Matrix = new calsavikMatrix(this);
                 Matrix.RunMatrix(ref mMatrixResults);
@@ -55,9 +57,11 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         {
             try
             {
+                // any point loads at their factored dead load values
+                mLoadCaseId = calsavikEnumLoadCases.PointLoadDeadLoadStrength;
+                EstablishPointLoads(0);
                 mLoadCaseId = calsavikEnumLoadCases.DeadLoadStrength;
                 mLoadCaseStrengthEquation = calsavikEnumReactionLoadCase.DeadLoadOnly1;
-                EstablishPointLoads(0);
                 Loadings();
                 calsavikMatrix Matrix = new calsavikMatrix(this);
                 Matrix.RunMatrix(ref mMatrixResults);

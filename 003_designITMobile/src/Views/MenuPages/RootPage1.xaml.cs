@@ -139,7 +139,7 @@ namespace designIT_Mobile.Views.MenuPages
 
                 Globals.CurrentJobElement = new JobElement();
                 Globals.CurrentJobElement.CurrentJob1 = NewJob;
-                Globals.CurrentJobElement.CurrentAnalysis = new solsaFen.calsavikCS_Analysis(NewJob);
+                Globals.CurrentJobElement.CurrentAnalysis = new solsaFen.calsavikCS_Analysis(NewJob, solsaFen.calsavikEnumSystem.designIT);
                 Globals.CurrentJobElement.FileName = "";
                 await Application.Current.MainPage.Navigation.PushAsync(new designIT_Mobile.Views.ProjectPages.ProjectPage(NewJob, designIT_Mobile.Views.ProjectPages.ProjectPage.ProjectMode.New, CustomControls.designITNavigationPage.eBackButtonStyle.Back));
             }

@@ -172,7 +172,7 @@ namespace designIT_Mobile.Helpers
         /// </summary>
         public void ResetAnalysis()
         {
-            Globals.CurrentJobElement.CurrentAnalysis = new solsaFen.calsavikCS_Analysis(mCountry, mRegion);
+            Globals.CurrentJobElement.CurrentAnalysis = new solsaFen.calsavikCS_Analysis(mCountry, mRegion, solsaFen.calsavikEnumSystem.designIT);
         }
 
         /// <summary>

@@ -1,8 +1,28 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+
+namespace designIT_Mobile
+{
+    public static class DoubleExtensions
+    {
+        /// <summary>
+        /// Whether two sizes are the same to three decimal places.
+        /// </summary>
+        public static bool Equals3DigitPrecision(this double Value, double Other)
+        {
+            return Math.Abs(Value - Other) < 0.001;
+        }
+
+        public static bool Equals3DigitPrecision(this float Value, float Other)
+        {
+            return Math.Abs(Value - Other) < 0.001f;
+        }
+    }
+}
 
 namespace designIT_Mobile.Helpers
 {
@@ -41,13 +61,17 @@ namespace designIT_Mobile.Helpers
         {
         }
 
-        public void AddRange(IEnumerable<T> collection)
+        public void AddRange(IEnumerable<T> collection, NotifyCollectionChangedAction notificationMode = NotifyCollectionChangedAction.Reset)
         {
-            foreach (T item in collection)
+            List<T> added = new List<T>(collection);
+            foreach (T item in added)
                 Items.Add(item);
             OnPropertyChanged(new PropertyChangedEventArgs("Count"));
             OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            if (notificationMode == NotifyCollectionChangedAction.Add)
+                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, added, Count - added.Count));
+            else
+                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         public void ReplaceRange(IEnumerable<T> collection)

@@ -1,4 +1,5 @@
-using CHHImagery;
+using designIT_Mobile.Helpers;
+using CALSAVIKImagery;
 using galriTia;
 using designIT_Mobile.CustomControls;
 using SkiaSharp;

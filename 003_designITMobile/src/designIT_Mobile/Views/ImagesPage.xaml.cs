@@ -1,4 +1,4 @@
-using CHHImagery;
+using CALSAVIKImagery;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using System;

@@ -1,3 +1,4 @@
+using designIT_Mobile.Services;
 using System;
 using Xamarin.Forms;
 using System.Xml.Schema;

@@ -24,7 +24,7 @@ namespace designIT_Mobile.Views.Settings
             Title = Constants.designITPhone_Title;
             NavigationPage.SetBackButtonTitle(this, Constants.Back);
 
-            byte[] imageAsBytes = CHHImagery.CHHImagery.GetImageBytes("chh_logo_512.png", 0, -1, -1, 1);
+            byte[] imageAsBytes = CALSAVIKImagery.CALSAVIKImagery.GetImageBytes("chh_logo_512.png", 0, -1, -1, 1);
             MemoryStream stream = new MemoryStream(imageAsBytes);
             imgLogo.Source = ImageSource.FromStream(() => new MemoryStream(imageAsBytes));
             string cr = "Copyright (C) YYYY Example Timber Ltd";
@@ -58,7 +58,7 @@ namespace designIT_Mobile.Views.Settings
             tapGestureRecognizer.Tapped += FreecallTapped;
             lblFreeCall.GestureRecognizers.Add(tapGestureRecognizer);
 
-            lblGibberish.Text = CHHExternal.GetString(Globals.COUNTRY, "SOFTWARE_DESC");
+            lblGibberish.Text = CALSAVIKExternal.GetString(Globals.COUNTRY, "SOFTWARE_DESC");
             lblGibberish.LineBreakMode = LineBreakMode.NoWrap;
 
         }

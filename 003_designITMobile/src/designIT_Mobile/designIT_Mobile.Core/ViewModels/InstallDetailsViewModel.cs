@@ -1,3 +1,4 @@
+using designIT_Mobile.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;

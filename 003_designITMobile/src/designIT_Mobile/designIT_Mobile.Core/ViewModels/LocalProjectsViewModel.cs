@@ -1,3 +1,4 @@
+using designIT_Mobile.Services;
 using System;
 using System.IO;
 using designIT_Mobile.Helpers;

@@ -4,7 +4,7 @@ using System.IO;
 
 using Xamarin.Forms;
 
-using CHHImagery;
+using CALSAVIKImagery;
 
 using designIT_Mobile.ViewModels;
 using designIT_Mobile.Models;

@@ -4,7 +4,7 @@ using System.IO;
 
 using Xamarin.Forms;
 
-using CHHImagery;
+using CALSAVIKImagery;
 
 using designIT_Mobile.Models;
 using designIT_Mobile.ViewModels;
@@ -38,7 +38,7 @@ namespace designIT_Mobile.Views.Literature
         {
             try
             {
-                if (CHHImagery.CHHImagery.ImageExists(LitItm.PDF))
+                if (CALSAVIKImagery.CALSAVIKImagery.ImageExists(LitItm.PDF))
                 {
                     string pdfpath = Globals.GetPDF(LitItm.PDF);
                     this.stckPDF.Children.Clear();
@@ -136,7 +136,7 @@ namespace designIT_Mobile.Views.Literature
 
                         DownLoadItem dli = new DownLoadItem(pdfurl, Globals.GetDownloadsFolder().FullName, "tmp.pdf");
                         DownLoads dls = new DownLoads(dli);
-                        await dls.PerformDownLoadQuietly();
+                        await dls.PerformDownLoadQuietly(System.Threading.CancellationToken.None);
                         if (File.Exists(tmppth))
                         {
                             CustomWebView cwv = new CustomWebView { Uri = tmppth, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };

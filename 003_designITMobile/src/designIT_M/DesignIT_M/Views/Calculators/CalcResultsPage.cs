@@ -319,7 +319,7 @@ namespace designIT_Mobile.Views.Calculators
         {
             var rrExplainedPage = new BaseContentPage(designITNavigationPage.eBackButtonStyle.Back)
                                   {Title = "Rigidity Ratio Explained", ShowLogo = true};
-            string html = CHHExternal.GetString("RREXPLAINED");
+            string html = CALSAVIKExternal.GetString("RREXPLAINED");
 
             if (!string.IsNullOrEmpty(html))
             {
@@ -337,7 +337,7 @@ namespace designIT_Mobile.Views.Calculators
         {
             var crExplainedPage = new BaseContentPage(designITNavigationPage.eBackButtonStyle.Back)
                                   {Title = "Capacity Ratio Explained", ShowLogo = true};
-            string html = CHHExternal.GetString("CREXPLAINED");
+            string html = CALSAVIKExternal.GetString("CREXPLAINED");
 
             if (!string.IsNullOrEmpty(html))
             {

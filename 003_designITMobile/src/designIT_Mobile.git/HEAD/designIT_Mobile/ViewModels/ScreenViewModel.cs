@@ -1199,7 +1199,7 @@ namespace designIT_Mobile.ViewModels
                 {
                     INote = GetGenericNote("INSTALLATION_COMMERCIAL");
                 }
-                else if (dit6.Product().IsCHHProduct)
+                else if (dit6.Product().IsCALSAVIKProduct)
                 {
                     if (Globals.CURRENT_ENVIRONMENT_SETTINGS.CountryEnum == calsavikEnumCountry.NewZealand)
                     {
@@ -1265,7 +1265,7 @@ namespace designIT_Mobile.ViewModels
                         {
                             string intNoSctns = System.Convert.ToString(outi.ProdSect.NumSections) + "/";
                         }
-                        if (outi.Positioning == calsavikOutrigger.ePositioning.Internal)
+                        if (outi.Positioning == calsavikOutrigger.ePositioning.Nested)
                         {
                             INote = GetGenericNote("DETAILF11");
                         }

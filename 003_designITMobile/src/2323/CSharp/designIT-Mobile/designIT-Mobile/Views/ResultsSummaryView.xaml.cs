@@ -78,7 +78,7 @@ namespace designIT_Mobile.Views
 
             H.ShowLogo = true;
 
-            var html = CHHExternal.GetString("RREXPLAINED");
+            var html = CALSAVIKExternal.GetString("RREXPLAINED");
 
             if (!string.IsNullOrEmpty(html))
             {
@@ -111,7 +111,7 @@ namespace designIT_Mobile.Views
 
             H.ShowLogo = true;
 
-            var html = CHHExternal.GetString("CREXPLAINED");
+            var html = CALSAVIKExternal.GetString("CREXPLAINED");
 
             if (!string.IsNullOrEmpty(html))
             {
