@@ -39,6 +39,15 @@ namespace Xamarin.Forms
         public bool IsEnabled { get; set; } = true;
         public double Height { get; set; } = -1;
 
+        /// <summary>The context actions share the cell's binding context (their CommandParameter binds to the item).</summary>
+        internal override IEnumerable<BindableObject> LogicalChildrenForContext()
+        {
+            foreach (BindableObject b in base.LogicalChildrenForContext())
+                yield return b;
+            foreach (MenuItem m in ContextActions)
+                yield return m;
+        }
+
         internal void SendAppearing()
         {
             Appearing?.Invoke(this, EventArgs.Empty);
