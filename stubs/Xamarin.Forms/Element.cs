@@ -110,6 +110,15 @@ namespace Xamarin.Forms
     /// <summary>An element that takes space: sizes, bounds, visibility, focus.</summary>
     public class VisualElement : Element
     {
+        private INavigation mNavigation;
+
+        /// <summary>A page's navigation; any other element uses the navigation of the page it is on.</summary>
+        public INavigation Navigation
+        {
+            get { return mNavigation ?? (Parent as VisualElement)?.Navigation ?? Application.Current?.MainPage?.Navigation; }
+            internal set { mNavigation = value; }
+        }
+
         public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create(nameof(IsVisible), typeof(bool), typeof(VisualElement), true);
         public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(VisualElement), true);
         public static readonly BindableProperty BackgroundColorProperty = BindableProperty.Create(nameof(BackgroundColor), typeof(Color), typeof(VisualElement), Color.Default);

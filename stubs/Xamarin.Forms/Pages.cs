@@ -57,7 +57,6 @@ namespace Xamarin.Forms
         public FileImageSource Icon { get; set; }
         public string BackgroundImage { get; set; }
         public IList<ToolbarItem> ToolbarItems { get { return mToolbarItems; } }
-        public INavigation Navigation { get; internal set; }
 
         /// <summary>Whether the page is on top and shown.</summary>
         internal bool IsShown { get; private set; }
