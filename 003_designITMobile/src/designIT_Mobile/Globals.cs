@@ -142,7 +142,11 @@ namespace designIT_Mobile
         public static Task<calsavikCS_Job> CreateNewProject()
         {
             DITEnvironmentSettings env = CURRENT_ENVIRONMENT_SETTINGS;
-            calsavikCS_Job job = new calsavikCS_Job(env.CountryEnum, env.DefaultRegion, env.DefaultWindClass, env.DefaultSnowClass, calsavikEnumSystem.designIT);
+            // Before the first settings are made the project takes the country's first region and its default wind, and no snow.
+            calsavikCS_Region region = env.DefaultRegion ?? calsavikColl_Lists.GetRegions(env.CountryEnum)[0];
+            calsavikCS_WindClass wind = env.DefaultWindClass ?? calsavikColl_Lists.GetWindClasses(env.CountryEnum, region).GetDefaultWindClass(env.CountryEnum, region);
+            calsavikCS_Job job = new calsavikCS_Job(env.CountryEnum, region, wind, env.DefaultSnowClass ?? new calsavikCS_SnowLoad(env.CountryEnum, "-", 0), calsavikEnumSystem.designIT);
+            job.ProjectCountry = env.CountryEnum;
             DITSettings.LoadProjectAndSpecifierSettings(job);
             job.GLTAAServiceabilityCriteria = env.DefaultGLTAAServiceabilityCriteria;
             job.GLTAAServiceClass = env.DefaultGLTAAServiceClass;
