@@ -129,6 +129,11 @@ namespace Phone
             if (PhonePlatform.OpenDialogs.Count == 0)
                 throw new InvalidOperationException("no alert is open");
             PhoneDialog d = PhonePlatform.OpenDialogs[PhonePlatform.OpenDialogs.Count - 1];
+            if (d.IsPrompt)
+            {
+                d.Choose(words);
+                return;
+            }
             string button = d.Buttons.FirstOrDefault(b => string.Equals(b, words, StringComparison.OrdinalIgnoreCase))
                 ?? d.Buttons.FirstOrDefault(b => b.IndexOf(words, StringComparison.OrdinalIgnoreCase) >= 0);
             if (button == null)

@@ -1,6 +1,7 @@
 // The phone: does the platform's part for the app and no more. It sets the idiom (--tablet, else a phone),
-// makes the app, starts it, shows the page on top as text, and reads one action a line from standard input
-// (typed or piped), pumping the UI loop between actions. README.md "Start" lists the commands.
+// registers the platform's services (stubs/PlatformServices), makes the app, starts it, shows the page on top as
+// text, and reads one action a line from standard input (typed or piped), pumping the UI loop between actions.
+// README.md "Start" lists the commands.
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -30,6 +31,8 @@ namespace Phone
             PhonePlatform.OpenUriHandler = uri => Console.WriteLine("[phone] opening " + uri);
             PhonePlatform.UnhandledException = ex => Console.WriteLine("[phone] the app threw: " + ex);
             SynchronizationContext.SetSynchronizationContext(PhonePlatform.Loop);
+            // The platform's services, registered before the app is made, as the platform projects did.
+            PlatformServices.PhoneServices.Register();
 
             Type appType = Type.GetType(AppTypeName);
             if (appType == null)

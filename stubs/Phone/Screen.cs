@@ -200,6 +200,12 @@ namespace Phone
 
         internal static void PrintDialog(PhoneDialog d)
         {
+            if (d.IsPrompt)
+            {
+                Console.WriteLine("** PROMPT: " + d.Title + (d.Message != null ? " - " + d.Message : ""));
+                Console.WriteLine("   answer with: answer <text> (back cancels)");
+                return;
+            }
             Console.WriteLine((d.IsActionSheet ? "** ACTION SHEET: " : "** ALERT: ") + d.Title + (d.Message != null ? " - " + d.Message : ""));
             Console.WriteLine("   answer with: " + string.Join(" ", d.Buttons.Select(b => "[" + b + "]")));
         }

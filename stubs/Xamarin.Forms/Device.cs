@@ -227,8 +227,10 @@ namespace Xamarin.Forms
         public IReadOnlyList<string> Buttons { get; internal set; }
         public string Cancel { get; internal set; }
         public bool IsActionSheet { get; internal set; }
+        /// <summary>A question answered with a line of text (a path, a name) rather than a button.</summary>
+        public bool IsPrompt { get; internal set; }
 
-        /// <summary>Answers with one of the buttons (null for cancel).</summary>
+        /// <summary>Answers with one of the buttons, or a prompt's text (null for cancel).</summary>
         public void Choose(string button)
         {
             Answer.TrySetResult(button);
@@ -285,6 +287,15 @@ namespace Xamarin.Forms
             if (cancel != null)
                 all.Add(cancel);
             return Show(new PhoneDialog { Page = page, Title = title, Buttons = all, Cancel = cancel, IsActionSheet = true });
+        }
+
+        /// <summary>
+        /// Asks the user for a line of text, as the platform's own dialogs do (a file chooser, a save-as box):
+        /// the answer is the text, or null when the user cancels.
+        /// </summary>
+        public static Task<string> ShowPrompt(string title, string message)
+        {
+            return Show(new PhoneDialog { Title = title, Message = message, Buttons = new List<string>(), IsPrompt = true });
         }
     }
 }

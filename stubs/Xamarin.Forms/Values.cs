@@ -134,6 +134,8 @@ namespace Xamarin.Forms
 
     public struct Size
     {
+        public static readonly Size Zero = new Size(0, 0);
+
         public double Width { get; set; }
         public double Height { get; set; }
 
