@@ -1,6 +1,5 @@
 // The fonts PdfSharpCore draws the PDFs' text with. PdfSharpCore finds no font by itself on Linux; this resolver
-// gives DejaVu Sans (Debian's fonts-dejavu-core, in /usr/share/fonts) for every family asked for, in its regular,
-// bold, oblique and bold oblique faces.
+// gives DejaVu Sans (Debian's fonts-dejavu-core, in /usr/share/fonts) for every family asked for, regular or bold.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +34,8 @@ namespace PlatformServices
 
         public FontResolverInfo ResolveTypeface(string familyName, bool isBold, bool isItalic)
         {
-            return new FontResolverInfo("DejaVuSans" + (isBold ? "-Bold" : "") + (isItalic ? (isBold ? "Oblique" : "-Oblique") : ""));
+            // fonts-dejavu-core has the upright faces only: italic is slanted by PdfSharpCore.
+            return new FontResolverInfo(isBold ? "DejaVuSans-Bold" : "DejaVuSans", false, isItalic);
         }
 
         public byte[] GetFont(string faceName)
