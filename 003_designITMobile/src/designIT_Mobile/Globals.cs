@@ -346,15 +346,17 @@ namespace designIT_Mobile
             List<LiteratureItemGroup> groups = new List<LiteratureItemGroup>();
             using (Stream stream = typeof(Globals).Assembly.GetManifestResourceStream("designIT_Mobile.Resources.Literature.xml"))
             {
-                foreach (XElement g in XDocument.Load(stream).Root.Elements("group"))
+                XElement root = XDocument.Load(stream).Root;
+                string folder = DownloadsUrl + (string)root.Attribute("Folder");
+                foreach (XElement g in root.Elements("Group"))
                 {
-                    LiteratureItemGroup group = new LiteratureItemGroup { Id = (string)g.Attribute("id"), Grouptext = (string)g.Attribute("text") };
-                    foreach (XElement s in g.Elements("subgroup"))
+                    LiteratureItemGroup group = new LiteratureItemGroup { Id = (string)g.Attribute("Id"), Grouptext = (string)g.Attribute("Text") };
+                    foreach (XElement s in g.Elements("SubGroup"))
                     {
-                        LiteratureItemSubGroup sub = new LiteratureItemSubGroup { GroupId = group.Id, SubGroupId = (string)s.Attribute("id"), SubGrouptext = (string)s.Attribute("text") };
-                        foreach (XElement i in s.Elements("item"))
+                        LiteratureItemSubGroup sub = new LiteratureItemSubGroup { GroupId = group.Id, SubGroupId = (string)s.Attribute("Id"), SubGrouptext = (string)s.Attribute("Text") };
+                        foreach (XElement i in s.Elements("Item"))
                         {
-                            sub.Items.Add(new LiteratureItem { Text = (string)i.Attribute("text"), PDF = (string)i.Attribute("pdf"), PDFPath = DownloadsUrl });
+                            sub.Items.Add(new LiteratureItem { Text = (string)i.Attribute("Text"), PDF = (string)i.Attribute("PDF"), PDFPath = folder });
                         }
                         group.Add(sub);
                     }
