@@ -1,5 +1,5 @@
 // The phone's screen: writes the page on top as text (title, toolbar, each visible element in order) and
-// finds the element a command names, by its text, x:Name, placeholder or title.
+// finds the element a command names, by its text, x:Name, placeholder or title (an input also by its labels).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -236,6 +236,11 @@ namespace Phone
             string text = (e as Button)?.Text ?? (e as Label)?.DisplayText ?? (e as MenuItem)?.Text ?? (e as Entry)?.Placeholder ?? (e as Picker)?.Title;
             if (text != null)
                 yield return text;
+            // An input is also named by the labels beside it in its layout (a data-entry field's caption).
+            if ((e is Entry || e is Picker || e is Switch) && e.Parent is Layout<View> layout)
+                foreach (Label label in layout.Children.OfType<Label>())
+                    if (!string.IsNullOrEmpty(label.DisplayText))
+                        yield return label.DisplayText;
             string icon = (e as ToolbarItem)?.Icon?.File ?? (e as Button)?.Image?.File ?? ((e as Image)?.Source as FileImageSource)?.File;
             if (icon != null)
             {

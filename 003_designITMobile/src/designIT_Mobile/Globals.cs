@@ -394,7 +394,7 @@ namespace designIT_Mobile
 
         public calsavikSCR_Screen Screen(string ScreenId, calsavikCS_Analysis Analysis, calsavikCS_SnowLoad SnowLoad)
         {
-            ScreenData = mScreenData.CreateScreenObject(ScreenId, null, Analysis, SnowLoad);
+            ScreenData = mScreenData.CreateScreenObject(ScreenId, new Dictionary<string, string>(), Analysis, SnowLoad);
             return ScreenData;
         }
 

@@ -55,10 +55,12 @@ namespace designIT_Mobile.Views
                 }
                 else if (Device.Idiom == TargetIdiom.Phone)
                 {
+                    Globals.CURRENT_ENVIRONMENT_SETTINGS = new DITEnvironmentSettings();
                     App.SetMainPage(new designITNavigationPage(new PhoneRootPage(designITNavigationPage.eBackButtonStyle.Back, true)));
                 }
                 else
                 {
+                    Globals.CURRENT_ENVIRONMENT_SETTINGS = new DITEnvironmentSettings();
                     App.SetMainPage(new designITNavigationPage(new RootPage1(true)));
                 }
             }
