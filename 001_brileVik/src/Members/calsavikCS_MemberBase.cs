@@ -151,7 +151,7 @@ namespace solsaFen.Members
                         string value = input.DCData.AlternateValue != "" ? input.DCData.AlternateValue : input.FieldValue;
                         if (input.DCData.DesignCertFormat != "")
                         {
-                            value = input.DCData.DesignCertFormat.Replace("%1", value);
+                            value = input.DCData.DesignCertFormat.Replace("#", value);
                         }
                         elements.Add(new calsavikCS_DCElementTitleValuePair(input.DCData.DesignCertText, value, calsavikCS_DCElementTitleValuePair.calsavikEnumIndent.Normal, 230));
                     }
