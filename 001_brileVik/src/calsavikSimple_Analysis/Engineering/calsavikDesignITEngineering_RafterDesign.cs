@@ -27,10 +27,10 @@ namespace solsaFen.Engineering_Simple
                 bool Continuous = designITParameters.Spantype == calsavikEnumSpanType.Continuous;
                 bool IncludeOverhang = IsTrue(designITParameters.ExtractParameter("INCLUDE_OH", false));
                 int Overhang = 0;
-                bool StructuralFascia = IsTrue(designITParameters.ExtractParameter("STRUCT_FASCIA", false));
+                bool StructuralFascia = IsTrue(designITParameters.ExtractParameter("STRUCTFASCIA", false));
                 if (IncludeOverhang)
                 {
-                    int.TryParse(designITParameters.ExtractParameter("OVERHANG_MM"), out Overhang);
+                    int.TryParse(designITParameters.ExtractParameter("RAFTER_OH_SOLID_ENTRY"), out Overhang);
                 }
                 calsavikLimit Limits = calsavikLimitCollection.GetLimitObject(designITParameters, calsavikLimitCollection.calsavikEnum_LimitName.Rafter, Product);
                 foreach (calsavikCS_Section Section in Product.SizeList())
@@ -325,9 +325,9 @@ namespace solsaFen.Engineering_Simple
                 double value;
                 double.TryParse(designITParameters.ExtractParameter("SPAN_M"), out value);
                 Span = value;
-                double.TryParse(designITParameters.ExtractParameter("RAFTER_SPACING"), out value);
+                double.TryParse(designITParameters.ExtractParameter("SPACING"), out value);
                 Spacing = value;
-                double.TryParse(designITParameters.ExtractParameter("ROOF_MASS"), out value);
+                double.TryParse(designITParameters.ExtractParameter("OPT_ROOF_MASS_CEILING"), out value);
                 RoofMass = value;
                 double.TryParse(designITParameters.ExtractParameter("ROOF_PITCH", false), out value);
                 Pitch = Math.Max(0, Math.Min(75, value));
