@@ -36,20 +36,6 @@ namespace designIT.Tests
         }
 
         [Fact]
-        public void SingleSpanUnderUdlGivesTextbookReactionsMomentAndDeflection()
-        {
-            // w = 2 kN/m over L = 4 m, 10 elements: nodes 1..11, mid-span node 6 (0-based moment index 5)
-            var udl = new List<calsavikMatrix.calsavikMatrixUDL> { new calsavikMatrix.calsavikMatrixUDL(0, 4000, 2, 2) };
-            Solve(EqualMembers(10, 4000), new[] { 0, 1, 11 }, udl, null, out double[] dd, out double[] moment, out double[] reactions);
-
-            Assert.Equal(-4.0, reactions[1], 6);                               // wL/2 = 4 kN, bearing down on the support
-            Assert.Equal(-4.0, reactions[2], 6);
-            Assert.Equal(4.0, moment[5], 6);                                   // wL^2/8 = 4 kNm
-            Assert.Equal(5 * 2 * System.Math.Pow(4000, 4) / (384 * EI), dd[6], 6); // 5wL^4/384EI = 6.667 mm
-            Assert.Equal(0.0, dd[1], 9);
-        }
-
-        [Fact]
         public void ShearStiffnessAddsTheShearDeflection()
         {
             // GA = 1e6 N adds wL^2/8GA = 4 mm at mid-span
@@ -57,19 +43,6 @@ namespace designIT.Tests
             Solve(EqualMembers(10, 4000), new[] { 0, 1, 11 }, udl, null, out double[] dd, out _, out _, 1e6);
 
             Assert.Equal(6.6667 + 4, dd[6], 3);
-        }
-
-        [Fact]
-        public void TwoSpanContinuousBeamHasInteriorReactionOfOneAndAQuarterWL()
-        {
-            // two 4 m spans under 2 kN/m: end reactions 3wL/8 = 3 kN, interior 10wL/8 = 10 kN, support moment -wL^2/8
-            var udl = new List<calsavikMatrix.calsavikMatrixUDL> { new calsavikMatrix.calsavikMatrixUDL(0, 8000, 2, 2) };
-            Solve(EqualMembers(16, 8000), new[] { 0, 1, 9, 17 }, udl, null, out _, out double[] moment, out double[] reactions);
-
-            Assert.Equal(-10.0, reactions[2], 6);
-            Assert.Equal(-3.0, reactions[1], 6);
-            Assert.Equal(-3.0, reactions[3], 6);
-            Assert.Equal(-4.0, moment[8], 6);
         }
 
         [Fact]

@@ -104,7 +104,6 @@ namespace designIT_Mobile
 
         public static void HandleException(Exception ex)
         {
-            System.Console.Error.WriteLine("DBG " + ex);
             string message = ex is calsavikCS_Exception ? ((calsavikCS_Exception)ex).Message : ex.Message;
             MessageBox(message, "designIT");
         }

@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System.Linq;
+using galriTia;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using solsaFen;
+using solsaFen.Engineering_Simple;
+using solsaFen.Members;
+using Xunit;
+
+namespace designIT.Tests
+{
+    /// <summary>
+    /// A screen filled in as the app fills it, then its member designed from the inputs the screen builds.
+    /// </summary>
+    public class ScreenDesignTests
+    {
+        private static readonly calsavikCS_Analysis Analysis = new calsavikCS_Analysis(calsavikEnumCountry.NewZealand, null, calsavikEnumSystem.designIT);
+
+        private static calsavikSCR_Screen Screen(string Id, params string[] Values)
+        {
+            var data = new calsavikColl_AllScreenData(calsavikEnumCountry.NewZealand, eTargetDevice.phone);
+            data.LoadData(calsavikEnumSystems.DESIGNIT_MOBILE);
+            calsavikSCR_Screen screen = data.CreateScreenObject(Id, new Dictionary<string, string>(), Analysis, new calsavikCS_SnowLoad());
+            for (int i = 0; i < Values.Length; i += 2)
+            {
+                calsavikSCR_InputField field = screen.FindInputField(Values[i], false);
+                field.Value = Values[i + 1];
+                screen.ScreenStateChanged(field, true);
+            }
+            return screen;
+        }
+
+        private static calsavikColl_CalcResults_AllSimple Design(calsavikSCR_Screen Screen, out calsavikCS_SimpleDesign Design)
+        {
+            Design = Analysis.CreateSimpleDesign(Analysis.WindClassCollection[1], new calsavikCS_SnowLoad());
+            Design.AnalyseMember(Screen.CreateEngineeringInputs(), out calsavikColl_CalcResults_AllSimple results);
+            return results;
+        }
+
+        [Theory]
+        [InlineData("FLOORJOISTNOLOAD", "SPAN_M", "3.6", "FLOORLL", "1.5/1.8")]
+        [InlineData("LINTEL", "SPAN_M", "2.4", "RLW", "3", "OPT_ROOF_MASS_CEILING", "40")]
+        [InlineData("RAFTER", "SPAN_M", "3.0", "OPT_ROOF_MASS_CEILING", "40")]
+        public void FloorWallAndRoofScreensDesignTheirMember(string Id, params string[] Values)
+        {
+            calsavikColl_CalcResults_AllSimple results = Design(Screen(Id, Values), out _);
+            Assert.NotEmpty(results);
+            Assert.All(results, r => Assert.True(r.CapacityRatio >= 1 && r.RigidityRatioSpansAndOH() >= 1));
+            // offered smallest first
+            var depths = results.Select(r => r.ProductAndSection.Section.DepthDisplay).ToList();
+            Assert.Equal(depths.OrderBy(d => d).ToList(), depths);
+        }
+
+        [Fact]
+        public void ADeckRefusesTheLightLiveLoadWithTheScreensMessage()
+        {
+            var ex = Assert.Throws<calsavikSCR_Exception>(() => Screen("DECKJOIST", "FLOORLL", "1.5/1.8"));
+            Assert.Contains(ex.Message, new System.Resources.ResourceManager("pelveNo.Resources.StringsForAll", typeof(calsavikSCR_Screen).Assembly).GetString("DECKLIVELOAD"));
+        }
+
+        [Fact]
+        public void AFieldsHelpActionGivesItsCaptionAndImages()
+        {
+            var data = new calsavikColl_AllScreenData(calsavikEnumCountry.NewZealand, eTargetDevice.phone);
+            data.LoadData(calsavikEnumSystems.DESIGNIT_MOBILE);
+            calsavikSCR_Screen screen = data.CreateScreenObject("FLOORJOISTNOLOAD", new Dictionary<string, string>(), Analysis, new calsavikCS_SnowLoad());
+            calsavikSCR_DisplayAction action = data.CreateActionObject(screen.FindInputField("JOIST_SPACING", false).FocusAction, "");
+            Assert.False(string.IsNullOrEmpty(action.Caption));
+            Assert.NotEmpty(action.FilePaths);
+        }
+
+        [Fact]
+        public void AProjectWithADesignedMemberRoundTripsThroughItsFile()
+        {
+            Design(Screen("FLOORJOISTNOLOAD", "SPAN_M", "3.6", "FLOORLL", "1.5/1.8"), out calsavikCS_SimpleDesign design);
+            calsavikCS_SimpleCalcResults chosen = design.RefinedResults[0];
+            var job = new calsavikCS_Job(calsavikEnumCountry.NewZealand, null, Analysis.WindClassCollection[1], new calsavikCS_SnowLoad(), calsavikEnumSystem.designIT);
+            job.AddMember(design.CreateMember(chosen));
+
+            string file = JObject.FromObject(job).ToString();
+            calsavikCS_Job opened = JsonConvert.DeserializeObject<calsavikCS_Job>(file, new calsavikCS_ResultsConverter(), new calsavikCS_WebConverter());
+            calsavikCS_Member member = Assert.IsType<calsavikCS_Member>(opened.Members.Single());
+            Assert.Equal("FJ1", member.MemberCode);
+            Assert.Equal(chosen.ProductAndSection.ToStringPretty(), member.MemberSizeGrade);
+            Assert.Equal(chosen.CapacityRatio, member.ResultsBase().CapacityRatio, 6);
+            Assert.Equal("3.6", member.DesignInputs.ExtractParameter("SPAN_M"));
+        }
+    }
+}
