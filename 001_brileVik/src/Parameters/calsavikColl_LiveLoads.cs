@@ -66,6 +66,12 @@ namespace solsaFen.Parameters
 
 
         [System.Runtime.CompilerServices.IndexerName("LiveLoad")]
+        public new calsavikCS_LiveLoad this[int index]
+        {
+            get { return get_Item(index); }
+        }
+
+        [System.Runtime.CompilerServices.IndexerName("LiveLoad")]
         public calsavikCS_LiveLoad this[string IdToCheck]
         {
             get { return get_Item(IdToCheck); }

@@ -39,7 +39,7 @@ namespace solsaFen.Engineering_Simple
                 }
                 else // DECK_EDGE_JOISTS
                 {
-                    selectedLiveLoad = designITLists.VARIOUSLISTS.GetLiveLoadList(designITParameters.Country)[3];
+                    selectedLiveLoad = designITLists.VARIOUSLISTS.GetLiveLoadList(designITParameters.Country)[2];
 
                     Spacing = 500;
                 }
