@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -13,7 +14,7 @@ namespace designIT.Tests
     {
         internal string Home { get; } = Path.Combine(Path.GetTempPath(), "designIT-test-" + Guid.NewGuid().ToString("N"));
 
-        internal string Run(string script, bool tablet = false)
+        internal string Run(string script, bool tablet = false, Dictionary<string, string> settings = null)
         {
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "designIT.sln")))
@@ -27,6 +28,8 @@ namespace designIT.Tests
                 UseShellExecute = false
             };
             start.Environment["DESIGNIT_HOME"] = Home;
+            foreach (KeyValuePair<string, string> setting in settings ?? new Dictionary<string, string>())
+                start.Environment[setting.Key] = setting.Value;
             using (Process p = Process.Start(start))
             {
                 p.StandardInput.Write(script.Replace("\r", "") + "\nquit\n");

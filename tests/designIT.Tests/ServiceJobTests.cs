@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace designIT.Tests
+{
+    /// <summary>
+    /// The jobs that reach a server, run from the app's pages against the stand-ins on this machine.
+    /// </summary>
+    public class ServiceJobTests
+    {
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void RegistrationSendsItsFileToTheFtpServer()
+        {
+            var phone = new PhoneSession();
+            using (var ftp = new FtpServer.FtpStandIn(Path.Combine(phone.Home, "ftp"), 0, null, null))
+            {
+                Task serving = ftp.Serve(1, TimeSpan.FromSeconds(60), CancellationToken.None);
+                string shown = phone.Run(PhoneSession.FirstRun.Replace("tap Not now", "tap Register designIT"), false,
+                    new Dictionary<string, string> { ["DESIGNIT_FTP_HOST"] = "127.0.0.1:" + ftp.Port });
+                serving.Wait(TimeSpan.FromSeconds(10));
+                Assert.Contains("The registration has been sent", shown);
+                string sent = Directory.GetFiles(Path.Combine(phone.Home, "ftp", "httpdocs", "designIT", "designITReg")).Single();
+                Assert.Contains("ann@example.com", File.ReadAllText(sent));
+            }
+        }
+
+        [Fact]
+        public void ALiteratureDocumentIsDownloadedAndShown()
+        {
+            var phone = new PhoneSession();
+            phone.Run(PhoneSession.FirstRun);
+            int port = FreePort();
+            string downloads = Path.Combine(Path.GetDirectoryName(typeof(PhoneSession).Assembly.Location), "..", "..", "..", "..", "..", "stubs", "downloads");
+            using (Process server = Process.Start(new ProcessStartInfo("python3", "-m http.server " + port + " --bind 127.0.0.1 --directory \"" + downloads + "\"") { UseShellExecute = false, RedirectStandardError = true }))
+            {
+                try
+                {
+                    Thread.Sleep(1000);
+                    string shown = phone.Run("tap Accept\ntap LITERATURE\ntap Using the span tables\nanswer Download and View this PDF\n", false,
+                        new Dictionary<string, string> { ["DESIGNIT_DOWNLOADS_URL"] = "http://127.0.0.1:" + port + "/" });
+                    string pdf = Path.Combine(phone.Home, "downloads", "span_tables_guide.pdf");
+                    Assert.Contains("web: " + pdf, shown);
+                    Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+                }
+                finally
+                {
+                    server.Kill();
+                }
+            }
+        }
+
+        [Fact]
+        public void TheDesignCertificateIsMadeIntoAPdfAndEmailed()
+        {
+            var phone = new PhoneSession();
+            phone.Run(PhoneSession.FirstRun + "tap FLOOR JOISTS\ntap Supporting floor loads only\ntap ( ) #1\ntype Span (m) = 3.6\n"
+                + "pick Floor live load = 1.5\ntap Calculate\ntap x 45 SG8\ntap btnAdd\nanswer Go to project\ntap projects.png\n"
+                + "type txtProjectName = House A\ntap Save as\ntap Save\nanswer On this device\nanswer OK\ntap Email\nanswer Design Certificate PDF\nwait 2\n");
+            string sent = Directory.GetDirectories(Path.Combine(phone.Home, "outbox")).Single();
+            Assert.Contains("Subject: designIT Design Certificate PDF", File.ReadAllText(Path.Combine(sent, "message.txt")));
+            Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(sent, "House A.pdf")));
+        }
+    }
+}
