@@ -138,8 +138,12 @@ namespace Xamarin.Forms
             {
                 sChangeDepth--;
             }
+            // As on a phone, the page shown changes (Disappearing, Appearing) after the navigation call has returned.
             if (sChangeDepth == 0 && sCurrent != null && sCurrent.mShowing)
-                sCurrent.UpdateShownPage();
+            {
+                Application app = sCurrent;
+                PhonePlatform.Loop.Post(_ => app.UpdateShownPage(), null);
+            }
         }
 
         /// <summary>Sends Disappearing to the page that went and Appearing to the one shown, laid out at the screen size.</summary>

@@ -195,7 +195,7 @@ namespace designIT_Mobile.CustomControls
     /// </summary>
     public class ButtonGroup : StackLayout
     {
-        public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(ButtonGroup), -1,
+        public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(ButtonGroup), 0,
             propertyChanged: (bindable, oldvalue, newvalue) => ((ButtonGroup)bindable).ShowSelection());
 
         private List<string> mItems = new List<string>();
