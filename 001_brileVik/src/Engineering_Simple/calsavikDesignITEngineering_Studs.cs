@@ -25,7 +25,7 @@ namespace solsaFen.Engineering_Simple
         private const double DEFAULT_NOGGING_SPACING = 1350;
 
         /// <summary>
-        /// Common and jamb studs: STUD_HEIGHT_US (mm), STUD_SPACING (mm), RLW (m), OPT_ROOF_MASS_CEILING; beside an opening
+        /// Common and jamb studs: STUD_HEIGHT or STUD_HEIGHT_US (m), STUD_SPACING (mm), RLW (m), OPT_ROOF_MASS_CEILING; beside an opening
         /// OPENING_WIDTH (mm) adds half the opening to the width the stud carries; FLW (m) and FLOORDL add a floor (lower storey).
         /// </summary>
         internal static void SubAstud(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
@@ -175,6 +175,11 @@ namespace solsaFen.Engineering_Simple
             double.TryParse(designITParameters.ExtractParameter(InWall ? "STUD_HEIGHT_US" : "POST_HEIGHT", true), out Height);
             if (InWall)
             {
+                // the screens give stud heights in metres
+                string studHeight = designITParameters.ExtractParameter("STUD_HEIGHT");
+                if (studHeight != "")
+                    double.TryParse(studHeight, out Height);
+                Height *= 1000;
                 double.TryParse(designITParameters.ExtractParameter("STUD_SPACING", true), out Spacing);
                 double Nogging;
                 if (double.TryParse(designITParameters.ExtractParameter("NOGGING_SPACING", false), out Nogging) && Nogging > 0)
