@@ -51,6 +51,8 @@ namespace Phone
                 Console.WriteLine("The app could not start: " + ex.InnerException);
                 return 1;
             }
+            // Stand-in for the ad service, which is not rebuilt: an advert the downloads folder holds is ready for display.
+            designIT_Mobile.Globals.ADVERT_READY_FOR_DISPLAY = System.IO.File.Exists(System.IO.Path.Combine(designIT_Mobile.Globals.GetDownloadsFolder().FullName, "advertisement.svg"));
             sActing = true;
             app.SendStart();
             app.UpdateShownPage();

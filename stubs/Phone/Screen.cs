@@ -221,6 +221,8 @@ namespace Phone
                 nth = int.Parse(m.Groups[2].Value);
             }
             List<Shown> candidates = Walk(page).Where(kind).ToList();
+            if (words == "")
+                return nth <= candidates.Count ? candidates[nth - 1] : null;
             List<Shown> exact = candidates.Where(s => Keys(s).Any(k => string.Equals(k, words, StringComparison.OrdinalIgnoreCase))).ToList();
             List<Shown> found = exact.Count > 0 ? exact : candidates.Where(s => Keys(s).Any(k => k.IndexOf(words, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
             return nth <= found.Count ? found[nth - 1] : null;
