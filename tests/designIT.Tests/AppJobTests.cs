@@ -50,5 +50,51 @@ namespace designIT.Tests
             Assert.Contains("==== Project: House A ====", opened);
             Assert.Matches(@"  - FJ1 +\d+ x 45 SG8", opened);
         }
+    
+        [Fact]
+        public void EachPhoneMenuPageOpensFromTheMainMenu()
+        {
+            var phone = new PhoneSession();
+            phone.Run(PhoneSession.FirstRun);
+            string shown = phone.Run("tap Accept\ntap MANAGE PROJECTS\nback\ntap INSTALLATION DETAILS\nback\ntap FLOOR JOISTS\nback\n"
+                + "tap DECK JOISTS\nback\ntap BEARERS\nback\ntap LINTELS\nback\ntap RAFTERS\nback\ntap HEALTH AND SAFETY\nback\n"
+                + "tap STORAGE AND HANDLING\nback\ntap LITERATURE\nback\ntap SETTINGS\nback\n");
+            foreach (string page in new[] { "Manage Projects", "View Installation Details", "Floor Joists", "Deck Joists", "Bearers", "Lintels",
+                "Rafters", "Health and Safety", "Storage and Handling", "View Literature", "Project Default settings" })
+                Assert.Contains("==== " + page + " ====", shown);
+            Assert.DoesNotContain("ALERT", shown);
+        }
+
+        [Fact]
+        public void TheTabletsFramingMenusLeadToTheMemberTypes()
+        {
+            var phone = new PhoneSession();
+            string shown = phone.Run(PhoneSession.FirstRun.Replace("tap Not now\n", "") + "tap WALL FRAMING\ntap Studs in single or upper storey walls\n"
+                + "type Roof load width (m) = 3\npick Roof type = Light\ntap Calculate\n", true);
+            Assert.Contains("==== Wall framing ====", shown);
+            Assert.Contains("[Lintels supporting girder trusses]", shown);
+            Assert.Matches(@"  - \d+ x \d+ SG8", shown);
+        }
+
+        [Fact]
+        public void AboutReachesTheMessagingAndResetReturnsToTheLicence()
+        {
+            var phone = new PhoneSession();
+            string shown = phone.Run(PhoneSession.FirstRun + "tap about.png\ntap Freecall\ntap Email: support\ntap Reset\nanswer Yes\n");
+            Assert.Contains("[phone] dialling 0800 000 000", shown);
+            Assert.Single(System.IO.Directory.GetDirectories(System.IO.Path.Combine(phone.Home, "outbox")));
+            Assert.EndsWith("[Accept]\n> quit\n", shown.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void AReadyAdvertIsShownAndCanBeTurnedOff()
+        {
+            var phone = new PhoneSession();
+            phone.Run(PhoneSession.FirstRun);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(phone.Home, "downloads", "advertisement.svg"), "<svg xmlns=\"http://www.w3.org/2000/svg\"/>");
+            string shown = phone.Run("tap Accept\nwait 2\ntoggle #1\ntap Continue\n");
+            Assert.Contains("==== AdvertisementPage ====", shown);
+            Assert.DoesNotContain("AdvertisementPage", phone.Run("tap Accept\nwait 2\n"));
+        }
     }
 }
