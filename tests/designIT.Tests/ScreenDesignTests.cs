@@ -41,7 +41,7 @@ namespace designIT.Tests
         [Theory]
         [InlineData("FLOORJOISTNOLOAD", "SPAN_M", "3.6", "FLOORLL", "1.5/1.8")]
         [InlineData("LINTEL", "SPAN_M", "2.4", "RLW", "3", "OPT_ROOF_MASS_CEILING", "40")]
-        [InlineData("RAFTER", "SPAN_M", "3.0", "OPT_ROOF_MASS_CEILING", "40")]
+        [InlineData("RAFTER", "SPAN_M", "3.0", "ROOF_MASS", "40")]
         public void FloorWallAndRoofScreensDesignTheirMember(string Id, params string[] Values)
         {
             calsavikColl_CalcResults_AllSimple results = Design(Screen(Id, Values), out _);

@@ -325,9 +325,9 @@ namespace solsaFen.Engineering_Simple
                 double value;
                 double.TryParse(designITParameters.ExtractParameter("SPAN_M"), out value);
                 Span = value;
-                double.TryParse(designITParameters.ExtractParameter("SPACING"), out value);
+                double.TryParse(designITParameters.ExtractParameter("RAFTER_SPACING"), out value);
                 Spacing = value;
-                double.TryParse(designITParameters.ExtractParameter("OPT_ROOF_MASS_CEILING"), out value);
+                double.TryParse(designITParameters.ExtractParameter("ROOF_MASS"), out value);
                 RoofMass = value;
                 double.TryParse(designITParameters.ExtractParameter("ROOF_PITCH", false), out value);
                 Pitch = Math.Max(0, Math.Min(75, value));
