@@ -52,6 +52,21 @@ namespace designIT.Tests
         }
     
         [Fact]
+        public void TheJoistAndHoleCalculatorAnalysesTheSpansAndRefusesAWebHoleNearTheSupport()
+        {
+            var phone = new PhoneSession();
+            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\npick Section = HJ240 90\ntap Edit #1\n"
+                + "type Support 1 (mm) = 90\ntype Support 2 (mm) = 90\ntype Overhang A (mm) #1 = 0\ntype L 1 (mm) #2 = 4800\n"
+                + "type Overhang B (mm) #3 = 0\ntap Accept\ntap Calculate\ntap Include holes\n"
+                + "type txtHgt = 140\ntype txtPosition = 1500\ntap btnAdd\ntype txtHgt = 140\ntype txtPosition = 1000\ntap btnAdd\n");
+            Assert.Contains("Beam length: 4980 mm, 1 span", shown);
+            Assert.Contains("==== CalcResultsPage ====", shown);
+            // the hole nearer the support carries more shear than the web left beside it can take
+            Assert.EndsWith("  - Circular  Hole does not meet design criteria\n    [Redesign]\n    [Delete]\n  - Circular  Hole meets design criteria\n"
+                + "    [Redesign]\n    [Delete]\n[Create a new project and add this member] (btnAddToProject) (disabled)\n> quit\n", shown.Replace("\r", ""));
+        }
+
+        [Fact]
         public void EachPhoneMenuPageOpensFromTheMainMenu()
         {
             var phone = new PhoneSession();

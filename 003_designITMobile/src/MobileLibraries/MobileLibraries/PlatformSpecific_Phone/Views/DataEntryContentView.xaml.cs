@@ -504,6 +504,7 @@ namespace designIT_Mobile.Views
                     mSpanImg = args.SpanSupportImage;
                     switch ((calsavikEnumScreenNames)ViewModel.ScreenObj.ScreenID)
                     {
+                        case calsavikEnumScreenNames.FLOORJOIST_HOLES:
                         case calsavikEnumScreenNames.SIMPLE_DECK4:
                             UpdateSpansSuppColl_Simple(SSuiitem);
                             break;
@@ -1126,7 +1127,7 @@ namespace designIT_Mobile.Views
 
         private void OnCalcClicked(object Sender, EventArgs args)
         {
-            if ((calsavikEnumScreenNames)ViewModel.ScreenObj.ScreenID == calsavikEnumScreenNames.SIMPLE_DECK4)
+            if ((calsavikEnumScreenNames)ViewModel.ScreenObj.ScreenID == calsavikEnumScreenNames.SIMPLE_DECK4 || (calsavikEnumScreenNames)ViewModel.ScreenObj.ScreenID == calsavikEnumScreenNames.FLOORJOIST_HOLES)
             {
                 PerformComplexCalculate();
             }
