@@ -162,7 +162,8 @@ namespace Xamarin.Forms
                 Size screen = PhonePlatform.ScreenSize;
                 Page top = ModalPages.Count > 0 ? ModalPages[ModalPages.Count - 1] : mMainPage;
                 top.Layout(new Rectangle(0, 0, screen.Width, screen.Height));
-                now.SendAppearing();
+                // As on iOS (ViewDidAppear), Appearing comes after the paints that the layout asked for.
+                PhonePlatform.Loop.Post(now.SendAppearing);
             }
         }
     }

@@ -67,6 +67,20 @@ namespace designIT.Tests
         }
 
         [Fact]
+        public void ASolidJoistIsAnalysedByTheCalculatorAndItsHoleSizeIsLimited()
+        {
+            var phone = new PhoneSession();
+            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\npick Product = hySPAN\npick Section = 240 x 45\ntap Edit #1\n"
+                + "type Support 1 (mm) = 90\ntype Support 2 (mm) = 90\ntype Overhang A (mm) #1 = 0\ntype L 1 (mm) #2 = 4000\n"
+                + "type Overhang B (mm) #3 = 0\ntap Accept\ntap Calculate\ntap Include holes\ntype txtHgt = 150\ntype txtPosition = 2000\n");
+            // the solid section's moment and shear capacities: its capacity ratio is above 1
+            Assert.Matches(@"label: 1\.7\nlabel: [1-9]\.\d\n", shown.Replace("\r", ""));
+            Assert.Contains("==== Holes in solid sections ====", shown);
+            Assert.Contains("label (lblError): Dia. Cannot be > 50 mm when D >= 200 mm", shown);
+            Assert.DoesNotContain("ALERT", shown);
+        }
+
+        [Fact]
         public void EachPhoneMenuPageOpensFromTheMainMenu()
         {
             var phone = new PhoneSession();

@@ -49,7 +49,7 @@ namespace solsaFen
 
     public enum calsavikEnumCrossSection
     {
-        Solid, iJoist, OpenWeb, MasterDFL, Timber = Solid, SolidSection = Solid, Regular = Solid,
+        Solid, iJoist, Timber = Solid, SolidSection = Solid, Regular = Solid, OpenWeb = Solid, MasterDFL = Solid,
         IBeam = iJoist
     }
 
