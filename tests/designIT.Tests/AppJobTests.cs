@@ -35,7 +35,7 @@ namespace designIT.Tests
         }
 
         [Fact]
-        public void AProjectWithItsMemberAndCertificateIsSavedAndOpenedAgain()
+        public void AProjectWithItsMemberAndCertificateIsSavedOpenedAgainAndDeleted()
         {
             var phone = new PhoneSession();
             string saved = phone.Run(PhoneSession.FirstRun + DesignAFloorJoist + "tap x 45 SG8\ntap btnAdd\nanswer Go to project\n"
@@ -49,6 +49,10 @@ namespace designIT.Tests
             string opened = phone.Run("tap Accept\ntap MANAGE PROJECTS\ntap File explorer\nanswer " + file + "\ntap Open\ntap projects.png\ntap Members\n");
             Assert.Contains("==== Project: House A ====", opened);
             Assert.Matches(@"  - FJ1 +\d+ x 45 SG8", opened);
+
+            string deleted = phone.Run("tap Accept\ntap MANAGE PROJECTS\ntap House A.dit\ntap Delete\nanswer Yes\n");
+            Assert.Contains("list (lstFiles): 1 items\n  - House A.dit", deleted.Replace("\r", ""));
+            Assert.False(System.IO.File.Exists(file));
         }
     
         [Fact]

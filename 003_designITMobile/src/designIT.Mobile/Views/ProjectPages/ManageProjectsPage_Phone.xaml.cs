@@ -135,6 +135,12 @@ namespace designIT_Mobile.Views.ProjectPages
                                  cWidthConstraint,
                                  null
                                 );
+
+            //'Projects on this device
+            LocalProjectsView localProjects = new LocalProjectsView();
+            localProjects.ProjectSelected += LocalProjectsView_ProjectSelected;
+            localProjects.RefreshProjectList();
+            rLayout.Children.Add(localProjects, cXConstraint, Constraint.RelativeToView(mstckAction, (parent, sibling) => { return sibling.Bounds.Bottom; }), cWidthConstraint, null);
             RebuildContent();
             Content = rLayout;
         }

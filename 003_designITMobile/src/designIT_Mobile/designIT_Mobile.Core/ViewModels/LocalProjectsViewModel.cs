@@ -60,7 +60,7 @@ namespace designIT_Mobile.ViewModels
                             }
                             if (mAddFileToList)
                             {
-                                FileData mFData = new FileData(Path.Combine(mCurrentLocation.FullName, mFileName), mFileName, "");
+                                FileData mFData = new FileData(Path.Combine(mCurrentLocation.FullName, mFileName), mFileName, strContents);
                                 mList.Add(mFData);
                             }
                         }
