@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using solsaFen.Parameters;
 
 namespace solsaFen.Matrix
@@ -596,6 +597,36 @@ namespace solsaFen.Matrix
         internal double WindLoad(calsavikCombinedLoads inItem, double inPressureCoefficient)
         {
             return 0.6 * Math.Pow(mMatrixParameters.WindClass.VU, 2) / 1000 * inPressureCoefficient * RoofWidth(inItem);
+        }
+
+        /// <summary>
+        /// Snow serviceability load on a length of the member: S sub-alpine; (J2 G + J2snow S) / J2 alpine,
+        /// the deflection check multiplies back by J2.
+        /// </summary>
+        internal double SnowServiceabilityLoad(calsavikCombinedLoads inItem, double inSW)
+        {
+            calsavikMatrixSnowLoad Snow = mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad;
+            double SnowLoad = Snow.SnowLoadServiceability * RoofWidth(inItem);
+            if (Snow.AlpineInd == calsavikCS_SnowLoad.calsavikEnumAlpineType.SubAlpine)
+            {
+                return SnowLoad;
+            }
+            return (mMatrixParameters.Product.J2.DeadLoad * PermanentLoad(inItem, inSW) + mMatrixParameters.Product.J2.SnowLoad * SnowLoad) / mMatrixParameters.Product.J2.DeadLoad;
+        }
+
+        /// <summary>
+        /// The load case's matrix loads: one for each combined load, of the value (kN/m) that the load case gives it.
+        /// </summary>
+        internal void SetMatrixLoads(Func<calsavikCombinedLoads, double> inLoadValue)
+        {
+            mMatrixLoads = new List<calsavikMatrixLoad>();
+            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
+            {
+                calsavikMatrixLoad Load = new calsavikMatrixLoad();
+                Load.LoadLength = Item.Position.Length;
+                Load.LoadValue = inLoadValue(Item);
+                mMatrixLoads.Add(Load);
+            }
         }
 
         #endregion

@@ -36,14 +36,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         private void Loadings()
         {
             double SW = mMatrixParameters.CalculateSW();
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                Load.LoadValue = PermanentLoad(Item, SW);
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => PermanentLoad(Item, SW));
         }
     }
 
@@ -78,14 +71,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         private void Loadings()
         {
             double SW = mMatrixParameters.CalculateSW();
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                Load.LoadValue = Factors.DL_ONLY_FACTOR * PermanentLoad(Item, SW);
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => Factors.DL_ONLY_FACTOR * PermanentLoad(Item, SW));
             mMatrixParameters.DeadLoadOnlyFactor = Factors.DL_ONLY_FACTOR;
         }
     }
@@ -118,14 +104,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         // Q roof on the roof load width
         private void Loadings()
         {
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                Load.LoadValue = mMatrixParameters.qRoof * RoofWidth(Item);
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => mMatrixParameters.qRoof * RoofWidth(Item));
         }
     }
 
@@ -158,14 +137,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         private void Loadings()
         {
             double SW = mMatrixParameters.CalculateSW();
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                Load.LoadValue = Factors.DL_COMBINED_DOWN_FACTOR * PermanentLoad(Item, SW) + Factors.Q_LOAD_FACTOR * mMatrixParameters.qRoof * RoofWidth(Item);
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => Factors.DL_COMBINED_DOWN_FACTOR * PermanentLoad(Item, SW) + Factors.Q_LOAD_FACTOR * mMatrixParameters.qRoof * RoofWidth(Item));
             mMatrixParameters.DeadLoadOnlyFactor = Factors.DL_COMBINED_DOWN_FACTOR;
         }
     }
@@ -200,14 +172,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         {
             double SW = mMatrixParameters.CalculateSW();
             double PressureCoefficient = mMatrixParameters.WindClass.isCyclonic ? 1.6 : 1.1;
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                Load.LoadValue = Factors.DL_WIND_UPLIFT_FACTOR * PermanentLoad(Item, SW) - WindLoad(Item, PressureCoefficient);
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => Factors.DL_WIND_UPLIFT_FACTOR * PermanentLoad(Item, SW) - WindLoad(Item, PressureCoefficient));
             mMatrixParameters.DeadLoadOnlyFactor = Factors.DL_WIND_UPLIFT_FACTOR;
         }
     }
@@ -242,14 +207,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         {
             double SW = mMatrixParameters.CalculateSW();
             double PressureCoefficient = mMatrixParameters.WindClass.isCyclonic ? 0.72 : 0.56;
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                Load.LoadValue = Factors.DL_COMBINED_DOWN_FACTOR * PermanentLoad(Item, SW) + WindLoad(Item, PressureCoefficient);
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => Factors.DL_COMBINED_DOWN_FACTOR * PermanentLoad(Item, SW) + WindLoad(Item, PressureCoefficient));
             mMatrixParameters.DeadLoadOnlyFactor = Factors.DL_COMBINED_DOWN_FACTOR;
         }
     }
@@ -286,27 +244,11 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
             }
         }
 
-        // sub-alpine: S; alpine: (J2 G + J2snow S) / J2, the deflection check multiplies back by J2
+        // sub-alpine: S; alpine: (J2 G + J2snow S) / J2
         private void Loadings()
         {
             double SW = mMatrixParameters.CalculateSW();
-            calsavikMatrixSnowLoad Snow = mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad;
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                double SnowLoad = Snow.SnowLoadServiceability * RoofWidth(Item);
-                if (Snow.AlpineInd == calsavikCS_SnowLoad.calsavikEnumAlpineType.SubAlpine)
-                {
-                    Load.LoadValue = SnowLoad;
-                }
-                else
-                {
-                    Load.LoadValue = (mMatrixParameters.Product.J2.DeadLoad * PermanentLoad(Item, SW) + mMatrixParameters.Product.J2.SnowLoad * SnowLoad) / mMatrixParameters.Product.J2.DeadLoad;
-                }
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => SnowServiceabilityLoad(Item, SW));
         }
     }
 
@@ -335,16 +277,9 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         private void Loadings()
         {
             double SW = mMatrixParameters.CalculateSW();
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                Load.LoadValue = Factors.DL_COMBINED_DOWN_FACTOR * PermanentLoad(Item, SW)
-                    + mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadStrength * RoofWidth(Item)
-                    + Factors.Q_LOAD_FACTOR_SNOW * FloorLiveLoad(Item);
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => Factors.DL_COMBINED_DOWN_FACTOR * PermanentLoad(Item, SW)
+                + mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadStrength * RoofWidth(Item)
+                + Factors.Q_LOAD_FACTOR_SNOW * FloorLiveLoad(Item));
             mMatrixParameters.DeadLoadOnlyFactor = Factors.DL_COMBINED_DOWN_FACTOR;
         }
     }
@@ -520,14 +455,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         private void Loadings()
         {
             double SW = mMatrixParameters.CalculateSW();
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                Load.LoadValue = Factors.DL_COMBINED_DOWN_FACTOR * PermanentLoad(Item, SW);
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => Factors.DL_COMBINED_DOWN_FACTOR * PermanentLoad(Item, SW));
             mMatrixParameters.DeadLoadOnlyFactor = Factors.DL_COMBINED_DOWN_FACTOR;
         }
     }

@@ -30,14 +30,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         private void Loadings()
         {
             double SW = mMatrixParameters.CalculateSW();
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                Load.LoadValue = PermanentLoad(Item, SW);
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => PermanentLoad(Item, SW));
         }
     }
 
@@ -65,14 +58,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         // Q roof over the roof load width
         private void Loadings()
         {
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                Load.LoadValue = mMatrixParameters.qRoof * RoofWidth(Item);
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => mMatrixParameters.qRoof * RoofWidth(Item));
         }
     }
 
@@ -108,23 +94,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         private void Loadings()
         {
             double SW = mMatrixParameters.CalculateSW();
-            calsavikMatrixSnowLoad Snow = mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad;
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                double SnowLoad = Snow.SnowLoadServiceability * RoofWidth(Item);
-                if (Snow.AlpineInd == calsavikCS_SnowLoad.calsavikEnumAlpineType.SubAlpine)
-                {
-                    Load.LoadValue = SnowLoad;
-                }
-                else
-                {
-                    Load.LoadValue = (mMatrixParameters.Product.J2.DeadLoad * PermanentLoad(Item, SW) + mMatrixParameters.Product.J2.SnowLoad * SnowLoad) / mMatrixParameters.Product.J2.DeadLoad;
-                }
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => SnowServiceabilityLoad(Item, SW));
         }
     }
 
@@ -153,15 +123,8 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         private void Loadings()
         {
             double SW = mMatrixParameters.CalculateSW();
-            mMatrixLoads = new List<calsavikMatrixLoad>();
-            foreach (calsavikCombinedLoads Item in mMatrixParameters.CombinedLoadsList)
-            {
-                calsavikMatrixLoad Load = new calsavikMatrixLoad();
-                Load.LoadLength = Item.Position.Length;
-                Load.LoadValue = Factors.DL_COMBINED_DOWN_FACTOR * PermanentLoad(Item, SW)
-                    + mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadStrength * RoofWidth(Item);
-                mMatrixLoads.Add(Load);
-            }
+            SetMatrixLoads(Item => Factors.DL_COMBINED_DOWN_FACTOR * PermanentLoad(Item, SW)
+                + mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadStrength * RoofWidth(Item));
             mMatrixParameters.DeadLoadOnlyFactor = Factors.DL_COMBINED_DOWN_FACTOR;
         }
     }
