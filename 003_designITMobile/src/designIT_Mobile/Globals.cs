@@ -147,7 +147,8 @@ namespace designIT_Mobile
             calsavikCS_WindClass wind = env.DefaultWindClass ?? calsavikColl_Lists.GetWindClasses(env.CountryEnum, region).GetDefaultWindClass(env.CountryEnum, region);
             calsavikCS_Job job = new calsavikCS_Job(env.CountryEnum, region, wind, env.DefaultSnowClass ?? new calsavikCS_SnowLoad(env.CountryEnum, "-", 0), calsavikEnumSystem.designIT);
             job.ProjectCountry = env.CountryEnum;
-            DITSettings.LoadProjectAndSpecifierSettings(job);
+            // The saved specifier and project settings, once the first settings are made.
+            if (!DITEnvironmentSettings.NeedGetDefaultSettings()) DITSettings.LoadProjectAndSpecifierSettings(job);
             job.GLTAAServiceabilityCriteria = env.DefaultGLTAAServiceabilityCriteria;
             job.GLTAAServiceClass = env.DefaultGLTAAServiceClass;
             return Task.FromResult(job);
@@ -183,7 +184,8 @@ namespace designIT_Mobile
 
         public static string GetStringForAll(string Key)
         {
-            return new System.Resources.ResourceManager("pelveNo.Resources.StringsForAll", typeof(calsavikColl_AllScreenData).Assembly).GetString(Key);
+            // The screens' strings, else the library's (the snow notes, the download questions).
+            return new System.Resources.ResourceManager("pelveNo.Resources.StringsForAll", typeof(calsavikColl_AllScreenData).Assembly).GetString(Key) ?? CALSAVIKExternal.GetString(Key);
         }
 
         /// <summary>

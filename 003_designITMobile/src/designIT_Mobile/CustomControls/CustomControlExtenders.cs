@@ -104,17 +104,17 @@ namespace designIT_Mobile.CustomControls
                     var lblColInfoView = new RelativeLayout { HorizontalOptions = LayoutOptions.FillAndExpand };
                     lblColInfoView.Children.Add(label, Constraint.Constant(0),Constraint.Constant(0),null,null);
 
-                    if (control.calsavikInputFld.FocusAction != null)
+                    if (control.calsavikInputFld?.FocusAction != null)
                     {
                         galriTia.calsavikSCR_DisplayAction curAct = Globals.AllScreens.GetActionObject(control.calsavikInputFld.FocusAction);
                         AddAction(lblColInfoView, label, control.calsavikInputFld, control, curAct);
                     }
-                    else if (control.calsavikInputFld.ValueChangedAction != null)
+                    else if (control.calsavikInputFld?.ValueChangedAction != null)
                     {
                         galriTia.calsavikSCR_DisplayAction curAct = Globals.AllScreens.GetActionObject(control.calsavikInputFld.ValueChangedAction);
                         AddAction(lblColInfoView, label, control.calsavikInputFld, control, curAct);
                     }
-                    else if ((control.calsavikInputFld.ValueChangedActionsArray != null) &&
+                    else if ((control.calsavikInputFld?.ValueChangedActionsArray != null) &&
                              (control.calsavikInputFld.ValueChangedActionsArray.Count() == control.calsavikInputFld.CaptionsAndValues.Count))
                     {
                         galriTia.calsavikSCR_DisplayAction curAct = Globals.AllScreens.GetActionObject(control.calsavikInputFld.ValueChangedActionsArray[index]);
@@ -128,7 +128,7 @@ namespace designIT_Mobile.CustomControls
 
                
 
-                if (!string.IsNullOrEmpty(control.calsavikInputFld.Caption))
+                if (!string.IsNullOrEmpty(control.calsavikInputFld?.Caption))
                 {
                     //caption is enclosing RelativeLayout
                     var caption = new RelativeLayout { HorizontalOptions = LayoutOptions.FillAndExpand };
