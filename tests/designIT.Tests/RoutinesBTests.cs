@@ -61,6 +61,16 @@ namespace designIT.Tests
         }
 
         [Fact]
+        public void APostUnderAGirderTrussCarriesTheRoofAreaOfItsDiagram()
+        {
+            string[] ids = { "TRUSS_SPACING", "ROOF_PITCH", "ROOF_OVERHANG", "TGT_SPAN", "TGT_SETBACK" };
+            string[] values = { "900", "20", "0", "8", "2400" };
+            double area = calsavikCS_Validations.Calc_RA_TGT1(ids, values);
+            string diagram = "RA_TYPE=ra_tgt1|" + string.Concat(ids.Select((id, i) => id + "=" + values[i] + "|"));
+            Assert.Equal(Ratios(Design(POST.Replace("ROOF_AREA=30|", "ROOF_AREA=" + area + "|"))), Ratios(Design(POST.Replace("ROOF_AREA=30|", diagram))));
+        }
+
+        [Fact]
         public void LintelIsNoWiderThanItsWall()
         {
             calsavikColl_CalcResults_AllSimple results = Design(LINTEL + "WALL_THICKNESS=90|");

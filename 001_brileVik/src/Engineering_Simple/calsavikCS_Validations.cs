@@ -63,13 +63,9 @@ namespace solsaFen.Engineering_Simple
                 }
             }
             string raMessage = "";
-            List<string> ids = new List<string>();
-            List<string> values = new List<string>();
-            foreach (calsavikCS_DesignInput input in designITParameters.DesignInputs)
-            {
-                ids.Add(input.FieldName);
-                values.Add(input.FieldValue ?? "");
-            }
+            List<string> ids;
+            List<string> values;
+            GetInputs(designITParameters, out ids, out values);
             if (!JS_RA_TGT_GT_Validation(ids.ToArray(), values.ToArray(), ref raMessage))
             {
                 messages.Add(raMessage);
@@ -196,6 +192,52 @@ namespace solsaFen.Engineering_Simple
         {
             return modFunctions.GetEquROOF_AREA_GT_SUP_TGT_A(Spacing(IDs, Values), GetValue(IDs, Values, "ROOF_PITCH"), GetValue(IDs, Values, "ROOF_OVERHANG"),
                 GetValue(IDs, Values, "TGT_SPAN"), GetValue(IDs, Values, "TGT_SETBACK"), GetValue(IDs, Values, "GT_SPAN"), IsStudA(IDs, Values));
+        }
+
+        /// <summary>
+        /// The roof area (m2) on a stud or post: ROOF_AREA where it is entered ("other"), else that of the RA_TYPE diagram,
+        /// for the more loaded of studs A and B.
+        /// </summary>
+        internal static double RoofArea(calsavikDesignITParameters designITParameters)
+        {
+            List<string> ids;
+            List<string> values;
+            GetInputs(designITParameters, out ids, out values);
+            string diagram = GetText(ids.ToArray(), values.ToArray(), "RA_TYPE").ToLower();
+            if (diagram == "" || diagram == calsavikCS_GlobalConstants.DIAGRAM_OTHER)
+            {
+                return GetValue(ids.ToArray(), values.ToArray(), "ROOF_AREA");
+            }
+            double area = 0;
+            ids.Insert(0, "STUD_DESIGN_FOR");
+            values.Insert(0, "");
+            foreach (string stud in new string[] { "Stud A", "Stud B" })
+            {
+                values[0] = stud;
+                switch (diagram)
+                {
+                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_A: area = Math.Max(area, Calc_RA_TGT1(ids.ToArray(), values.ToArray())); break;
+                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_B: area = Math.Max(area, Calc_RA_TGT2(ids.ToArray(), values.ToArray())); break;
+                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_C: area = Math.Max(area, Calc_RA_TGT3(ids.ToArray(), values.ToArray())); break;
+                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_D: area = Math.Max(area, Calc_RA_TGT4(ids.ToArray(), values.ToArray())); break;
+                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_E: area = Math.Max(area, Calc_RA_GT1(ids.ToArray(), values.ToArray())); break;
+                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_F: area = Math.Max(area, Calc_RA_GT2(ids.ToArray(), values.ToArray())); break;
+                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_G: area = Math.Max(area, Calc_RA_GT3(ids.ToArray(), values.ToArray())); break;
+                }
+            }
+            return area;
+        }
+
+        /// <summary>The design inputs as the ids and values the roof area formulas read.</summary>
+        private static void GetInputs(calsavikDesignITParameters designITParameters, out List<string> IDs, out List<string> Values)
+        {
+            IDs = new List<string>();
+            Values = new List<string>();
+            foreach (calsavikCS_DesignInput input in designITParameters.DesignInputs)
+            {
+                IDs.Add(input.FieldName);
+                Values.Add(input.FieldValue ?? "");
+            }
         }
 
         /// <summary>Truss spacing in metres, as the roof area formulas take it.</summary>

@@ -68,14 +68,13 @@ namespace solsaFen.Engineering_Simple
         }
 
         /// <summary>
-        /// Stud of the upper (or only) storey under a girder truss or strut carrying ROOF_AREA (m2).
+        /// Stud of the upper (or only) storey under a girder truss or strut carrying ROOF_AREA (m2) or the RA_TYPE diagram's roof.
         /// </summary>
         internal static void ASTUDPOINTLOADUPPER(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
             try
             {
-                double RoofArea;
-                double.TryParse(designITParameters.ExtractParameter("ROOF_AREA", true), out RoofArea);
+                double RoofArea = calsavikCS_Validations.RoofArea(designITParameters);
                 SubAStudDesign(designITParameters, Product, AllResults, 0, RoofArea, true);
             }
             catch (calsavikCS_Exception ex)
@@ -89,14 +88,13 @@ namespace solsaFen.Engineering_Simple
         }
 
         /// <summary>
-        /// Stud of the lower storey under a point load: ROOF_AREA (m2) of roof, FLOOR_AREA (m2) of floor and the wall above.
+        /// Stud of the lower storey under a point load: ROOF_AREA (m2) or the RA_TYPE diagram's roof, FLOOR_AREA (m2) of floor and the wall above.
         /// </summary>
         internal static void ASTUDPOINTLOADLOWER(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
             try
             {
-                double RoofArea;
-                double.TryParse(designITParameters.ExtractParameter("ROOF_AREA", true), out RoofArea);
+                double RoofArea = calsavikCS_Validations.RoofArea(designITParameters);
                 SubAStudDesign(designITParameters, Product, AllResults, 0, RoofArea, true);
             }
             catch (calsavikCS_Exception ex)
@@ -110,14 +108,13 @@ namespace solsaFen.Engineering_Simple
         }
 
         /// <summary>
-        /// Post of the upper (or only) storey: POST_HEIGHT (mm), ROOF_AREA (m2).
+        /// Post of the upper (or only) storey: POST_HEIGHT (mm), ROOF_AREA (m2) or the RA_TYPE diagram's roof.
         /// </summary>
         internal static void ASTUDPOSTUPPER(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
             try
             {
-                double RoofArea;
-                double.TryParse(designITParameters.ExtractParameter("ROOF_AREA", true), out RoofArea);
+                double RoofArea = calsavikCS_Validations.RoofArea(designITParameters);
                 SubAStudDesign(designITParameters, Product, AllResults, 0, RoofArea, false);
             }
             catch (calsavikCS_Exception ex)
@@ -131,14 +128,13 @@ namespace solsaFen.Engineering_Simple
         }
 
         /// <summary>
-        /// Post of the lower storey: POST_HEIGHT (mm), ROOF_AREA (m2), FLOOR_AREA (m2) and the wall above.
+        /// Post of the lower storey: POST_HEIGHT (mm), ROOF_AREA (m2) or the RA_TYPE diagram's roof, FLOOR_AREA (m2) and the wall above.
         /// </summary>
         internal static void ASTUDPOSTLOWER(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
             try
             {
-                double RoofArea;
-                double.TryParse(designITParameters.ExtractParameter("ROOF_AREA", true), out RoofArea);
+                double RoofArea = calsavikCS_Validations.RoofArea(designITParameters);
                 SubAStudDesign(designITParameters, Product, AllResults, 0, RoofArea, false);
             }
             catch (calsavikCS_Exception ex)
