@@ -19,6 +19,7 @@ namespace designIT.Tests
         private const string WALLPLATE = "SCREEN=WP_TOP_SINGLE|ENABLEWIND=TRUE|STUD_SPACING=600|TIE_DOWN_SPACING=1200|RLW=3|OPT_ROOF_MASS_CEILING=40|PROD=MGP10|";
         private const string ROOFBEAM = "SCREEN=RIDGEBEAM|ENABLEWIND=TRUE|SPANTYPE=SINGLE|SPAN_M=3.6|RLW=2.5|OPT_ROOF_MASS_CEILING=40|PROD=GL10|";
         private const string STRUTTINGBEAM = "SCREEN=STRUTTINGBEAM|ENABLEWIND=TRUE|SPAN_M=3.6|ROOF_AREA=6|OPT_ROOF_MASS_CEILING=90|PROD=hySPAN|";
+        private const string PLYFLOOR = "SCREEN=PLYFLOOR|ENABLEWIND=TRUE|SPACING=450|PLYTHICK=0|PLYPRODUCT=F11|COMM_DEAD_LOAD=40|COMM_LIVE_LOAD=1.5/1.8|PROD=PLYF11|";
 
         private static calsavikColl_CalcResults_AllSimple Design(string Inputs, calsavikEnumCountry Country = calsavikEnumCountry.Australia)
         {
@@ -44,6 +45,7 @@ namespace designIT.Tests
         [InlineData(WALLPLATE)]
         [InlineData(ROOFBEAM)]
         [InlineData(STRUTTINGBEAM)]
+        [InlineData(PLYFLOOR)]
         public void EachFamilyFindsSectionsThatPassAndSectionsThatFail(string Inputs)
         {
             calsavikColl_CalcResults_AllSimple results = Design(Inputs);

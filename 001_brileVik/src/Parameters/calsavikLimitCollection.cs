@@ -25,7 +25,7 @@ namespace solsaFen.Parameters
                     limit = new calsavikLimit(LimitName, 1.5, 300, 12, 500, 9, 0, 0, 2, 12, 150, 9, 250, 0, 0, 500, 6);
                     break;
                 case calsavikEnum_LimitName.PlyFloor:
-                    limit = new calsavikLimit(LimitName, 2.0, 300, 3, 360, 2, 0, 0, 1);
+                    limit = new calsavikLimit(LimitName, 2.0, 300, 3, 360, 2, 0, 0, 1, 0, 0, 0, 0, 0, 0, 0, 2);
                     break;
                 case calsavikEnum_LimitName.Bearer:
                     limit = new calsavikLimit(LimitName, 0, 300, 12, 360, 9, 0, 0, 3, 12, 150, 9, 180, 0, 0, 360, 9);

@@ -376,12 +376,12 @@ namespace solsaFen
         }
 
         /// <summary>
-        /// Plywood continuous over joists, wUDL on the first span and half of it on the second
+        /// Plywood continuous over joists, wUDL on the first span and half of it on the second; lrequired is the joist spacing in mm
         /// </summary>
         internal static void UDL_continuous_SPAN_deflection_half_load_on_second_span_plywood(double wUDL, calsavikCS_Product MG, int NO_SECTIONS, double IX, double j2, double spanONlimit, double definiteLIMIT, ref double LUDL, int no_columns, double lrequired, ref double ridgidity_ratio, ref double limit, ref double deflection)
         {
             double EI = NO_SECTIONS * MG.EPly * IX;
-            Deflection_check(L => j2 * TwoSpan_deflection(wUDL, wUDL / 2, 0, L, EI, 0), spanONlimit, definiteLIMIT, no_columns, lrequired, out LUDL, out ridgidity_ratio, out limit, out deflection);
+            Deflection_check(L => j2 * TwoSpan_deflection(wUDL, wUDL / 2, 0, L, EI, 0), spanONlimit, definiteLIMIT, no_columns, lrequired / 1000, out LUDL, out ridgidity_ratio, out limit, out deflection);
         }
 
         /// <summary>
