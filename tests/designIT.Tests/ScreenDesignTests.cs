@@ -19,8 +19,13 @@ namespace designIT.Tests
 
         private static calsavikSCR_Screen Screen(string Id, params string[] Values)
         {
-            var data = new calsavikColl_AllScreenData(calsavikEnumCountry.NewZealand, eTargetDevice.phone);
-            data.LoadData(calsavikEnumSystems.DESIGNIT_MOBILE);
+            return Screen(eTargetDevice.phone, Id, Values);
+        }
+
+        private static calsavikSCR_Screen Screen(eTargetDevice Device, string Id, params string[] Values)
+        {
+            var data = new calsavikColl_AllScreenData(calsavikEnumCountry.NewZealand, Device);
+            data.LoadData(Device == eTargetDevice.phone ? calsavikEnumSystems.DESIGNIT_MOBILE : calsavikEnumSystems.DESIGNIT_TABLET);
             calsavikSCR_Screen screen = data.CreateScreenObject(Id, new Dictionary<string, string>(), Analysis, new calsavikCS_SnowLoad());
             for (int i = 0; i < Values.Length; i += 2)
             {
@@ -50,6 +55,13 @@ namespace designIT.Tests
             // offered smallest first
             var depths = results.Select(r => r.ProductAndSection.Section.DepthDisplay).ToList();
             Assert.Equal(depths.OrderBy(d => d).ToList(), depths);
+        }
+
+        [Fact]
+        public void IJoistBlockingIsChosenOnItsCapacityAlone()
+        {
+            // blocking has no deflection check: the screen tells the design to ignore rigidity
+            Assert.NotEmpty(Design(Screen(eTargetDevice.tablet, "IJOISTBLOCKING", "FIRST_FLW", "3", "RLW", "3"), out _));
         }
 
         [Fact]
