@@ -190,7 +190,7 @@ namespace solsaFen.Engineering_Simple
         }
 
         /// <summary>
-        /// Lintel cantilevering past its support at a hip or gable corner: backspan SPAN_M (m), cantilever OH_MM (mm), roof load width RLW;
+        /// Lintel cantilevering past its support at a hip or gable corner: backspan OPENING_WIDTH (m), cantilever OH_MM (mm), roof load width RLW;
         /// the corner of the roof (a strip OH_MM wide and half of SUPPORTED_SPAN deep) bears on the end of the cantilever.
         /// </summary>
         internal static void SubALintelCantilever(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
@@ -201,7 +201,7 @@ namespace solsaFen.Engineering_Simple
                 double Overhang;
                 double SupportedSpan;
                 double RoofMass;
-                double.TryParse(designITParameters.ExtractParameter("SPAN_M", true), out lrequired);
+                double.TryParse(designITParameters.ExtractParameter("OPENING_WIDTH", true), out lrequired);
                 double.TryParse(designITParameters.ExtractParameter("OH_MM", true), out Overhang);
                 double.TryParse(designITParameters.ExtractParameter("SUPPORTED_SPAN", true), out SupportedSpan);
                 double.TryParse(designITParameters.ExtractParameter("OPT_ROOF_MASS_CEILING", true), out RoofMass);
