@@ -19,6 +19,10 @@ namespace designIT.Tests
         private const string WALLPLATE = "SCREEN=WP_TOP_SINGLE|ENABLEWIND=TRUE|STUD_SPACING=600|TIE_DOWN_SPACING=1200|RLW=3|OPT_ROOF_MASS_CEILING=40|PROD=MGP10|";
         private const string ROOFBEAM = "SCREEN=RIDGEBEAM|ENABLEWIND=TRUE|SPANTYPE=SINGLE|SPAN_M=3.6|RLW=2.5|OPT_ROOF_MASS_CEILING=40|PROD=GL10|";
         private const string STRUTTINGBEAM = "SCREEN=STRUTTINGBEAM|ENABLEWIND=TRUE|SPAN_M=3.6|ROOF_AREA=6|OPT_ROOF_MASS_CEILING=90|PROD=hySPAN|";
+        private const string GIRDERLINTEL = "SCREEN=LINTELGIRD|ENABLEWIND=TRUE|SPANTYPE=SINGLE|LINTEL_SUPPORT_TYPE=Truncated girder truss|TGT_SUPPORT_TYPE=TGT_SUPPORT_HIP_JACK_TYPE1|"
+            + "TRUSS_SPACING=900|ROOF_PITCH=20|ROOF_OVERHANG=600|TGT_SPAN=8|TGT_SETBACK=2400|JAMB_SETBACK=1200|OPENING_WIDTH=2.4|ROOF_TYPE=Light roof and ceiling|PROD=MGP10|";
+        private const string JAMBSTUD = "SCREEN=ASTUDJAMBSTUDUPPER|ENABLEWIND=TRUE|LINTEL_SUPPORT_TYPE=Common rafter /  truss|TRUSS_SPAN=8|ROOF_OVERHANG=600|OPENING_WIDTH=2.4|"
+            + "STUD_HEIGHT_US=2.4|OPT_ROOF_MASS_CEILING=40|PROD=MGP10|";
         private const string PLYFLOOR = "SCREEN=PLYFLOOR|ENABLEWIND=TRUE|SPACING=450|PLYTHICK=0|PLYPRODUCT=F11|COMM_DEAD_LOAD=40|COMM_LIVE_LOAD=1.5/1.8|PROD=PLYF11|";
 
         private static calsavikColl_CalcResults_AllSimple Design(string Inputs, calsavikEnumCountry Country = calsavikEnumCountry.Australia)
@@ -46,6 +50,7 @@ namespace designIT.Tests
         [InlineData(ROOFBEAM)]
         [InlineData(STRUTTINGBEAM)]
         [InlineData(PLYFLOOR)]
+        [InlineData(GIRDERLINTEL)]
         public void EachFamilyFindsSectionsThatPassAndSectionsThatFail(string Inputs)
         {
             calsavikColl_CalcResults_AllSimple results = Design(Inputs);
@@ -107,6 +112,9 @@ namespace designIT.Tests
         [InlineData(WALLPLATE, "STUD_SPACING=600", "STUD_SPACING=900")]
         [InlineData(ROOFBEAM, "SPAN_M=3.6", "SPAN_M=4.2")]
         [InlineData(STRUTTINGBEAM, "ROOF_AREA=6", "ROOF_AREA=9")]
+        [InlineData(GIRDERLINTEL, "TGT_SPAN=8", "TGT_SPAN=10")]
+        [InlineData(GIRDERLINTEL, "ROOF_TYPE=Light", "ROOF_TYPE=Heavy")]
+        [InlineData(JAMBSTUD, "TRUSS_SPAN=8", "TRUSS_SPAN=10")]
         public void LongerSpanOrHeavierLoadNeverGivesLargerRatio(string Inputs, string Lighter, string Heavier)
         {
             Dictionary<string, double> light = Ratios(Design(Inputs));

@@ -101,13 +101,16 @@ namespace solsaFen.Engineering_Simple
         }
 
         /// <summary>
-        /// Lintel carrying a girder truss at midspan: the girder brings the roof area ROOF_AREA (m2).
+        /// Lintel over OPENING_WIDTH (m) supporting girder trusses, or a load bearing wall: it carries the roof load width of GirderRoofLoadWidth.
         /// </summary>
         internal static void LINTELGIRD(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
             try
             {
-                SubALintelPointLoad(designITParameters, Product, AllResults, 0);
+                double lrequired = Input(designITParameters, "OPENING_WIDTH");
+                calsavikCS_BeamLoads Loads = RoofLoads(designITParameters, lrequired, GirderRoofLoadWidth(designITParameters, Product, lrequired));
+                calsavikLimit Limit = calsavikLimitCollection.GetLimitObject(designITParameters, calsavikLimitCollection.calsavikEnum_LimitName.Lintel, Product);
+                SubABeam(designITParameters, Product, AllResults, Limit, lrequired, Loads);
             }
             catch (calsavikCS_Exception ex)
             {
@@ -151,9 +154,13 @@ namespace solsaFen.Engineering_Simple
         internal static calsavikCS_BeamLoads RoofLoads(calsavikDesignITParameters designITParameters, double lrequired)
         {
             double RLW;
-            double RoofMass;
             double.TryParse(designITParameters.ExtractParameter("RLW", true), out RLW);
-            double.TryParse(designITParameters.ExtractParameter("OPT_ROOF_MASS_CEILING", true), out RoofMass);
+            return RoofLoads(designITParameters, lrequired, RLW);
+        }
+
+        internal static calsavikCS_BeamLoads RoofLoads(calsavikDesignITParameters designITParameters, double lrequired, double RLW)
+        {
+            double RoofMass = GetRoofMass(designITParameters);
             calsavikCS_WindClass Wind = designITParameters.ExtractWindParameter;
             calsavikCS_SnowLoad Snow = designITParameters.ExtractSnowParameter;
             Snow.IsExternalMember = designITParameters.ScreenName != calsavikEnumScreenNames.UNDERPURLINS && designITParameters.ScreenName != calsavikEnumScreenNames.RIDGEBEAM && designITParameters.ScreenName != calsavikEnumScreenNames.INTERBEAM;
@@ -187,6 +194,55 @@ namespace solsaFen.Engineering_Simple
                 return 0;
             }
             return Math.Max(designITLists.ROOFLIVELOADLIMITER, 0.12 + 1.8 / Area);
+        }
+
+        /// <summary>
+        /// The roof load width (m) on a lintel over OpeningWidth (m), or on the jamb studs beside it, by what it supports (LINTEL_SUPPORT_TYPE):
+        /// under a girder or truncated girder truss of the layout TGT_SUPPORT_TYPE or GT_SUPPORT_TYPE, the width that gives the lintel's larger
+        /// end reaction (modFunctions.RoofAreaCalculator); under common rafters or trusses half their span TRUSS_SPAN with the overhang
+        /// ROOF_OVERHANG (mm); under a load bearing wall half the clear span of the room LNTL_SINGLE_UPPER (m).
+        /// </summary>
+        internal static double GirderRoofLoadWidth(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, double OpeningWidth)
+        {
+            string Support = designITParameters.ExtractParameter("LINTEL_SUPPORT_TYPE", false);
+            if (Support == "Truncated girder truss" || Support == "Girder truss")
+            {
+                string Layout = designITParameters.ExtractParameter(Support == "Girder truss" ? "GT_SUPPORT_TYPE" : "TGT_SUPPORT_TYPE", true);
+                return modFunctions.RoofAreaCalculator(designITParameters, Layout, GetRoofMass(designITParameters), Input(designITParameters, "ROOF_PITCH"),
+                    Input(designITParameters, "ROOF_OVERHANG"), Input(designITParameters, "TRUSS_SPACING"), OpeningWidth * 1000, Input(designITParameters, "TGT_SPAN"),
+                    Input(designITParameters, "TGT_SETBACK"), Input(designITParameters, "TGT1_SPAN"), Input(designITParameters, "TGT1_SETBACK"), Input(designITParameters, "TGT2_SPAN"),
+                    Input(designITParameters, "TGT2_SETBACK"), Input(designITParameters, "JAMB_SETBACK"), Input(designITParameters, "JAMB_B_SETBACK"), Input(designITParameters, "GT_OFFSET"),
+                    Input(designITParameters, "GT_SPAN"), Input(designITParameters, "COMMON_TRUSS_SPAN"), Product);
+            }
+            if (Support == "Supporting single or upper storey load bearing walls")
+            {
+                return Input(designITParameters, "LNTL_SINGLE_UPPER") / 2;
+            }
+            return Input(designITParameters, "TRUSS_SPAN") / 2 + Input(designITParameters, "ROOF_OVERHANG") / 1000;
+        }
+
+        /// <summary>
+        /// The roof mass (kg/m2): OPT_ROOF_MASS_CEILING, or the roof type ROOF_TYPE by its name, 40 for a sheet or light roof and 90 for
+        /// another, as calsavikSCR_Screen.GetLinkDesignInputs takes it.
+        /// </summary>
+        internal static double GetRoofMass(calsavikDesignITParameters designITParameters)
+        {
+            string RoofType = designITParameters.ExtractParameter("ROOF_TYPE", false);
+            if (RoofType == "")
+            {
+                return Input(designITParameters, "OPT_ROOF_MASS_CEILING");
+            }
+            return RoofType.Contains("Sheet") || RoofType.Contains("Light") ? 40 : 90;
+        }
+
+        /// <summary>
+        /// The number the input FieldName holds; 0 where it has none.
+        /// </summary>
+        internal static double Input(calsavikDesignITParameters designITParameters, string FieldName)
+        {
+            double Value;
+            double.TryParse(designITParameters.ExtractParameter(FieldName, false), out Value);
+            return Value;
         }
 
         /// <summary>

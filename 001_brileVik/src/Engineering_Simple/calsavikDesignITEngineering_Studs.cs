@@ -47,15 +47,17 @@ namespace solsaFen.Engineering_Simple
         }
 
         /// <summary>
-        /// Jamb stud of the upper (or only) storey beside an opening of OPENING_WIDTH (mm): it carries half the lintel's load.
+        /// Jamb stud of the upper (or only) storey beside an opening of OPENING_WIDTH (m): it carries the wall and wind of half the opening, and
+        /// the lintel's end reaction, the roof load width of what the lintel supports over half the opening and the 0.3 m beside it (as
+        /// modFunctions.RoofAreaCalculator takes it).
         /// </summary>
         internal static void ASTUDJAMBSTUDUPPER(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
             try
             {
-                double OpeningWidth;
-                double.TryParse(designITParameters.ExtractParameter("OPENING_WIDTH", true), out OpeningWidth);
-                SubAStudDesign(designITParameters, Product, AllResults, OpeningWidth / 2, 0, true);
+                double OpeningWidth = calsavikDesignITEngineering_Lintels.Input(designITParameters, "OPENING_WIDTH");
+                double RoofArea = calsavikDesignITEngineering_Lintels.GirderRoofLoadWidth(designITParameters, Product, OpeningWidth) * (OpeningWidth / 2 + 0.3);
+                SubAStudDesign(designITParameters, Product, AllResults, OpeningWidth * 1000 / 2, RoofArea, true);
             }
             catch (calsavikCS_Exception ex)
             {
@@ -184,7 +186,7 @@ namespace solsaFen.Engineering_Simple
                 }
             }
             double.TryParse(designITParameters.ExtractParameter("RLW", InWall), out RLW);
-            double.TryParse(designITParameters.ExtractParameter("OPT_ROOF_MASS_CEILING", true), out RoofMass);
+            RoofMass = calsavikDesignITEngineering_Lintels.GetRoofMass(designITParameters);
             if (LowerStorey)
             {
                 double.TryParse(designITParameters.ExtractParameter("FLW", false), out FLW);
