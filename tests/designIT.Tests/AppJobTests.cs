@@ -131,6 +131,18 @@ namespace designIT.Tests
         }
 
         [Fact]
+        public void TheTabletsDeckJoistWithACantileverIsAnalysed()
+        {
+            var phone = new PhoneSession();
+            string shown = phone.Run(PhoneSession.FirstRun.Replace("tap Not now\n", "") + "tap FLOOR FRAMING\ntap Deck joists with cantilevers and point loads\n"
+                + "pick Section = 190 x 45\ntap Edit #1\ntype Support 1 (mm) = 90\ntype Support 2 (mm) = 90\ntype Overhang A (mm) #1 = 0\n"
+                + "type L 1 (mm) #2 = 3000\ntype Overhang B (mm) #3 = 600\ntap Calculate\n", true);
+            Assert.Contains("==== CalcResultsPage ====", shown);
+            Assert.Contains("label: Overhang B", shown);
+            Assert.DoesNotContain("threw", shown);
+        }
+
+        [Fact]
         public void AboutReachesTheMessagingAndResetReturnsToTheLicence()
         {
             var phone = new PhoneSession();

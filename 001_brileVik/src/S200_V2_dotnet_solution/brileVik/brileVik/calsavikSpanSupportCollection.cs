@@ -1805,7 +1805,7 @@ namespace solsaFen
         public void Add(int Length, calsavikSpanItem.enumSpanSupport type)
         {
             calsavikSpanItem sp = new calsavikSpanItem();
-            int i = mCantileverA.Length;
+            int i = OHA.Length;
             foreach (calsavikSpanItem itm in this.m_Spans)
             {
                 i += itm.Pos.Length;
