@@ -25,11 +25,8 @@ namespace designIT.Tests
         [Fact]
         public void AnAustralianFirstRunKeepsTheRegionSnowAndGlulamDefaultsAndDesignsALintelUnderAWall()
         {
-            // the country is the device's setting, read from the settings store
             var phone = new PhoneSession();
-            System.IO.Directory.CreateDirectory(phone.Home);
-            System.IO.File.WriteAllText(System.IO.Path.Combine(phone.Home, "settings.json"), "{\"Country\": \"Australia\"}");
-            string shown = phone.Run(PhoneSession.FirstRun.Replace("tap Next\ntap Next\n", "tap Next\npick cmbRegions = New South Wales\n"
+            string shown = phone.Run(PhoneSession.FirstRun.Replace("New Zealand", "Australia").Replace("tap Next\ntap Next\n", "tap Next\npick cmbRegions = New South Wales\n"
                 + "tap btnSnow\npick #1 = AC\ntype #1 = 1200\ntap Accept\ntap btnGlulam\ntap ( )\ntap ( ) #2\ntap Accept\ntap Next\n")
                 + "tap LINTELS\ntap In lower storey\ntype Opening width (m) = 2.4\ntype Floor load width (m) = 2.4\n"
                 + "pick Floor live load = 1.5 kPa/1.8 kN\ntype Roof load width (m) = 3\npick Roof type = Tile roof and ceiling\ntap Calculate\n");
@@ -39,7 +36,7 @@ namespace designIT.Tests
             Assert.Matches(@"  - \d/\d+ x 45 MGP10", shown);
             Assert.DoesNotContain("ALERT", shown);
             string settings = System.IO.File.ReadAllText(System.IO.Path.Combine(phone.Home, "settings.json"));
-            foreach (string kept in new[] { "\"ProjectRegion\": \"NSW\"", "\"ProjectSnowDetails\": \"AC,1200\"", "\"ProjectGlulamCriteria\": \"GLTAACriteria\"" })
+            foreach (string kept in new[] { "\"Country\": \"Australia\"", "\"ProjectRegion\": \"NSW\"", "\"ProjectSnowDetails\": \"AC,1200\"", "\"ProjectGlulamCriteria\": \"GLTAACriteria\"" })
                 Assert.Contains(kept, settings);
         }
 

@@ -41,9 +41,9 @@ namespace designIT.Tests
         }
 
         /// <summary>
-        /// The script of a first run: the licence accepted, the specifier entered, registration put off.
+        /// The script of a first run: the licence accepted, New Zealand chosen, the specifier entered, registration put off.
         /// </summary>
-        internal const string FirstRun = "tap Accept\ntype txtSpecifierName = Ann Smith\ntype txtSpecifierBusiness = Smith Builders\n"
+        internal const string FirstRun = "tap Accept\nanswer New Zealand\ntype txtSpecifierName = Ann Smith\ntype txtSpecifierBusiness = Smith Builders\n"
             + "type txtSpecifierEmail = ann@example.com\ntap Next\ntap Next\ntap Not now\n";
     }
 }

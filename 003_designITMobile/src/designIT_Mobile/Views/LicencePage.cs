@@ -11,7 +11,7 @@ namespace designIT_Mobile.Views
 {
     /// <summary>
     /// The app's first page: the licence agreement, which must be accepted to go on. On a first run acceptance
-    /// leads to the default settings, else to the main menu. Shown again (OnResume), acceptance returns to where the user was.
+    /// leads to the choice of country and the default settings, else to the main menu. Shown again (OnResume), acceptance returns to where the user was.
     /// </summary>
     public class LicencePage : ContentPage
     {
@@ -51,6 +51,12 @@ namespace designIT_Mobile.Views
                 }
                 else if (DITEnvironmentSettings.NeedGetDefaultSettings())
                 {
+                    // the first settings are for a country: New Zealand unless Australia is chosen
+                    if (string.IsNullOrWhiteSpace(DITSettings.Country))
+                    {
+                        DITSettings.Country = await DisplayActionSheet("Country", null, null, "New Zealand", "Australia") ?? "";
+                        Globals.CURRENT_ENVIRONMENT_SETTINGS = new DITEnvironmentSettings();
+                    }
                     App.SetMainPage(new designITNavigationPage(new SettingsPage(true, designITNavigationPage.eBackButtonStyle.None)));
                 }
                 else if (Device.Idiom == TargetIdiom.Phone)
