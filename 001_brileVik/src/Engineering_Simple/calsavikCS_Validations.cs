@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace solsaFen.Engineering_Simple
 {
@@ -63,10 +64,10 @@ namespace solsaFen.Engineering_Simple
                 }
             }
             string raMessage = "";
-            List<string> ids;
-            List<string> values;
+            string[] ids;
+            string[] values;
             GetInputs(designITParameters, out ids, out values);
-            if (!JS_RA_TGT_GT_Validation(ids.ToArray(), values.ToArray(), ref raMessage))
+            if (!JS_RA_TGT_GT_Validation(ids, values, ref raMessage))
             {
                 messages.Add(raMessage);
             }
@@ -200,44 +201,32 @@ namespace solsaFen.Engineering_Simple
         /// </summary>
         internal static double RoofArea(calsavikDesignITParameters designITParameters)
         {
-            List<string> ids;
-            List<string> values;
+            string[] ids;
+            string[] values;
             GetInputs(designITParameters, out ids, out values);
-            string diagram = GetText(ids.ToArray(), values.ToArray(), "RA_TYPE").ToLower();
-            if (diagram == "" || diagram == calsavikCS_GlobalConstants.DIAGRAM_OTHER)
+            Func<string[], string[], double> formula;
+            switch (GetText(ids, values, "RA_TYPE").ToLower())
             {
-                return GetValue(ids.ToArray(), values.ToArray(), "ROOF_AREA");
+                case "":
+                case calsavikCS_GlobalConstants.DIAGRAM_OTHER: return GetValue(ids, values, "ROOF_AREA");
+                case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_A: formula = Calc_RA_TGT1; break;
+                case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_B: formula = Calc_RA_TGT2; break;
+                case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_C: formula = Calc_RA_TGT3; break;
+                case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_D: formula = Calc_RA_TGT4; break;
+                case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_E: formula = Calc_RA_GT1; break;
+                case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_F: formula = Calc_RA_GT2; break;
+                case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_G: formula = Calc_RA_GT3; break;
+                default: return 0;
             }
-            double area = 0;
-            ids.Insert(0, "STUD_DESIGN_FOR");
-            values.Insert(0, "");
-            foreach (string stud in new string[] { "Stud A", "Stud B" })
-            {
-                values[0] = stud;
-                switch (diagram)
-                {
-                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_A: area = Math.Max(area, Calc_RA_TGT1(ids.ToArray(), values.ToArray())); break;
-                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_B: area = Math.Max(area, Calc_RA_TGT2(ids.ToArray(), values.ToArray())); break;
-                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_C: area = Math.Max(area, Calc_RA_TGT3(ids.ToArray(), values.ToArray())); break;
-                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_D: area = Math.Max(area, Calc_RA_TGT4(ids.ToArray(), values.ToArray())); break;
-                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_E: area = Math.Max(area, Calc_RA_GT1(ids.ToArray(), values.ToArray())); break;
-                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_F: area = Math.Max(area, Calc_RA_GT2(ids.ToArray(), values.ToArray())); break;
-                    case calsavikCS_GlobalConstants.TRUSS_DIAGRAM_G: area = Math.Max(area, Calc_RA_GT3(ids.ToArray(), values.ToArray())); break;
-                }
-            }
-            return area;
+            string[] studIds = new[] { "STUD_DESIGN_FOR" }.Concat(ids).ToArray();
+            return new[] { "Stud A", "Stud B" }.Max(stud => formula(studIds, new[] { stud }.Concat(values).ToArray()));
         }
 
         /// <summary>The design inputs as the ids and values the roof area formulas read.</summary>
-        private static void GetInputs(calsavikDesignITParameters designITParameters, out List<string> IDs, out List<string> Values)
+        private static void GetInputs(calsavikDesignITParameters designITParameters, out string[] IDs, out string[] Values)
         {
-            IDs = new List<string>();
-            Values = new List<string>();
-            foreach (calsavikCS_DesignInput input in designITParameters.DesignInputs)
-            {
-                IDs.Add(input.FieldName);
-                Values.Add(input.FieldValue ?? "");
-            }
+            IDs = designITParameters.DesignInputs.Select(input => input.FieldName).ToArray();
+            Values = designITParameters.DesignInputs.Select(input => input.FieldValue ?? "").ToArray();
         }
 
         /// <summary>Truss spacing in metres, as the roof area formulas take it.</summary>

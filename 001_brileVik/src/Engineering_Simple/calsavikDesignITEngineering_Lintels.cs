@@ -88,7 +88,7 @@ namespace solsaFen.Engineering_Simple
         {
             try
             {
-                SubALintelPointLoad(designITParameters, Product, AllResults, STRUT_MASS_ALLOWANCE);
+                SubALintelPointLoad(designITParameters, Product, AllResults);
             }
             catch (calsavikCS_Exception ex)
             {
@@ -122,20 +122,17 @@ namespace solsaFen.Engineering_Simple
             }
         }
 
-        private static void SubALintelPointLoad(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults, double MassAllowance)
+        private static void SubALintelPointLoad(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
-            double lrequired;
-            double RoofArea;
-            double RoofMass;
-            double.TryParse(designITParameters.ExtractParameter("SPAN_M", true), out lrequired);
-            double.TryParse(designITParameters.ExtractParameter("ROOF_AREA", true), out RoofArea);
-            double.TryParse(designITParameters.ExtractParameter("OPT_ROOF_MASS_CEILING", true), out RoofMass);
+            double lrequired = Input(designITParameters, "SPAN_M");
+            double RoofArea = Input(designITParameters, "ROOF_AREA");
+            double RoofMass = GetRoofMass(designITParameters);
             calsavikCS_BeamLoads Loads = RoofLoads(designITParameters, lrequired);
             calsavikCS_WindClass Wind = designITParameters.ExtractWindParameter;
             double SnowServ, SnowStr, SnowOHServ, SnowOHStr;
             modFunctions.GetSnowValues(designITParameters.ExtractSnowParameter, out SnowServ, out SnowStr, out SnowOHServ, out SnowOHStr);
 
-            Loads.DeadPoint = (RoofMass + MassAllowance) / 100 * RoofArea;
+            Loads.DeadPoint = (RoofMass + STRUT_MASS_ALLOWANCE) / 100 * RoofArea;
             Loads.LivePoint = RoofLiveLoadPressure(RoofArea) * RoofArea;
             Loads.WindUpPoint = Wind.CalcWindPressureU(ROOF_UPLIFT_COEFFICIENT) * RoofArea;
             Loads.WindDownPoint = Wind.CalcWindPressureU(ROOF_DOWN_COEFFICIENT) * RoofArea;
@@ -260,7 +257,7 @@ namespace solsaFen.Engineering_Simple
                 double.TryParse(designITParameters.ExtractParameter("OPENING_WIDTH", true), out lrequired);
                 double.TryParse(designITParameters.ExtractParameter("OH_MM", true), out Overhang);
                 double.TryParse(designITParameters.ExtractParameter("SUPPORTED_SPAN", true), out SupportedSpan);
-                double.TryParse(designITParameters.ExtractParameter("OPT_ROOF_MASS_CEILING", true), out RoofMass);
+                RoofMass = GetRoofMass(designITParameters);
                 Overhang /= 1000;
                 calsavikCS_Factors factors = designITLists.VARIOUSLISTS.GetFactors(designITParameters.Country);
                 calsavikLimit Limit = calsavikLimitCollection.GetLimitObject(designITParameters, calsavikLimitCollection.calsavikEnum_LimitName.Lintel, Product);

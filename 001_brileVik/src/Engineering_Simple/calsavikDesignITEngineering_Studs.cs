@@ -74,19 +74,7 @@ namespace solsaFen.Engineering_Simple
         /// </summary>
         internal static void ASTUDPOINTLOADUPPER(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
-            try
-            {
-                double RoofArea = calsavikCS_Validations.RoofArea(designITParameters);
-                SubAStudDesign(designITParameters, Product, AllResults, 0, RoofArea, true);
-            }
-            catch (calsavikCS_Exception ex)
-            {
-                throw ex.AddTrace("ASTUDPOINTLOADUPPER");
-            }
-            catch (Exception ex)
-            {
-                throw new calsavikCS_Exception(ex, "ASTUDPOINTLOADUPPER");
-            }
+            SubAPointLoadDesign(designITParameters, Product, AllResults, true, "ASTUDPOINTLOADUPPER");
         }
 
         /// <summary>
@@ -94,19 +82,7 @@ namespace solsaFen.Engineering_Simple
         /// </summary>
         internal static void ASTUDPOINTLOADLOWER(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
-            try
-            {
-                double RoofArea = calsavikCS_Validations.RoofArea(designITParameters);
-                SubAStudDesign(designITParameters, Product, AllResults, 0, RoofArea, true);
-            }
-            catch (calsavikCS_Exception ex)
-            {
-                throw ex.AddTrace("ASTUDPOINTLOADLOWER");
-            }
-            catch (Exception ex)
-            {
-                throw new calsavikCS_Exception(ex, "ASTUDPOINTLOADLOWER");
-            }
+            SubAPointLoadDesign(designITParameters, Product, AllResults, true, "ASTUDPOINTLOADLOWER");
         }
 
         /// <summary>
@@ -114,19 +90,7 @@ namespace solsaFen.Engineering_Simple
         /// </summary>
         internal static void ASTUDPOSTUPPER(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
-            try
-            {
-                double RoofArea = calsavikCS_Validations.RoofArea(designITParameters);
-                SubAStudDesign(designITParameters, Product, AllResults, 0, RoofArea, false);
-            }
-            catch (calsavikCS_Exception ex)
-            {
-                throw ex.AddTrace("ASTUDPOSTUPPER");
-            }
-            catch (Exception ex)
-            {
-                throw new calsavikCS_Exception(ex, "ASTUDPOSTUPPER");
-            }
+            SubAPointLoadDesign(designITParameters, Product, AllResults, false, "ASTUDPOSTUPPER");
         }
 
         /// <summary>
@@ -134,18 +98,25 @@ namespace solsaFen.Engineering_Simple
         /// </summary>
         internal static void ASTUDPOSTLOWER(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
+            SubAPointLoadDesign(designITParameters, Product, AllResults, false, "ASTUDPOSTLOWER");
+        }
+
+        /// <summary>
+        /// A stud (InWall) or post under the roof area of calsavikCS_Validations.RoofArea; Trace names the routine in an exception.
+        /// </summary>
+        private static void SubAPointLoadDesign(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults, bool InWall, string Trace)
+        {
             try
             {
-                double RoofArea = calsavikCS_Validations.RoofArea(designITParameters);
-                SubAStudDesign(designITParameters, Product, AllResults, 0, RoofArea, false);
+                SubAStudDesign(designITParameters, Product, AllResults, 0, calsavikCS_Validations.RoofArea(designITParameters), InWall);
             }
             catch (calsavikCS_Exception ex)
             {
-                throw ex.AddTrace("ASTUDPOSTLOWER");
+                throw ex.AddTrace(Trace);
             }
             catch (Exception ex)
             {
-                throw new calsavikCS_Exception(ex, "ASTUDPOSTLOWER");
+                throw new calsavikCS_Exception(ex, Trace);
             }
         }
 
