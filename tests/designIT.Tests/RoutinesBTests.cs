@@ -78,6 +78,13 @@ namespace designIT.Tests
         }
 
         [Fact]
+        public void AJambStudCarriesHalfItsOpeningInMetres()
+        {
+            const string JAMB = "SCREEN=ASTUDJAMBSTUDLOWER|ENABLEWIND=TRUE|STUD_HEIGHT=2.4|STUD_SPACING=600|OPENING_WIDTH=2.4|RLW=4|OPT_ROOF_MASS_CEILING=40|PROD=MGP10|";
+            Assert.Equal(Ratios(Design(JAMB.Replace("STUD_SPACING=600|OPENING_WIDTH=2.4", "STUD_SPACING=1800|OPENING_WIDTH=0"))), Ratios(Design(JAMB)));
+        }
+
+        [Fact]
         public void LintelIsNoWiderThanItsWall()
         {
             calsavikColl_CalcResults_AllSimple results = Design(LINTEL + "WALL_THICKNESS=90|");

@@ -26,15 +26,14 @@ namespace solsaFen.Engineering_Simple
 
         /// <summary>
         /// Common and jamb studs: STUD_HEIGHT or STUD_HEIGHT_US (m), STUD_SPACING (mm), RLW (m), OPT_ROOF_MASS_CEILING; beside an opening
-        /// OPENING_WIDTH (mm) adds half the opening to the width the stud carries; FLW (m) and FLOORDL add a floor (lower storey).
+        /// OPENING_WIDTH (m) adds half the opening to the width the stud carries; FLW (m) and FLOORDL add a floor (lower storey).
         /// </summary>
         internal static void SubAstud(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
             try
             {
-                double OpeningWidth;
-                double.TryParse(designITParameters.ExtractParameter("OPENING_WIDTH", false), out OpeningWidth);
-                SubAStudDesign(designITParameters, Product, AllResults, OpeningWidth / 2, 0, true);
+                double OpeningWidth = calsavikDesignITEngineering_Lintels.Input(designITParameters, "OPENING_WIDTH");
+                SubAStudDesign(designITParameters, Product, AllResults, OpeningWidth * 1000 / 2, 0, true);
             }
             catch (calsavikCS_Exception ex)
             {
