@@ -120,7 +120,8 @@ namespace Phone
                 return "image" + Name(e) + ": " + image.Source + tap;
             WebView web = e as WebView;
             if (web != null)
-                return "web" + Name(e) + ": " + WebText(web.Source);
+                return "web" + Name(e) + ": " + WebText(web.Source) + (web.Source is UrlWebViewSource ? " - " + (web.LoadFailure != null ? "failed: " + web.LoadFailure
+                    : web.LoadedContent != null ? "loaded " + web.LoadedContent.Length + " bytes, " + web.LoadedType : "not loaded") : "");
             ProgressBar progress = e as ProgressBar;
             if (progress != null)
                 return "progress: " + Math.Round(progress.Progress * 100) + "%";

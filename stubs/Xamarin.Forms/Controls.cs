@@ -7,7 +7,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.IO;
+using System.Net.Http;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Input;
 
 namespace Xamarin.Forms
@@ -593,9 +595,14 @@ namespace Xamarin.Forms
         public WebNavigationResult Result { get; private set; }
     }
 
-    /// <summary>Holds its source; loading one raises Navigating then Navigated on the UI loop.</summary>
+    /// <summary>
+    /// Holds its source; loading one raises Navigating, loads it as a phone's web view does (an http(s) address
+    /// fetched, a file read, HTML as given) and raises Navigated with Success or Failure, on the UI loop.
+    /// </summary>
     public partial class WebView : View
     {
+        private static readonly HttpClient sClient = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(WebViewSource), typeof(WebView), null,
             propertyChanged: (b, o, n) => ((WebView)b).Load((WebViewSource)n));
 
@@ -614,6 +621,10 @@ namespace Xamarin.Forms
 
         public WebViewSource Source { get { return (WebViewSource)GetValue(SourceProperty); } set { SetValue(SourceProperty, value); } }
         public bool CanGoBack { get { return mHistory.Count > 1; } }
+        /// <summary>What the last load brought: its bytes and type, or why it failed.</summary>
+        public byte[] LoadedContent { get; private set; }
+        public string LoadedType { get; private set; }
+        public string LoadFailure { get; private set; }
 
         private void Load(WebViewSource source)
         {
@@ -630,8 +641,45 @@ namespace Xamarin.Forms
                     return;
                 }
                 mHistory.Add(source);
-                Navigated?.Invoke(this, new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, WebNavigationResult.Success));
+                WebNavigationResult result = Fetch(source, url);
+                Navigated?.Invoke(this, new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, result));
             });
+        }
+
+        private WebNavigationResult Fetch(WebViewSource source, string url)
+        {
+            LoadedContent = null;
+            LoadedType = null;
+            LoadFailure = null;
+            try
+            {
+                Uri uri;
+                if (source is HtmlWebViewSource)
+                {
+                    LoadedContent = System.Text.Encoding.UTF8.GetBytes(((HtmlWebViewSource)source).Html ?? "");
+                    LoadedType = "text/html";
+                }
+                else if (Uri.TryCreate(url, UriKind.Absolute, out uri) && (uri.Scheme == "http" || uri.Scheme == "https"))
+                {
+                    using (HttpResponseMessage response = Task.Run(() => sClient.GetAsync(uri)).GetAwaiter().GetResult())
+                    {
+                        response.EnsureSuccessStatusCode();
+                        LoadedContent = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                        LoadedType = response.Content.Headers.ContentType?.MediaType;
+                    }
+                }
+                else
+                {
+                    LoadedContent = File.ReadAllBytes(uri != null && uri.IsFile ? uri.LocalPath : url);
+                    LoadedType = Path.GetExtension(url).ToLowerInvariant() == ".pdf" ? "application/pdf" : "application/octet-stream";
+                }
+                return WebNavigationResult.Success;
+            }
+            catch (Exception ex)
+            {
+                LoadFailure = ex.Message;
+                return WebNavigationResult.Failure;
+            }
         }
 
         public void GoBack()

@@ -47,9 +47,12 @@ namespace designIT.Tests
         public void AFloorJoistIsDesignedFromThePhoneMenu()
         {
             var phone = new PhoneSession();
-            string shown = phone.Run(PhoneSession.FirstRun + DesignAFloorJoist);
+            string shown = phone.Run(PhoneSession.FirstRun + DesignAFloorJoist + "tap Rigidity ratio\nback\ntap Capacity ratio\n");
             Assert.Contains("==== Calculation results ====", shown);
             Assert.Matches(@"  - \d+ x 45 SG8", shown);
+            // the ratios' help says what the results compute: least allowed over calculated, capacity over action
+            Assert.Contains("rigidity ratio is the allowed deflection divided by the calculated deflection", shown);
+            Assert.Contains("capacity ratio is the design capacity of the member divided by the design action effect", shown);
         }
 
         [Fact]

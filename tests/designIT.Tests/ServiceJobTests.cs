@@ -41,11 +41,9 @@ namespace designIT.Tests
             }
         }
 
-        [Fact]
-        public void ALiteratureDocumentIsDownloadedAndShown()
+        // Runs a first run and the script with the downloads server (stubs/downloads) on a free port; gives what the phone showed and the server's log.
+        private static string RunWithDownloadsServer(PhoneSession phone, string script, out string log)
         {
-            var phone = new PhoneSession();
-            phone.Run(PhoneSession.FirstRun);
             int port = FreePort();
             string downloads = Path.Combine(Path.GetDirectoryName(typeof(PhoneSession).Assembly.Location), "..", "..", "..", "..", "..", "stubs", "downloads");
             using (Process server = Process.Start(new ProcessStartInfo("python3", "-m http.server " + port + " --bind 127.0.0.1 --directory \"" + downloads + "\"") { UseShellExecute = false, RedirectStandardError = true }))
@@ -53,17 +51,35 @@ namespace designIT.Tests
                 try
                 {
                     Thread.Sleep(1000);
-                    string shown = phone.Run("tap Accept\ntap LITERATURE\ntap Using the span tables\nanswer Download and View this PDF\n", false,
+                    return phone.Run(PhoneSession.FirstRun + script, false,
                         new Dictionary<string, string> { ["DESIGNIT_DOWNLOADS_URL"] = "http://127.0.0.1:" + port + "/" });
-                    string pdf = Path.Combine(phone.Home, "downloads", "span_tables_guide.pdf");
-                    Assert.Contains("web: " + pdf, shown);
-                    Assert.StartsWith("%PDF", File.ReadAllText(pdf));
                 }
                 finally
                 {
                     server.Kill();
+                    log = server.StandardError.ReadToEnd();
                 }
             }
+        }
+
+        [Fact]
+        public void ALiteratureDocumentIsDownloadedAndShown()
+        {
+            var phone = new PhoneSession();
+            string log;
+            string shown = RunWithDownloadsServer(phone, "tap LITERATURE\ntap Using the span tables\nanswer Download and View this PDF\n", out log);
+            string pdf = Path.Combine(phone.Home, "downloads", "span_tables_guide.pdf");
+            Assert.Contains("web: " + pdf + " - loaded", shown);
+            Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+        }
+
+        [Fact]
+        public void ASafetyDataSheetIsLoadedFromTheDownloadsServer()
+        {
+            string log;
+            string shown = RunWithDownloadsServer(new PhoneSession(), "tap HEALTH AND SAFETY\ntap Daltenia LVL SDS H1.2\n", out log);
+            Assert.Contains("GET /chhlvl_sds_h1_2_nz.pdf", log);
+            Assert.Matches(@"web: http://127\.0\.0\.1:\d+/chhlvl_sds_h1_2_nz\.pdf - loaded \d+ bytes, application/pdf", shown);
         }
 
         [Fact]
