@@ -92,6 +92,21 @@ namespace designIT.Tests
         }
 
         [Fact]
+        public void TheCalculatorsLiveLoadPageAddsALoadOverALengthAndCalculateCarriesIt()
+        {
+            var phone = new PhoneSession();
+            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\npick Section = HJ240 90\ntap Edit #1\n"
+                + "type Support 1 (mm) = 90\ntype Support 2 (mm) = 90\ntype Overhang A (mm) #1 = 0\ntype L 1 (mm) #2 = 3600\n"
+                + "type Overhang B (mm) #3 = 0\ntap Accept\ntap Calculate\nback\ntap Edit #3\n"
+                + "type txtStart = 0\ntype txtEnd = 3780\npick cmbLL = 3.0 kPa/2.7 kN\ntap btnAdd\ntap Accept\ntap Calculate\n").Replace("\r", "");
+            Assert.Contains("list (ItemsListView): 1 items\n  - 0  3780  3.0 kPa/2.7 kN", shown);
+            // the capacity ratios before and after: the larger live load lowers it
+            var ratios = System.Text.RegularExpressions.Regex.Matches(shown, @"label: Overhang B\nlabel: [\d.]+\nlabel: ([\d.]+)\n");
+            Assert.Equal(2, ratios.Count);
+            Assert.True(double.Parse(ratios[1].Groups[1].Value) < double.Parse(ratios[0].Groups[1].Value), shown);
+        }
+
+        [Fact]
         public void ASolidJoistIsAnalysedByTheCalculatorAndItsHoleSizeIsLimited()
         {
             var phone = new PhoneSession();

@@ -1,3 +1,4 @@
+using System.Linq;
 using solsaFen;
 using solsaFen.Matrix;
 using Xunit;
@@ -40,6 +41,33 @@ namespace designIT.Tests
             Assert.InRange(results.LowestStrengthRatio, 0.5, 100);   // a 240 mm I-joist is neither far under- nor over-loaded
             Assert.InRange(results.LowestRigidityRatio, 0.5, 100);
             Assert.Equal(2, results.Reactions.SupportCount);
+        }
+
+        [Fact]
+        public void TwoSpansRunTheOneKilonewtonFloorFlexibilityCaseWhichFallsAsTheSpansGrow()
+        {
+            // each span is half the member: the 1 kN case must still place its point load on both
+            double OneKilonewtonRatio(int span)
+            {
+                calsavikEnumCountry country = calsavikEnumCountry.NewZealand;
+                designITLists.CallingSystem = calsavikEnumSystem.designIT;
+                calsavikCS_Region region = new calsavikColl_Regions(country).GetItem("All");
+                calsavikColl_Products products = new calsavikColl_Products(country, region);
+                calsavikCS_Product hyJoist = products.Item("hyJOIST", true);
+                calsavikCS_Section section = hyJoist.SizeList().Item("HJ240 90", true);
+                var joist = new calsavikCS_ScenarioDesign(country, region, products, 2 * span + 90,
+                    new calsavikCS_ProductAndSection(country, region, 1, hyJoist, section), 450,
+                    designITLists.VARIOUSLISTS.GetWindClassList(country, region)[0], new calsavikCS_SnowLoad(), new calsavikCS_Settings(country, region));
+                joist.AddSupport(2 * span + 90, 0, 90);
+                joist.AddSupport(2 * span + 90, span, 90);
+                joist.AddSupport(2 * span + 90, 2 * span, 90);
+                joist.AddDeadLoad(0, 2 * span + 90, 40);
+                joist.AddLiveLoad(0, 2 * span + 90, designITLists.VARIOUSLISTS.GetLiveLoadList(country)[1.5]);
+                string message = "";
+                Assert.True(joist.AnalyseFloorJoist(ref message), message);
+                return joist.Results.LoadCaseCollection.Single(c => c.LoadCaseId == calsavikEnumLoadCases.DynamicPointLoad).RR;
+            }
+            Assert.InRange(OneKilonewtonRatio(4200), 0.1, OneKilonewtonRatio(3600) - 0.1);
         }
     }
 }

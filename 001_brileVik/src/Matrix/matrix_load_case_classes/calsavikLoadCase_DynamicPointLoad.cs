@@ -131,7 +131,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 
                 for (SpanCount = 1; SpanCount <= mMatrixParameters.SpanSupportModified.SpanCount; SpanCount++)
                 {
-                    if ((int)(mMatrixParameters.SpanSupportModified.ItemSpan(SpanCount).Pos.Length / mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers * 100.0) >= 1)
+                    if ((int)((double)mMatrixParameters.SpanSupportModified.ItemSpan(SpanCount).Pos.Length / mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers * 100.0) >= 1)
                     {
                         Array.Resize<double>(ref PointPositions, PointPositions.Length - 1 + 1 + 1);
                         PointPositions[PointPositions.Length - 1] = mMatrixParameters.SpanSupportModified.ItemSpan(SpanCount).Pos.Length;
