@@ -40,7 +40,7 @@ namespace designIT.Tests
                 Assert.Contains(kept, settings);
         }
 
-        private const string DesignAFloorJoist = "tap FLOOR JOISTS\ntap Supporting floor loads only\ntap ( ) #1\n"
+        private const string DesignAFloorJoist = "tap FLOOR JOISTS\ntap Supporting floor loads only\n"
             + "type Span (m) = 3.6\npick Floor live load = 1.5\ntap Calculate\n";
 
         [Fact]
@@ -53,6 +53,21 @@ namespace designIT.Tests
             // the ratios' help says what the results compute: least allowed over calculated, capacity over action
             Assert.Contains("rigidity ratio is the allowed deflection divided by the calculated deflection", shown);
             Assert.Contains("capacity ratio is the design capacity of the member divided by the design action effect", shown);
+        }
+
+        [Fact]
+        public void ALowerStoreyLintelCarriesTheWallAboveItsCladdingAndHeight()
+        {
+            var phone = new PhoneSession();
+            string shown = phone.Run(PhoneSession.FirstRun + "tap LINTELS\ntap In lower storey\ntype Opening width (m) = 2.4\ntype Floor load width (m) = 2.4\n"
+                + "pick Floor live load = 1.5 kPa/1.8 kN\ntype Roof load width (m) = 3\npick Roof type = Light\ntap Calculate\nback\n"
+                + "tap ( )\ntype Wall height (m) = 4.0\ntap Calculate\n");
+            // light cladding, the default, is shown chosen; the heavy, taller wall leaves 3/290 x 45 a lower capacity ratio
+            string screen = shown.Replace("\r", "");
+            Assert.Contains("[(o)]\nlabel: Light", screen.Substring(0, screen.IndexOf("> tap Calculate")));
+            var ratios = System.Text.RegularExpressions.Regex.Matches(shown, @"  - 3/290 x 45 SG8 radiata pine  [\d.]+  ([\d.]+)");
+            Assert.Equal(2, ratios.Count);
+            Assert.True(double.Parse(ratios[1].Groups[1].Value) < double.Parse(ratios[0].Groups[1].Value));
         }
 
         [Fact]

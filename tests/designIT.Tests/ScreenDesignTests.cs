@@ -57,6 +57,23 @@ namespace designIT.Tests
             Assert.Equal(depths.OrderBy(d => d).ToList(), depths);
         }
 
+        // each input the tablet screen shows reaches its design: trimming joist, wind beam, lower storey post, lower storey stud
+        [Theory]
+        [InlineData("TRIMMINGJOIST", "FLW", "1.8", "3.6", "SPAN_M", "3")]
+        [InlineData("WINDBEAM", "WALLHEIGHT", "2.7", "4", "SPAN_M", "3")]
+        [InlineData("ASTUDPOSTLOWER", "FLW", "2.4", "6", "POST_HEIGHT", "2400", "RA_TYPE", "other", "ROOF_AREA", "10")]
+        [InlineData("STUDFLW", "FLOORLL", "1.5/1.8", "3.0/2.7", "FLW", "2.4", "RLW", "3")]
+        public void MoreLoadOnATabletScreenGivesLowerRatios(string Id, string Input, string Lighter, string Heavier, params string[] Values)
+        {
+            Dictionary<string, double> light = Design(Screen(eTargetDevice.tablet, Id, Values.Concat(new[] { Input, Lighter }).ToArray()), out _)
+                .ToDictionary(r => r.ProductAndSection.ToStringPretty(), r => r.CapacityRatio);
+            Dictionary<string, double> heavy = Design(Screen(eTargetDevice.tablet, Id, Values.Concat(new[] { Input, Heavier }).ToArray()), out _)
+                .ToDictionary(r => r.ProductAndSection.ToStringPretty(), r => r.CapacityRatio);
+            var both = heavy.Keys.Intersect(light.Keys).ToList();
+            Assert.All(both, key => Assert.True(heavy[key] <= light[key] + 1e-9, key));
+            Assert.Contains(both, key => heavy[key] < light[key]);
+        }
+
         [Fact]
         public void IJoistBlockingIsChosenOnItsCapacityAlone()
         {

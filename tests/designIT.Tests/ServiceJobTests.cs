@@ -86,7 +86,7 @@ namespace designIT.Tests
         public void TheDesignCertificateIsMadeIntoAPdfAndEmailed()
         {
             var phone = new PhoneSession();
-            phone.Run(PhoneSession.FirstRun + "tap FLOOR JOISTS\ntap Supporting floor loads only\ntap ( ) #1\ntype Span (m) = 3.6\n"
+            phone.Run(PhoneSession.FirstRun + "tap FLOOR JOISTS\ntap Supporting floor loads only\ntype Span (m) = 3.6\n"
                 + "pick Floor live load = 1.5\ntap Calculate\ntap x 45 SG8\ntap btnAdd\nanswer Go to project\ntap projects.png\n"
                 + "type txtProjectName = House A\ntap Save as\ntap Save\nanswer On this device\nanswer OK\ntap Email\nanswer Design Certificate PDF\nwait 2\n");
             string sent = Directory.GetDirectories(Path.Combine(phone.Home, "outbox")).Single();

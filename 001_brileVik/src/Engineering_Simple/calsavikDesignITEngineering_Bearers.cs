@@ -151,9 +151,8 @@ namespace solsaFen.Engineering_Simple
         #region Trimming joist
 
         /// <summary>
-        /// Trimming joist: the joist beside a floor opening that carries the trimmer. Inputs SPAN_M (trimming joist span), JOIST_SPACING,
-        /// FLOORDL, FLOORLL, TRIMMER_SPAN (m, length of the trimmer across the opening), TRIMMED_SPAN (m, span of the joists the trimmer carries)
-        /// and TRIMMER_POS (m from the support, the middle of the span where it is not given).
+        /// Trimming joist: the joist beside a floor opening that carries the trimmer. Inputs SPAN_M (trimming joist span), FLW (m, the width
+        /// of floor it carries, the trimmer's share included), FLOORDL and FLOORLL.
         /// </summary>
         internal static void SubATRJOIST(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllCalcResults)
         {
@@ -164,18 +163,9 @@ namespace solsaFen.Engineering_Simple
             try
             {
                 double Span;
-                double JoistSpacing;
-                double TrimmerSpan;
-                double TrimmedSpan;
-                double TrimmerPosition;
+                double LoadWidth;
                 double.TryParse(designITParameters.ExtractParameter("SPAN_M"), out Span);
-                double.TryParse(designITParameters.ExtractParameter("JOIST_SPACING"), out JoistSpacing);
-                double.TryParse(designITParameters.ExtractParameter("TRIMMER_SPAN"), out TrimmerSpan);
-                double.TryParse(designITParameters.ExtractParameter("TRIMMED_SPAN"), out TrimmedSpan);
-                if (!double.TryParse(designITParameters.ExtractParameter("TRIMMER_POS", false), out TrimmerPosition) || TrimmerPosition <= 0 || TrimmerPosition >= Span)
-                {
-                    TrimmerPosition = Span / 2;
-                }
+                double.TryParse(designITParameters.ExtractParameter("FLW"), out LoadWidth);
                 double FloorDeadLoad = GetFloorDeadLoad(designITParameters);
                 calsavikCS_LiveLoad FloorLiveLoad = GetFloorLiveLoad(designITParameters);
                 if (Span <= 0)
@@ -183,9 +173,6 @@ namespace solsaFen.Engineering_Simple
                     throw new calsavikCS_ExceptionMessageOnly("Please enter a span greater than zero");
                 }
 
-                // the trimmer carries half the span of the trimmed joists over its length and puts half of it on each trimming joist
-                double TrimmerArea = TrimmedSpan / 2 * TrimmerSpan / 2;
-                double LoadWidth = JoistSpacing / 1000;
                 calsavikCS_SimpleBeamLoads Loads = new calsavikCS_SimpleBeamLoads();
                 Loads.ShiS = FloorLiveLoad.ShiS;
                 Loads.ShiL = FloorLiveLoad.ShiL;
@@ -193,10 +180,7 @@ namespace solsaFen.Engineering_Simple
                 Loads.G = FloorDeadLoad / 100 * LoadWidth;
                 Loads.QFloor = FloorLiveLoad.UDL * LoadWidth;
                 Loads.QFloorPoint = FloorLiveLoad.PointLoad;
-                Loads.PointG = FloorDeadLoad / 100 * TrimmerArea;
-                Loads.PointQ = FloorLiveLoad.UDL * TrimmerArea;
-                Loads.PointPosition = TrimmerPosition;
-                Loads.LoadedArea = LoadWidth * Span + TrimmerArea;
+                Loads.LoadedArea = LoadWidth * Span;
 
                 calsavikLimit Limits = calsavikLimitCollection.GetLimitObject(designITParameters, calsavikLimitCollection.calsavikEnum_LimitName.Floor, Product);
                 int MaximumSections = designITParameters.GetSectionCount(Limits.SectionsCount);
@@ -205,7 +189,6 @@ namespace solsaFen.Engineering_Simple
                     for (int NoSections = 1; NoSections <= MaximumSections; NoSections++)
                     {
                         calsavikCS_SimpleCalcResults CalcResult = calsavikDesignITEngineering_SimpleBeam.DesignSection(designITParameters, Product, Section, NoSections, false, Span, Loads, Limits);
-                        CalcResult.StoreNote("Trimmer point load " + (Loads.PointG + Loads.PointQ).ToString("####0.0") + " kN at " + TrimmerPosition.ToString("####0.00") + " m from the support");
                         if (NoSections > 1)
                         {
                             CalcResult.StoreNote("Nail laminate the " + NoSections.ToString() + " members together");

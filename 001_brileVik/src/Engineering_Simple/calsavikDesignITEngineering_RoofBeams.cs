@@ -35,7 +35,7 @@ namespace solsaFen.Engineering_Simple
 
         /// <summary>
         /// Wind beam: a horizontal beam of SPAN_M (m) holding the studs of a tall wall against the wind. It takes the wind on
-        /// half the stud height STUD_HEIGHT_US (mm); the studs at STUD_SPACING (mm) restrain one edge, the reversed (suction) wind
+        /// half the height of the wall, WALLHEIGHT (m); the studs at STUD_SPACING (mm) restrain one edge, the reversed (suction) wind
         /// puts the other edge in compression between the supports.
         /// </summary>
         internal static void AWINDBEAM(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
@@ -43,13 +43,13 @@ namespace solsaFen.Engineering_Simple
             try
             {
                 double lrequired;
-                double StudHeight;
+                double WallHeight;
                 double StudSpacing;
                 double.TryParse(designITParameters.ExtractParameter("SPAN_M", true), out lrequired);
-                double.TryParse(designITParameters.ExtractParameter("STUD_HEIGHT_US", true), out StudHeight);
+                double.TryParse(designITParameters.ExtractParameter("WALLHEIGHT", true), out WallHeight);
                 double.TryParse(designITParameters.ExtractParameter("STUD_SPACING", true), out StudSpacing);
                 calsavikCS_WindClass Wind = designITParameters.ExtractWindParameter;
-                double Width = StudHeight / 2 / 1000;
+                double Width = WallHeight / 2;
 
                 calsavikDesignITEngineering_Lintels.calsavikCS_BeamLoads Loads = new calsavikDesignITEngineering_Lintels.calsavikCS_BeamLoads();
                 // the self weight acts about the minor axis, across the bending of the wind

@@ -16,9 +16,13 @@ namespace solsaFen.Engineering_Simple
         /// </summary>
         internal const double WALL_PRESSURE_COEFFICIENT = 0.9;
         /// <summary>
-        /// Domestic floor live load, kPa (AS/NZS 1170.1 Table 3.1).
+        /// Domestic floor live load, kPa (AS/NZS 1170.1 Table 3.1), where the screen gives no FLOORLL.
         /// </summary>
         private const double FLOOR_LIVE_LOAD = 1.5;
+        /// <summary>
+        /// Length of wall (mm) whose floor a post in a lower storey wall carries: it stands in for a stud at the common spacing.
+        /// </summary>
+        private const double POST_STUD_SPACING = 600;
         /// <summary>
         /// Spacing of the noggings that restrain the studs about their minor axis, mm, where the screen gives none.
         /// </summary>
@@ -138,6 +142,7 @@ namespace solsaFen.Engineering_Simple
             double RoofMass;
             double FLW = 0;
             double FloorDeadLoad = 0;
+            double FloorLiveLoad = FLOOR_LIVE_LOAD;
             double FloorArea = 0;
             double NoggingSpacing = DEFAULT_NOGGING_SPACING;
             double.TryParse(designITParameters.ExtractParameter(InWall ? "STUD_HEIGHT_US" : "POST_HEIGHT", true), out Height);
@@ -162,17 +167,22 @@ namespace solsaFen.Engineering_Simple
                 double.TryParse(designITParameters.ExtractParameter("FLW", false), out FLW);
                 double.TryParse(designITParameters.ExtractParameter("FLOORDL", false), out FloorDeadLoad);
                 double.TryParse(designITParameters.ExtractParameter("FLOOR_AREA", false), out FloorArea);
+                calsavikCS_LiveLoad LiveLoad = designITLists.VARIOUSLISTS.GetLiveLoadList(designITParameters.Country)[designITParameters.ExtractParameter("FLOORLL")];
+                if (LiveLoad != null)
+                {
+                    FloorLiveLoad = LiveLoad.UDL;
+                }
             }
 
             // width of wall (m) carried by the stud, and the roof and floor areas (m2) it supports
             double Width = (Spacing + ExtraWidth) / 1000;
             double RoofArea = RLW * Width + PointRoofArea;
-            FloorArea += FLW * Width;
+            FloorArea += FLW * (InWall ? Width : POST_STUD_SPACING / 1000);
             double WallAbove = LowerStorey ? designITParameters.ExtractWallParameter.WallLoad * Width : 0;
 
             double G = RoofMass / 100 * RoofArea + FloorDeadLoad / 100 * FloorArea + WallAbove;
             double QRoof = calsavikDesignITEngineering_Lintels.RoofLiveLoadPressure(RoofArea) * RoofArea;
-            double QFloor = FLOOR_LIVE_LOAD * FloorArea;
+            double QFloor = FloorLiveLoad * FloorArea;
             double WindUplift = Wind.CalcWindPressureU(calsavikDesignITEngineering_Lintels.ROOF_UPLIFT_COEFFICIENT) * RoofArea;
             double WindLateral = InWall ? Wind.CalcWindPressureU(WALL_PRESSURE_COEFFICIENT) * Width : 0;
             double WindLateralService = InWall ? Wind.CalcWindPressureS(WALL_PRESSURE_COEFFICIENT) * Width : 0;

@@ -95,7 +95,8 @@ namespace solsaFen.Engineering_Simple
         }
 
         /// <summary>
-        /// The wall a member carries, from the WALLLOAD (wall description), WALLHEIGHT (m) and WALLMASS (kg/m2) inputs.
+        /// The wall a member carries, from the WALLLOAD group's cladding (WALLTYPE_NZ, or WALLLOAD_CMB_AUS: LIGHT, HEAVY or OTHER),
+        /// WALLHEIGHT (m) and WALLMASS (kg/m2) inputs.
         /// </summary>
         [JsonIgnore]
         public calsavikCS_WallParameters ExtractWallParameter
@@ -103,7 +104,8 @@ namespace solsaFen.Engineering_Simple
             get
             {
                 calsavikCS_WallParameters.calsavikEnum_WallDescription description;
-                if (!Enum.TryParse(ExtractParameter("WALLLOAD", false), true, out description))
+                string cladding = ExtractParameter("WALLTYPE_NZ", false);
+                if (!Enum.TryParse(cladding != "" ? cladding : ExtractParameter("WALLLOAD_CMB_AUS", false), true, out description))
                 {
                     description = calsavikCS_WallParameters.calsavikEnum_WallDescription.Custom;
                 }

@@ -889,7 +889,7 @@ namespace designIT_Mobile.Views
                 btns.LabelClicked += OnLabelClicked;
                 int DefIdx = -1;
                 int ctr = 0;
-                foreach (string s in inp.GetSelectionCaptions())
+                foreach (string s in vbo)
                 {
                     if (s == inp.GetDefaultValue())
                     {
