@@ -74,6 +74,15 @@ namespace designIT.Tests
             Assert.Contains(both, key => heavy[key] < light[key]);
         }
 
+        [Theory]
+        [InlineData("F11")]
+        [InlineData("F14")]
+        public void PlywoodFlooringDesignsThePickedGradeAndNamesItsThickness(string Grade)
+        {
+            calsavikColl_CalcResults_AllSimple results = Design(Screen(eTargetDevice.tablet, "PLYFLOOR", "PLYTHICK", "21", "PLYPRODUCT", Grade, "COMM_LIVE_LOAD", "1.5/1.8"), out _);
+            Assert.Equal("21 mm " + Grade + " structural plywood", Assert.Single(results).ProductAndSection.ToStringPretty());
+        }
+
         [Fact]
         public void IJoistBlockingIsChosenOnItsCapacityAlone()
         {

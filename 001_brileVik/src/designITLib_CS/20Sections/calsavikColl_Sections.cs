@@ -859,6 +859,7 @@ namespace solsaFen
                         tmpSection = new calsavikCS_PlywoodSection();
                         tmpSection.PlyName = PlyName;
                         tmpSection.Thickness = Thickness;
+                        tmpSection.SetId = Thickness + " mm";
                         tmpSection.SetSelfWeight = SelfWeight;
                         tmpSection.IX = IX;
                         tmpSection.ZX = ZX;

@@ -432,12 +432,14 @@ namespace solsaFen.Engineering_Simple
                 calsavikColl_Sections PlyWoodSections = designITLists.VARIOUSLISTS.GetPlyWoodSections( designITParameters.Country,designITParameters.Region);
                 solsaFen.Parameters.calsavikCS_Factors Factor = designITLists.VARIOUSLISTS.GetFactors(designITParameters.Country);
 
+                // the plywood of the product designed, in the stress grade picked (PLYPRODUCT)
+                string ProductId = Product.ProductId;
                 foreach (calsavikCS_PlywoodSection PlyInfo in PlyWoodSections)
                 {
                     Product = designITParameters.ProductCollection.ItemByIDorDescription(PlyInfo.ProductId, true);
 
                     int kk = loop_current;
-                    if ((Thickness >0 && PlyInfo.Thickness == Thickness) || Thickness == 0)
+                    if (((Thickness >0 && PlyInfo.Thickness == Thickness) || Thickness == 0) && PlyInfo.ProductId == ProductId && ProductId == "PLY" + PLYPRODUCT)
                     {
 
 
