@@ -75,6 +75,17 @@ namespace designIT.Tests
         }
 
         [Theory]
+        [InlineData("WP_TOP_SINGLE", "SPACING", "1200")]
+        [InlineData("WP_TOP_LOWER", "FLW", "2.4")]
+        [InlineData("WP_BOTTOM_LOWER", "FLW", "2.4")]
+        public void WallPlatesOnOrdinaryInputFitTheirNinetyMillimetreWall(string Id, string Field, string Value)
+        {
+            calsavikColl_CalcResults_AllSimple results = Design(Screen(eTargetDevice.tablet, Id, "RLW", "3", "OPT_ROOF_MASS_CEILING", "40", Field, Value), out _);
+            Assert.NotEmpty(results);
+            Assert.All(results, r => Assert.True(r.ProductAndSection.Section.DepthDisplay <= 90, r.ProductAndSection.ToStringPretty()));
+        }
+
+        [Theory]
         [InlineData("F11")]
         [InlineData("F14")]
         public void PlywoodFlooringDesignsThePickedGradeAndNamesItsThickness(string Grade)

@@ -16,16 +16,16 @@ namespace solsaFen.Engineering_Simple
         /// </summary>
         private const double DEFAULT_BEARING_WIDTH = 35;
         /// <summary>
-        /// Spacing (mm) of the floor joists under a bottom plate where the screen gives none.
+        /// Spacing (mm) of the floor joists under a single or upper storey bottom plate where the screen gives none.
         /// </summary>
         private const double DEFAULT_JOIST_SPACING = 450;
         /// <summary>
-        /// Domestic floor live load, kPa (AS/NZS 1170.1 Table 3.1).
+        /// Thickness (mm) of the wall the plate sits in where the screen gives none: the WALL_THICKNESS field's default.
         /// </summary>
-        private const double FLOOR_LIVE_LOAD = 1.5;
+        private const double DEFAULT_WALL_THICKNESS = 90;
 
         /// <summary>
-        /// Top plate of a single or upper storey wall: trusses or rafters (at the spacing of OPT_ROOF_MASS_CEILING) over the roof load width RLW
+        /// Top plate of a single or upper storey wall: trusses or rafters at SPACING (mm; where the screen gives none, the spacing of OPT_ROOF_MASS_CEILING) over the roof load width RLW
         /// bear between studs at STUD_SPACING (mm); the plate is held down every TIE_DOWN_SPACING (mm).
         /// </summary>
         internal static void WallPlates_Top_Single(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
@@ -45,7 +45,8 @@ namespace solsaFen.Engineering_Simple
         }
 
         /// <summary>
-        /// Top plate of a lower storey wall: the floor joists (JOIST_SPACING) bring the floor load width FLW and the wall above as well.
+        /// Top plate of a lower storey wall: the floor joists (JOIST_SPACING; over the studs where the screen gives none) bring the floor load width FLW
+        /// (FLOORDL, FLOORLL) and the wall above as well.
         /// </summary>
         internal static void WallPlates_Top_Lower(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
@@ -83,7 +84,8 @@ namespace solsaFen.Engineering_Simple
         }
 
         /// <summary>
-        /// Bottom plate of a lower storey wall: each stud brings the roof, the upper floor (FLW, FLOORDL) and the wall above.
+        /// Bottom plate of a lower storey wall: each stud brings the roof, the upper floor (FLW, FLOORDL, FLOORLL) and the wall above; the storey
+        /// above carries straight down, so the joists under the plate are over the studs where the screen gives no JOIST_SPACING.
         /// </summary>
         internal static void WallPlates_Bottom_Lower(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
@@ -105,19 +107,21 @@ namespace solsaFen.Engineering_Simple
         {
             double RoofMass;
             double.TryParse(designITParameters.ExtractParameter("OPT_ROOF_MASS_CEILING", true), out RoofMass);
+            double StudSpacing = ReadOrDefault(designITParameters, "STUD_SPACING", 0);
             // the members bearing on the plate: floor joists for a lower storey, trusses or rafters otherwise
-            double MemberSpacing = modFunctions.CalculateTrussSpacingFromRoofMass(RoofMass) * 1000;
+            double MemberSpacing = ReadOrDefault(designITParameters, "SPACING", modFunctions.CalculateTrussSpacingFromRoofMass(RoofMass) * 1000);
             if (LowerStorey)
             {
-                MemberSpacing = ReadOrDefault(designITParameters, "JOIST_SPACING", DEFAULT_JOIST_SPACING);
+                MemberSpacing = ReadOrDefault(designITParameters, "JOIST_SPACING", StudSpacing);
             }
-            SubAPlate(designITParameters, Product, AllResults, LowerStorey, MemberSpacing, ReadOrDefault(designITParameters, "STUD_SPACING", 0), !LowerStorey);
+            SubAPlate(designITParameters, Product, AllResults, LowerStorey, MemberSpacing, StudSpacing, !LowerStorey);
         }
 
         private static void SubABottomPlate(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults, bool LowerStorey)
         {
             // the studs bear on the plate, which spans between floor joists
-            SubAPlate(designITParameters, Product, AllResults, LowerStorey, ReadOrDefault(designITParameters, "STUD_SPACING", 0), ReadOrDefault(designITParameters, "JOIST_SPACING", DEFAULT_JOIST_SPACING), false);
+            double StudSpacing = ReadOrDefault(designITParameters, "STUD_SPACING", 0);
+            SubAPlate(designITParameters, Product, AllResults, LowerStorey, StudSpacing, ReadOrDefault(designITParameters, "JOIST_SPACING", LowerStorey ? StudSpacing : DEFAULT_JOIST_SPACING), false);
         }
 
         private static double ReadOrDefault(calsavikDesignITParameters designITParameters, string FieldName, double DefaultValue)
@@ -131,8 +135,27 @@ namespace solsaFen.Engineering_Simple
         }
 
         /// <summary>
-        /// Designs a plate of each size (1 to 2 plates on top of each other): concentrated loads from members at MemberSpacing (mm),
-        /// each at midspan between the plate's supports at PlateSpan (mm); under uplift the plate spans between tie-downs.
+        /// The distance (mm) from its nearer support of the member that bears nearest midspan, the members at MemberSpacing and the supports
+        /// at Span (mm) set out from the same end: the members land at the multiples of their greatest common divisor along each span,
+        /// and 0 where every member lands on a support and carries straight down.
+        /// </summary>
+        private static double LoadOffset(double MemberSpacing, double Span)
+        {
+            long Divisor = (long)Math.Round(MemberSpacing);
+            long Rest = (long)Math.Round(Span);
+            while (Rest > 0)
+            {
+                long Next = Divisor % Rest;
+                Divisor = Rest;
+                Rest = Next;
+            }
+            return Divisor <= 0 || Divisor >= Span ? 0 : Math.Round(Span / 2 / Divisor) * Divisor;
+        }
+
+        /// <summary>
+        /// Designs a plate of each size that fits its wall (WALL_THICKNESS; 1 to 2 plates on top of each other): concentrated loads from members
+        /// at MemberSpacing (mm) between the plate's supports at PlateSpan (mm), where the layout puts them (LoadOffset); under uplift the plate
+        /// spans between tie-downs.
         /// </summary>
         private static void SubAPlate(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllCalcResults, bool LowerStorey, double MemberSpacing, double PlateSpan, bool TopPlateUnderRoof)
         {
@@ -145,22 +168,25 @@ namespace solsaFen.Engineering_Simple
             double RoofMass;
             double FLW = 0;
             double FloorDeadLoad = 0;
+            double FloorLiveLoad = 0;
             double.TryParse(designITParameters.ExtractParameter("RLW", true), out RLW);
             double.TryParse(designITParameters.ExtractParameter("OPT_ROOF_MASS_CEILING", true), out RoofMass);
             if (LowerStorey)
             {
                 double.TryParse(designITParameters.ExtractParameter("FLW", true), out FLW);
                 double.TryParse(designITParameters.ExtractParameter("FLOORDL", false), out FloorDeadLoad);
+                FloorLiveLoad = designITLists.VARIOUSLISTS.GetLiveLoadList(designITParameters.Country)[designITParameters.ExtractParameter("FLOORLL", true)].UDL;
             }
             double TieDownSpacing = ReadOrDefault(designITParameters, "TIE_DOWN_SPACING", PlateSpan);
             double BearingWidth = ReadOrDefault(designITParameters, "BEARING_WIDTH", DEFAULT_BEARING_WIDTH);
+            double WallThickness = ReadOrDefault(designITParameters, "WALL_THICKNESS", DEFAULT_WALL_THICKNESS);
 
             // the load of one bearing member (kN): roof over RLW, and for a lower storey the floor over FLW and the wall above
             double Width = MemberSpacing / 1000;
             double RoofArea = RLW * Width;
             double FloorArea = FLW * Width;
             double G = RoofMass / 100 * RoofArea + FloorDeadLoad / 100 * FloorArea + (LowerStorey ? designITParameters.ExtractWallParameter.WallLoad * Width : 0);
-            double Q = calsavikDesignITEngineering_Lintels.RoofLiveLoadPressure(RoofArea) * RoofArea + FLOOR_LIVE_LOAD * FloorArea;
+            double Q = calsavikDesignITEngineering_Lintels.RoofLiveLoadPressure(RoofArea) * RoofArea + FloorLiveLoad * FloorArea;
             double WindUp = Wind.CalcWindPressureU(calsavikDesignITEngineering_Lintels.ROOF_UPLIFT_COEFFICIENT) * RoofArea;
             double SnowServ, SnowStr, SnowOHServ, SnowOHStr;
             modFunctions.GetSnowValues(Snow, out SnowServ, out SnowStr, out SnowOHServ, out SnowOHStr);
@@ -209,6 +235,11 @@ namespace solsaFen.Engineering_Simple
                     continue;
                 }
                 calsavikCS_SolidSection Solid = (calsavikCS_SolidSection)Section;
+                // a plate sits in its wall: laid flat, its depth is its width across the wall
+                if (Solid.DepthDisplay > WallThickness)
+                {
+                    continue;
+                }
                 // laid flat: the breadth is the depth in bending
                 double Zflat = Solid.DepthEffective * Math.Pow(Solid.BreadthEffective, 2) / 6;
                 for (int intSpan = 1; intSpan <= Math.Min(2, designITParameters.GetSectionCount(Limit.SectionsCount)); intSpan++)
@@ -226,14 +257,23 @@ namespace solsaFen.Engineering_Simple
                         {
                             continue;
                         }
-                        // the point load at midspan, or the members spread along a longer span (uplift between tie-downs)
-                        double M = Math.Max(P * L / 4, P / Width * L * L / 8);
-                        double V = Math.Max(P / 2, P / Width * L / 2);
-                        double rho = modFunctions.rhoCALC(Product, Section, C[1] * L / 4, P * L / 4);
-                        double Mcap = modFunctions.Mcapacity_compression_edge_fully_restrained(intSpan, rho, k1, Section, Zflat, Product, 1, designITParameters.Settings);
-                        calsavikDesignITEngineering_Lintels.UpdateRatio(Mcap / M, Names[i] + " moment", ref dblCapacity_Ratio, ref strngStrengthIndicator);
-                        double Vcap = modFunctions.Shear_strength_Solid_Section_minoraxis(k1, Product, intSpan, Solid, designITParameters.Settings);
-                        calsavikDesignITEngineering_Lintels.UpdateRatio(Vcap / V, Names[i] + " shear", ref dblCapacity_Ratio, ref strngStrengthIndicator);
+                        // the point load where the layout puts it, or the members spread along a longer span (uplift between tie-downs)
+                        double a = LoadOffset(MemberSpacing, C[3]) / 1000;
+                        double M = P * a * (L - a) / L;
+                        double V = a > 0 ? P * (L - a) / L : 0;
+                        if (Width < L)
+                        {
+                            M = Math.Max(M, P / Width * L * L / 8);
+                            V = Math.Max(V, P / Width * L / 2);
+                        }
+                        if (M > 0)
+                        {
+                            double rho = modFunctions.rhoCALC(Product, Section, C[1] * L / 4, P * L / 4);
+                            double Mcap = modFunctions.Mcapacity_compression_edge_fully_restrained(intSpan, rho, k1, Section, Zflat, Product, 1, designITParameters.Settings);
+                            calsavikDesignITEngineering_Lintels.UpdateRatio(Mcap / M, Names[i] + " moment", ref dblCapacity_Ratio, ref strngStrengthIndicator);
+                            double Vcap = modFunctions.Shear_strength_Solid_Section_minoraxis(k1, Product, intSpan, Solid, designITParameters.Settings);
+                            calsavikDesignITEngineering_Lintels.UpdateRatio(Vcap / V, Names[i] + " shear", ref dblCapacity_Ratio, ref strngStrengthIndicator);
+                        }
                         if (Cases[i] != calsavikEnumReactionLoadCase.DeadAndWindUp6)
                         {
                             // bearing perpendicular to grain under the member: phi k1 k4 k6 k7 fp Ab, k7 = 1
@@ -243,20 +283,21 @@ namespace solsaFen.Engineering_Simple
                         SectionCalcResult.AddReactionInformation(k1, -P, Cases[i], 0, calsavikEnumSupportType.EndSupport, 0);
                     }
 
-                    // stiffness: the point load between supports
+                    // stiffness: the point load between supports, where the layout puts one
                     bool bolRigidity_Ok = true;
                     string strngLeastLimitState = "";
                     double LeastRigidity = 100;
                     double rr, limit, defl;
                     double j2 = modFunctions.DetermineJ2DeadLoad(designITParameters, Product, Solid.BreadthEffective, designITParameters.Settings);
                     j2 = modFunctions.DetermineJ2incJ6(Product, j2, designITParameters.Settings);
-                    if (G > 0 && PlateSpan > 0)
+                    bool Bending = LoadOffset(MemberSpacing, PlateSpan) > 0 || MemberSpacing < PlateSpan;
+                    if (G > 0 && Bending)
                     {
                         modFunctions.point_single_SPAN_rigidity(G * 1000, Product, intSpan, Solid.Iyy, j2, Limit.Span_On_DL, Limit.Definite_Limit_DL, PlateSpan / 1000, out rr, out limit, out defl);
                         SectionCalcResult.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.PointLoadDeadLoadDeflection, calsavikEnumLoadCaseEquation.DeadLoad2, limit, defl, rr, Product.J2.DeadLoad / j2));
                         calsavikDesignITEngineering_Lintels.UpdateRigidity(rr, "D_L_Deflection", ref LeastRigidity, ref strngLeastLimitState, ref bolRigidity_Ok);
                     }
-                    if (Q > 0 && PlateSpan > 0)
+                    if (Q > 0 && Bending)
                     {
                         double j2Live = modFunctions.DetermineJ2incJ6(Product, 1, designITParameters.Settings);
                         modFunctions.point_single_SPAN_rigidity(Q * 1000, Product, intSpan, Solid.Iyy, j2Live, Limit.Span_On_LL, Limit.Definite_Limit_LL, PlateSpan / 1000, out rr, out limit, out defl);
