@@ -161,6 +161,23 @@ namespace designIT.Tests
         }
 
         [Fact]
+        public void APlywoodFloorShowsItsDefaultsAndReopensFromItsSavedProject()
+        {
+            var phone = new PhoneSession();
+            string saved = phone.Run(PhoneSession.FirstRun.Replace("tap Not now\n", "") + "tap FLOOR FRAMING\ntap Plywood flooring\n"
+                + "pick Plywood thickness (mm) = 19\npick Floor live load = 1.5 kPa/1.8 kN\ntap Calculate\ntap 19 mm F11 structural plywood\ntap btnAdd\n"
+                + "answer Go to project\ntap projects.png\ntype txtProjectName = Ply A\ntap Save as\ntap Save\nanswer On this device\nanswer OK\ntap Close\n", true);
+            // each picker shows its default: the live load the design takes unless another is picked
+            Assert.Contains("picker: 3.0 kPa/2.7 kN of 1.5 kPa/1.8 kN", saved);
+            Assert.DoesNotContain("picker: (none)", saved);
+
+            string opened = phone.Run("tap Accept\ntap MANAGE PROJECTS\ntap Ply A.dit\ntap Open\ntap projects.png\ntap notemagnify.png\n", true);
+            Assert.Contains("list (ItemsListView): 1 items\n  - PF1  19 mm F11 structural plywood", opened.Replace("\r", ""));
+            Assert.Contains("Use 19 mm F11 structural plywood", opened);
+            Assert.DoesNotContain("ALERT", opened);
+        }
+
+        [Fact]
         public void TheTabletsDeckJoistWithACantileverIsAnalysed()
         {
             var phone = new PhoneSession();

@@ -42,7 +42,8 @@ namespace designIT.Tests
             foreach (var s in screens)
             {
                 Assert.Contains("WIN", Val(s, "ForOS"));
-                Assert.Contains(placed, p => Val(p, "InputFieldCollectionID") == Val(s, "InputFieldCollectionID") && Val(p, "InputFieldID") == "PRODUCT_CMB");
+                // the products designed: the product picked, else the screen's own list (plywood: its grade is picked)
+                Assert.True(placed.Any(p => Val(p, "InputFieldCollectionID") == Val(s, "InputFieldCollectionID") && Val(p, "InputFieldID") == "PRODUCT_CMB") || Val(s, "ProductList") != "");
             }
         }
 

@@ -60,7 +60,7 @@ namespace designIT.Tests
         // each input the tablet screen shows reaches its design: trimming joist, wind beam, lower storey post, lower storey stud
         [Theory]
         [InlineData("TRIMMINGJOIST", "FLW", "1.8", "3.6", "SPAN_M", "3")]
-        [InlineData("WINDBEAM", "WALLHEIGHT", "2.7", "4", "SPAN_M", "3")]
+        [InlineData("WINDBEAM", "WALLHEIGHT", "2.7", "4", "SPAN_M", "3", "FLOOR_DEPTH", "140")]
         [InlineData("ASTUDPOSTLOWER", "FLW", "2.4", "6", "POST_HEIGHT", "2400", "RA_TYPE", "other", "ROOF_AREA", "10")]
         [InlineData("STUDFLW", "FLOORLL", "1.5/1.8", "3.0/2.7", "FLW", "2.4", "RLW", "3")]
         public void MoreLoadOnATabletScreenGivesLowerRatios(string Id, string Input, string Lighter, string Heavier, params string[] Values)
@@ -85,13 +85,30 @@ namespace designIT.Tests
             Assert.All(results, r => Assert.True(r.ProductAndSection.Section.DepthDisplay <= 90, r.ProductAndSection.ToStringPretty()));
         }
 
+        // each grade at each thickness the screen offers, the thinnest and thickest on joists at 300 mm
         [Theory]
-        [InlineData("F11")]
-        [InlineData("F14")]
-        public void PlywoodFlooringDesignsThePickedGradeAndNamesItsThickness(string Grade)
+        [InlineData("F11", "21")]
+        [InlineData("F14", "15")]
+        [InlineData("F14", "25")]
+        public void PlywoodFlooringDesignsThePickedGradeAndNamesItsThickness(string Grade, string Thickness)
         {
-            calsavikColl_CalcResults_AllSimple results = Design(Screen(eTargetDevice.tablet, "PLYFLOOR", "PLYTHICK", "21", "PLYPRODUCT", Grade, "COMM_LIVE_LOAD", "1.5/1.8"), out _);
-            Assert.Equal("21 mm " + Grade + " structural plywood", Assert.Single(results).ProductAndSection.ToStringPretty());
+            calsavikColl_CalcResults_AllSimple results = Design(Screen(eTargetDevice.tablet, "PLYFLOOR", "SPACING", "300", "PLYTHICK", Thickness, "PLYPRODUCT", Grade, "COMM_LIVE_LOAD", "1.5/1.8"), out _);
+            Assert.Equal(Thickness + " mm " + Grade + " structural plywood", Assert.Single(results).ProductAndSection.ToStringPretty());
+        }
+
+        // a wind beam is designed in the depth picked, and no other
+        [Fact]
+        public void WindBeamsAreOfTheDepthPicked()
+        {
+            foreach (string Depth in new[] { "190", "240" })
+            {
+                calsavikColl_CalcResults_AllSimple results = Design(Screen(eTargetDevice.tablet, "WINDBEAM", "SPAN_M", "1.2", "FLOOR_DEPTH", Depth), out _);
+                Assert.NotEmpty(results);
+                Assert.All(results, r => Assert.Equal(double.Parse(Depth), r.ProductAndSection.Section.DepthDisplay));
+            }
+            // no 70 mm beam spans 6 m, and no deeper one is offered in its place
+            var ex = Assert.ThrowsAny<System.Exception>(() => Design(Screen(eTargetDevice.tablet, "WINDBEAM", "SPAN_M", "6", "FLOOR_DEPTH", "70"), out _));
+            Assert.Contains("No adequate member exists", ex.Message);
         }
 
         [Fact]

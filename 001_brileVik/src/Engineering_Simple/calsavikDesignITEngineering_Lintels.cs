@@ -55,6 +55,8 @@ namespace solsaFen.Engineering_Simple
             internal double LoadArea;
             // the widest the members side by side may be together (mm), the wall thickness for a lintel; 0 where there is no limit
             internal double MaxBreadth;
+            // the depth (mm) of the sections designed, the wind beam depth picked; 0 where every depth is designed
+            internal double Depth;
             // spacing (mm) of the restraints of the top edge; 0 where the edge is restrained all along
             internal double TopRestraintSpacing;
             // spacing (mm) of the torsional restraints for bending under uplift (bottom edge in compression)
@@ -437,7 +439,7 @@ namespace solsaFen.Engineering_Simple
             foreach (calsavikCS_Section Section in Product.SizeList())
             {
                 // I-joists are not used for lintels and beams carrying roofs and walls
-                if (!(Section is calsavikCS_SolidSection))
+                if (!(Section is calsavikCS_SolidSection) || (Loads.Depth > 0 && Section.DepthDisplay != Loads.Depth))
                 {
                     continue;
                 }

@@ -36,7 +36,7 @@ namespace solsaFen.Engineering_Simple
         /// <summary>
         /// Wind beam: a horizontal beam of SPAN_M (m) holding the studs of a tall wall against the wind. It takes the wind on
         /// half the height of the wall, WALLHEIGHT (m); the studs at STUD_SPACING (mm) restrain one edge, the reversed (suction) wind
-        /// puts the other edge in compression between the supports.
+        /// puts the other edge in compression between the supports. The sections designed are of the depth picked, FLOOR_DEPTH (mm).
         /// </summary>
         internal static void AWINDBEAM(calsavikDesignITParameters designITParameters, calsavikCS_Product Product, calsavikColl_CalcResults_AllSimple AllResults)
         {
@@ -60,6 +60,7 @@ namespace solsaFen.Engineering_Simple
                 Loads.LoadArea = lrequired * Width;
                 Loads.TopRestraintSpacing = StudSpacing;
                 Loads.UpliftRestraintSpacing = lrequired * 1000;
+                double.TryParse(designITParameters.ExtractParameter("FLOOR_DEPTH", false), out Loads.Depth);
                 calsavikLimit Limit = calsavikLimitCollection.GetLimitObject(designITParameters, calsavikLimitCollection.calsavikEnum_LimitName.Lintel, Product);
                 calsavikDesignITEngineering_Lintels.SubABeam(designITParameters, Product, AllResults, Limit, lrequired, Loads);
             }

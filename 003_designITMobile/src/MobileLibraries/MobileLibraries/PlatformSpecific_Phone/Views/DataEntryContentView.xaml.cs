@@ -804,9 +804,10 @@ namespace designIT_Mobile.Views
                 AddComboItems(cmb);
                 int DefIdx = -1;
                 int ctr = 0;
+                string[] vbo = inp.GetSelectionValues();
                 foreach (string s in inp.GetSelectionCaptions())
                 {
-                    if (s == inp.GetDefaultValue())
+                    if (s == inp.GetDefaultValue() || vbo[ctr] == inp.GetDefaultValue())
                     {
                         DefIdx = ctr;
                     }

@@ -42,6 +42,17 @@ namespace solsaFen
         {
             get
             {
+                if (mSection == null & mSectionId != "" && Product.MaterialCategory == calsavikEnumMaterialCategory.Plywood)
+                {
+                    // a plywood sheet is in the plywood list, not in its product's sizes
+                    foreach (calsavikCS_PlywoodSection PlySection in VARIOUSLISTS.GetPlyWoodSections(Country, Region))
+                    {
+                        if (PlySection.ProductId == mProductId & PlySection.Id == mSectionId)
+                        {
+                            mSection = PlySection;
+                        }
+                    }
+                }
                 if (mSection == null & mSectionId != "")
                 {
                     mSection = Product.FullSizeList.Item(mSectionId, true);
