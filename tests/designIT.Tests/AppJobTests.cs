@@ -153,7 +153,7 @@ namespace designIT.Tests
         public void TheTabletsFramingMenusLeadToTheMemberTypes()
         {
             var phone = new PhoneSession();
-            string shown = phone.Run(PhoneSession.FirstRun.Replace("tap Not now\n", "") + "tap WALL FRAMING\ntap Studs in single or upper storey walls\n"
+            string shown = phone.Run(PhoneSession.TabletFirstRun + "tap WALL FRAMING\ntap Studs in single or upper storey walls\n"
                 + "type Roof load width (m) = 3\npick Roof type = Light\ntap Calculate\n", true);
             Assert.Contains("==== Wall framing ====", shown);
             Assert.Contains("[Lintels supporting girder trusses]", shown);
@@ -164,7 +164,7 @@ namespace designIT.Tests
         public void APlywoodFloorShowsItsDefaultsAndReopensFromItsSavedProject()
         {
             var phone = new PhoneSession();
-            string saved = phone.Run(PhoneSession.FirstRun.Replace("tap Not now\n", "") + "tap FLOOR FRAMING\ntap Plywood flooring\n"
+            string saved = phone.Run(PhoneSession.TabletFirstRun + "tap FLOOR FRAMING\ntap Plywood flooring\n"
                 + "pick Plywood thickness (mm) = 19\npick Floor live load = 1.5 kPa/1.8 kN\ntap Calculate\ntap 19 mm F11 structural plywood\ntap btnAdd\n"
                 + "answer Go to project\ntap projects.png\ntype txtProjectName = Ply A\ntap Save as\ntap Save\nanswer On this device\nanswer OK\ntap Close\n", true);
             // each picker shows its default: the live load the design takes unless another is picked
@@ -181,7 +181,7 @@ namespace designIT.Tests
         public void TheTabletsDeckJoistWithACantileverIsAnalysed()
         {
             var phone = new PhoneSession();
-            string shown = phone.Run(PhoneSession.FirstRun.Replace("tap Not now\n", "") + "tap FLOOR FRAMING\ntap Deck joists with cantilevers and point loads\n"
+            string shown = phone.Run(PhoneSession.TabletFirstRun + "tap FLOOR FRAMING\ntap Deck joists with cantilevers and point loads\n"
                 + "pick Section = 190 x 45\ntap Edit #1\ntype Support 1 (mm) = 90\ntype Support 2 (mm) = 90\ntype Overhang A (mm) #1 = 0\n"
                 + "type L 1 (mm) #2 = 3000\ntype Overhang B (mm) #3 = 600\ntap Calculate\n", true);
             Assert.Contains("==== CalcResultsPage ====", shown);

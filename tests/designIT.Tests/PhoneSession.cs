@@ -45,5 +45,10 @@ namespace designIT.Tests
         /// </summary>
         internal const string FirstRun = "tap Accept\nanswer New Zealand\ntype txtSpecifierName = Ann Smith\ntype txtSpecifierBusiness = Smith Builders\n"
             + "type txtSpecifierEmail = ann@example.com\ntap Next\ntap Next\ntap Not now\n";
+
+        /// <summary>
+        /// The script of a tablet's first run: as the phone's, but a tablet asks for no registration.
+        /// </summary>
+        internal static readonly string TabletFirstRun = FirstRun.Replace("tap Not now\n", "");
     }
 }

@@ -60,7 +60,7 @@ namespace solsaFen.Engineering_Simple
                 Loads.LoadArea = lrequired * Width;
                 Loads.TopRestraintSpacing = StudSpacing;
                 Loads.UpliftRestraintSpacing = lrequired * 1000;
-                double.TryParse(designITParameters.ExtractParameter("FLOOR_DEPTH", false), out Loads.Depth);
+                Loads.Depth = calsavikDesignITEngineering_Lintels.Input(designITParameters, "FLOOR_DEPTH");
                 calsavikLimit Limit = calsavikLimitCollection.GetLimitObject(designITParameters, calsavikLimitCollection.calsavikEnum_LimitName.Lintel, Product);
                 calsavikDesignITEngineering_Lintels.SubABeam(designITParameters, Product, AllResults, Limit, lrequired, Loads);
             }
