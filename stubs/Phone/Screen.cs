@@ -146,7 +146,7 @@ namespace Phone
                 return "(empty)";
             string text = Regex.Replace(html.Html, "<(script|style)[^>]*>.*?</\\1>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase);
             text = Regex.Replace(text, "<br\\s*/?>|</p>|</tr>|</h\\d>|</div>", "\n", RegexOptions.IgnoreCase);
-            text = Regex.Replace(text, "<[^>]+>", " ");
+            text = Regex.Replace(text, "<[a-zA-Z/!?][^>]*>", " ");
             text = System.Net.WebUtility.HtmlDecode(text);
             IEnumerable<string> lines = text.Split('\n').Select(l => Regex.Replace(l, "\\s+", " ").Trim()).Where(l => l.Length > 0);
             return "\n      " + string.Join("\n      ", lines);

@@ -36,7 +36,8 @@ namespace PlatformServices
 
     internal sealed class HtmlBlocks
     {
-        private static readonly Regex sTokens = new Regex("<!--.*?-->|<(/?)([a-zA-Z][a-zA-Z0-9]*)([^>]*)>|<[^>]*>|[^<]+", RegexOptions.Singleline);
+        // A tag starts with a letter, '/' or '!' (or '?'); any other '<', as in "< 500 kg/m²", is text, as a browser shows it.
+        private static readonly Regex sTokens = new Regex("<!--.*?-->|<(/?)([a-zA-Z][a-zA-Z0-9]*)([^>]*)>|<[/!?][^>]*>|(<?[^<]+)", RegexOptions.Singleline);
         private static readonly HashSet<string> sBreaks = new HashSet<string> { "p", "div", "li", "ul", "ol", "center", "body", "html", "caption" };
         private static readonly HashSet<string> sSkipped = new HashSet<string> { "head", "style", "script", "title" };
 
@@ -62,7 +63,7 @@ namespace PlatformServices
             {
                 if (token.Groups[2].Success)
                     reader.Tag(token.Groups[2].Value.ToLowerInvariant(), token.Groups[1].Value == "/", token.Groups[3].Value);
-                else if (!token.Value.StartsWith("<") && reader.mSkip == 0)
+                else if (token.Groups[4].Success && reader.mSkip == 0)
                     reader.Text(WebUtility.HtmlDecode(token.Value));
             }
             reader.EndText();

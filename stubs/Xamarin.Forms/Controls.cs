@@ -262,17 +262,12 @@ namespace Xamarin.Forms
 
         private readonly ObservableCollection<string> mItems = new ObservableCollection<string>();
         private BindingBase mItemDisplayBinding;
-        private bool mSyncing;
 
         public event EventHandler SelectedIndexChanged;
 
         public Picker()
         {
-            mItems.CollectionChanged += (s, e) =>
-            {
-                if (!mSyncing && SelectedIndex >= mItems.Count)
-                    SelectedIndex = mItems.Count - 1;
-            };
+            mItems.CollectionChanged += (s, e) => OnItemsChanged();
         }
 
         public IList<string> Items { get { return mItems; } }
@@ -307,40 +302,53 @@ namespace Xamarin.Forms
 
         private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            ResetItems();
+            // Items added or removed move in place; any other change rebuilds them all, which loses the choice.
+            if (e.Action == NotifyCollectionChangedAction.Add)
+            {
+                int at = e.NewStartingIndex < 0 ? mItems.Count : e.NewStartingIndex;
+                foreach (object item in e.NewItems)
+                    mItems.Insert(at++, Shown(item));
+            }
+            else if (e.Action == NotifyCollectionChangedAction.Remove && e.OldStartingIndex >= 0)
+            {
+                for (int i = 0; i < e.OldItems.Count; i++)
+                    mItems.RemoveAt(e.OldStartingIndex);
+            }
+            else
+                ResetItems();
+        }
+
+        private string Shown(object item)
+        {
+            object shown = mItemDisplayBinding != null ? mItemDisplayBinding.Evaluate(item) : item;
+            return shown?.ToString() ?? "";
         }
 
         private void ResetItems()
         {
+            mItems.Clear();
             IList source = ItemsSource;
             if (source == null)
-            {
-                mSyncing = true;
-                mItems.Clear();
-                mSyncing = false;
-                SelectedIndex = -1;
                 return;
-            }
-            mSyncing = true;
-            mItems.Clear();
             foreach (object item in source)
-            {
-                object shown = mItemDisplayBinding != null ? mItemDisplayBinding.Evaluate(item) : item;
-                mItems.Add(shown?.ToString() ?? "");
-            }
-            mSyncing = false;
-            int index = SelectedItem != null ? source.IndexOf(SelectedItem) : -1;
-            if (index < 0)
-                index = SelectedIndex < mItems.Count ? SelectedIndex : mItems.Count - 1;
+                mItems.Add(Shown(item));
+        }
+
+        // Whenever the items change, the selected index is kept within them (emptying them takes it to -1)
+        // and the selected item is the one at that index; the app selects again itself.
+        private void OnItemsChanged()
+        {
+            int index = Math.Max(-1, Math.Min(SelectedIndex, mItems.Count - 1));
             if (index != SelectedIndex)
             {
                 SelectedIndex = index;
                 return;
             }
+            IList source = ItemsSource;
             mRaising = true;
             try
             {
-                SelectedItem = index >= 0 ? source[index] : null;
+                SelectedItem = index < 0 ? null : source != null ? source[index] : mItems[index];
             }
             finally
             {

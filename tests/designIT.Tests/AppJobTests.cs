@@ -79,6 +79,7 @@ namespace designIT.Tests
             Assert.Contains("A new project was started and the member added to it.", saved);
             Assert.Contains("DESIGN CERTIFICATE", saved);
             Assert.Contains("1. FJ1", saved);
+            Assert.Contains("Assumed design density\n      < 500 kg/m²", saved.Replace("\r", ""));
             string file = System.IO.Path.Combine(phone.Home, "projects", "House A.dit");
             Assert.True(System.IO.File.Exists(file));
 
@@ -119,6 +120,24 @@ namespace designIT.Tests
             var ratios = System.Text.RegularExpressions.Regex.Matches(shown, @"label: Overhang B\nlabel: [\d.]+\nlabel: ([\d.]+)\n");
             Assert.Equal(2, ratios.Count);
             Assert.True(double.Parse(ratios[1].Groups[1].Value) < double.Parse(ratios[0].Groups[1].Value), shown);
+        }
+
+        [Fact]
+        public void TheCalculatorsLoadsOpenOnceItsSpansAreEnteredAndItsDeadLoadPageTakesAnotherValue()
+        {
+            var phone = new PhoneSession();
+            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\ntap Edit #2\ntap Edit #3\npick Section = HJ240 90\ntap Edit #1\n"
+                + "type Support 1 (mm) = 90\ntype Support 2 (mm) = 90\ntype Overhang A (mm) #1 = 0\ntype L 1 (mm) #2 = 4800\n"
+                + "type Overhang B (mm) #3 = 0\ntap Accept\ntap Calculate\nback\ntap Edit #2\npick cmbDL = Enter another value\ntype #1 = 75\ntap Accept\n"
+                + "type txtStart = 0\ntype txtEnd = 4980\ntap btnAdd\ntap Accept\ntap Calculate\n").Replace("\r", "");
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(shown, "'Edit' is disabled").Count);
+            // Accept returns to the dead loads with the value entered chosen, and the load added over the joist carries it
+            Assert.Contains("picker (cmbDL): 75 of 75 | 40", shown);
+            Assert.Contains("  - UDL  0  4980  75", shown);
+            var ratios = System.Text.RegularExpressions.Regex.Matches(shown, @"label: Overhang B\nlabel: [\d.]+\nlabel: ([\d.]+)\n");
+            Assert.Equal(2, ratios.Count);
+            Assert.True(double.Parse(ratios[1].Groups[1].Value) < double.Parse(ratios[0].Groups[1].Value), shown);
+            Assert.DoesNotContain("ALERT", shown);
         }
 
         [Fact]
@@ -174,7 +193,19 @@ namespace designIT.Tests
             string opened = phone.Run("tap Accept\ntap MANAGE PROJECTS\ntap Ply A.dit\ntap Open\ntap projects.png\ntap notemagnify.png\n", true);
             Assert.Contains("list (ItemsListView): 1 items\n  - PF1  19 mm F11 structural plywood", opened.Replace("\r", ""));
             Assert.Contains("Use 19 mm F11 structural plywood", opened);
+            Assert.Contains("< 550 kg/m²", opened);
             Assert.DoesNotContain("ALERT", opened);
+        }
+
+        [Fact]
+        public void AValueEnteredForAPickerReturnsToItsScreenAndIsDesigned()
+        {
+            var phone = new PhoneSession();
+            string shown = phone.Run(PhoneSession.TabletFirstRun + "tap FLOOR FRAMING\ntap Plywood flooring\npick Plywood thickness (mm) = 19\n"
+                + "pick Joist spacing (mm) = Enter another value\ntype #1 = 300\ntap Accept\ntap Calculate\n", true);
+            // 19 mm F11 under 3.0 kPa/2.7 kN finds no member at 450 mm; at the 300 mm entered it designs
+            Assert.Contains("picker: 300 of 450 | 600 | 900 | 1200 | 300 | Enter another value", shown);
+            Assert.Contains("  - 19 mm F11 structural plywood  2.3  1.4", shown);
         }
 
         [Fact]

@@ -372,7 +372,7 @@ namespace designIT_Mobile
     }
 
     /// <summary>
-    /// The screen definitions of a country and device, and the screen last made from them.
+    /// The screen definitions of a country and device.
     /// </summary>
     public class DITScreens
     {
@@ -385,9 +385,12 @@ namespace designIT_Mobile
         }
 
         /// <summary>
-        /// The screen last opened.
+        /// The screens' data: the definitions of every screen, input field and action.
         /// </summary>
-        public calsavikSCR_Screen ScreenData { get; private set; }
+        public calsavikColl_AllScreenData ScreenData
+        {
+            get { return mScreenData; }
+        }
 
         public calsavikSCRColl_Menu MenuData
         {
@@ -396,8 +399,7 @@ namespace designIT_Mobile
 
         public calsavikSCR_Screen Screen(string ScreenId, calsavikCS_Analysis Analysis, calsavikCS_SnowLoad SnowLoad)
         {
-            ScreenData = mScreenData.CreateScreenObject(ScreenId, new Dictionary<string, string>(), Analysis, SnowLoad);
-            return ScreenData;
+            return mScreenData.CreateScreenObject(ScreenId, new Dictionary<string, string>(), Analysis, SnowLoad);
         }
 
         public calsavikSCR_DisplayAction GetActionObject(string ActionId)

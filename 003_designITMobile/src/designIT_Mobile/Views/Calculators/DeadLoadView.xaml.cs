@@ -30,7 +30,7 @@ namespace designIT_Mobile.Views.Calculators
             BeamImage = new TwoDImageView(ViewModel);
             BeamImage.Context = TwoDImageView.eContext.DeadLoads;
             stckImage.Children.Add(BeamImage);
-            calsavikSCR_InputFieldCombo iFld = (calsavikSCR_InputFieldCombo)Globals.AllScreens.ScreenData.FindInputField("FLOORDL", false);
+            calsavikSCR_InputFieldCombo iFld = (calsavikSCR_InputFieldCombo)Globals.AllScreens.ScreenData.FindInputField("FLOORDL");
             cmbDL.calsavikInputFld = iFld;
         }
         private void Button_Clicked(object sender, EventArgs e)
