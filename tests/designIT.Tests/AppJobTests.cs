@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace designIT.Tests
@@ -92,13 +93,30 @@ namespace designIT.Tests
             Assert.False(System.IO.File.Exists(file));
         }
     
+        /// <summary>
+        /// The calculator's spans and supports: one span of Span (mm) between two 90 mm supports, no overhangs, accepted.
+        /// </summary>
+        private static string EnterOneSpan(int Span)
+        {
+            return "tap Edit #1\ntype Support 1 (mm) = 90\ntype Support 2 (mm) = 90\ntype Overhang A (mm) #1 = 0\ntype L 1 (mm) #2 = " + Span
+                + "\ntype Overhang B (mm) #3 = 0\ntap Accept\n";
+        }
+
+        /// <summary>
+        /// The capacity ratios of the calculator's results, in the order they were shown.
+        /// </summary>
+        private static double[] CapacityRatios(string shown)
+        {
+            return System.Text.RegularExpressions.Regex.Matches(shown, @"label: Overhang B\nlabel: [\d.]+\nlabel: ([\d.]+)\n")
+                .Select(ratio => double.Parse(ratio.Groups[1].Value)).ToArray();
+        }
+
         [Fact]
         public void TheJoistAndHoleCalculatorAnalysesTheSpansAndRefusesAWebHoleNearTheSupport()
         {
             var phone = new PhoneSession();
-            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\npick Section = HJ240 90\ntap Edit #1\n"
-                + "type Support 1 (mm) = 90\ntype Support 2 (mm) = 90\ntype Overhang A (mm) #1 = 0\ntype L 1 (mm) #2 = 4800\n"
-                + "type Overhang B (mm) #3 = 0\ntap Accept\ntap Calculate\ntap Include holes\n"
+            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\npick Section = HJ240 90\n" + EnterOneSpan(4800)
+                + "tap Calculate\ntap Include holes\n"
                 + "type txtHgt = 140\ntype txtPosition = 1500\ntap btnAdd\ntype txtHgt = 140\ntype txtPosition = 1000\ntap btnAdd\n");
             Assert.Contains("Beam length: 4980 mm, 1 span", shown);
             Assert.Contains("==== CalcResultsPage ====", shown);
@@ -111,32 +129,30 @@ namespace designIT.Tests
         public void TheCalculatorsLiveLoadPageAddsALoadOverALengthAndCalculateCarriesIt()
         {
             var phone = new PhoneSession();
-            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\npick Section = HJ240 90\ntap Edit #1\n"
-                + "type Support 1 (mm) = 90\ntype Support 2 (mm) = 90\ntype Overhang A (mm) #1 = 0\ntype L 1 (mm) #2 = 3600\n"
-                + "type Overhang B (mm) #3 = 0\ntap Accept\ntap Calculate\nback\ntap Edit #3\n"
+            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\npick Section = HJ240 90\n" + EnterOneSpan(3600)
+                + "tap Calculate\nback\ntap Edit #3\n"
                 + "type txtStart = 0\ntype txtEnd = 3780\npick cmbLL = 3.0 kPa/2.7 kN\ntap btnAdd\ntap Accept\ntap Calculate\n").Replace("\r", "");
             Assert.Contains("list (ItemsListView): 1 items\n  - 0  3780  3.0 kPa/2.7 kN", shown);
             // the capacity ratios before and after: the larger live load lowers it
-            var ratios = System.Text.RegularExpressions.Regex.Matches(shown, @"label: Overhang B\nlabel: [\d.]+\nlabel: ([\d.]+)\n");
-            Assert.Equal(2, ratios.Count);
-            Assert.True(double.Parse(ratios[1].Groups[1].Value) < double.Parse(ratios[0].Groups[1].Value), shown);
+            double[] ratios = CapacityRatios(shown);
+            Assert.Equal(2, ratios.Length);
+            Assert.True(ratios[1] < ratios[0], shown);
         }
 
         [Fact]
         public void TheCalculatorsLoadsOpenOnceItsSpansAreEnteredAndItsDeadLoadPageTakesAnotherValue()
         {
             var phone = new PhoneSession();
-            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\ntap Edit #2\ntap Edit #3\npick Section = HJ240 90\ntap Edit #1\n"
-                + "type Support 1 (mm) = 90\ntype Support 2 (mm) = 90\ntype Overhang A (mm) #1 = 0\ntype L 1 (mm) #2 = 4800\n"
-                + "type Overhang B (mm) #3 = 0\ntap Accept\ntap Calculate\nback\ntap Edit #2\npick cmbDL = Enter another value\ntype #1 = 75\ntap Accept\n"
+            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\ntap Edit #2\ntap Edit #3\npick Section = HJ240 90\n" + EnterOneSpan(4800)
+                + "tap Calculate\nback\ntap Edit #2\npick cmbDL = Enter another value\ntype #1 = 75\ntap Accept\n"
                 + "type txtStart = 0\ntype txtEnd = 4980\ntap btnAdd\ntap Accept\ntap Calculate\n").Replace("\r", "");
             Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(shown, "'Edit' is disabled").Count);
             // Accept returns to the dead loads with the value entered chosen, and the load added over the joist carries it
             Assert.Contains("picker (cmbDL): 75 of 75 | 40", shown);
             Assert.Contains("  - UDL  0  4980  75", shown);
-            var ratios = System.Text.RegularExpressions.Regex.Matches(shown, @"label: Overhang B\nlabel: [\d.]+\nlabel: ([\d.]+)\n");
-            Assert.Equal(2, ratios.Count);
-            Assert.True(double.Parse(ratios[1].Groups[1].Value) < double.Parse(ratios[0].Groups[1].Value), shown);
+            double[] ratios = CapacityRatios(shown);
+            Assert.Equal(2, ratios.Length);
+            Assert.True(ratios[1] < ratios[0], shown);
             Assert.DoesNotContain("ALERT", shown);
         }
 
@@ -144,9 +160,8 @@ namespace designIT.Tests
         public void ASolidJoistIsAnalysedByTheCalculatorAndItsHoleSizeIsLimited()
         {
             var phone = new PhoneSession();
-            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\npick Product = hySPAN\npick Section = 240 x 45\ntap Edit #1\n"
-                + "type Support 1 (mm) = 90\ntype Support 2 (mm) = 90\ntype Overhang A (mm) #1 = 0\ntype L 1 (mm) #2 = 4000\n"
-                + "type Overhang B (mm) #3 = 0\ntap Accept\ntap Calculate\ntap Include holes\ntype txtHgt = 150\ntype txtPosition = 2000\n");
+            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\npick Product = hySPAN\npick Section = 240 x 45\n" + EnterOneSpan(4000)
+                + "tap Calculate\ntap Include holes\ntype txtHgt = 150\ntype txtPosition = 2000\n");
             // the solid section's moment and shear capacities: its capacity ratio is above 1
             Assert.Matches(@"label: 1\.7\nlabel: [1-9]\.\d\n", shown.Replace("\r", ""));
             Assert.Contains("==== Holes in solid sections ====", shown);
