@@ -316,7 +316,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 
 				StartPos = SpanSupportCollection.CantileverALength;
 
-				if (DoLeft | DoRight)
+				if (DoLeft | DoRight | (lSpanNo > 0 && MaxSpanNo <= 0))
 				{
 					i = 1;
 					for (i = 1; i <= SpanSupportCollection.SpanCount; i++)
