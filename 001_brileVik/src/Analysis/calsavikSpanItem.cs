@@ -136,6 +136,10 @@ namespace solsaFen
                 {
                     detCopy = ((Results.clsDetailTieDownSolid)det).Clone();
                 }
+                else
+                {
+                    detCopy = det;
+                }
 
                 ret.Add(detCopy);
             }
