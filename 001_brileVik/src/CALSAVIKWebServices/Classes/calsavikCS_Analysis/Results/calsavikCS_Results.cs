@@ -1110,7 +1110,7 @@ namespace solsaFen
                                     No_Uplift_Fasteners = No_Fasteners_attempt;
                                 }
 
-                                if (No_Uplift_Fasteners > 2)
+                                if (No_Uplift_Fasteners > 2 && No_Uplift_Fasteners > Max_no_fasteners_uplift)
                                 {
                                     Max_no_fasteners_uplift = No_Uplift_Fasteners;
                                 }
