@@ -350,7 +350,7 @@ namespace solsaFen
 
                                 // Store result
                                 // compute WebLoad at actual bearing
-                                if (mMatrixParameters.MatrixRunType == eMatrixRunType.Generic)
+                                if (mMatrixParameters.MatrixRunType == eMatrixRunType.CalcIT)
                                 {
                                     lReaction = this.CalculateWebCapacityAtBearingLength(lItemSupport.Pos.Length, lSupportNo, lPHIToUse, lBreadthEffGross, lImpactLoad, lSpecificGravity);
                                     lLoadCaseReaction.WebCapacityAtBearingLength = lReaction * mMatrixResults.KOne;
