@@ -368,7 +368,7 @@ namespace solsaFen.Engineering_Simple
                         double rr = 0, defl = 0, limit = 0;
                         modFunctions.Cantilever_deflection_single_span_Point_load_at_distance_from_end(Product.E.X, intSpan, Solid.Ixx, j2, Limit.SO_DL_C, Limit.DL_DL_C, 0, PointDead * 1000, Lmm, amm, ref rr, ref defl, ref limit);
                         // uniform load on both spans: the cantilever end deflects by w a (4 L a2 + 3 a3 - L3) / 24 EI
-                        defl += Math.Abs(j2 * G * amm * (4 * Lmm * amm * amm + 3 * Math.Pow(amm, 3) - Math.Pow(Lmm, 3)) / (24 * EI));
+                        defl = Math.Abs(defl + j2 * G * amm * (4 * Lmm * amm * amm + 3 * Math.Pow(amm, 3) - Math.Pow(Lmm, 3)) / (24 * EI));
                         rr = limit / defl;
                         SectionCalcResult.LoadCaseCollection.Add(new calsavikCS_LoadCase(calsavikEnumLoadCases.CantileverAStrength, calsavikEnumLoadCaseEquation.DeadLoad2, limit, defl, rr, j2Factor));
                         UpdateRigidity(rr, "Cantilever dead load deflection", ref dblLeastRigidity, ref strngLeastLimitState, ref bolRigidity_Ok);
