@@ -149,7 +149,7 @@ namespace solsaFen.Engineering_Simple
                 Divisor = Rest;
                 Rest = Next;
             }
-            return Divisor <= 0 || Divisor >= Span ? 0 : Math.Round(Span / 2 / Divisor) * Divisor;
+            return Divisor <= 0 || Divisor >= Span ? 0 : Math.Min(Math.Round(Span / 2 / Divisor) * Divisor, Span - Math.Round(Span / 2 / Divisor) * Divisor);
         }
 
         /// <summary>
