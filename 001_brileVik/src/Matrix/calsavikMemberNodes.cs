@@ -217,7 +217,8 @@ namespace solsaFen.Matrix
             double spacing = 0;
             double spacing2 = 0;
             double[] CompPoints = new double[3];
-            MemberCount += 2;
+            int OldMemberCount = MemberCount;
+            MemberCount += 2 * Parms.SpanSupportModified.SpanCount;
             NodeCount = MemberCount + 1;
             System.Array.Resize(ref mNodePointPos, NodeCount + 1);
             System.Array.Resize(ref NodeDist, MemberCount + 1);
@@ -227,10 +228,20 @@ namespace solsaFen.Matrix
             int NoMemsInSpan = 0;
             try
             {
+                if (OH1 == 1)
+                {
+                    for (int OHItr = 1; OHItr <= OH1MemberCount; OHItr++)
+                    {
+                        j++;
+                        i++;
+                        MemberLength[j] = TempML[i];
+                        NodeDist[j] = NodeDist[j - 1] + TempML[i];
+                    }
+                }
                 for (int SpanItr = 1; SpanItr <= Parms.SpanSupportModified.SpanCount; SpanItr++)
                 {
-                    CompPoints[1] = (double)Spans[SpanItr - 1] / 4;
-                    CompPoints[2] = (double)Spans[SpanItr - 1] * 3.0 / 4.0;
+                    CompPoints[1] = NodeDist[j] + (double)Spans[SpanItr - 1] / 4;
+                    CompPoints[2] = NodeDist[j] + (double)Spans[SpanItr - 1] * 3.0 / 4.0;
                     NoMemsInSpan = NoMembersPerSpan[SpanItr];
                     for (int MemInSpan = 1; MemInSpan <= NoMemsInSpan; MemInSpan++)
                     {
@@ -256,6 +267,16 @@ namespace solsaFen.Matrix
 
                     }
                 }
+                while (i < OldMemberCount)
+                {
+                    j++;
+                    i++;
+                    MemberLength[j] = TempML[i];
+                    NodeDist[j] = NodeDist[j - 1] + TempML[i];
+                }
+                MemberCount = j;
+                NodeCount = MemberCount + 1;
+                System.Array.Resize(ref mNodePointPos, NodeCount + 1);
             }
             catch (System.Exception ex)
             {
@@ -403,6 +424,7 @@ namespace solsaFen.Matrix
                 NoPointLoadsInArray = AllPointLoads.Count;
                 // Assign Holes
                 PointFound = false;
+                if (Parms.MemberHoles != null)
                 foreach (calsavikMemberHole hole in Parms.MemberHoles)
                 {
                     PointFound = false;
