@@ -530,7 +530,7 @@ namespace solsaFen.Matrix
                         LayInOutrigger = true;
                     }
                 }
-                else if (ss.OHB.Length > 0 && ss.OHB.HasOutrigger)
+                if (ss.OHB.Length > 0 && ss.OHB.HasOutrigger)
                 {
                     if (SectionLay.Value == ss.OHB.Length && SectionLay.XForLayEnd == ss.TotalLengthInSpansAndCantilevers)
                     {
@@ -541,7 +541,7 @@ namespace solsaFen.Matrix
                 {
                     if (LayInOutrigger)
                     {
-                        if (ss.CantileverALength > 0 && ss.OHA.HasOutrigger)
+                        if (ss.CantileverALength > 0 && ss.OHA.HasOutrigger && SectionLay.XForLayEnd == ss.CantileverALength)
                         {
                             Outrigger = ss.OHA.Outrigger;
                         }
@@ -619,7 +619,7 @@ namespace solsaFen.Matrix
                         LayInOutrigger = true;
                     }
                 }
-                else if (ss.OHB.Length > 0 && ss.OHB.HasOutrigger)
+                if (ss.OHB.Length > 0 && ss.OHB.HasOutrigger)
                 {
                     if (SectionLay.Value == ss.OHB.Length && SectionLay.XForLayEnd == ss.TotalLengthInSpansAndCantilevers)
                     {
@@ -628,7 +628,7 @@ namespace solsaFen.Matrix
                 }
                 if (LayInOutrigger)
                 {
-                    if (ss.CantileverALength > 0 && ss.OHA.HasOutrigger)
+                    if (ss.CantileverALength > 0 && ss.OHA.HasOutrigger && SectionLay.XForLayEnd == ss.CantileverALength)
                     {
                         Outrigger = ss.OHA.Outrigger;
                     }
