@@ -228,7 +228,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 
                     for (SpanCount = 1; SpanCount <= DynamicJoist.SpanSupportModified.SpanCount; SpanCount++)
                     {
-                        EIEQ[SpanCount] = Convert.ToDouble(DD240x63DynPointLoad[SpanCount] * mMatrixParameters.Product.E.X * (Math.Pow(240, 3) * 63) / 12d / DD1000Kn[SpanCount]);
+                        EIEQ[SpanCount] = Convert.ToDouble(DD240x63DynPointLoad[SpanCount] * DynamicJoist240mm.Product.E.X * (Math.Pow(240, 3) * 63) / 12d / DD1000Kn[SpanCount]);
 
                         mMatrixParameters.DebugResults.AddRow("Span " + SpanCount.ToString() + " DD 1000n", DD1000Kn[SpanCount].ToString("###0.0"));
                         mMatrixParameters.DebugResults.AddRow("Span " + SpanCount.ToString() + " DD 240x63 1000n", DD240x63DynPointLoad[SpanCount].ToString("###0.0"));
@@ -251,6 +251,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                 mMatrixParameters.DebugResults.AddRow("Final results for Point Load Dynamic", "", true);
                 mMatrixParameters.DebugResults.AddRow("", "");
                 mMatrixParameters.G41 = new double[DynamicJoist.SpanSupportModified.SpanCount + 1];
+                double[] AllowedStaticDefPerSpan = new double[DynamicJoist.SpanSupportModified.SpanCount + 1];
                 for (SpanCount = 1; SpanCount <= DynamicJoist.SpanSupportModified.SpanCount; SpanCount++)
                 {
                     if (RunAsCommercialFloor)
@@ -276,6 +277,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                         mMatrixParameters.G41[SpanCount] = 0.2;
 
                     Array.Resize<double>(ref ActualDynamicDeflection, ActualDynamicDeflection.Length - 1 + 1 + 1);
+                    AllowedStaticDefPerSpan[SpanCount] = MaxAllowedStaticDef;
                     ActualDynamicDeflection[ActualDynamicDeflection.Length - 1] = mMatrixParameters.G41[SpanCount] * DD1000Kn[SpanCount];
                     mMatrixParameters.DebugResults.AddRow("G41 for span " + SpanCount.ToString(), mMatrixParameters.G41[SpanCount].ToString("###0.00"));
                     mMatrixParameters.DebugResults.AddRow("Actual dynamic deflection for span " + SpanCount.ToString(), ActualDynamicDeflection[ActualDynamicDeflection.Length - 1].ToString("###0.00"));
@@ -320,10 +322,10 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                 for (SpanCount = 1; SpanCount <= ActualDynamicDeflection.Length - 1; SpanCount++)
                 {
                     // if rigidity ratio is less than any previous for worst case ratio then use this one
-                    if ((1d / (ActualDynamicDeflection[SpanCount] / MaxAllowedStaticDef)) < mMatrixResults.RigidityRatio)
+                    if ((1d / (ActualDynamicDeflection[SpanCount] / AllowedStaticDefPerSpan[SpanCount])) < mMatrixResults.RigidityRatio)
                     {
-                        mMatrixResults.RigidityRatio = (1d / (ActualDynamicDeflection[SpanCount] / MaxAllowedStaticDef));
-                        mMatrixResults.LoadCaseLimitOnAvgDeflection = MaxAllowedStaticDef;
+                        mMatrixResults.RigidityRatio = (1d / (ActualDynamicDeflection[SpanCount] / AllowedStaticDefPerSpan[SpanCount]));
+                        mMatrixResults.LoadCaseLimitOnAvgDeflection = AllowedStaticDefPerSpan[SpanCount];
                         mMatrixResults.LoadCaseEstimatedAvgDeflection = ActualDynamicDeflection[SpanCount];
                     }
                 }
@@ -398,7 +400,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 
                         var mxLdPntLd_30_1 = new calsavikLoadCase_DynamicOH(equivalentJoist, Opts, true, ref DD240x63OH);
 
-                        EIEQOH1 = Convert.ToDouble(DD240x63OH * mMatrixParameters.Product.E.X * (Math.Pow(240, 3) * 63) / 12d / DD1000KnOH);
+                        EIEQOH1 = Convert.ToDouble(DD240x63OH * newProduct.E.X * (Math.Pow(240, 3) * 63) / 12d / DD1000KnOH);
 
                         mMatrixParameters.DebugResults.AddRow("OH 1 DD 1000n", DD1000KnOH.ToString("###0.0"));
                         mMatrixParameters.DebugResults.AddRow("OH 1 DD 240x63 1000n", DD240x63OH.ToString("###0.0"));
@@ -447,7 +449,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 
                         for (SpanCount = 1; SpanCount <= mMatrixParameters.SpanSupportModified.SpanCount; SpanCount++)
                         {
-                            EIEQOH2 = DD240x63OH * mMatrixParameters.Product.E.X * (Math.Pow(240, 3) * 63) / 12d / DD1000KnOH;
+                            EIEQOH2 = DD240x63OH * newProduct.E.X * (Math.Pow(240, 3) * 63) / 12d / DD1000KnOH;
 
                             mMatrixParameters.DebugResults.AddRow("OH 2 DD 1000n", DD1000KnOH.ToString("###0.0"));
                             mMatrixParameters.DebugResults.AddRow("OH 2 DD 240x63 1000n", DD240x63OH.ToString("###0.0"));
