@@ -508,7 +508,7 @@ namespace solsaFen.Matrix
                 }
 
                 SpanLength = (this.NodePointPos[React[(Loop + 1)] - 1] - this.NodePointPos[React[Loop] - 1]);
-                Result[Loop - 1] = Convert.ToInt32(Math.Abs(SpanLength / MaxDef));
+                Result[Loop - 1] = MaxDef == 0d ? Double.PositiveInfinity : Convert.ToInt32(Math.Abs(SpanLength / MaxDef));
             }
 
             return Result;
@@ -657,7 +657,7 @@ namespace solsaFen.Matrix
             MAxLength = this.NodePointPos[this.NodePointPos.Length - 1 - 1];
 
             Q1 = MAxLength / 4d;
-            Q2 = MAxLength / 3d * 4d;
+            Q2 = MAxLength / 4d * 3d;
             Result = 0d;
 
             foreach (Double Position in this.NodePointPos)
