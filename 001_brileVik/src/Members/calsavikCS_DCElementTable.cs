@@ -128,9 +128,12 @@ namespace solsaFen.Members
 
                 for (int Column = 0; Column < thecolumns; Column++)
                 {
+                    string colcelltype = celltype;
+                    string colcelltag = celltag;
                     if (!string.IsNullOrWhiteSpace(tr.Alternate_td_or_th[Column]) )
                     {
-                        celltype = tr.Alternate_td_or_th[Column];
+                        colcelltype = tr.Alternate_td_or_th[Column];
+                        colcelltag = colcelltype.Trim().Split(' ')[0];
                     }
                     useAlternateRowColumnDef = false;
 
@@ -139,7 +142,7 @@ namespace solsaFen.Members
                         useAlternateRowColumnDef = true;
                     }
                 
-                    switch (mColumnAlignment[Column])
+                    switch (mColumnAlignment?[Column])
                     {
                         case calsavikEnumAlignment.center:
                             cellalign = " align=\"center\"";
@@ -157,7 +160,7 @@ namespace solsaFen.Members
 
                     if (useAlternateRowColumnDef)
                     {
-                        T += "<" + celltype + tr.AlternateColumnDef[Column] + cellalign + ">";
+                        T += "<" + colcelltype + tr.AlternateColumnDef[Column] + cellalign + ">";
                     }
                     else
                     {
@@ -201,7 +204,7 @@ namespace solsaFen.Members
                                 fw = "width=\"10%\" style=\"border: none\"";
                                 break;
                         }
-                        T += "<" + celltype + fw + " " + cellalign + ">";
+                        T += "<" + colcelltype + fw + " " + cellalign + ">";
                     }
                     
 
@@ -216,7 +219,7 @@ namespace solsaFen.Members
                             T += ((calsavikCS_DCElementParagraph)tr.Cell(Column)).Text;
                         }
                     }
-                    T += "</" + celltag + ">~";
+                    T += "</" + colcelltag + ">~";
                 }
                 T += "</tr>~";
                 RowNo++;
