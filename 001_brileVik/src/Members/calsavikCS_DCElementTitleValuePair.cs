@@ -17,15 +17,15 @@ namespace solsaFen.Members
                     Mem += "<td style=\"border:none\"" + " width=\"230px\">" + Title;
                     break;
                 case calsavikEnumIndent.Normal:
-                    Mem += "<td style=\"border:none\"" + " width=\"20px\"</td>";
+                    Mem += "<td style=\"border:none\"" + " width=\"20px\"></td>";
                     Mem += "<td style=\"border:none\"" + " width=\"210px\">" + Title;
                     break;
                 case calsavikEnumIndent.Large:
-                    Mem += "<td style=\"border:none\"" + " width=\"80px\"</td>";
+                    Mem += "<td style=\"border:none\"" + " width=\"80px\"></td>";
                     Mem += "<td style=\"border:none\"" + " width=\"170px\">" + Title;
                     break;
                 case calsavikEnumIndent.BulletedList:
-                    Mem += "<td style=\"border:none\"" + " width=\"10px\"</td>";
+                    Mem += "<td style=\"border:none\"" + " width=\"10px\"></td>";
                     Mem += "<td style=\"border:none\"" + " width=\"10px\">" + Title;
                     break;
             }
