@@ -12,9 +12,9 @@ namespace solsaFen.Members
             get
             {
                 return (
-                    "<table width=\"100%\" style=\"border:0\"~" +
+                    "<table width=\"100%\" style=\"border:0\">~" +
                     "<tr>~" +
-                    "<td style=\"border-bottom: 2px solid black\"</td>~" +
+                    "<td style=\"border-bottom: 2px solid black\"></td>~" +
                     "</tr>~" +
                     "</table>~").Replace("~", calsavikCS_GlobalConstants.CRLF);
             }
