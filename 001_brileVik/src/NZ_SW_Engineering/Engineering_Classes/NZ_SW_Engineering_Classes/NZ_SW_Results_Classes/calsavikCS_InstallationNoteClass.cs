@@ -64,6 +64,11 @@ namespace solsaFen.Results
 
                 }
 
+                else if (Group.Length > 0)
+                {
+                    ret.Add(Group);
+                }
+
                 return ret;
 
             }
