@@ -85,6 +85,8 @@ namespace solsaFen.Results
                 }
             }
 
+            Fasten.UserInstallTab = Fasten.InstallTab;
+            Fasten.UserNumNailsPerTab = Fasten.NumNailsPerTab;
             return Fasten;
         }
 
