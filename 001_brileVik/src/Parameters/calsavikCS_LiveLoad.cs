@@ -102,6 +102,8 @@ namespace solsaFen.Parameters
                 mShiS = OrigLL.ShiS;
                 mShiSConcentrated = OrigLL.ShiSConcentrated;
                 mShiLConcentrated = OrigLL.ShiLConcentrated;
+                mShiC = OrigLL.ShiC;
+                mIsStorageFloor = OrigLL.IsStorageFloor;
             }
         }
 
