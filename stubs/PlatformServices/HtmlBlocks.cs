@@ -36,7 +36,7 @@ namespace PlatformServices
 
     internal sealed class HtmlBlocks
     {
-        // A tag starts with a letter, '/' or '!' (or '?'); any other '<', as in "< 500 kg/m²", is text, as a browser shows it.
+        // A tag starts with a letter, '/' or '!' (or '?'); any other '<', as in "< 500 kg/m³", is text, as a browser shows it.
         private static readonly Regex sTokens = new Regex("<!--.*?-->|<(/?)([a-zA-Z][a-zA-Z0-9]*)([^>]*)>|<[/!?][^>]*>|(<?[^<]+)", RegexOptions.Singleline);
         private static readonly HashSet<string> sBreaks = new HashSet<string> { "p", "div", "li", "ul", "ol", "center", "body", "html", "caption" };
         private static readonly HashSet<string> sSkipped = new HashSet<string> { "head", "style", "script", "title" };

@@ -80,7 +80,7 @@ namespace designIT.Tests
             Assert.Contains("A new project was started and the member added to it.", saved);
             Assert.Contains("DESIGN CERTIFICATE", saved);
             Assert.Contains("1. FJ1", saved);
-            Assert.Contains("Assumed design density\n      < 500 kg/m²", saved.Replace("\r", ""));
+            Assert.Contains("Assumed design density\n      < 500 kg/m³", saved.Replace("\r", ""));
             string file = System.IO.Path.Combine(phone.Home, "projects", "House A.dit");
             Assert.True(System.IO.File.Exists(file));
 
@@ -208,7 +208,7 @@ namespace designIT.Tests
             string opened = phone.Run("tap Accept\ntap MANAGE PROJECTS\ntap Ply A.dit\ntap Open\ntap projects.png\ntap notemagnify.png\n", true);
             Assert.Contains("list (ItemsListView): 1 items\n  - PF1  19 mm F11 structural plywood", opened.Replace("\r", ""));
             Assert.Contains("Use 19 mm F11 structural plywood", opened);
-            Assert.Contains("< 550 kg/m²", opened);
+            Assert.Contains("< 550 kg/m³", opened);
             Assert.DoesNotContain("ALERT", opened);
         }
 

@@ -162,7 +162,7 @@ namespace solsaFen
             {
                 result.Add("Size, stress grade/product|Use " + ToStringPretty());
                 result.Add("Material type|" + mProduct.MaterialTypeDescription);
-                result.Add("Assumed design density|< " + mProduct.TDSelected + " kg/m²");
+                result.Add("Assumed design density|< " + mProduct.TDSelected + " kg/m³");
             }
             else if (mProduct.SDGroupList != null && mProduct.SDGroupList.Count > 0)
             {
@@ -176,7 +176,7 @@ namespace solsaFen
                 {
                     result.Add("Strength group|" + mProduct.SDGroupSelected + " (verify for species) - refer AS 1720");
                 }
-                result.Add("Assumed design density|< " + mProduct.TDSelected + " kg/m² - refer AS 1720");
+                result.Add("Assumed design density|< " + mProduct.TDSelected + " kg/m³ - refer AS 1720");
             }
             else if (mProduct.IsMGP())
             {
