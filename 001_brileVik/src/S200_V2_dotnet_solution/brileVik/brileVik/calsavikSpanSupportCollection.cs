@@ -635,6 +635,7 @@ namespace solsaFen
                     if (x.CentrePosition > z.CentrePosition )
                     {
                         ShuffleHoles(ref lstHoles, i, j);
+                        x = lstHoles[i];
                     }
                 }
             }
@@ -705,7 +706,7 @@ namespace solsaFen
                     }
                     else
                     {
-                        if (Newhole.HeightDiameter <= depthAtHole / 8)
+                        if (hole.HeightDiameter <= depthAtHole / 8)
                         {
 
                             if (hole.StartPosition > 0 && (hole.StartPosition < Solid.DepthDisplay | spancoll.TotalLengthSpansAndSupports - hole.RightPosition < Solid.DepthDisplay))
@@ -957,6 +958,10 @@ namespace solsaFen
         {
             bool returnValue = true;
             bool alreadyinspan = false;
+            if (TestHole.HeightDiameter <= 75)
+            {
+                return returnValue;
+            }
             int spno = spancoll.GetSpanAtPos(TestHole.CentrePosition);
             foreach (HolesPerSpan holesinspan in Holes75mmPerSpan)
             {
@@ -1046,14 +1051,15 @@ namespace solsaFen
                 foreach (calsavikPointLoad pl in PointLoads)
                 {
                     // Get support area plus one extra bearing length in either direction
-                    invp = new calsavikCS_Position(pl.Position.StartPos - mm, pl.Position.RightPosition + mm);
+                    invp = new calsavikCS_Position(pl.Position.StartPos - mm, pl.Position.Length + (mm * 2));
                     if (invp.StartPos < 0)
                     {
                         invp.StartPos = 0;
+                        invp.Length = pl.Position.RightPosition + mm;
                     }
                     if (invp.RightPosition > TotalLengthSpansAndSupports)
                     {
-                        invp = new calsavikCS_Position(invp.StartPos - mm, mm);
+                        invp = new calsavikCS_Position(invp.StartPos, TotalLengthSpansAndSupports - invp.StartPos);
                     }
                     InvalidWallRegions.Add(invp);
                 }
@@ -1622,7 +1628,7 @@ namespace solsaFen
 
             calsavikMemberHole itmtmp = null;
             int postest = 0;
-            foreach (calsavikMemberHole holesrc in this.mHoles)
+            foreach (calsavikMemberHole holesrc in this.Member_Holes)
             {
                 postest = 0;
                 itmtmp = new calsavikMemberHole(holesrc);
