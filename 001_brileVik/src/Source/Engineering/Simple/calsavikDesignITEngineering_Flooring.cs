@@ -94,6 +94,7 @@ namespace solsaFen.Engineering_Simple
                     for(int j = 1; j <= designITParameters.GetSectionCount(I); j++)
                     {
                         CalcResult = new calsavikCS_SimpleCalcResults(designITParameters.Country, designITParameters.Region, calsavikEnumSpanType.Single, j, Product, Beam);
+                        first_Loop = true;
                         first_Loop_OK = true;
                         Strength_Ok = false;
                         ShiL = LL.ShiL;
@@ -711,7 +712,7 @@ namespace solsaFen.Engineering_Simple
                                 message += ",Dead and live load Point load moment - negative (1.2G and 1.5Q) Point load one span only";
 
                                 Po = LiveLoad.PointLoad * 1000 / PlyInfo.LoadWidth;
-                                Msp1 = (Factor.DL_COMBINED_DOWN_FACTOR * defl_load * Math.Pow(Width, 2)) / 8 + (int)(Factor.Q_LOAD_FACTOR * Po) * 3.0 * Width / 32;
+                                Msp1 = (Factor.DL_COMBINED_DOWN_FACTOR * defl_load * Math.Pow(Width, 2)) / 8 + (Factor.Q_LOAD_FACTOR * Po) * 3.0 * Width / 32;
                                 Kx = Factor.DLANDLL_FLOOR_POINT_DURATION_FACTOR;
 
                                 Fb = modFunctions.Mcapacity_plywood(j, Kx, PlyInfo.ZX, Product, PlyInfo);
@@ -732,7 +733,7 @@ namespace solsaFen.Engineering_Simple
 
                                 Msp2 = (Factor.DL_COMBINED_DOWN_FACTOR * defl_load *
                                             Math.Pow(Width, 2)) * 9 / 128 +
-                                            (int)(Factor.Q_LOAD_FACTOR *
+                                            (Factor.Q_LOAD_FACTOR *
                                             Po) * 13.0 * Width / 64;
                                 Kx = Factor.DLANDLL_FLOOR_POINT_DURATION_FACTOR;
                                 Fb = modFunctions.Mcapacity_plywood(j, Kx, PlyInfo.ZX, Product, PlyInfo);
