@@ -141,6 +141,10 @@ namespace solsaFen.Engineering_Simple
                                 else
                                 {
                                     Span -= .1;
+                                    if (Span <= 0)
+                                    {
+                                        break;
+                                    }
                                 }
                             }
                             else
