@@ -224,7 +224,7 @@ namespace solsaFen.Engineering_Simple
                 {
                     if (T < IBeamSection.DepthEffective / 1000.0)
                     {
-                        T = 0.3;
+                        T = IBeamSection.DepthEffective / 1000.0;
                     }
                     if (T < 0.3)
                     {
@@ -265,7 +265,7 @@ namespace solsaFen.Engineering_Simple
                     } while (!cancelLoop);
                     if (T < IBeamSection.DepthEffective / 1000.0)
                     {
-                        T = 0.3;
+                        T = IBeamSection.DepthEffective / 1000.0;
                     }
                     if (T < 0.3)
                     {
