@@ -1001,7 +1001,7 @@ namespace solsaFen.Matrix
                 mLoadCaseList.Add(lcDeadWindDefl);
                 lcDeadWind = null;
 
-                CollateResults();
+                mColatedMatrixResults = CollateResults();
                 return ok;
             }
             catch (calsavikCS_Exception e)
@@ -1831,6 +1831,7 @@ namespace solsaFen.Matrix
                         mMatrixParameters.DebugResults.AddRow("", "");
                         if (UpliftMatrixParms.SpanSupportModified.SpanCount > 0)
                         {
+                            Ldpos = 0.0;
                             for (int i = 1; i <= Upl.LoadLengthCount; i++)
                             {
                                 UpliftMatrixParms.AllLoadsMinusSupports.AddGenericLoad((int)Ldpos, (int)Upl.get_LoadLengths(i), Upl.get_LoadingArray(i));
