@@ -35,7 +35,7 @@ namespace solsaFen
 				return theObjColl;
 			}
 
-			return new JsonSerializationException();
+			throw new JsonSerializationException();
 		}
 
 		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
