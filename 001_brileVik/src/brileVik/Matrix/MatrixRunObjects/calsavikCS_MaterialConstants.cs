@@ -15,7 +15,7 @@ namespace solsaFen.Matrix
 			set
 			{
 				mNodepoints = new double[value.Length - 1 + 1];
-				Array.Copy(value, mNodepoints, value.Length - 1);
+				Array.Copy(value, mNodepoints, value.Length);
 			}
 		}
 
@@ -26,7 +26,7 @@ namespace solsaFen.Matrix
 			set
 			{
 				mSupportM = new double[value.Length - 1 + 1];
-				Array.Copy(value, mSupportM, value.Length - 1);
+				Array.Copy(value, mSupportM, value.Length);
 			}
 		}
 
