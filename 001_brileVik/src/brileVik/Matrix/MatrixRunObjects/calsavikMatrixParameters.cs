@@ -707,23 +707,22 @@ namespace solsaFen.Matrix
 			double RightCantilever = 0.0;
 			for (int Support = 1; Support <= this.mSpanSupportModified.SpanCount; Support++)
 			{
-				if (Support == this.mSpanSupportModified.SpanCount)
+				if (Support == SpanNo)
 				{
 					retValue = 0.0;
 					OverallPos1 = 0.0;
+					RightCantilever = LeftCantilever + this.mSpanSupportModified.ItemSpan(Support).Pos.Length;
 					foreach (calsavikCombinedLoads CombinedLoads in this.CombinedLoadsList)
 					{
-						OverallPos1 = CombinedLoads.Position.Length;
-						if (retValue <= LeftCantilever & OverallPos1 > -RightCantilever |
-							retValue >= LeftCantilever & OverallPos1 <= RightCantilever |
-							retValue <= LeftCantilever & OverallPos1 >= RightCantilever)
+						OverallPos1 = retValue + CombinedLoads.Position.Length;
+						if (retValue < RightCantilever & OverallPos1 > LeftCantilever)
 						{
 							if (CombinedLoads.RM < min)
 							{
 								min = CombinedLoads.RM;
 							}
 						}
-						OverallPos1 += CombinedLoads.Position.Length;
+						retValue = OverallPos1;
 					}
 					break;
 				}
@@ -742,24 +741,23 @@ namespace solsaFen.Matrix
 
 			for (int Support = 1; Support <= this.mSpanSupportModified.SpanCount; Support++)
 			{
-				if (Support == this.mSpanSupportModified.SpanCount)
+				if (Support == SpanNo)
 				{
 
 					retValue = 0.0;
 					OverallPos1 = 0.0;
+					RightCantilever = LeftCantilever + this.mSpanSupportModified.ItemSpan(Support).Pos.Length;
 					foreach (calsavikCombinedLoads CombinedLoads in this.CombinedLoadsList)
 					{
-						OverallPos1 = CombinedLoads.Position.Length;
-						if (retValue <= LeftCantilever & OverallPos1 > -RightCantilever |
-							retValue >= LeftCantilever & OverallPos1 <= RightCantilever |
-							retValue <= LeftCantilever & OverallPos1 >= RightCantilever)
+						OverallPos1 = retValue + CombinedLoads.Position.Length;
+						if (retValue < RightCantilever & OverallPos1 > LeftCantilever)
 						{
 							if (CombinedLoads.RM > Max)
 							{
 								Max = CombinedLoads.RM;
 							}
 						}
-						OverallPos1 += CombinedLoads.Position.Length;
+						retValue = OverallPos1;
 					}
 					break;
 				}
