@@ -590,6 +590,8 @@ namespace solsaFen.Matrix
 
             foreach (calsavikCS_MomentLay Lay in SectionLayColl)
             {
+                cntMATH = 0;
+                hvLocationOfCurrRes = 0;
                 foreach (calsavikCS_Restraint resCur in RestraintColl)
                 {
                     if (resCur.RestraintType == calsavikEnumRestraintType.Tortional)
@@ -601,6 +603,8 @@ namespace solsaFen.Matrix
                             hvLocationOfCurrRes = resCur.Position.RightPosition;
                             if ((hvLocationOfLastRes <= dblRestraintPos && hvLocationOfCurrRes >= dblRestraintPos) || (hvLocationOfLastRes >= dblRestraintPos && hvLocationOfLastRes <= dblRestraintPos + Lay.Value))
                             {
+                                hvk12Top = 0;
+                                hvk12bottom = 0;
                                 foreach (calsavikCS_Restraint resTmp in RestraintColl)
                                 {
                                     if (resTmp.RestraintType == calsavikEnumRestraintType.Continuous && resTmp.RestraintOrientation == calsavikEnumRestraintOrientation.Top && resTmp.Position.StartPos <= hvLocationOfLastRes && resTmp.Position.RightPosition >= hvLocationOfCurrRes)
