@@ -149,7 +149,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                         CumCantLength += item.Position.Length;
                     }
                     ldn = new calsavikMatrixLoad();
-                    ldn.LoadLength = mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - mMatrixParameters.SpanSupportModified.CantileverBLength;
+                    ldn.LoadLength = mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - mMatrixParameters.SpanSupportModified.CantileverALength;
                     ldn.LoadValue = 0.5;                    
                     mMatrixLoads.Add(ldn);
                 }
