@@ -93,8 +93,8 @@ namespace solsaFen.Matrix.Matrix_Related_Classes
 
                 if(mparms.MatrixRunType == eMatrixRunType.Rafter)
                 {
-                    mparms.qRoofAreaOHA += (mparms.Spacing / 1000d) * (mparms.SpanSupportModified.CantileverALength * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
-                    mparms.qRoofAreaOHB += (mparms.Spacing / 1000d) * (mparms.SpanSupportModified.CantileverBLength * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
+                    mparms.qRoofAreaOHA += (mparms.Spacing / 1000d) * ((mparms.SpanSupportModified.CantileverALength / 1000d) * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
+                    mparms.qRoofAreaOHB += (mparms.Spacing / 1000d) * ((mparms.SpanSupportModified.CantileverBLength / 1000d) * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
                 }
                 else if(mparms.MatrixRunType == eMatrixRunType.RoofBeam)
                 {
@@ -121,7 +121,7 @@ namespace solsaFen.Matrix.Matrix_Related_Classes
                         {
                             if (CumulativeLength <= mparms.SpanSupportModified.TotalLengthInSpansAndCantilevers)
                             {
-                                mparms.qRoofAreaOHB += item.RLW * ((CumulativeLength2 - (mparms.SpanSupportModified.TotalLengthInSpansAndCantilevers - mparms.SpanSupportModified.CantileverBLength)) * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
+                                mparms.qRoofAreaOHB += item.RLW * (Math.Min(item.Position.Length, CumulativeLength2 - (mparms.SpanSupportModified.TotalLengthInSpansAndCantilevers - mparms.SpanSupportModified.CantileverBLength)) * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
                             }
                             else
                             {
