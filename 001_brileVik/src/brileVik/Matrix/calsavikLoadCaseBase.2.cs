@@ -129,10 +129,13 @@ namespace solsaFen.Matrix {
 
                     } else if (SectionLay.ZeroFLWCollection.Count > 0 && SectionLay.MaxZeroFLWLength > l4) {
                         //incase there are discretly restrained members to compression edges at zero FLW points
+                        K12_bearer = 1;
                         foreach (calsavikCS_MomentZeroFLW itemZeroFLW in SectionLay.ZeroFLWCollection) {
-                            K12_bearer = 1;
-                            K12_bearer = k12_Between_two_points_of_known_moment(itemZeroFLW.ZeroFLWLength, ro, itemZeroFLW.SupportMStart,
+                            K12_new = k12_Between_two_points_of_known_moment(itemZeroFLW.ZeroFLWLength, ro, itemZeroFLW.SupportMStart,
                                 itemZeroFLW.SupportMEnd);
+                            if (K12_new < K12_bearer) {
+                                K12_bearer = K12_new;
+                            }
                         }
 
                         K12_new = k12_discrete_restraint_to_compression_edge(l4, ro);
@@ -520,7 +523,7 @@ namespace solsaFen.Matrix {
                     }
                 } else if (enumltemp == calsavikCS_MomentLay.calsavikEnumLayType.DOWN_Above_Line) {
                     K12_new = 0;
-                    k12 = k12_Between_point_of_contriflexure_and_support_computeIT(L4, ro, RestraintSectionLay.SupportMStart, RestraintSectionLay.SupportMEnd);
+                    k12 = k12_Between_point_of_contriflexure_and_support_computeIT(L4, ro, mm1, mm2);
                     if (mysamesideflag) {
                         if (mMatrixParameters.Product.CrossSection == calsavikEnumCrossSection.Timber) {
                             K12_new = k12_tension_edge_fully_restrained(ro);
@@ -531,7 +534,7 @@ namespace solsaFen.Matrix {
                     }
                 } else if (enumltemp == calsavikCS_MomentLay.calsavikEnumLayType.DOWN_Double_Peak_Above_Line) {
                     K12_new = 0;
-                    k12 = k12_Between_two_points_of_known_moment(L4, ro, RestraintSectionLay.SupportMStart, RestraintSectionLay.SupportMEnd);
+                    k12 = k12_Between_two_points_of_known_moment(L4, ro, mm1, mm2);
                     if (mysamesideflag) {
                         if (mMatrixParameters.Product.CrossSection == calsavikEnumCrossSection.Timber) {
                             K12_new = k12_tension_edge_fully_restrained(ro);
@@ -568,14 +571,14 @@ namespace solsaFen.Matrix {
                     }
                 } else if (enumltemp == calsavikCS_MomentLay.calsavikEnumLayType.UPLIFT_Below_Line) {
                     K12_new = 0;
-                    k12 = k12_Between_point_of_contriflexure_and_support_computeIT(L4, ro, RestraintSectionLay.SupportMStart, RestraintSectionLay.SupportMEnd);
+                    k12 = k12_Between_point_of_contriflexure_and_support_computeIT(L4, ro, mm1, mm2);
                     if (mysamesideflag) {
                         K12_new = 1;
                     } else {
                         if (mMatrixParameters.Product.CrossSection == calsavikEnumCrossSection.Timber) {
                             K12_new = k12_discrete_restraint_to_compression_edge(L4, ro);
                         } else {
-                            K12_new = k12_Between_two_points_of_known_moment(L4, ro, RestraintSectionLay.SupportMStart, RestraintSectionLay.SupportMEnd);
+                            K12_new = k12_Between_two_points_of_known_moment(L4, ro, mm1, mm2);
                         }
                     }
                     if (k12 < K12_new) {
