@@ -365,6 +365,10 @@ namespace solsaFen.Matrix
 			}
 
 			//Return EIX
+			if (outrigger == null)
+			{
+				return 0;
+			}
 			return NumberOfElements * outrigger.ProdSect.Product.E.X * Math.Pow(Depth, 3) * Width / 12;
 		}
 
@@ -434,7 +438,7 @@ namespace solsaFen.Matrix
                     //Create variable for the reduced ELVL and Econc + reduction factor
                     double E_t = mMatrixParameters.Product.E.X * J6;
                     double E_conc = mMatrixParameters.Product.ConcreteCompProduct.E_concrete;
-                    double Creep_factor = 0;
+                    double Creep_factor = 1;
                     double gama_t = 1;
                     int NoSections = mMatrixParameters.ProductAndSection.NumSections;
 
