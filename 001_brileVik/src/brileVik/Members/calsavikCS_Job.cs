@@ -420,7 +420,7 @@ namespace solsaFen.Members
             {
                 if (inMember == mMembers[i])
                 {
-                    MoveMember(inMember, i - 1);
+                    MoveMember(inMember, Math.Max(i - 1, 0));
                     break;
                 }
             }
@@ -451,7 +451,7 @@ namespace solsaFen.Members
                     break;
                 }
             }
-            if (ToPosn > mMembers.Count) { ToPosn = mMembers.Count - 1; }
+            if (ToPosn > mMembers.Count) { ToPosn = mMembers.Count; }
             mMembers.Insert(ToPosn, inMember);
             return true;
         }
