@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using solsaFen;
 using solsaFen.Matrix;
+using solsaFen.calsavikLoads;
 using Xunit;
 
 namespace designIT.Tests
@@ -68,6 +71,23 @@ namespace designIT.Tests
                 return joist.Results.LoadCaseCollection.Single(c => c.LoadCaseId == calsavikEnumLoadCases.DynamicPointLoad).RR;
             }
             Assert.InRange(OneKilonewtonRatio(4200), 0.1, OneKilonewtonRatio(3600) - 0.1);
+        }
+
+        [Fact]
+        public void ALoadOverPartOfAnotherIsCombinedWhereItLies()
+        {
+            // a floor load width within the dead load, then one that runs past its end: the run's combined loads
+            string Combined(int Start, int Length)
+            {
+                var loads = new calsavikAllLoads();
+                loads.AddDeadLoadUDL(0, 1000, 0.5);
+                loads.AddFLWLoadUDL(Start, Length, 2.0);
+                List<calsavikCombinedLoads> parts = null;
+                Assert.True(Task.Run(() => parts = loads.BreakUpLoads(calsavikEnumCountry.NewZealand, loads)).Wait(10000), "the loads are never combined");
+                return string.Join("; ", parts.Select(p => p.Position.StartPos + "+" + p.Position.Length + " FLW " + p.FLW));
+            }
+            Assert.Equal("0+200 FLW 0; 200+300 FLW 2; 500+500 FLW 0", Combined(200, 300));
+            Assert.Equal("0+500 FLW 0; 500+500 FLW 2", Combined(500, 1000));
         }
     }
 }

@@ -638,6 +638,18 @@ namespace solsaFen.calsavikLoads
                     tmpAllLoads.AddWallLoadUDL(tmpWallLoad);
                 }
 
+                foreach (calsavikUpperFloorMassLoadUDL UpperFloorMassLoad in mUpperFloorLoadUDLList)
+                {
+                    NewPosition = new calsavikCS_Position(UpperFloorMassLoad.Position);
+                    if (MoveUDLsToRightOfSupport)
+                    {
+                        MoveToRightEndOfSupport(EnteredSpanColl, ModifiedSpanColl, ref NewPosition);
+                    }
+                    calsavikUpperFloorMassLoadUDL tmpUpperFloorMassLoad = new calsavikUpperFloorMassLoadUDL(UpperFloorMassLoad);
+                    tmpUpperFloorMassLoad.Position = NewPosition;
+                    tmpAllLoads.AddUpperFloorMassLoadUDL(tmpUpperFloorMassLoad);
+                }
+
                 foreach (calsavikGenericLoadUDL GenericLoad in mGenericLoadUDLList)
                 {
                     NewPosition = new calsavikCS_Position(GenericLoad.Position);
@@ -837,6 +849,18 @@ namespace solsaFen.calsavikLoads
                     calsavikWallLoadUDL tmpWallLoad = new calsavikWallLoadUDL(WallLoad);
                     tmpWallLoad.Position = NewPosition;
                     tmpAllLoads.AddWallLoadUDL(tmpWallLoad);
+                }
+            }
+
+            foreach (calsavikUpperFloorMassLoadUDL UpperFloorMassLoad in mUpperFloorLoadUDLList)
+            {
+                NewPosition = new calsavikCS_Position(UpperFloorMassLoad.Position);
+                GetPositionMinusSupports(ModifiedSpanColl, ref NewPosition);
+                if (NewPosition.Length > 0)
+                {
+                    calsavikUpperFloorMassLoadUDL tmpUpperFloorMassLoad = new calsavikUpperFloorMassLoadUDL(UpperFloorMassLoad);
+                    tmpUpperFloorMassLoad.Position = NewPosition;
+                    tmpAllLoads.AddUpperFloorMassLoadUDL(tmpUpperFloorMassLoad);
                 }
             }
 
@@ -1382,6 +1406,9 @@ namespace solsaFen.calsavikLoads
 
                 do
                 {
+                    LoopCount = 0;
+                    int PassStartPos = workingPos.StartPos;
+                    int PassLength = workingPos.Length;
 
                     foreach (calsavikCombinedLoads CombinedLoads in CombinedLoadsList)
                     {
@@ -1493,20 +1520,21 @@ namespace solsaFen.calsavikLoads
                                     {
                                         //        'Scenario 4: Describes a load where the Left position is located in between both ends of combined load
                                         //        ' and right bound overlaps or is beyond the combined load
-                                        NewCombinedLoadLength = CombinedLoads.Position.RightPosition - workingPos.StartPos;
+                                        NewCombinedLoadLength = workingPos.StartPos - CombinedLoads.Position.StartPos;
                                         if (NewCombinedLoadLength > 0)
                                         {
                                             calsavikCombinedLoads NewCombinedLoad = new calsavikCombinedLoads();
                                             NewCombinedLoad.Position = new calsavikCS_Position(CombinedLoads.Position.StartPos, NewCombinedLoadLength);
                                             CloneCombinedLoadsValues(CombinedLoads, ref NewCombinedLoad);
 
-                                            CombinedLoadsList.Insert(LoopCount + 1, NewCombinedLoad);
+                                            CombinedLoadsList.Insert(LoopCount, NewCombinedLoad);
 
 
                                         }
-                                        NewCombinedLoadLength = workingPos.StartPos - CombinedLoads.Position.StartPos;
+                                        NewCombinedLoadLength = CombinedLoads.Position.RightPosition - workingPos.StartPos;
                                         if (NewCombinedLoadLength > 0)
                                         {
+                                            CombinedLoads.Position.StartPos = workingPos.StartPos;
                                             CombinedLoads.Position.Length = NewCombinedLoadLength;
                                             if (load is calsavikLiveLoadUDL)
                                             {
@@ -1559,10 +1587,6 @@ namespace solsaFen.calsavikLoads
                                                 calsavikCombinedLoads NewCombinedLoad = new calsavikCombinedLoads();
                                                 NewCombinedLoad.Position = new calsavikCS_Position(workingPos.RightPosition, NewCombinedLoadLength);
                                                 CloneCombinedLoadsValues(CombinedLoads, ref NewCombinedLoad);
-                                                if (load is calsavikLiveLoadUDL)
-                                                {
-                                                    NewCombinedLoad.LiveLoadId = load.Value.ToString();
-                                                }
 
                                                 CombinedLoadsList.Insert(LoopCount + 1, NewCombinedLoad);
                                                 ;
@@ -1583,6 +1607,26 @@ namespace solsaFen.calsavikLoads
                                                 {
                                                     NewCombinedLoad.GenericLoad += Double.Parse(load.Value.ToString());
                                                 }
+                                                else if (load is calsavikFLWLoadUDL)
+                                                {
+                                                    NewCombinedLoad.FLW = Double.Parse(load.Value.ToString());
+                                                }
+                                                else if (load is calsavikRLWLoadUDL)
+                                                {
+                                                    NewCombinedLoad.RLW = Double.Parse(load.Value.ToString());
+                                                }
+                                                else if (load is calsavikRMLoadUDL)
+                                                {
+                                                    NewCombinedLoad.RM = Double.Parse(load.Value.ToString());
+                                                }
+                                                else if (load is calsavikWallLoadUDL)
+                                                {
+                                                    NewCombinedLoad.WallLoad = Double.Parse(load.Value.ToString());
+                                                }
+                                                else if (load is calsavikUpperFloorMassLoadUDL)
+                                                {
+                                                    NewCombinedLoad.Upper_FloorMass = Double.Parse(load.Value.ToString());
+                                                }
 
                                                 CombinedLoadsList.Insert(LoopCount + 1, NewCombinedLoad);
                                                 ;
@@ -1591,10 +1635,6 @@ namespace solsaFen.calsavikLoads
                                             if (NewCombinedLoadLength > 0)
                                             {
                                                 CombinedLoads.Position.Length = NewCombinedLoadLength;
-                                                if (load is calsavikLiveLoadUDL)
-                                                {
-                                                    CombinedLoads.LiveLoadId = load.Value.ToString();
-                                                }
 
                                             }
                                             workingPos.Length = 0;
@@ -1613,6 +1653,10 @@ namespace solsaFen.calsavikLoads
                         {
                             break;
                         }
+                    }
+                    if ((workingPos.StartPos == PassStartPos) && (workingPos.Length == PassLength))
+                    {
+                        break;
                     }
 
                 }
