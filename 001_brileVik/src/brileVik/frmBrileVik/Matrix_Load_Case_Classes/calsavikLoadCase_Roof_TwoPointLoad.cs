@@ -48,6 +48,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                     modif.Pos = new calsavikCS_Position(t3, Itm.Pos.Length);
                     modif.SpanOrSupport = Itm.SpanOrSupport;
                     JoistClone.SpanSupportModified.Items.Add(modif);
+                    t3 += Itm.Pos.Length;
                 }
 
                 calsavikEnumTestOptions tstDynOption = calsavikEnumTestOptions.Dynamic_PointLoad_DOWN;
