@@ -128,7 +128,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 
                     for (int n = 1; n <= JoistClone.SpanSupportModified.SpanCount; n++)
                     {
-                        EIEQ[n] = System.Convert.ToDouble((DD1000KnStandardSpan[n] * mMatrixParameters.Product.E.X * (Math.Pow((240), 3) * 63) / 12) / DD[n]);
+                        EIEQ[n] = System.Convert.ToDouble((DD1000KnStandardSpan[n] * P.E.X * (Math.Pow((240), 3) * 63) / 12) / DD[n]);
 
                         mMatrixParameters.DebugResults.AddRow("Span " + n + " DD 1000n", DD[n].ToString("###0.0"));
                         mMatrixParameters.DebugResults.AddRow("Span " + n + " DD 240x63 1000n", DD1000KnStandardSpan[n].ToString("###0.0"));

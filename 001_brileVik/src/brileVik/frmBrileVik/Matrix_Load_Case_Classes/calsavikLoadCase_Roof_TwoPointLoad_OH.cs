@@ -67,7 +67,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 
                         var res2 = new calsavikLoadCase_DynamicOH(JoistClone, tstDynOption, true, ref DD240x63Compare1000n);
 
-                        EIEQA = System.Convert.ToDouble(DD240x63Compare1000n * mMatrixParameters.Product.E.X * (Math.Pow(240, 3) * 63) / 12 / DD1000n);
+                        EIEQA = System.Convert.ToDouble(DD240x63Compare1000n * Pd.E.X * (Math.Pow(240, 3) * 63) / 12 / DD1000n);
                         mMatrixParameters.DebugResults.AddRow( "OH 1 DD 1000n", DD1000n.ToString("###0.0"));
                         mMatrixParameters.DebugResults.AddRow( "OH 1 DD 240x63 1000n", DD240x63Compare1000n.ToString("###0.0"));
                         mMatrixParameters.DebugResults.AddRow( "OH 1 EIEQ", EIEQA.ToString("###0.0"));
@@ -114,7 +114,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                         I = 1;
                         while (I <= mMatrixParameters.SpanSupportModified.SpanCount)
                         {
-                            EI = DD240x63Compare1000n * mMatrixParameters.Product.E.X * (Math.Pow(240, 3) * 63) / 12 / DD1000n;
+                            EI = DD240x63Compare1000n * Pd.E.X * (Math.Pow(240, 3) * 63) / 12 / DD1000n;
                             mMatrixParameters.DebugResults.AddRow( "OH 2 DD 1000n", DD1000n.ToString("###0.0"));
                             mMatrixParameters.DebugResults.AddRow("OH 2 DD 240x63 1000n", DD240x63Compare1000n.ToString("###0.0"));
                             mMatrixParameters.DebugResults.AddRow("OH 2 EIEQ", EI.ToString("###0.0"));
