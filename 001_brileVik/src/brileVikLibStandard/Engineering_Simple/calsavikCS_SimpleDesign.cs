@@ -325,7 +325,7 @@ namespace solsaFen.Engineering_Simple
 						outNote = new calsavikCS_InstallationNote();
 						if (tProduct.IsGlulam())
 						{
-							outNote.ShortText = "Nail lamination required - refer manufacturers literature";
+							outNote.ShortText = tStrOrig.Split('-')[0] + "-" + tStrOrig.Split('-')[1] + " - refer manufacturers literature";
 						}
 						else
 						{
@@ -1186,7 +1186,7 @@ namespace solsaFen.Engineering_Simple
 						{
 							item.Notes.Add(rawItem2);
 						}
-						if (!string.IsNullOrWhiteSpace(rawItem2.ShortText))
+						if (!string.IsNullOrWhiteSpace(rawItem2.ShortText) && !(rawItem2.ShortText.StartsWith("&") && inNote != null))
 						{
 							inNote = rawItem2;
 						}
