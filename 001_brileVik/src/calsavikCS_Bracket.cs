@@ -53,6 +53,7 @@ namespace solsaFen
 							if (s.IBEAM == ((calsavikCS_IbeamSection)Section).DisplayName)
 							{
 								tempList.Add(b);
+								break;
 							}
 						}
 				}
