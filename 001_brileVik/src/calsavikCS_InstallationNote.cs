@@ -95,7 +95,7 @@ namespace solsaFen
 			calsavikCS_InstallationNote note = GetNote(noteId);
 			if (note.ImageName != "")
 			{
-				ImageNames.Add(note.Caption, note.ImageName);
+				ImageNames[note.Caption] = note.ImageName;
 			}
 
 			if (note.SubNotes != null && note.SubNotes.Count > 0)
