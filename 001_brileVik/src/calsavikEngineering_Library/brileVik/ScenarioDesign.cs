@@ -146,9 +146,9 @@ namespace solsaFen
         {
             try
             {
+                Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                 foreach (solsaFen.calsavikLoads.calsavikDeadLoadUDL MyDeadLoadUDL in AllLoads.DeadLoadUDLColl)
                 {
-                    Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                     TestOverlap(StartPosition, Length, MyDeadLoadUDL.Position);
                 }
                 AllLoads.AddDeadLoadUDL(StartPosition, Length, DeadLoad);
@@ -166,9 +166,9 @@ namespace solsaFen
         {
             try
             {
+                Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                 foreach (solsaFen.calsavikLoads.calsavikLiveLoadUDL MyLiveLoadUDL in AllLoads.LiveLoadUDLColl)
                 {
-                    Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                     TestOverlap(StartPosition, Length, MyLiveLoadUDL.Position);
                 }
                 var Punit = designITLists.VARIOUSLISTS.GetLiveLoadList(mCountry);
@@ -188,9 +188,9 @@ namespace solsaFen
         {
             try
             {
+                Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                 foreach (solsaFen.calsavikLoads.calsavikFLWLoadUDL MyFLWLoadUDL in AllLoads.FLWLoadUDLColl)
                 {
-                    Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                     TestOverlap(StartPosition, Length, MyFLWLoadUDL.Position);
                 }
                 AllLoads.AddFLWLoadUDL(StartPosition, Length, FLWValue);
@@ -208,9 +208,9 @@ namespace solsaFen
         {
             try
             {
+                Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                 foreach (solsaFen.calsavikLoads.calsavikRLWLoadUDL MyRLWLoadUDL in AllLoads.RLWLoadUDLColl)
                 {
-                    Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                     TestOverlap(StartPosition, Length, MyRLWLoadUDL.Position);
                 }
                 AllLoads.AddRLWLoadUDL(StartPosition, Length, RLWValue);
@@ -228,9 +228,9 @@ namespace solsaFen
         {
             try
             {
+                Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                 foreach (solsaFen.calsavikLoads.calsavikWallLoadUDL MyWallLoadUDL in AllLoads.WallLoadUDLColl)
                 {
-                    Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                     TestOverlap(StartPosition, Length, MyWallLoadUDL.Position);
                 }
                 AllLoads.AddWallLoadUDL(StartPosition, Length, TheWall);
@@ -248,9 +248,9 @@ namespace solsaFen
         {
             try
             {
+                Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                 foreach (solsaFen.calsavikLoads.calsavikRMLoadUDL MyRMLoadUDL in AllLoads.RMLoadUDLColl)
                 {
-                    Length = calsavikCS_GlobalProcedures.TestStartAndLength(TotalLength, StartPosition, Length);
                     TestOverlap(StartPosition, Length, MyRMLoadUDL.Position);
                 }
                 AllLoads.AddRMLoadUDL(StartPosition, Length, RMValue);
@@ -340,6 +340,7 @@ namespace solsaFen
 
                 solsaFen.calsavikLoads.calsavikPointLoad_Wall MyPL = new solsaFen.calsavikLoads.calsavikPointLoad_Wall();
                 MyPL.SetPointLoad = LoadValue;
+                MyPL.Position = Position;
                 AllLoads.PointLoadWallColl.Add(MyPL);
                 return MyPL;
             }
@@ -999,8 +1000,8 @@ namespace solsaFen
                 MatrixParameters.EIEQ = new double[this.EIEQ.Length];
                 Array.Copy(this.EIEQ, MatrixParameters.EIEQ, this.EIEQ.Length);
 
-                EIEQOH1 = MatrixParameters.EIEQOHA;
-                EIEQOH2 = MatrixParameters.EIEQOHB;
+                MatrixParameters.EIEQOHA = EIEQOH1;
+                MatrixParameters.EIEQOHB = EIEQOH2;
 
                 MatrixParameters.SpanSupport = SpanSupportList;
 
