@@ -291,7 +291,7 @@ namespace solsaFen.Matrix
                                 }
                                 else if (LoadCaseId == calsavikEnumLoadCases.SnowStrength)
                                 {
-                                    dblTemp = Factors.DL_COMBINED_DOWN_FACTOR * PointLoadRoof * 1000 + (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadStrength * PL.RLW * mMatrixParameters.Spacing + mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadOHStrength * mMatrixParameters.Spacing);
+                                    dblTemp = Factors.DL_COMBINED_DOWN_FACTOR * PointLoadRoof * 1000 + (mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadStrength * dblEquivWidth * mMatrixParameters.Spacing + mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadOHStrength * mMatrixParameters.Spacing);
                                 }
                             }
                             else if (PL.FLW > 0)
@@ -374,7 +374,10 @@ namespace solsaFen.Matrix
                                     {
                                         dblTemp = PointLoadFloor * 1000;
                                     }
-                                    dblTemp = Factors.DL_COMBINED_DOWN_FACTOR * (PL.FloorMass / 100 * PL.FLW + PL.WallLoad()) * mMatrixParameters.Spacing + Factors.Q_LOAD_FACTOR_SNOW * (PL.UpperFloorLiveLoad.UDL * PL.FLW * mMatrixParameters.Spacing);
+                                }
+                                else if (LoadCaseId == calsavikEnumLoadCases.SnowStrength)
+                                {
+                                    dblTemp = Factors.DL_COMBINED_DOWN_FACTOR * (PL.FloorMass / 100 * dblEquivWidth + PL.WallLoad()) * mMatrixParameters.Spacing + Factors.Q_LOAD_FACTOR_SNOW * (PL.UpperFloorLiveLoad.UDL * dblEquivWidth * mMatrixParameters.Spacing);
                                 }
                             }
 
@@ -507,7 +510,7 @@ namespace solsaFen.Matrix
                     {
                         if (PL.Position.StartPos < (mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - 100))
                         {
-                            var = Convert.ToDouble(-(var - 1) / (dblTotalSpanLength - 100 - (dblTotalSpanLength - DistToSupp)) * (-PL.Position.StartPos) + var);
+                            var = Convert.ToDouble(-(var - 1) / (dblTotalSpanLength - 100 - (dblTotalSpanLength - DistToSupp)) * (PL.Position.StartPos - (dblTotalSpanLength - DistToSupp)) + var);
                         }
                     }
 
