@@ -277,12 +277,12 @@ namespace solsaFen.Matrix
 
                 case calsavikEnumLoadCases.PointLoadOHDefl_ForRoof:
                     KOne = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
-                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
+                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR_FASTENER;
                     break;
 
                 case calsavikEnumLoadCases.PointLoadOHStrength_ForRoof:
                     KOne = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
-                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
+                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR_FASTENER;
                     break;
 
                 case calsavikEnumLoadCases.DeadLoadDeflection_ForRoof:
@@ -297,7 +297,7 @@ namespace solsaFen.Matrix
 
                 case calsavikEnumLoadCases.PointLoadRoofLiveLoad_ForRoof:
                     KOne = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
-                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
+                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR_FASTENER;
                     break;
 
                 case calsavikEnumLoadCases.SnowServiceability_ForRoof:
@@ -331,13 +331,13 @@ namespace solsaFen.Matrix
 
                 case calsavikEnumLoadCases.LiveLoadDeflection_ForRoof:
                     KOne = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
-                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
+                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR_FASTENER;
                     break;
 
                 case calsavikEnumLoadCases.Strength2_ForRoof:
 
                     KOne = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
-                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
+                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR_FASTENER;
                     break;
 
                 case calsavikEnumLoadCases.PointLoadDeadLoadWindUp_ForRoof:
@@ -368,7 +368,7 @@ namespace solsaFen.Matrix
 
                 case calsavikEnumLoadCases.PointLoadRoofLiveLoad_ForRoofBeams:
                     KOne = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
-                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
+                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR_FASTENER;
                     break;
 
                 case calsavikEnumLoadCases.PointLoadDeadLoadStrength_ForRoofBeams:
@@ -378,7 +378,7 @@ namespace solsaFen.Matrix
 
                 case calsavikEnumLoadCases.PointLoadDeadLiveLoadRoofStrength_ForRoofBeams:
                     KOne = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
-                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
+                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR_FASTENER;
                     break;
 
                 case calsavikEnumLoadCases.PointLoadDeadLoadWindUp_ForRoofBeams:
@@ -393,7 +393,7 @@ namespace solsaFen.Matrix
 
                 case calsavikEnumLoadCases.StrengthPointLoad_ForRoof:
                     KOne = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
-                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
+                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR_FASTENER;
                     break;
 
                 case calsavikEnumLoadCases.SnowServiceability_ForRoofBeams:
@@ -426,7 +426,7 @@ namespace solsaFen.Matrix
 
                 case calsavikEnumLoadCases.PointLoadDeadLiveLoadRoofStrength_ForRoof:
                     KOne = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
-                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR;
+                    KOne_f = DurationFactorL.DLANDLL_ROOF_DURATION_FACTOR_FASTENER;
                     break;
 
                 case calsavikEnumLoadCases.DynamicPointLoadMidSpan:
