@@ -363,9 +363,9 @@ namespace solsaFen
 
             var start = FinalNamePart.Split(new char[] {'.'});
 
-            string NZName = start[0] + "_nz";
+            string NZName = start[0] + "_nz" + FinalNamePart.Substring(start[0].Length);
 
-            return ImageName.Replace(FinalNamePart,NZName); 
+            return ImageName.Substring(0, ImageName.Length - FinalNamePart.Length) + NZName; 
 
 
         }

@@ -100,8 +100,8 @@ namespace galriTia
             int num = arName.Length;
             string Name = arName[num - 1];
             string startName = Name.Split('.')[0];
-            string newValue = startName + "_nz";
-            return ImageName.Replace(Name, newValue);
+            string newValue = startName + "_nz" + Name.Substring(startName.Length);
+            return ImageName.Substring(0, ImageName.Length - Name.Length) + newValue;
         }
 
         internal static double RoundApproximate(double dbl, int digits)
