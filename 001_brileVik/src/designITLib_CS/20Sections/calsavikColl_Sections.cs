@@ -179,13 +179,13 @@ namespace solsaFen
             foreach (calsavikCS_Section Section in this)
             {
                 ListSection = Section.Id.ToUpper().Replace(" ", "");
-                ListSection = Section.Id.ToUpper().Replace("-", "");
+                ListSection = ListSection.Replace("-", "");
                 if (ReqSection == ListSection)
                 {
                     return Section;
                 }
                 ListSection = Section.DisplayName.ToUpper().Replace(" ", "");
-                ListSection = Section.DisplayName.ToUpper().Replace("-", "");
+                ListSection = ListSection.Replace("-", "");
                 if (ReqSection == ListSection)
                 {
                     return Section;
@@ -315,7 +315,7 @@ namespace solsaFen
             {
                 Section = i;
 
-                for (int ii = 1; ii <= this.Count - 1; ii++)
+                for (int ii = 0; ii <= this.Count - 1; ii++)
                 {
                     TempSection = this[ii];
                     if (TempSection.DepthDisplay == Depth && TempSection.BreadthDisplay > Breadth)
