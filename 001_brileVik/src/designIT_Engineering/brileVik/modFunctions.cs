@@ -655,7 +655,7 @@ namespace solsaFen
                             InitalSpan = InitalSpan - 100;
                             if (scr1 == 2)
                             {
-                                abort = true;
+                                scr1 = 1;
                             }
                             else
                             {
