@@ -593,7 +593,7 @@ namespace solsaFen.Engineering_Simple
                     DLProject_mm = DesignFactors.WIND_DURATION_FACTOR;
                     MomentCapacity2 = WindUDLMin;
                     MomentCapacity1 = Math.Abs(DesignFactors.DL_WIND_UPLIFT_FACTOR * WindUDLMax - WindUDLMin);
-                    actFCj = mainFunctions.rhoCALC(Product, _currentCS_Section, 1d, 1d);
+                    actFCj = mainFunctions.rhoCALC(Product, _currentCS_Section, MomentCapacity2, MomentCapacity1);
                     if (null != thisCS_Solid)
                     {
                         MomentCapacity2 = mainFunctions.Mcapacity_tension_edge_fully_restrained(instances, _currentCS_Section, actFCj, DLProject_mm, thisCS_Solid.Zxx, Product, phiADJ, designITParameters.Settings);
@@ -615,7 +615,7 @@ namespace solsaFen.Engineering_Simple
                     DLProject_mm = DesignFactors.WIND_DURATION_FACTOR;
                     MomentCapacity2 = WindUDLMin;
                     MomentCapacity1 = Math.Abs(DesignFactors.DL_WIND_UPLIFT_FACTOR * WindUDLMax - WindUDLMin);
-                    actFCj = mainFunctions.rhoCALC(Product, _currentCS_Section, 1d, 1d);
+                    actFCj = mainFunctions.rhoCALC(Product, _currentCS_Section, MomentCapacity2, MomentCapacity1);
                     if (null != thisCS_Solid)
                     {
                         MomentCapacity2 = mainFunctions.Mcapacity_compression_edge_fully_restrained(instances, actFCj, DLProject_mm, _currentCS_Section, thisCS_Solid.Zxx, Product, phiADJ, designITParameters.Settings);
@@ -645,7 +645,7 @@ namespace solsaFen.Engineering_Simple
                         {
                             if (null != thisCS_Solid)
                             {
-                                FCj1 = Product.E.X * thisCS_Solid.Ixx / Math.Pow(lrequired, 3d);
+                                FCj1 = Product.E.X * thisCS_Solid.Ixx / Math.Pow(lrequired * 1000d, 3d);
                             }
                             else
                             {
@@ -749,10 +749,10 @@ namespace solsaFen.Engineering_Simple
 
                     // 'Reactions
                     // Dead and Wind
-                    LoadDesign2 = Math.Abs(DesignFactors.DL_WIND_UPLIFT_FACTOR * WindUDLMax - WindUDLMin) * (3d * CeilingDeflectionMax / 8d);
-                    LoadDesign3 = -(DesignFactors.DL_ONLY_FACTOR * WindUDLMax * (3d * CeilingDeflectionMax / 8d));
-                    LoadDesign4 = -((DesignFactors.DL_COMBINED_DOWN_FACTOR * WindUDLMax + intW) * (3d * CeilingDeflectionMax / 8d));
-                    LoadDesign1 = -(DesignFactors.DL_ONLY_FACTOR * WindUDLMax * (3d * CeilingDeflectionMax / 8d) + DesignFactors.Q_LOAD_FACTOR * CeilingPointLoad);
+                    LoadDesign2 = Math.Abs(DesignFactors.DL_WIND_UPLIFT_FACTOR * WindUDLMax - WindUDLMin) * (3d * lrequired / 8d);
+                    LoadDesign3 = -(DesignFactors.DL_ONLY_FACTOR * WindUDLMax * (3d * lrequired / 8d));
+                    LoadDesign4 = -((DesignFactors.DL_COMBINED_DOWN_FACTOR * WindUDLMax + intW) * (3d * lrequired / 8d));
+                    LoadDesign1 = -(DesignFactors.DL_ONLY_FACTOR * WindUDLMax * (3d * lrequired / 8d) + DesignFactors.Q_LOAD_FACTOR * CeilingPointLoad);
                     var UDL = mainFunctions.Max(3, Math.Abs(LoadDesign3), Math.Abs(LoadDesign4), Math.Abs(LoadDesign1), 0d, 0d, 0d, 0d, 0d, 0d, 0d);
                     // 'dead: combined: live all are downwards
                     if (null == thisCS_Solid)
@@ -772,10 +772,10 @@ namespace solsaFen.Engineering_Simple
                     NormalCalcResults.AddReactionInformation(DLProject_mm, LoadDesign1, calsavikEnumReactionLoadCase.DeadAndLiveLoadOther3, Bvalue, calsavikEnumSupportType.EndSupport, Bvalue2);
                     DLProject_mm = DesignFactors.WIND_DURATION_FACTOR;
                     NormalCalcResults.AddReactionInformation(DLProject_mm, LoadDesign4, calsavikEnumReactionLoadCase.DeadAndWindDown5, Bvalue, calsavikEnumSupportType.EndSupport, Bvalue2);
-                    LoadDesign2 = Math.Abs(DesignFactors.DL_WIND_UPLIFT_FACTOR * WindUDLMax - WindUDLMin) * (5d * CeilingDeflectionMax / 4d);
-                    LoadDesign3 = -(DesignFactors.DL_ONLY_FACTOR * WindUDLMax * (5d * CeilingDeflectionMax / 4d));
-                    LoadDesign4 = -((DesignFactors.DL_COMBINED_DOWN_FACTOR * WindUDLMax + intW) * (5d * CeilingDeflectionMax / 4d));
-                    LoadDesign1 = -(DesignFactors.DL_ONLY_FACTOR * WindUDLMax * (5d * CeilingDeflectionMax / 4d) + DesignFactors.Q_LOAD_FACTOR * CeilingPointLoad);
+                    LoadDesign2 = Math.Abs(DesignFactors.DL_WIND_UPLIFT_FACTOR * WindUDLMax - WindUDLMin) * (5d * lrequired / 4d);
+                    LoadDesign3 = -(DesignFactors.DL_ONLY_FACTOR * WindUDLMax * (5d * lrequired / 4d));
+                    LoadDesign4 = -((DesignFactors.DL_COMBINED_DOWN_FACTOR * WindUDLMax + intW) * (5d * lrequired / 4d));
+                    LoadDesign1 = -(DesignFactors.DL_ONLY_FACTOR * WindUDLMax * (5d * lrequired / 4d) + DesignFactors.Q_LOAD_FACTOR * CeilingPointLoad);
                     DLProject_mm = DesignFactors.WIND_DURATION_FACTOR;
                     NormalCalcResults.AddReactionInformation(DLProject_mm, LoadDesign2, calsavikEnumReactionLoadCase.DeadAndWindUp6, Bvalue, calsavikEnumSupportType.IntermediateSupport, 0);
                     DLProject_mm = DesignFactors.DL_DURATIONFACTOR;
@@ -870,6 +870,8 @@ namespace solsaFen.Engineering_Simple
                     DeflectionCapMax = PNull;
                     if (1d <= PNull)
                         rigidity_OK = true;
+                    else
+                        rigidity_OK = false;
                     // =============================end of dead load deflections============================
                     // =============================live load deflections===================================
                     DLProject_mm = 1d;
@@ -944,7 +946,7 @@ namespace solsaFen.Engineering_Simple
                     LL_DURATIONFACTOR = Math.Abs(DesignFactors.DL_WIND_UPLIFT_FACTOR * TotalDeflection - WindUDLMax) * Math.Pow(lrequired, 2d) / 8d;
                     DLProject_mm = DesignFactors.WIND_DURATION_FACTOR;
                     MomentCapacity2 = WindUDLMax;
-                    MomentCapacity1 = Math.Abs(DesignFactors.DL_COMBINED_DOWN_FACTOR * TotalDeflection - WindUDLMax);
+                    MomentCapacity1 = Math.Abs(DesignFactors.DL_WIND_UPLIFT_FACTOR * TotalDeflection - WindUDLMax);
                     actFCj = mainFunctions.rhoCALC(Product, thisCS_Solid, MomentCapacity2, MomentCapacity1);
                     MomentCapacity = mainFunctions.Mcapacity_compression_edge_fully_restrained(instances, actFCj, DLProject_mm, thisCS_Solid, thisCS_Solid.Zxx, Product, PHI_K9_K11, designITParameters.Settings) / LL_DURATIONFACTOR;
                     if (MomentCapacity < phiADJ)
@@ -993,7 +995,7 @@ namespace solsaFen.Engineering_Simple
                     NormalCalcResults.AddReactionInformation(LLFactor, -LoadCaseValue, calsavikEnumReactionLoadCase.DeadAndLiveLoadOther3, 0, calsavikEnumSupportType.EndSupport, 0);
                     CRatio = LoadCaseValue / LLFactor;
                     xDelCappy = mainFunctions.Max(3, xDelCappy, Rigidity_Max, CRatio, 0d, 0d, 0d, 0d, 0d, 0d, 0d);
-                    LoadCaseValue = (DesignFactors.DL_WIND_UPLIFT_FACTOR * TotalDeflection - WindUDLMax) * Math.Pow(lrequired, 2d) / 8d;
+                    LoadCaseValue = (DesignFactors.DL_WIND_UPLIFT_FACTOR * TotalDeflection - WindUDLMax) * lrequired / 2d;
                     LLFactor = DesignFactors.WIND_DURATION_FACTOR;
                     NormalCalcResults.AddReactionInformation(LLFactor, -LoadCaseValue, calsavikEnumReactionLoadCase.DeadAndWindUp6, 0, calsavikEnumSupportType.EndSupport, 0);
                     DLProject_mm = 1d;
@@ -1115,7 +1117,7 @@ namespace solsaFen.Engineering_Simple
                                 DeflectionModeProject = "Live load Deflection";
                             }
                             // ------------------point live load ------------------------------------------------
-                            if (1d <= DeflectionMid)
+                            if (1d <= DeflectionMid & rigidity_OK)
                                 rigidity_OK = true;
                             else
                                 rigidity_OK = false;
@@ -1346,18 +1348,14 @@ namespace solsaFen.Engineering_Simple
                             {
                                 spanc -= 0.1d;
 
-                                if (cForJoistsSave > 1d & heightSave > 1d)
+                                if (spanc <= 0d)
                                 {
-                                    spanc -= 0.1d;
-                                    if (spanc <= 0d)
-                                    {
-                                        break;
-                                    }
-                                    else
-                                    {
-                                        AllCalcResult1 = AllCalcResult2;
-                                        tmpCircuit = true;
-                                    }
+                                    break;
+                                }
+                                else if (cForJoistsSave > 1d & heightSave > 1d)
+                                {
+                                    AllCalcResult1 = AllCalcResult2;
+                                    tmpCircuit = true;
                                 }
                             }
                             else
