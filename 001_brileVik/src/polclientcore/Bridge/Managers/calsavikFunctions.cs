@@ -78,7 +78,7 @@ namespace solsaFen {
 					break;
 				}
 			}
-			if (span > spanONlimit * definiteLIMIT && lrequired < spanONlimit * definiteLIMIT) {
+			if (span > spanONlimit * definiteLIMIT && lrequired * 1000 < spanONlimit * definiteLIMIT) {
 
 				for (span2 = LPOINT; span2 <= 100000; span2 += 10) {
 					LIMIT = span2 / spanONlimit;
@@ -87,6 +87,7 @@ namespace solsaFen {
 					deflection = j2 * ((((load * Math.Pow(span2, (double)3)) / (48 * EIx)) + ((load * span2) / (4 * GAw))) / NO_SECTIONS);
 
 					if (deflection > LIMIT) {
+						LPOINT = span2 - 10;
 						break;
 					}
 				}
