@@ -52,7 +52,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                     if (mMatrixParameters.MatrixRunType == eMatrixRunType.Rafter)
                     { roofLoad = mMatrixParameters.qRoof * mMatrixParameters.Spacing / 1000; }
                     else if (oCombined.RLW > 0)
-                    { factor2 = oCombined.RLW * oCombined.RM / 100; roofLoad = mMatrixParameters.qRoof * oCombined.RLW; }
+                    { factor1 = sw / 100; factor2 = oCombined.RLW * oCombined.RM / 100; roofLoad = mMatrixParameters.qRoof * oCombined.RLW; }
                     else
                     { factor2 = 0; roofLoad = 0; }
                     mLoad.LoadValue = (factor1 + factor2) * Factors.DL_COMBINED_DOWN_FACTOR + Factors.Q_LOAD_FACTOR * roofLoad;
@@ -252,7 +252,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                         // Test left half
                         if (LenRight < mMatrixParameters.SpanSupportModified.CantileverALength)
                         {
-                            ioLoadInfoColl.Add(new calsavikLoadInfo(MemberSpanLength - LenRight, true, oLoad.RM));
+                            ioLoadInfoColl.Add(new calsavikLoadInfo(mMatrixParameters.SpanSupportModified.CantileverALength - LenRight, true, oLoad.RM));
                             LenRight = mMatrixParameters.SpanSupportModified.CantileverALength;
                         }
                         if (MemberSpanLength <= (mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - mMatrixParameters.SpanSupportModified.CantileverBLength))
@@ -265,7 +265,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                             if (LenRight < (mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - mMatrixParameters.SpanSupportModified.CantileverBLength))
                             {
                                 // Split load
-                                ioLoadInfoColl.Add(new calsavikLoadInfo(MemberSpanLength - LenRight, false, oLoad.RM));
+                                ioLoadInfoColl.Add(new calsavikLoadInfo((mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - mMatrixParameters.SpanSupportModified.CantileverBLength) - LenRight, false, oLoad.RM));
                                 LenRight = mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - mMatrixParameters.SpanSupportModified.CantileverBLength;
                             }
                             // Load is all on right
@@ -747,7 +747,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
             try
             {
                 double DL, SnowLoad, DL2, LifeLoad = 0;
-                mMatrixParameters.CalculateSW();
+                double sw = mMatrixParameters.CalculateSW();
                 mMatrixLoads = new List<calsavikMatrixLoad>();
 
                 foreach (calsavikCombinedLoads oCombined in mMatrixParameters.CombinedLoadsList)
@@ -755,7 +755,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                     calsavikMatrixLoad mLoad = new calsavikMatrixLoad();
                     mLoad.LoadLength = oCombined.Position.Length;
                     DL = oCombined.RM / 100;
-                    DL2 = DL * mMatrixParameters.Spacing / 1000;
+                    DL2 = DL * mMatrixParameters.Spacing / 1000 + sw / 100;
                     SnowLoad = mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadStrength * mMatrixParameters.Spacing / 1000;
                     mLoad.LoadValue = DL2 * Factors.DL_COMBINED_DOWN_FACTOR + SnowLoad + Factors.Q_LOAD_FACTOR_SNOW * LifeLoad;
 
@@ -771,7 +771,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
         private void RoofBeam_Loadings()
         {
             double DL, SnowLoad, DL2, LifeLoad = 0;
-            mMatrixParameters.CalculateSW();
+            double sw = mMatrixParameters.CalculateSW();
             mMatrixLoads = new List<calsavikMatrixLoad>();
 
             foreach (calsavikCombinedLoads oCombined in mMatrixParameters.CombinedLoadsList)
@@ -779,7 +779,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                 calsavikMatrixLoad mLoad = new calsavikMatrixLoad();
                 mLoad.LoadLength = oCombined.Position.Length;
                 DL = oCombined.RM / 100;
-                DL2 = DL * oCombined.RLW;
+                DL2 = DL * oCombined.RLW + sw / 100;
                 SnowLoad = mMatrixParameters.AllLoadsMinusSupports.MtxSnowLoad.SnowLoadStrength * oCombined.RLW;
                 mLoad.LoadValue = DL2 * Factors.DL_COMBINED_DOWN_FACTOR + SnowLoad + Factors.Q_LOAD_FACTOR_SNOW * LifeLoad;
 
@@ -834,7 +834,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                     if (mMatrixParameters.MatrixRunType == eMatrixRunType.RoofBeam)
                     { DL2 = Factors.DL_COMBINED_DOWN_FACTOR * sw / 100; }
                     else
-                    { LLUDL = mMatrixParameters.qRoof * mMatrixParameters.Spacing / 1000;
+                    { LLUDL = mMatrixParameters.qRoof;
                         DL2 = (Factors.DL_COMBINED_DOWN_FACTOR * DL + Factors.Q_LOAD_FACTOR * LLUDL) * mMatrixParameters.Spacing / 1000 +
                                 Factors.DL_COMBINED_DOWN_FACTOR * sw / 100; }
                     mLoad.LoadValue = DL2;
