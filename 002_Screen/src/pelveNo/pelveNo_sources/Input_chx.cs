@@ -784,7 +784,7 @@ namespace galriTia
         {
             get
             {
-                string[] arValues = GetSelectionCaptions();
+                string[] arValues = GetSelectionValues();
                 if (mFocusActions != null)
                 {
                     if ((mFocusActions.Length - 1) == 0)
