@@ -170,7 +170,7 @@ namespace designIT_Mobile.Views
                     } 
                     else if (Inp is calsavikSCR_InputFieldLabel)
                     {
-                        CreateLabel((calsavikSCR_InputFieldLabel)Inp, parentview, PriorLayout, X1pos, X2pos);
+                        PriorLayout = CreateLabel((calsavikSCR_InputFieldLabel)Inp, parentview, PriorLayout, X1pos, X2pos);
                     }
                 }
             }
