@@ -69,7 +69,7 @@ namespace designIT_Mobile.ViewModels
 
             for (int i = 0; i < startloads.Count(); i++)
             {
-                for (int j = startloads[i] + 1; j <= endloads[i]; j++)
+                for (int j = startloads[i] + 1; j <= endloads[i] && j < loadarr.Length; j++)
                 {
                     loadarr[j] = newloads[i];
                 }
@@ -90,6 +90,10 @@ namespace designIT_Mobile.ViewModels
                     startpos.Add((int)(izz - 1));
                     finishpos.Add((int)(jzz - 1));
                     values.Add((int)cur);
+                    izz = jzz;
+                }
+                else if (xloadval != cur)
+                {
                     izz = jzz;
                 }
 
