@@ -305,7 +305,7 @@ namespace designIT_Mobile.Views.Calculators
         private async void btnAddToProject_Clicked(object sender, EventArgs e)
         {
             ViewModel.AcceptTempSpans();
-            var webimg = WebImg.GetImageBytes();
+            var webimg = WebImg?.GetImageBytes() ?? new byte[0];
             bool NewProject = Globals.CurrentJobElement.CurrentJob1 is null;
             bool ReplaceMember = true;
 
@@ -316,9 +316,13 @@ namespace designIT_Mobile.Views.Calculators
                 {
                     ReplaceMember = true;
                 }
-                else
+                else if (result == "Add hole to existing member")
                 {
                     ReplaceMember = false;
+                }
+                else
+                {
+                    return;
                 }
             }
 
