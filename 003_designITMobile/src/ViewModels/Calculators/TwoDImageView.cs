@@ -99,6 +99,11 @@ namespace designIT_Mobile.Views.Calculators
             // Intially there was a problem with the canvas not drawing correctly 
             Rebuild();
 
+            if (saveBitmap == null)
+            {
+                return new byte[0];
+            }
+
             using (var pixmap = saveBitmap.PeekPixels())
             using (var data = pixmap.Encode(SKEncodedImageFormat.Png, 100))
             {
@@ -372,7 +377,7 @@ namespace designIT_Mobile.Views.Calculators
                         canvas.DrawText(txt, p, labels);
 
                         // adjust bottom is needed to confine drawing to bitmap
-                        mBottomOfDrawing = fonty * scale;
+                        mBottomOfDrawing = Math.Max(mBottomOfDrawing, fonty * scale);
                     }
 
                     // to allow for scrolling add temphole (if it exists) to allow for display of drawing
@@ -474,7 +479,7 @@ namespace designIT_Mobile.Views.Calculators
                 else if (hle.HoleShape == calsavikEnumHoleShape.Rectangular)
                 {
                     // fill Rectangle then draw outline of Rectangle
-                    r = new SKRect(hle.CentrePosition - size / 2, beamtop + thisbeamhgt / 2 - size / 2, hle.CentrePosition + size / 2, beamtop + thisbeamhgt / 2 + size / 2);
+                    r = new SKRect(hle.CentrePosition - (float)(hle.Width / 2), beamtop + thisbeamhgt / 2 - size / 2, hle.CentrePosition + (float)(hle.Width / 2), beamtop + thisbeamhgt / 2 + size / 2);
                     canvas.DrawRect(r, paintused);
                     canvas.DrawRect(r, Hole);
                 }
