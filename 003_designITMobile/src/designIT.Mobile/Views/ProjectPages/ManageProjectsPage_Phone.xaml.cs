@@ -484,6 +484,7 @@ namespace designIT_Mobile.Views.ProjectPages
                 var ans = await CheckChangeJob();
                 if (ans != eCloseJob.Cancel)
                 {
+                    if (ans == eCloseJob.Save) goahead = await DoSaveProject(GetFileName());
                     if (goahead)
                     {
                         var js = Globals.CurrentJobElement;
