@@ -182,6 +182,7 @@ namespace designIT_Mobile.Views.Calculators
             }
             else
             {
+                mgrdResults.Children.Clear();
                 mgrdResults.Children.Add(CreateGridLabel("", true), 0, 0);
 
                 var OverhangAStrRatioHelp = CreateUnderlineLabel("Rigidity ratio", true);
