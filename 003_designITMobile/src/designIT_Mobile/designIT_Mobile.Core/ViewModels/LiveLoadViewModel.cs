@@ -89,6 +89,10 @@ namespace designIT_Mobile.ViewModels
                     vLiveLoads.Add(Globals.CurrentJobElement.CurrentAnalysis.LiveLoadCollection[cur]);
                     v = k;
                 }
+                else if (i != cur)
+                {
+                    v = k;
+                }
                 cur = i;
                 ++k;
             }

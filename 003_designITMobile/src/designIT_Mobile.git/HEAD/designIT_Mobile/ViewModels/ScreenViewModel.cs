@@ -411,6 +411,7 @@ namespace designIT_Mobile.ViewModels
                     if (OrigHm.CentrePosition > SrchHm.CentrePosition)
                     {
                         ShuffleHoles(a, b);
+                        OrigHm = HoleItems[a];
                     }
                 }
             }
@@ -670,6 +671,10 @@ namespace designIT_Mobile.ViewModels
                     newValues.Add(lastValue);
                     segStart = index;
                 }
+                else if (!(current == lastValue))
+                {
+                    segStart = index;
+                }
                 lastValue = current;
                 index++;
             }
@@ -735,6 +740,10 @@ namespace designIT_Mobile.ViewModels
                     newStarts.Add(segStart - 1);
                     newEnds.Add(index - 1);
                     newLoads.Add(Globals.CurrentJobElement.CurrentAnalysis.LiveLoadCollection[lastId]);
+                    segStart = index;
+                }
+                else if (id != lastId)
+                {
                     segStart = index;
                 }
                 lastId = id;
@@ -1136,7 +1145,7 @@ namespace designIT_Mobile.ViewModels
                             blnGT8LE4 = true;
                         }
                     }
-                    int intHole = 9;
+                    int intHole = 0;
                     if (blnGT200)
                     {
                         intHole = 1;
