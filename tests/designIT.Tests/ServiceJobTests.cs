@@ -41,11 +41,11 @@ namespace designIT.Tests
             }
         }
 
-        // Runs a first run and the script with the downloads server (stubs/downloads) on a free port; gives what the phone showed and the server's log.
-        private static string RunWithDownloadsServer(PhoneSession phone, string script, out string log)
+        // Runs a first run and the script with the downloads server (stubs/downloads, or the folder given) on a free port; gives what the phone showed and the server's log.
+        private static string RunWithDownloadsServer(PhoneSession phone, string script, out string log, string downloads = null)
         {
             int port = FreePort();
-            string downloads = Path.Combine(Path.GetDirectoryName(typeof(PhoneSession).Assembly.Location), "..", "..", "..", "..", "..", "stubs", "downloads");
+            downloads = downloads ?? Path.Combine(Path.GetDirectoryName(typeof(PhoneSession).Assembly.Location), "..", "..", "..", "..", "..", "stubs", "downloads");
             using (Process server = Process.Start(new ProcessStartInfo("python3", "-m http.server " + port + " --bind 127.0.0.1 --directory \"" + downloads + "\"") { UseShellExecute = false, RedirectStandardError = true }))
             {
                 try
@@ -71,6 +71,12 @@ namespace designIT.Tests
             string pdf = Path.Combine(phone.Home, "downloads", "span_tables_guide.pdf");
             Assert.Contains("web: " + pdf + " - loaded", shown);
             Assert.StartsWith("%PDF", File.ReadAllText(pdf));
+
+            // a server that has not the document: nothing is kept as it
+            phone = new PhoneSession();
+            shown = RunWithDownloadsServer(phone, "tap LITERATURE\ntap Using the span tables\nanswer Download and View this PDF\n", out log, Directory.CreateTempSubdirectory().FullName);
+            Assert.Contains("GET /designIT/dit_literature/span_tables_guide.pdf HTTP/1.1\" 404", log);
+            Assert.False(File.Exists(Path.Combine(phone.Home, "downloads", "span_tables_guide.pdf")), shown);
         }
 
         [Fact]

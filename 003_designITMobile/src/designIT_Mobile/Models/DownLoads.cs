@@ -54,9 +54,13 @@ namespace designIT_Mobile.Models
                     mTotalBytes = mTotalBytes + await GetTotalBytes(itm);
                 }
                 // do the download
+                bool allDownloaded = true;
                 foreach (DownLoadItem itm in mDownLoadItems)
                 {
-                    await DoDownLoad(itm, progress, ct);
+                    if (!await DoDownLoad(itm, progress, ct))
+                    {
+                        allDownloaded = false;
+                    }
                     if (ct.IsCancellationRequested)
                     {
                         this.CancelDownload(itm,ct);
@@ -64,6 +68,10 @@ namespace designIT_Mobile.Models
                     }
                 }
                 httpclient.Dispose();
+                if (!allDownloaded)
+                {
+                    return false;
+                }
                
                 return true;
             }
@@ -85,9 +93,13 @@ namespace designIT_Mobile.Models
                 }
                 httpclient = new HttpClient(new BypassCacheHttpRequestHandler(), true);
                 // do the download
+                bool allDownloaded = true;
                 foreach (DownLoadItem itm in mDownLoadItems)
                 {
-                    await DoDownLoadQuietly(itm,ct);
+                    if (!await DoDownLoadQuietly(itm,ct))
+                    {
+                        allDownloaded = false;
+                    }
                     if (ct.IsCancellationRequested)
                     {
                         this.CancelDownload(itm,ct);
@@ -95,7 +107,7 @@ namespace designIT_Mobile.Models
                     }
                 }
                 httpclient.Dispose();
-                return true;
+                return allDownloaded;
             }
             catch (Exception ex)
             {
@@ -175,6 +187,10 @@ namespace designIT_Mobile.Models
                 var completionOption = HttpCompletionOption.ResponseContentRead;
                 //Prepare download file
                 var response = await httpclient.GetAsync(webClient, completionOption, ct);
+                if (!response.IsSuccessStatusCode)
+                {
+                    return false;
+                }
                 stuff = await response.Content.ReadAsByteArrayAsync();
                 using (FileStream writer = File.Create(filpth))
                 {
@@ -225,6 +241,10 @@ namespace designIT_Mobile.Models
                 var completionOption = HttpCompletionOption.ResponseContentRead;
                 //Prepare download file
                 var response = await httpclient.GetAsync(webClient, completionOption, ct);
+                if (!response.IsSuccessStatusCode)
+                {
+                    return false;
+                }
                 stuff = await response.Content.ReadAsByteArrayAsync();
                 using (FileStream writer = File.Create(filpth))
                 {

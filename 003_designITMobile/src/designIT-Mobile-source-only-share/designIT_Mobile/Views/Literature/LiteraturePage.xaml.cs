@@ -81,6 +81,10 @@ namespace designIT_Mobile.Views.Literature
                 using (var response = await httpclient.GetAsync("http://downloads.example/designIT/dit_literature/fblit.ver",
                                     HttpCompletionOption.ResponseHeadersRead))
                 {
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        return;
+                    }
                     string str = await response.Content.ReadAsStringAsync();
                     if (!string.IsNullOrEmpty(str))
                     {
