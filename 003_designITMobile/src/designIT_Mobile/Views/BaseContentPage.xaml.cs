@@ -114,6 +114,7 @@ namespace designIT_Mobile.Views
 
         protected override void OnPropertyChanged(string propertyName)
         {
+            base.OnPropertyChanged(propertyName);
             if (propertyName == "SafeAreaInsets")
             {
                 var insets = this.On<iOS>().SafeAreaInsets();
