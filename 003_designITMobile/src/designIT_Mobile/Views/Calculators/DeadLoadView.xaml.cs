@@ -145,9 +145,9 @@ namespace designIT_Mobile.Views.Calculators
                 {
                     btnAdd.IsEnabled = false;
                 }
-                else if ((!string.IsNullOrWhiteSpace(txtStart.Text) && !string.IsNullOrWhiteSpace(txtEnd.Text)))
+                else
                 {
-                    btnAdd.IsEnabled = true;
+                    btnAdd.IsEnabled = (!string.IsNullOrWhiteSpace(txtStart.Text) && !string.IsNullOrWhiteSpace(txtEnd.Text));
                 }
 
             }

@@ -115,10 +115,7 @@ namespace designIT_Mobile.Views.Calculators
             }
             else
             {
-                if (!string.IsNullOrWhiteSpace(sStart) && !string.IsNullOrWhiteSpace(sEnd))
-                {
-                    btnAdd.IsEnabled = true;
-                }
+                btnAdd.IsEnabled = (!string.IsNullOrWhiteSpace(sStart) && !string.IsNullOrWhiteSpace(sEnd));
             }
         }
     }
