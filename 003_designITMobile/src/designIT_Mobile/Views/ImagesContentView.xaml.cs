@@ -136,7 +136,7 @@ namespace designIT_Mobile.Views
         }
         public void DisplayAction (Size NewSz)
         {
-            for (int i = 0; i < mActionObj.FilePaths.Length; i++)
+            for (int i = 0; i < SVGList.Count && i < mActionObj.FilePaths.Length; i++)
             {
                 SVGList[i].SetItem(mActionObj.FilePaths[i], Application.Current.MainPage, Stacklist[i], NewSz);
             }
