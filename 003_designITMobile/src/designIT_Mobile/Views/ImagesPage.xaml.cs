@@ -38,7 +38,7 @@ namespace designIT_Mobile.Views
         protected override void OnSizeAllocated(double width, double height)
         {
             base.OnSizeAllocated(width, height);
-            if (! width.Equals3DigitPrecision(mLastWidth) & !height.Equals3DigitPrecision(mLastHeight))
+            if (imagesview != null && (! width.Equals3DigitPrecision(mLastWidth) & !height.Equals3DigitPrecision(mLastHeight)))
             {
                 Size NewSz = new Size(width, height);
                 imagesview.ParentSize = NewSz;
