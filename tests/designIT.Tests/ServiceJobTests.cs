@@ -94,10 +94,13 @@ namespace designIT.Tests
             var phone = new PhoneSession();
             phone.Run(PhoneSession.FirstRun + "tap FLOOR JOISTS\ntap Supporting floor loads only\ntype Span (m) = 3.6\n"
                 + "pick Floor live load = 1.5\ntap Calculate\ntap x 45 SG8\ntap btnAdd\nanswer Go to project\ntap projects.png\n"
-                + "type txtProjectName = House A\ntap Save as\ntap Save\nanswer On this device\nanswer OK\ntap Email\nanswer Design Certificate PDF\nwait 2\n");
-            string sent = Directory.GetDirectories(Path.Combine(phone.Home, "outbox")).Single();
-            Assert.Contains("Subject: designIT Design Certificate PDF", File.ReadAllText(Path.Combine(sent, "message.txt")));
-            Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(sent, "House A.pdf")));
+                + "type txtProjectName = House A\ntap Save as\ntap Save\nanswer On this device\nanswer OK\ntap Email\nanswer Design Certificate PDF\nwait 2\n"
+                + "tap Email\nanswer Design Certificate PDF\nwait 2\n");
+            // each Email sends one message
+            string[] sent = Directory.GetDirectories(Path.Combine(phone.Home, "outbox"));
+            Assert.Equal(2, sent.Length);
+            Assert.All(sent, message => Assert.Contains("Subject: designIT Design Certificate PDF", File.ReadAllText(Path.Combine(message, "message.txt"))));
+            Assert.All(sent, message => Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(message, "House A.pdf"))));
         }
     }
 }

@@ -183,6 +183,7 @@ namespace designIT_Mobile.Views.ProjectPages {
                         string html = Globals.CreateHtmlFromReportElements(dc, (int)Width);
                         IhtmlToPdfService htmltopdf = DependencyService.Get<IhtmlToPdfService>();
                         htmltopdf.htmlToPdf(html, pth);
+                        htmltopdf.PDFComplete -= Htmltopdf_PDFComplete;
                         htmltopdf.PDFComplete += Htmltopdf_PDFComplete;
                     }
                 }
@@ -190,6 +191,7 @@ namespace designIT_Mobile.Views.ProjectPages {
         }
 
         private void Htmltopdf_PDFComplete(object sender, string e) {
+            DependencyService.Get<IhtmlToPdfService>().PDFComplete -= Htmltopdf_PDFComplete;
             EmailProjectOutput(e, true);
         }
 
