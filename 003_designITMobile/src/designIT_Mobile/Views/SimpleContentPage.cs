@@ -160,10 +160,13 @@ namespace designIT_Mobile.Views
 
                 mGrid.Children.Add(LHSstck, 0, RowNo);
 
-                RHSstck = new RelativeLayout()
+                if (RHSstck == null)
                 {
-                    BackgroundColor = (Color)Application.Current.Resources["CALSAVIK40"],
-                };
+                    RHSstck = new RelativeLayout()
+                    {
+                        BackgroundColor = (Color)Application.Current.Resources["CALSAVIK40"],
+                    };
+                }
 
                 if (Device.Idiom != TargetIdiom.Phone)
                 {
