@@ -63,7 +63,8 @@ namespace designIT_Mobile.ViewModels
                     else
                         xx = mMaxHeight / mSize.Height;
                     imageAsBytes = mResize.ResizeImage(imageAsBytes, (float)(mSize.Width * xx ), (float)(mSize.Height * xx) );
-                    ImageSource imageSource = ImageSource.FromStream(() => new MemoryStream(imageAsBytes));
+                    byte[] mImageBytes = imageAsBytes;
+                    ImageSource imageSource = ImageSource.FromStream(() => new MemoryStream(mImageBytes));
                     this._images.Add(new GalleryImage(i) { Source = imageSource, OrgImage = imageAsBytes });
 
                     i++;
