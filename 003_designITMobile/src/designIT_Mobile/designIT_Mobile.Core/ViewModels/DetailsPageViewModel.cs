@@ -100,7 +100,7 @@ namespace designIT_Mobile.ViewModels
                             ///searching by Group
                             if (this.SelectBy == calsavikSelectBy.Usage)
                             {
-                                if (oInstallNote.Product.ToUpper() == this.TheApplication)
+                                if (oInstallNote.Product.ToUpper() == this.TheApplication && !string.IsNullOrEmpty(oInstallNote.Group))
                                 {
                                     foreach (string Item in oInstallNote.Group.Split(','))
                                     {
