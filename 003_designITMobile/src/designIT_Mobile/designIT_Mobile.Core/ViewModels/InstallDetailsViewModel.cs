@@ -73,7 +73,8 @@ namespace designIT_Mobile.ViewModels
                 foreach (KeyValuePair<string, string> item in ImageList)
                 {
                     imageAsBytes = CALSAVIKImagery.CALSAVIKImagery.GetImageBytes(item.Value, Globals.CurrentJobElement.CurrentAnalysis.CountryNumber);
-                    ImageSource imageSource = ImageSource.FromStream(() => new MemoryStream(imageAsBytes));
+                    byte[] streamBytes = imageAsBytes;
+                    ImageSource imageSource = ImageSource.FromStream(() => new MemoryStream(streamBytes));
 
                     this.items.Add(new GalleryImage(i) { Source = imageSource, OrgImage = imageAsBytes, Title = item.Key });
                     i++;
