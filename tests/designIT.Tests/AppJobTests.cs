@@ -167,6 +167,12 @@ namespace designIT.Tests
             Assert.Contains("==== Holes in solid sections ====", shown);
             Assert.Contains("label (lblError): Dia. Cannot be > 50 mm when D >= 200 mm", shown);
             Assert.DoesNotContain("ALERT", shown);
+
+            // Cancel on the sheet that asks where the next hole goes leaves the member made with the first as it was
+            string cancelled = phone.Run("tap Accept\ntap JOIST & HOLE CALCULATOR\npick Product = hySPAN\npick Section = 240 x 45\n" + EnterOneSpan(4000)
+                + "tap Calculate\ntap Include holes\ntype txtHgt = 40\ntype txtPosition = 1000\ntap btnAdd\ntap btnAddToProject\nanswer Back to Check web holes\n"
+                + "type txtHgt = 40\ntype txtPosition = 3000\ntap btnAdd\ntap btnAddToProject\nanswer Cancel\n");
+            Assert.EndsWith("[Add to current project] (btnAddToProject)\n> quit\n", cancelled.Replace("\r", ""));
         }
 
         [Fact]

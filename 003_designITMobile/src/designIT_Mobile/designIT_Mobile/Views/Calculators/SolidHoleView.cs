@@ -213,6 +213,10 @@ namespace designIT_Mobile.Views.Calculators
             if (mMember != null)
             {
                 var Action = await Application.Current.MainPage.DisplayActionSheet("Create new member or add as an option?", "Cancel", null, new string[] { "Create new member", "Add hole to existing member" });
+                if (Action == null || Action == "Cancel")
+                {
+                    return;
+                }
                 if (Action == "Create new member")
                 {
                     AddAsNew = true;
