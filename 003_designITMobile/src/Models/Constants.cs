@@ -1,4 +1,4 @@
-// Helpers/Constants.cs
+// Models/Constants.cs
 namespace designIT_Mobile.Models
 {
     public static class Constants
