@@ -1,4 +1,4 @@
-// The phone platform's start-up part for 003's services: the platform projects (not in the first commit)
+// The phone platform's start-up part for 003's services: the platform projects (not part of this source)
 // registered their implementations of the interfaces in IPlatformServices.cs with DependencyService before they
 // made the App; Register does that here. The settings that point the services at this machine are read here too.
 using System;

@@ -8,7 +8,6 @@ namespace designIT.Tests
 {
     /// <summary>
     /// Bearer, rafter and hip designs through AnalyseMember, and the roof area of the girder truss diagrams.
-    /// Pending: the design routines call the modFunctions formulas (issue 5) and the results classes still excluded from the build.
     /// </summary>
     public class RoutinesATests
     {
