@@ -19,7 +19,7 @@ namespace solsaFen
         /// Notes:
         /// <para>Every type of checking should share this function</para>
         /// </remarks>
-        internal static bool IsTileRoof1(string sRoofType)
+        internal static bool IsTileRoof(string sRoofType)
         {
             if (sRoofType.ToUpper().Contains("HEAVY") || sRoofType.ToUpper().Contains("TILE"))
             {
@@ -61,7 +61,7 @@ namespace solsaFen
             {
                 return 40;
             }
-            else if (IsTileRoof1(sValue))
+            else if (IsTileRoof(sValue))
             {
                 return 90;
             }

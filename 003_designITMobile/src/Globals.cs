@@ -168,14 +168,14 @@ namespace designIT_Mobile
         /// </summary>
         public static void RefreshSavedJson()
         {
-            CurrentJobElement.SavedJson = JObject.FromObject(CurrentJobElement.CurrentJob1).ToString();
+            CurrentJobElement.SavedJson = JObject.FromObject(CurrentJobElement.CurrentJob).ToString();
         }
 
         public static Task<bool> AddMemberToProject(calsavikCS_MemberBase Member)
         {
-            if (Member == null || CurrentJobElement.CurrentJob1 == null)
+            if (Member == null || CurrentJobElement.CurrentJob == null)
                 return Task.FromResult(false);
-            return Task.FromResult(CurrentJobElement.CurrentJob1.AddMember(Member));
+            return Task.FromResult(CurrentJobElement.CurrentJob.AddMember(Member));
         }
 
         #endregion
@@ -291,7 +291,7 @@ namespace designIT_Mobile
         /// <summary>
         /// The projects (.dit files).
         /// </summary>
-        public static DirectoryInfo GetFolder()
+        public static DirectoryInfo GetProjectsFolder()
         {
             return AppFolder("projects");
         }

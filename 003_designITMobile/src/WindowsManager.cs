@@ -123,13 +123,13 @@ namespace designIT_Mobile
         }
 
         public calsavikCS_Analysis CurrentAnalysis { get; set; }
-        public calsavikCS_Job CurrentJob1 { get; set; } 
+        public calsavikCS_Job CurrentJob { get; set; } 
         public string FilePath { get; set; }
         public string FileName { get; set; }
 
         public Boolean Dirty()
         {
-            if (Newtonsoft.Json.Linq.JObject.FromObject(Globals.CurrentJobElement.CurrentJob1).ToString() != mSavedJson)
+            if (Newtonsoft.Json.Linq.JObject.FromObject(Globals.CurrentJobElement.CurrentJob).ToString() != mSavedJson)
                 return true;
             else
                 return false;

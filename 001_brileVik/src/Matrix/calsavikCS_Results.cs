@@ -731,7 +731,7 @@ namespace solsaFen.Matrix
         /// Returns the number of DD in this instance.
         /// </summary>
         /// <returns></returns>
-        public Int32 DDCount1()
+        public Int32 DDCount()
         {
             return (DD.Length - 1);
         }

@@ -92,7 +92,7 @@ namespace galriTia
         }
 
 
-        internal static string ResolveImageName1(calsavikEnumCountry Country, string ImageName)
+        internal static string ResolveImageName(calsavikEnumCountry Country, string ImageName)
         {
             char separator = 'ý';
             char backslash = '\\';

@@ -32,7 +32,7 @@ namespace designIT_Mobile.ViewModels
                 String strContents;
                 bool mCurrentFileStillThere = false;
 
-                var mCurrentLocation = Globals.GetFolder();
+                var mCurrentLocation = Globals.GetProjectsFolder();
                 foreach (var mFile in mCurrentLocation.GetFiles())
                 {
                     try
@@ -53,7 +53,7 @@ namespace designIT_Mobile.ViewModels
 
                             mFileName = mFile.Name;
                             bool mAddFileToList = true;
-                            if (CurrentJobElement.CurrentJob1 != null && CurrentJobElement.CurrentJob1.ProjectName == mJob.ProjectName && mFileName == CurrentJobElement.FileName)
+                            if (CurrentJobElement.CurrentJob != null && CurrentJobElement.CurrentJob.ProjectName == mJob.ProjectName && mFileName == CurrentJobElement.FileName)
                             {
                                 mAddFileToList = false;
                                 mCurrentFileStillThere = true;

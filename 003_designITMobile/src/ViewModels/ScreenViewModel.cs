@@ -860,9 +860,9 @@ namespace designIT_Mobile.ViewModels
         {
             try
             {
-                if (Globals.CurrentJobElement.CurrentJob1 == null)
+                if (Globals.CurrentJobElement.CurrentJob == null)
                 {
-                    Globals.CurrentJobElement.CurrentJob1 = await Globals.CreateNewProject();
+                    Globals.CurrentJobElement.CurrentJob = await Globals.CreateNewProject();
 
                 }
                 

@@ -56,7 +56,7 @@ namespace designIT_Mobile.Views
 
         protected void OpenProject()
         {
-            ProjectPages.ProjectPage AdvProjectPage = new ProjectPages.ProjectPage(Globals.CurrentJobElement.CurrentJob1, ProjectPages.ProjectPage.ProjectMode.Open, designITNavigationPage.eBackButtonStyle.Back);
+            ProjectPages.ProjectPage AdvProjectPage = new ProjectPages.ProjectPage(Globals.CurrentJobElement.CurrentJob, ProjectPages.ProjectPage.ProjectMode.Open, designITNavigationPage.eBackButtonStyle.Back);
             AdvProjectPage.ProjectClosed += ProjectClosed;
             Navigation.PushAsync(AdvProjectPage);
         }
@@ -75,7 +75,7 @@ namespace designIT_Mobile.Views
         protected void ReloadIcons()
         {
             ToolbarItems.Clear();
-            if ((ShowProject) && (Globals.CurrentJobElement.CurrentJob1 != null))
+            if ((ShowProject) && (Globals.CurrentJobElement.CurrentJob != null))
             {
                 var projectitem = new ToolbarItem();
                 projectitem.Icon = "projects.png";

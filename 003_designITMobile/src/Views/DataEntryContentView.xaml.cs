@@ -1174,9 +1174,9 @@ namespace designIT_Mobile.Views
         {
             if (e.AcceptClicked)
             {
-                if (Globals.CurrentJobElement.CurrentJob1 != null)
+                if (Globals.CurrentJobElement.CurrentJob != null)
                 {
-                    if (!(Globals.CURRENT_ENVIRONMENT_SETTINGS.ValidateProjectSettings(Globals.CurrentJobElement.CurrentJob1)))
+                    if (!(Globals.CURRENT_ENVIRONMENT_SETTINGS.ValidateProjectSettings(Globals.CurrentJobElement.CurrentJob)))
                     {
                         Globals.MessageBox("Warning: The new environmental settings do not match those of the current opened Project and therefore any calculated members cannot be added to it.", "");
                         return;
@@ -1288,11 +1288,11 @@ namespace designIT_Mobile.Views
                     PostProcessScreenEventsRecursive(inp, ref btnCalcEnabled);
                 }
 
-                foreach (InpFldXrefItem rsllIi in UIItems)
+                foreach (InpFldXrefItem xrefItem in UIItems)
                 {
-                    if (rsllIi.ErrorLabel != null)
+                    if (xrefItem.ErrorLabel != null)
                     {
-                        if (rsllIi.ErrorLabel.IsVisible)
+                        if (xrefItem.ErrorLabel.IsVisible)
                         {
                             btnCalcEnabled = false;
                             break;

@@ -25,7 +25,7 @@ namespace designIT_Mobile.Views
         {
             InitializeComponent();
 
-            if (Globals.CurrentJobElement.CurrentJob1 == null)
+            if (Globals.CurrentJobElement.CurrentJob == null)
             {
                 btnAdd.Text = Constants.Add_Member_NewProject;
             }
@@ -168,11 +168,11 @@ namespace designIT_Mobile.Views
 
                 bool bNew = false; 
 
-                if (Globals.CurrentJobElement.CurrentJob1 == null)
+                if (Globals.CurrentJobElement.CurrentJob == null)
                 {
                     bNew = true;
 
-                    Globals.CurrentJobElement.CurrentJob1 = await Globals.CreateNewProject();                    
+                    Globals.CurrentJobElement.CurrentJob = await Globals.CreateNewProject();                    
 
                 }
 

@@ -102,7 +102,7 @@ namespace designIT_Mobile.Views.Calculators
 
             btnAddMember = new calsavikButton {HorizontalOptions = LayoutOptions.FillAndExpand};
 
-            if (Globals.CurrentJobElement.CurrentJob1 != null)
+            if (Globals.CurrentJobElement.CurrentJob != null)
                 btnAddMember.Text = Constants.Add_Member_CurrentProject;
             else
                 btnAddMember.Text = Constants.Add_Member_NewProject;
@@ -146,7 +146,7 @@ namespace designIT_Mobile.Views.Calculators
 
         private async void BtnAddMember_Clicked(object sender, EventArgs e)
         {
-            bool NewProject = Globals.CurrentJobElement.CurrentJob1 == null;
+            bool NewProject = Globals.CurrentJobElement.CurrentJob == null;
 
             await mViewModel.AddMemberToProject(mSpanBytes, null);
 
@@ -172,9 +172,9 @@ namespace designIT_Mobile.Views.Calculators
         protected override void OnAppearing()
         {
             string Warnings  = "";
-            string Informati = "";
+            string Information = "";
 
-            mDesign.AnalyseFloorJoist(ref Informati);
+            mDesign.AnalyseFloorJoist(ref Information);
 
             if (!mViewModel.CheckBearing(ref Warnings))
             {
@@ -185,28 +185,28 @@ namespace designIT_Mobile.Views.Calculators
                 mgrdResults.Children.Clear();
                 mgrdResults.Children.Add(CreateGridLabel("", true), 0, 0);
 
-                var OverhangAStrRatioHelp = CreateUnderlineLabel("Rigidity ratio", true);
-                var overhangArigTapGestureRecognizer = new TapGestureRecognizer();
-                overhangArigTapGestureRecognizer.Tapped += (s, e) =>
+                var RatioHeaderLabel = CreateUnderlineLabel("Rigidity ratio", true);
+                var helpTapGestureRecognizer = new TapGestureRecognizer();
+                helpTapGestureRecognizer.Tapped += (s, e) =>
                                                            {
                                                                OnRRClicked(s, new EventArgs());
                                                            };
-                OverhangAStrRatioHelp.GestureRecognizers.Add(overhangArigTapGestureRecognizer);
-                mgrdResults.Children.Add(OverhangAStrRatioHelp, 1, 0);
+                RatioHeaderLabel.GestureRecognizers.Add(helpTapGestureRecognizer);
+                mgrdResults.Children.Add(RatioHeaderLabel, 1, 0);
 
-                OverhangAStrRatioHelp = CreateUnderlineLabel("Capacity ratio", true);
-                overhangArigTapGestureRecognizer = new TapGestureRecognizer();
-                overhangArigTapGestureRecognizer.Tapped += (s, e) =>
+                RatioHeaderLabel = CreateUnderlineLabel("Capacity ratio", true);
+                helpTapGestureRecognizer = new TapGestureRecognizer();
+                helpTapGestureRecognizer.Tapped += (s, e) =>
                                                            {
                                                                OnCRClicked(s, new EventArgs());
                                                            };
-                OverhangAStrRatioHelp.GestureRecognizers.Add(overhangArigTapGestureRecognizer);
+                RatioHeaderLabel.GestureRecognizers.Add(helpTapGestureRecognizer);
 
-                mgrdResults.Children.Add(OverhangAStrRatioHelp, 2, 0);
+                mgrdResults.Children.Add(RatioHeaderLabel, 2, 0);
 
                 mgrdResults.Children.Add(CreateGridLabel("", true), 0, 1);
 
-                var OverhangARigHelp = new StackLayout
+                var RigidityHelp = new StackLayout
                                        {
                                                HorizontalOptions = LayoutOptions.FillAndExpand,
                                                VerticalOptions   = LayoutOptions.FillAndExpand,
@@ -220,18 +220,18 @@ namespace designIT_Mobile.Views.Calculators
                                           VerticalOptions   = LayoutOptions.Center
                                   };
 
-                OverhangARigHelp.Children.Add(OverHelpImg);
+                RigidityHelp.Children.Add(OverHelpImg);
 
-                overhangArigTapGestureRecognizer = new TapGestureRecognizer();
-                overhangArigTapGestureRecognizer.Tapped += (s, e) =>
+                helpTapGestureRecognizer = new TapGestureRecognizer();
+                helpTapGestureRecognizer.Tapped += (s, e) =>
                                                            {
                                                                OnRRClicked(s, new EventArgs());
                                                            };
-                OverHelpImg.GestureRecognizers.Add(overhangArigTapGestureRecognizer);
+                OverHelpImg.GestureRecognizers.Add(helpTapGestureRecognizer);
 
-                mgrdResults.Children.Add(OverhangARigHelp, 1, 1);
+                mgrdResults.Children.Add(RigidityHelp, 1, 1);
 
-                var OverhangAStrHelp = new StackLayout
+                var CapacityHelp = new StackLayout
                                        {
                                                HorizontalOptions = LayoutOptions.FillAndExpand,
                                                VerticalOptions   = LayoutOptions.FillAndExpand,
@@ -245,16 +245,16 @@ namespace designIT_Mobile.Views.Calculators
                                       VerticalOptions   = LayoutOptions.Center
                               };
 
-                OverhangAStrHelp.Children.Add(OverHelpImg);
+                CapacityHelp.Children.Add(OverHelpImg);
 
-                overhangArigTapGestureRecognizer = new TapGestureRecognizer();
-                overhangArigTapGestureRecognizer.Tapped += (s, e) =>
+                helpTapGestureRecognizer = new TapGestureRecognizer();
+                helpTapGestureRecognizer.Tapped += (s, e) =>
                                                            {
                                                                OnCRClicked(s, new EventArgs());
                                                            };
-                OverHelpImg.GestureRecognizers.Add(overhangArigTapGestureRecognizer);
+                OverHelpImg.GestureRecognizers.Add(helpTapGestureRecognizer);
 
-                mgrdResults.Children.Add(OverhangAStrHelp, 2, 1);
+                mgrdResults.Children.Add(CapacityHelp, 2, 1);
 
                 mgrdResults.Children.Add(CreateGridLabel("", true), 3, 0);
                 mgrdResults.Children.Add(CreateGridLabel("", true), 3, 1);

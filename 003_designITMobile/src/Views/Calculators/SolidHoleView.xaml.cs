@@ -48,7 +48,7 @@ namespace designIT_Mobile.Views.Calculators
 
                 stckAdd.Children.Add(WebImg);
 
-                if (Globals.CurrentJobElement.CurrentJob1 == null)
+                if (Globals.CurrentJobElement.CurrentJob == null)
                 {
                     viewmodel.AddMemberText = Models.Constants.Add_Member_NewProject;
                 }
@@ -207,7 +207,7 @@ namespace designIT_Mobile.Views.Calculators
 
             byte[] webimg = WebImg.GetImageBytes();
 
-            bool NewProject = Globals.CurrentJobElement.CurrentJob1 == null;
+            bool NewProject = Globals.CurrentJobElement.CurrentJob == null;
 
             bool AddAsNew = true;
             if (mMember != null)

@@ -47,7 +47,7 @@ namespace designIT_Mobile.Views.Calculators
                     stckAdd.Children.Add(WebImg);
                     stckAdd.Children.Add(new Label { Text = viewmodel.ProductAndSection.ToStringPretty(), HorizontalOptions = LayoutOptions.FillAndExpand, HorizontalTextAlignment = TextAlignment.Center });
                 }
-                if (Globals.CurrentJobElement.CurrentJob1 is null)
+                if (Globals.CurrentJobElement.CurrentJob is null)
                 {
                     viewmodel.AddMemberText = Constants.Add_Member_NewProject;
                 }
@@ -306,7 +306,7 @@ namespace designIT_Mobile.Views.Calculators
         {
             ViewModel.AcceptTempSpans();
             var webimg = WebImg?.GetImageBytes() ?? new byte[0];
-            bool NewProject = Globals.CurrentJobElement.CurrentJob1 is null;
+            bool NewProject = Globals.CurrentJobElement.CurrentJob is null;
             bool ReplaceMember = true;
 
             if (mMember is not null)

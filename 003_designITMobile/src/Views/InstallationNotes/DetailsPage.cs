@@ -32,7 +32,7 @@ namespace designIT_Mobile.Views.InstallationNotes {
 
             Title              = "View Installation Details";
 
-            if(Globals.CurrentJobElement != null && Globals.CurrentJobElement.CurrentJob1 != null) {
+            if(Globals.CurrentJobElement != null && Globals.CurrentJobElement.CurrentJob != null) {
                 ShowProject = false; 
             } else {
                 ShowProject = true;

@@ -138,7 +138,7 @@ namespace designIT_Mobile.Views.MenuPages
                 calsavikCS_Job NewJob = await Globals.CreateNewProject();
 
                 Globals.CurrentJobElement = new JobElement();
-                Globals.CurrentJobElement.CurrentJob1 = NewJob;
+                Globals.CurrentJobElement.CurrentJob = NewJob;
                 Globals.CurrentJobElement.CurrentAnalysis = new solsaFen.calsavikCS_Analysis(NewJob, solsaFen.calsavikEnumSystem.designIT);
                 Globals.CurrentJobElement.FileName = "";
                 await Application.Current.MainPage.Navigation.PushAsync(new designIT_Mobile.Views.ProjectPages.ProjectPage(NewJob, designIT_Mobile.Views.ProjectPages.ProjectPage.ProjectMode.New, CustomControls.designITNavigationPage.eBackButtonStyle.Back));
@@ -224,9 +224,9 @@ namespace designIT_Mobile.Views.MenuPages
         {
             try
             {
-                if ( Globals.CurrentJobElement.CurrentJob1 != null )
+                if ( Globals.CurrentJobElement.CurrentJob != null )
                 {
-                    if (Globals.CurrentJobElement.CurrentJob1.CanChangeEnvironmentSettings())
+                    if (Globals.CurrentJobElement.CurrentJob.CanChangeEnvironmentSettings())
                     {
                         await Navigation.PushAsync(new designIT_Mobile.Views.Settings.SettingsPage(false,CustomControls.designITNavigationPage.eBackButtonStyle.Discard));
                     }

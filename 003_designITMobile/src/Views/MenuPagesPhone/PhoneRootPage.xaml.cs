@@ -327,9 +327,9 @@ namespace designIT_Mobile.Views.MenuPagesPhone
         {
             try
             {
-                if (Globals.CurrentJobElement.CurrentJob1 != null)
+                if (Globals.CurrentJobElement.CurrentJob != null)
                 {
-                    if (Globals.CurrentJobElement.CurrentJob1.CanChangeEnvironmentSettings())
+                    if (Globals.CurrentJobElement.CurrentJob.CanChangeEnvironmentSettings())
                         await Navigation.PushAsync(new SettingsPage(false, designITNavigationPage.eBackButtonStyle.Discard));
                     else
                         Globals.MessageBox("The default project contains members that have been designed using current defaults. Please clear these members via the 'Manage Projects' function before changing default values.", "");

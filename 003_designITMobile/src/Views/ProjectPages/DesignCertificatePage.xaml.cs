@@ -23,7 +23,7 @@ namespace designIT_Mobile.Views.ProjectPages
             base.OnSizeAllocated(width, height);
 
             string html = Globals.CreateHtmlFromReportElements(
-                Globals.CurrentJobElement.CurrentJob1.DesignCertificate(true),
+                Globals.CurrentJobElement.CurrentJob.DesignCertificate(true),
                 (int)width);
 
             webViewCert.Source = new HtmlWebViewSource
@@ -55,7 +55,7 @@ namespace designIT_Mobile.Views.ProjectPages
 
         public void PrintCert(int wid)
         {
-            string html = Globals.CreateHtmlFromReportElements(Globals.CurrentJobElement.CurrentJob1.DesignCertificate(true), wid);
+            string html = Globals.CreateHtmlFromReportElements(Globals.CurrentJobElement.CurrentJob.DesignCertificate(true), wid);
             mWebView.Source = new HtmlWebViewSource
             {
                 Html = html

@@ -87,7 +87,7 @@ namespace designIT_Mobile.Views.ProjectPages
             try
             {
                 var file_to_delete = (FileData)lstFiles.SelectedItem;
-                System.IO.File.Delete(System.IO.Path.Combine(Globals.GetFolder().FullName, file_to_delete.FileName));
+                System.IO.File.Delete(System.IO.Path.Combine(Globals.GetProjectsFolder().FullName, file_to_delete.FileName));
             }
             catch (Exception ex)
             {

@@ -149,7 +149,7 @@ namespace designIT_Mobile.Views.ProjectPages
         {
             try
             {
-                var jsonstr = JObject.FromObject(Globals.CurrentJobElement.CurrentJob1).ToString();
+                var jsonstr = JObject.FromObject(Globals.CurrentJobElement.CurrentJob).ToString();
 
                 var SaveFileName = FileName;
                 if (!(SaveFileName.ToLower().EndsWith(Constants.FILENAME_SUFFIX, StringComparison.CurrentCulture) | SaveFileName.ToLower().EndsWith(Constants.MAC_FILENAME_SUFFIX, StringComparison.CurrentCulture)))
@@ -248,14 +248,14 @@ namespace designIT_Mobile.Views.ProjectPages
                     FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label))
                 };
                 stckCurrent.Children.Clear();
-                if (Globals.CurrentJobElement.CurrentJob1 == null)
+                if (Globals.CurrentJobElement.CurrentJob == null)
                 {
                     lblCurrent.Text = "There is no project opened";
                     stckCurrent.Children.Add(lblCurrent);
                 }
                 else
                 {
-                    lblCurrent.Text = "Current project: " + Globals.CurrentJobElement.CurrentJob1.ProjectName;
+                    lblCurrent.Text = "Current project: " + Globals.CurrentJobElement.CurrentJob.ProjectName;
                     var stp = new StackLayout
                     {
                         Orientation = StackOrientation.Horizontal,
@@ -351,7 +351,7 @@ namespace designIT_Mobile.Views.ProjectPages
         {
             if (mManageContext == eManageContext.open)
             {
-                if (Globals.CurrentJobElement.CurrentJob1 == null)
+                if (Globals.CurrentJobElement.CurrentJob == null)
                 {
                     //'There is no open file
                     OKToLoadProject();
@@ -412,9 +412,9 @@ namespace designIT_Mobile.Views.ProjectPages
             var filename = Globals.CurrentJobElement.FileName;
             if (string.IsNullOrWhiteSpace(filename))
             {
-                if (!string.IsNullOrWhiteSpace(Globals.CurrentJobElement.CurrentJob1.ProjectName))
+                if (!string.IsNullOrWhiteSpace(Globals.CurrentJobElement.CurrentJob.ProjectName))
                 {
-                    filename = Globals.CurrentJobElement.CurrentJob1.ProjectName;
+                    filename = Globals.CurrentJobElement.CurrentJob.ProjectName;
                 }
                 else
                 {
@@ -422,7 +422,7 @@ namespace designIT_Mobile.Views.ProjectPages
                     {
                         if (string.IsNullOrWhiteSpace(filename))
                         {
-                            var dir = Globals.GetFolder();
+                            var dir = Globals.GetProjectsFolder();
                             var fileindex = 0;
                             var files_array = dir.GetFiles();
                             string newfilename;
@@ -458,7 +458,7 @@ namespace designIT_Mobile.Views.ProjectPages
 
         void FinaliseLoadProject()
         {
-            Globals.CurrentJobElement.CurrentJob1 = TheProject;
+            Globals.CurrentJobElement.CurrentJob = TheProject;
             Globals.CurrentJobElement.FileName = mFileData.FileName;
             Globals.CurrentJobElement.FilePath = mFileData.FilePath;
             Globals.RefreshSavedJson();
@@ -489,10 +489,10 @@ namespace designIT_Mobile.Views.ProjectPages
                     {
                         var js = Globals.CurrentJobElement;
                         var job = await Globals.CreateNewProject();
-                       js.CurrentJob1=job;
+                       js.CurrentJob=job;
                          
                         await Application.Current.MainPage.Navigation.PopToRootAsync();
-                        var pp = new ProjectPage(Globals.CurrentJobElement.CurrentJob1, ProjectPage.ProjectMode.New, designITNavigationPage.eBackButtonStyle.Back);
+                        var pp = new ProjectPage(Globals.CurrentJobElement.CurrentJob, ProjectPage.ProjectMode.New, designITNavigationPage.eBackButtonStyle.Back);
                         pp.ProjectClosed += CreateProjectClosed;
                         await Application.Current.MainPage.Navigation.PushAsync(pp);
                         RebuildContent();
@@ -512,7 +512,7 @@ namespace designIT_Mobile.Views.ProjectPages
             try
             {
                 var ans = eCloseJob.Discard;
-                if ((Globals.CurrentJobElement.CurrentJob1 != null) && (Globals.CurrentJobElement.Dirty()))
+                if ((Globals.CurrentJobElement.CurrentJob != null) && (Globals.CurrentJobElement.Dirty()))
                 {
                     var action = await Application.Current.MainPage.DisplayActionSheet("The current project has changed. Save?", null, null, "Yes, save", "No, discard", "Cancel");
                     switch (action)

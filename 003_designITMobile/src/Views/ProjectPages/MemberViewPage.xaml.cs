@@ -29,9 +29,9 @@ namespace designIT_Mobile.Views.ProjectPages
             var memberposition = 1;
             if (Globals.CurrentJobElement != null)
             {
-                if (Globals.CurrentJobElement.CurrentJob1 != null)
+                if (Globals.CurrentJobElement.CurrentJob != null)
                 {
-                    memberposition = Globals.CurrentJobElement.CurrentJob1.Members.IndexOf(mMember) + 1;
+                    memberposition = Globals.CurrentJobElement.CurrentJob.Members.IndexOf(mMember) + 1;
                 }
             }
 

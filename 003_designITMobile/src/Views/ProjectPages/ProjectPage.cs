@@ -58,7 +58,7 @@ namespace designIT_Mobile.Views.ProjectPages {
             try {
                 ShowMenu = true;
                 ShowLogo = true;
-                Globals.CurrentJobElement.CurrentJob1 = inProject;
+                Globals.CurrentJobElement.CurrentJob = inProject;
                 mMode = inMode;
 
                 mProjectDetailsView = new ProjectDetailsView(inProject, this);
@@ -150,9 +150,9 @@ namespace designIT_Mobile.Views.ProjectPages {
         }
 
         private void MProjectDefaultsView_SettingsChanged(object sender, EventArgs e) {
-            Globals.CurrentJobElement.CurrentJob1.ProjectSnowClass = Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultSnowClass;
-            Globals.CurrentJobElement.CurrentJob1.ProjectWindClass = Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultWindClass;
-            Globals.CurrentJobElement.CurrentJob1.ProjectRegion = Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultRegion;
+            Globals.CurrentJobElement.CurrentJob.ProjectSnowClass = Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultSnowClass;
+            Globals.CurrentJobElement.CurrentJob.ProjectWindClass = Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultWindClass;
+            Globals.CurrentJobElement.CurrentJob.ProjectRegion = Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultRegion;
         }
 
         private async void MbtnEmailProject_Clicked(object sender, EventArgs e) {
@@ -166,9 +166,8 @@ namespace designIT_Mobile.Views.ProjectPages {
                     if (ans == Constants.The_Project_File) {
                         using (FileStream fs = new FileStream(pth, FileMode.Create)) {
                             using (StreamWriter sw = new StreamWriter(fs)) {
-                                var project = JObject.FromObject(Globals.CurrentJobElement.CurrentJob1);
-                                string jsnw = project.ToString();
-                                await sw.WriteAsync(jsnw);
+                                var project = JObject.FromObject(Globals.CurrentJobElement.CurrentJob);
+                                await sw.WriteAsync(project.ToString());
                                 sw.Close();
                                 fs.Close();
                                 EmailProjectOutput(pth, false);
@@ -178,7 +177,7 @@ namespace designIT_Mobile.Views.ProjectPages {
                     }
                     if (ans == Constants.The_Design_Certificate) {
                         pth = Path.ChangeExtension(pth, "pdf");
-                        var dc = Globals.CurrentJobElement.CurrentJob1.DesignCertificate(true);
+                        var dc = Globals.CurrentJobElement.CurrentJob.DesignCertificate(true);
 
                         string html = Globals.CreateHtmlFromReportElements(dc, (int)Width);
                         IhtmlToPdfService htmltopdf = DependencyService.Get<IhtmlToPdfService>();
@@ -234,7 +233,7 @@ namespace designIT_Mobile.Views.ProjectPages {
             mProjectDefaultsView.LoadCombos();
             mProjectDefaultsView.SetEnabled(mMode != ProjectMode.Open);
             if (mMode == ProjectMode.Open) {
-                Title = "Project: " + Globals.CurrentJobElement.CurrentJob1.ProjectName;
+                Title = "Project: " + Globals.CurrentJobElement.CurrentJob.ProjectName;
             } else {
                 Title = "New project";
             }

@@ -162,9 +162,9 @@ namespace designIT_Mobile.Views.ResultDetails
 
             wv = new WebView();
             int mcount = 1;
-            if (Globals.CurrentJobElement!=null && Globals.CurrentJobElement.CurrentJob1!=null)
+            if (Globals.CurrentJobElement!=null && Globals.CurrentJobElement.CurrentJob!=null)
             {
-                mcount = Globals.CurrentJobElement.CurrentJob1.Members.IndexOf(smemb) + 1;
+                mcount = Globals.CurrentJobElement.CurrentJob.Members.IndexOf(smemb) + 1;
 
             }
             this.ReportElements = smemb.GenerateMemberOnlyDesignCert(mcount, Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultSnowClass, calsavikEnumSystem.designIT);
@@ -183,9 +183,9 @@ namespace designIT_Mobile.Views.ResultDetails
             wv = new WebView();
             int mcount = 1;
             
-            if (Globals.CurrentJobElement != null && Globals.CurrentJobElement.CurrentJob1 != null)
+            if (Globals.CurrentJobElement != null && Globals.CurrentJobElement.CurrentJob != null)
             {
-                mcount = Globals.CurrentJobElement.CurrentJob1.Members.IndexOf(member) + 1;
+                mcount = Globals.CurrentJobElement.CurrentJob.Members.IndexOf(member) + 1;
 
             }
             this.ReportElements = member.GenerateMemberOnlyDesignCert(mcount, Globals.CURRENT_ENVIRONMENT_SETTINGS.DefaultSnowClass, calsavikEnumSystem.designIT);

@@ -202,9 +202,9 @@ namespace designIT_Mobile.Views.Settings
 				}
 				else
 				{
-					if (Globals.CurrentJobElement.CurrentJob1 != null)
+					if (Globals.CurrentJobElement.CurrentJob != null)
 					{
-						Globals.CurrentJobElement.CurrentJob1.ResetProjectSettings(SettingsProject);
+						Globals.CurrentJobElement.CurrentJob.ResetProjectSettings(SettingsProject);
 					}
                         if (DITSettings.Registered.ToLower() =="false")
                         {
