@@ -114,7 +114,7 @@ namespace solsaFen.Matrix
         
         internal double GetMinCapacity()
         {
-            double LayMinCap = 9e9;
+            double LayMinCap = calsavikCS_GlobalConstants.LARGE_NUMBER;
             foreach (calsavikCS_MomentInfo MomentInfo in mMomentInfoCollection )
             {
                 if (Math.Abs(MomentInfo.Moment) < Math.Abs(LayMinCap))

@@ -162,13 +162,13 @@ namespace solsaFen.Matrix
             this.Country = inCountry;
             this.Region = inRegion;
             this.ProductAndSection = inProdSect;
-            this.LowestRigidityRatio = 9e9;
-            this.LowestStrengthRatio = 9e9;
-            this.LowestOH1RigRatio = 9e9;
-            this.LowestOH1StrengthRatio = 9e9;
-            this.LowestOH2RigRatio = 9e9;
-            this.LowestOH2StrengthRatio = 9e9;
-            this.MinShear = 9e9;
+            this.LowestRigidityRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            this.LowestStrengthRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            this.LowestOH1RigRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            this.LowestOH1StrengthRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            this.LowestOH2RigRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            this.LowestOH2StrengthRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            this.MinShear = calsavikCS_GlobalConstants.LARGE_NUMBER;
             this.Reactions = new calsavikCS_LoadCaseReactions(SupportCount);
             this.LoadCaseCollection = new calsavikColl_LoadCases();
             this.OverhangLoadCaseCollection = new calsavikColl_LoadCases();
@@ -346,7 +346,7 @@ namespace solsaFen.Matrix
 
         public Double MaximumNegativeSupportM()
         {
-            Double Result = 9e9;
+            Double Result = calsavikCS_GlobalConstants.LARGE_NUMBER;
 
             foreach (Double Moment in this.SupportM)
             {
@@ -379,7 +379,7 @@ namespace solsaFen.Matrix
 
         public Double MaximumNegativeDD()
         {
-            Double Result = 9e9;
+            Double Result = calsavikCS_GlobalConstants.LARGE_NUMBER;
 
             foreach (Double DefValue in this.DD)
             {
@@ -625,7 +625,7 @@ namespace solsaFen.Matrix
 
         public Double MaximumNegativeSuppAV_BV()
         {
-            Double Result = 9e9;
+            Double Result = calsavikCS_GlobalConstants.LARGE_NUMBER;
 
             foreach (Double Shear in this.SuppAV)
             {
@@ -718,12 +718,12 @@ namespace solsaFen.Matrix
             this.UpliftList = new List<calsavikCS_Uplift>();
             this.DeflDiff = new List<double>();
 
-            this.RigidityRatio = 9e9;
-            this.OHARigRatio = 9e9;
-            this.OHBRigRatio = 9e9;
-            this.OHAStrengthRatio = 9e9;
-            this.OHBStrengthRatio = 9e9;
-            this.DesignStrengthRatio = 9e9;
+            this.RigidityRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            this.OHARigRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            this.OHBRigRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            this.OHAStrengthRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            this.OHBStrengthRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            this.DesignStrengthRatio = calsavikCS_GlobalConstants.LARGE_NUMBER;
         }
 
 

@@ -244,7 +244,7 @@ namespace solsaFen.Matrix
         /// </summary>
         private static double AllowedDeflection(double inLength, double inRatio, double inDefinite)
         {
-            double Allowed = 9e9;
+            double Allowed = calsavikCS_GlobalConstants.LARGE_NUMBER;
             if (inRatio > 0)
             {
                 Allowed = inLength / inRatio;
@@ -280,7 +280,7 @@ namespace solsaFen.Matrix
                 double Length = mMatrixParameters.SpanSupportModified.ItemSpan(Span).Pos.Length;
                 double Actual = MaxDeflectionBetween(mMemberNodes.React[Span], mMemberNodes.React[Span + 1], inFactor);
                 double Allowed = AllowedDeflection(Length, inRatio, inDefinite);
-                double Rigidity = Actual > 1e-6 ? Allowed / Actual : 9e9;
+                double Rigidity = Actual > 1e-6 ? Allowed / Actual : calsavikCS_GlobalConstants.LARGE_NUMBER;
                 if (Rigidity < mMatrixResults.RigidityRatio)
                 {
                     mMatrixResults.RigidityRatio = Rigidity;
@@ -311,7 +311,7 @@ namespace solsaFen.Matrix
                 Actual = MaxDeflectionBetween(mMemberNodes.React[mMemberNodes.React.Length - 1], mMatrixResults.DD.Length - 1, inFactor);
             }
             double Allowed = AllowedDeflection(Length, inRatio, inDefinite);
-            double Rigidity = Actual > 1e-6 ? Allowed / Actual : 9e9;
+            double Rigidity = Actual > 1e-6 ? Allowed / Actual : calsavikCS_GlobalConstants.LARGE_NUMBER;
             if (inCantileverA)
             {
                 if (Rigidity < mMatrixResults.OHARigRatio)

@@ -16,9 +16,9 @@ namespace solsaFen.Matrix
             double maxDownSupportBV = 0;
             int counter = 0;
 
-            double minMomentPositive = 9000000000L;
-            double minOHARatioForMomentAndCantilever = 9000000000L;
-            double minOHBRatioForMomentAndCantilever = 9000000000L;
+            double minMomentPositive = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            double minOHARatioForMomentAndCantilever = calsavikCS_GlobalConstants.LARGE_NUMBER;
+            double minOHBRatioForMomentAndCantilever = calsavikCS_GlobalConstants.LARGE_NUMBER;
 
             double ShearOHRatioA = 0;
             double ShearOHRatioB = 0;
@@ -84,9 +84,9 @@ namespace solsaFen.Matrix
                 Shear_MaxDown = Math.Round(Shear_MaxDown, 5);
                 Shear_MaxUplift = Math.Round(Shear_MaxUplift, 5);
 
-                minMomentPositive = 9000000000.0;
-                minOHARatioForMomentAndCantilever = 9000000000.0;
-                minOHBRatioForMomentAndCantilever = 9000000000.0;
+                minMomentPositive = calsavikCS_GlobalConstants.LARGE_NUMBER;
+                minOHARatioForMomentAndCantilever = calsavikCS_GlobalConstants.LARGE_NUMBER;
+                minOHBRatioForMomentAndCantilever = calsavikCS_GlobalConstants.LARGE_NUMBER;
 
                 #region " CHECK SECTIONS FOR MOMENTS"
 

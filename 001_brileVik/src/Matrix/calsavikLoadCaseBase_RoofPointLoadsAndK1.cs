@@ -516,20 +516,20 @@ namespace solsaFen.Matrix
                         default:
                             throw new Exception("A deflection load case was encoutered without a corresponding check");
                     }
-                    if (mMatrixResults.RigidityRatio < 9000000000.0)
+                    if (mMatrixResults.RigidityRatio < calsavikCS_GlobalConstants.LARGE_NUMBER)
                     {
                         mMatrixParameters.DebugResults.AddRow("Rigidity ratio", mMatrixResults.RigidityRatio.ToString(),true);
                     }
                     if (mMatrixParameters.SpanSupportModified.CantileverALength > 0)
                     {
-                        if (mMatrixResults.OHARigRatio < 9000000000.0)
+                        if (mMatrixResults.OHARigRatio < calsavikCS_GlobalConstants.LARGE_NUMBER)
                         {
                             mMatrixParameters.DebugResults.AddRow("OH1 Rigidity ratio", mMatrixResults.OHARigRatio.ToString(),true);
                         }
                     }
                     if (mMatrixParameters.SpanSupportModified.OHB.Length > 0)
                     {
-                        if (mMatrixResults.OHBRigRatio < 9000000000.0)
+                        if (mMatrixResults.OHBRigRatio < calsavikCS_GlobalConstants.LARGE_NUMBER)
                         {
                             mMatrixParameters.DebugResults.AddRow("OH2 Rigidity ratio", mMatrixResults.OHBRigRatio.ToString(),true);
                         }

@@ -113,11 +113,11 @@ namespace solsaFen
                     }
 
                     // display ratio
-                    if (mMatrixResults.DesignStrengthRatio < 9e+9)
+                    if (mMatrixResults.DesignStrengthRatio < calsavikCS_GlobalConstants.LARGE_NUMBER)
                         mMatrixParameters.DebugResults.AddRow("Strength ratio", mMatrixResults.DesignStrengthRatio.ToString(), true);
-                    if (mMatrixParameters.SpanSupportModified.CantileverALength > 0 && mMatrixResults.OHAStrengthRatio < 9e+9)
+                    if (mMatrixParameters.SpanSupportModified.CantileverALength > 0 && mMatrixResults.OHAStrengthRatio < calsavikCS_GlobalConstants.LARGE_NUMBER)
                         mMatrixParameters.DebugResults.AddRow("OH1 Strength ratio", mMatrixResults.OHAStrengthRatio.ToString(), true);
-                    if (mMatrixParameters.SpanSupportModified.OHB.Length > 0 && mMatrixResults.OHBStrengthRatio < 9e+9)
+                    if (mMatrixParameters.SpanSupportModified.OHB.Length > 0 && mMatrixResults.OHBStrengthRatio < calsavikCS_GlobalConstants.LARGE_NUMBER)
                         mMatrixParameters.DebugResults.AddRow("OH2 Strength ratio", mMatrixResults.OHBStrengthRatio.ToString(), true);
 
                     mMatrixParameters.DebugResults.AddRow("", "");

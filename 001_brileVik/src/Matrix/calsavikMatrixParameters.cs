@@ -535,7 +535,7 @@ namespace solsaFen.Matrix
 
 		public double GetMinimumRoofMass()
 		{
-			double retValue = 9000000000.0;
+			double retValue = calsavikCS_GlobalConstants.LARGE_NUMBER;
 			foreach (calsavikCombinedLoads CombinedLoads in mCombinedLoadsList)
 			{
 				if (CombinedLoads.RM < retValue)
@@ -702,7 +702,7 @@ namespace solsaFen.Matrix
 		{
 			double retValue = 0.0;
 			double OverallPos1 = 0.0;
-			double min = 9000000000.0;
+			double min = calsavikCS_GlobalConstants.LARGE_NUMBER;
 			double LeftCantilever = mSpanSupportModified.CantileverALength;
 			double RightCantilever = 0.0;
 			for (int Support = 1; Support <= this.mSpanSupportModified.SpanCount; Support++)
@@ -768,7 +768,7 @@ namespace solsaFen.Matrix
 		}
 		public double MinimumRoofMass()
 		{
-			double retValue = 9000000000.0;
+			double retValue = calsavikCS_GlobalConstants.LARGE_NUMBER;
 			foreach (calsavikCombinedLoads CombinedLoads in mCombinedLoadsList)
 			{
 				if (CombinedLoads.RM < retValue)

@@ -2036,19 +2036,19 @@ namespace solsaFen.Matrix
                     LLDefl = LC.MatrixResults.LoadCaseLimitOnAvgDeflection;
                     SelfWtPtDefln = LC.MatrixResults.LoadCaseEstimatedAvgDeflection;
                     J2Factor = LC.MatrixResults.J2GLTAAFactor;
-                    if (LC.MatrixResults.RigidityRatio < 9000000000.0)
+                    if (LC.MatrixResults.RigidityRatio < calsavikCS_GlobalConstants.LARGE_NUMBER)
                     {
                         LCase = new calsavikCS_LoadCase(LC.LoadCaseId, LC.LoadCaseEquation, LLDefl, SelfWtPtDefln, LC.MatrixResults.RigidityRatio, J2Factor);
                         ScenarioRes.LoadCaseCollection.Add(LCase);
                     }
-                    if (mMatrixParameters.SpanSupportModified.CantileverALength > 0 && LC.MatrixResults.OHARigRatio < 9000000000.0)
+                    if (mMatrixParameters.SpanSupportModified.CantileverALength > 0 && LC.MatrixResults.OHARigRatio < calsavikCS_GlobalConstants.LARGE_NUMBER)
                     {
                         LLDefl = LC.MatrixResults.LoadCaseLimitOnAvgDeflection_OH1;
                         SelfWtPtDefln = LC.MatrixResults.LoadCaseEstimatedAvgDeflection_OH1;
                         LCase = new calsavikCS_LoadCase(LC.LoadCaseId, LC.LoadCaseEquation, LLDefl, SelfWtPtDefln, LC.MatrixResults.OHARigRatio, J2Factor);
                         ScenarioRes.OverhangLoadCaseCollection.Add(LCase);
                     }
-                    if (mMatrixParameters.SpanSupportModified.CantileverBLength > 0 && LC.MatrixResults.OHBRigRatio < 9000000000.0)
+                    if (mMatrixParameters.SpanSupportModified.CantileverBLength > 0 && LC.MatrixResults.OHBRigRatio < calsavikCS_GlobalConstants.LARGE_NUMBER)
                     {
                         LLDefl = LC.MatrixResults.LoadCaseLimitOnAvgDeflection_OH2;
                         SelfWtPtDefln = LC.MatrixResults.LoadCaseEstimatedAvgDeflection_OH2;

@@ -206,7 +206,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                         mMatrixResults.LoadCaseEstimatedAvgDeflection = LoadPos[n];
                     }
                 }
-                if (mMatrixResults.RigidityRatio != 9000000000.0)
+                if (mMatrixResults.RigidityRatio != calsavikCS_GlobalConstants.LARGE_NUMBER)
                 {
                     mMatrixParameters.DebugResults.AddRow( "Rigidity ratio", mMatrixResults.RigidityRatio.ToString());
                 }
