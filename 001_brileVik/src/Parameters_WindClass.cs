@@ -186,24 +186,24 @@ namespace solsaFen
 				switch (WindRegion.Substring(0, 1))
 				{
 					case "A":
-						dblTemp1 = Convert.ToDouble(Math.Round(67 - 41 * Math.Pow(WindServiceabilityProbability, (-0.1)), 0));
-						dblTemp2 = Convert.ToDouble(Math.Round(67 - 41 * Math.Pow(WindStrengthProbability, (-0.1)), 0));
+						dblTemp1 = Math.Round(67 - 41 * Math.Pow(WindServiceabilityProbability, (-0.1)), 0);
+						dblTemp2 = Math.Round(67 - 41 * Math.Pow(WindStrengthProbability, (-0.1)), 0);
 						break;
 					case "W":
-						dblTemp1 = Convert.ToDouble(Math.Round(104 - 70 * Math.Pow(WindServiceabilityProbability, (-0.045)), 0));
-						dblTemp2 = Convert.ToDouble(Math.Round(104 - 70 * Math.Pow(WindStrengthProbability, (-0.045)), 0));
+						dblTemp1 = Math.Round(104 - 70 * Math.Pow(WindServiceabilityProbability, (-0.045)), 0);
+						dblTemp2 = Math.Round(104 - 70 * Math.Pow(WindStrengthProbability, (-0.045)), 0);
 						break;
 					case "B":
-						dblTemp1 = Convert.ToDouble(Math.Round(106 - 92 * Math.Pow(WindServiceabilityProbability, (-0.1)), 0));
-						dblTemp2 = Convert.ToDouble(Math.Round(106 - 92 * Math.Pow(WindStrengthProbability, (-0.1)), 0));
+						dblTemp1 = Math.Round(106 - 92 * Math.Pow(WindServiceabilityProbability, (-0.1)), 0);
+						dblTemp2 = Math.Round(106 - 92 * Math.Pow(WindStrengthProbability, (-0.1)), 0);
 						break;
 					case "C":
-						dblTemp1 = Convert.ToDouble(Math.Round(1.0 * (122 - 104 * Math.Pow(WindServiceabilityProbability, (-0.1))), 0));
-						dblTemp2 = Convert.ToDouble(Math.Round(1.05 * (122 - 104 * Math.Pow(WindStrengthProbability, (-0.1))), 0));
+						dblTemp1 = Math.Round(1.0 * (122 - 104 * Math.Pow(WindServiceabilityProbability, (-0.1))), 0);
+						dblTemp2 = Math.Round(1.05 * (122 - 104 * Math.Pow(WindStrengthProbability, (-0.1))), 0);
 						break;
 					case "D":
-						dblTemp1 = Convert.ToDouble(Math.Round(1.0 * (156 - 142 * Math.Pow(WindServiceabilityProbability, (-0.1))), 0));
-						dblTemp2 = Convert.ToDouble(Math.Round(1.1 * (156 - 142 * Math.Pow(WindStrengthProbability, (-0.1))), 0));
+						dblTemp1 = Math.Round(1.0 * (156 - 142 * Math.Pow(WindServiceabilityProbability, (-0.1))), 0);
+						dblTemp2 = Math.Round(1.1 * (156 - 142 * Math.Pow(WindStrengthProbability, (-0.1))), 0);
 						break;
 				}
 

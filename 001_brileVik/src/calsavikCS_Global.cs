@@ -9,7 +9,6 @@ using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using solsaFen.Results;
-using hy = solsaFen;
 using solsaFen.Parameters;
 using solsaFen.Matrix;
 using solsaFen.Members;

@@ -104,7 +104,7 @@ namespace designIT_Mobile
 
         public static void HandleException(Exception ex)
         {
-            string message = ex is calsavikCS_Exception ? ((calsavikCS_Exception)ex).Message : ex.Message;
+            string message = ex.Message;
             MessageBox(message, "designIT");
         }
 

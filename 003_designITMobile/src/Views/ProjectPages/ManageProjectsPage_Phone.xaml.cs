@@ -333,7 +333,7 @@ namespace designIT_Mobile.Views.ProjectPages
                 var FilePicker = DependencyService.Get<IFilePicker>();
                 mFileData = await FilePicker.PickFile();
                 if (mFileData == null) exitloop = true;
-                else if (mFileData.FileName.ToString().ToLower().EndsWith(Constants.FILENAME_SUFFIX, StringComparison.CurrentCulture) | mFileData.FileName.ToLower().EndsWith(Constants.MAC_FILENAME_SUFFIX, StringComparison.CurrentCulture))
+                else if (mFileData.FileName.ToLower().EndsWith(Constants.FILENAME_SUFFIX, StringComparison.CurrentCulture) | mFileData.FileName.ToLower().EndsWith(Constants.MAC_FILENAME_SUFFIX, StringComparison.CurrentCulture))
                 {
                     mFileData.JsonString = Encoding.UTF8.GetString(mFileData.DataArray);
                     mTxtFileName.Text = mFileData.FileName;
