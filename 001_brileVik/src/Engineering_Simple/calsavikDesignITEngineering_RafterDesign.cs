@@ -413,9 +413,9 @@ namespace solsaFen.Engineering_Simple
                 }
                 if (Wind != null)
                 {
-                    double Cpt = Wind.WindClassChar == 'N' ? 1.1 : 1.6;
+                    double Cpt = Wind.WindClassChar == 'N' ? calsavikDesignITEngineering_Lintels.ROOF_UPLIFT_COEFFICIENT : 1.6;
                     Loads.WindUp = Wind.CalcWindPressureU(Cpt) * LoadWidth;
-                    Loads.WindDown = Wind.CalcWindPressureU(0.5) * LoadWidth;
+                    Loads.WindDown = Wind.CalcWindPressureU(calsavikDesignITEngineering_Lintels.ROOF_DOWN_COEFFICIENT) * LoadWidth;
                     Loads.WindServiceability = Wind.CalcWindPressureS(Cpt) * LoadWidth;
                 }
                 return Loads;

@@ -278,9 +278,9 @@ namespace solsaFen.Engineering_Simple
             }
             if (Wind != null)
             {
-                double dblCpt = Wind.WindClassChar == 'N' ? 1.1 : 1.6;
+                double dblCpt = Wind.WindClassChar == 'N' ? calsavikDesignITEngineering_Lintels.ROOF_UPLIFT_COEFFICIENT : 1.6;
                 Loads.WindUp += Wind.CalcWindPressureU(dblCpt) * RoofLoadWidth;
-                Loads.WindDown += Wind.CalcWindPressureU(0.5) * RoofLoadWidth;
+                Loads.WindDown += Wind.CalcWindPressureU(calsavikDesignITEngineering_Lintels.ROOF_DOWN_COEFFICIENT) * RoofLoadWidth;
             }
             Loads.LoadedArea += dblArea;
         }
