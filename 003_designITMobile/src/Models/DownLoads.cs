@@ -68,12 +68,8 @@ namespace designIT_Mobile.Models
                     }
                 }
                 httpclient.Dispose();
-                if (!allDownloaded)
-                {
-                    return false;
-                }
                
-                return true;
+                return allDownloaded;
             }
             catch (Exception ex)
             {
