@@ -159,9 +159,9 @@ namespace designIT.Tests
         [Fact]
         public void ASolidJoistIsAnalysedByTheCalculatorAndItsHoleSizeIsLimited()
         {
+            string holes = "tap JOIST & HOLE CALCULATOR\npick Product = hySPAN\npick Section = 240 x 45\n" + EnterOneSpan(4000) + "tap Calculate\ntap Include holes\n";
             var phone = new PhoneSession();
-            string shown = phone.Run(PhoneSession.FirstRun + "tap JOIST & HOLE CALCULATOR\npick Product = hySPAN\npick Section = 240 x 45\n" + EnterOneSpan(4000)
-                + "tap Calculate\ntap Include holes\ntype txtHgt = 150\ntype txtPosition = 2000\n");
+            string shown = phone.Run(PhoneSession.FirstRun + holes + "type txtHgt = 150\ntype txtPosition = 2000\n");
             // the solid section's moment and shear capacities: its capacity ratio is above 1
             Assert.Matches(@"label: 1\.7\nlabel: [1-9]\.\d\n", shown.Replace("\r", ""));
             Assert.Contains("==== Holes in solid sections ====", shown);
@@ -169,8 +169,8 @@ namespace designIT.Tests
             Assert.DoesNotContain("ALERT", shown);
 
             // Cancel on the sheet that asks where the next hole goes leaves the member made with the first as it was
-            string cancelled = phone.Run("tap Accept\ntap JOIST & HOLE CALCULATOR\npick Product = hySPAN\npick Section = 240 x 45\n" + EnterOneSpan(4000)
-                + "tap Calculate\ntap Include holes\ntype txtHgt = 40\ntype txtPosition = 1000\ntap btnAdd\ntap btnAddToProject\nanswer Back to Check web holes\n"
+            string cancelled = phone.Run("tap Accept\n" + holes
+                + "type txtHgt = 40\ntype txtPosition = 1000\ntap btnAdd\ntap btnAddToProject\nanswer Back to Check web holes\n"
                 + "type txtHgt = 40\ntype txtPosition = 3000\ntap btnAdd\ntap btnAddToProject\nanswer Cancel\n");
             Assert.EndsWith("[Add to current project] (btnAddToProject)\n> quit\n", cancelled.Replace("\r", ""));
         }

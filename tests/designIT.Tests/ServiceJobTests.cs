@@ -65,16 +65,17 @@ namespace designIT.Tests
         [Fact]
         public void ALiteratureDocumentIsDownloadedAndShown()
         {
+            const string OpenTheGuide = "tap LITERATURE\ntap Using the span tables\nanswer Download and View this PDF\n";
             var phone = new PhoneSession();
             string log;
-            string shown = RunWithDownloadsServer(phone, "tap LITERATURE\ntap Using the span tables\nanswer Download and View this PDF\n", out log);
+            string shown = RunWithDownloadsServer(phone, OpenTheGuide, out log);
             string pdf = Path.Combine(phone.Home, "downloads", "span_tables_guide.pdf");
             Assert.Contains("web: " + pdf + " - loaded", shown);
             Assert.StartsWith("%PDF", File.ReadAllText(pdf));
 
             // a server that has not the document: nothing is kept as it
             phone = new PhoneSession();
-            shown = RunWithDownloadsServer(phone, "tap LITERATURE\ntap Using the span tables\nanswer Download and View this PDF\n", out log, Directory.CreateTempSubdirectory().FullName);
+            shown = RunWithDownloadsServer(phone, OpenTheGuide, out log, Directory.CreateTempSubdirectory().FullName);
             Assert.Contains("GET /designIT/dit_literature/span_tables_guide.pdf HTTP/1.1\" 404", log);
             Assert.False(File.Exists(Path.Combine(phone.Home, "downloads", "span_tables_guide.pdf")), shown);
         }
