@@ -50,27 +50,30 @@ namespace designIT.Tests
         public void TwoSpansRunTheOneKilonewtonFloorFlexibilityCaseWhichFallsAsTheSpansGrow()
         {
             // each span is half the member: the 1 kN case must still place its point load on both
-            double OneKilonewtonRatio(int span)
+            double OneKilonewtonRatio(int span, int secondSpan, string size = "HJ240 90")
             {
                 calsavikEnumCountry country = calsavikEnumCountry.NewZealand;
                 designITLists.CallingSystem = calsavikEnumSystem.designIT;
                 calsavikCS_Region region = new calsavikColl_Regions(country).GetItem("All");
                 calsavikColl_Products products = new calsavikColl_Products(country, region);
                 calsavikCS_Product hyJoist = products.Item("hyJOIST", true);
-                calsavikCS_Section section = hyJoist.SizeList().Item("HJ240 90", true);
-                var joist = new calsavikCS_ScenarioDesign(country, region, products, 2 * span + 90,
+                calsavikCS_Section section = hyJoist.SizeList().Item(size, true);
+                int length = span + secondSpan + 90;
+                var joist = new calsavikCS_ScenarioDesign(country, region, products, length,
                     new calsavikCS_ProductAndSection(country, region, 1, hyJoist, section), 450,
                     designITLists.VARIOUSLISTS.GetWindClassList(country, region)[0], new calsavikCS_SnowLoad(), new calsavikCS_Settings(country, region));
-                joist.AddSupport(2 * span + 90, 0, 90);
-                joist.AddSupport(2 * span + 90, span, 90);
-                joist.AddSupport(2 * span + 90, 2 * span, 90);
-                joist.AddDeadLoad(0, 2 * span + 90, 40);
-                joist.AddLiveLoad(0, 2 * span + 90, designITLists.VARIOUSLISTS.GetLiveLoadList(country)[1.5]);
+                joist.AddSupport(length, 0, 90);
+                joist.AddSupport(length, span, 90);
+                joist.AddSupport(length, span + secondSpan, 90);
+                joist.AddDeadLoad(0, length, 40);
+                joist.AddLiveLoad(0, length, designITLists.VARIOUSLISTS.GetLiveLoadList(country)[1.5]);
                 string message = "";
                 Assert.True(joist.AnalyseFloorJoist(ref message), message);
                 return joist.Results.LoadCaseCollection.Single(c => c.LoadCaseId == calsavikEnumLoadCases.DynamicPointLoad).RR;
             }
-            Assert.InRange(OneKilonewtonRatio(4200), 0.1, OneKilonewtonRatio(3600) - 0.1);
+            Assert.InRange(OneKilonewtonRatio(4200, 4200), 0.1, OneKilonewtonRatio(3600, 3600) - 0.1);
+            // a short second span lifts its far support: the uplift re-run deflects past 2 mm and fails the case
+            Assert.InRange(OneKilonewtonRatio(7200, 300, "HJ240 63"), 0.1, 0.99);
         }
 
         [Fact]

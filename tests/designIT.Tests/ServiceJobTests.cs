@@ -39,6 +39,12 @@ namespace designIT.Tests
                 string sent = Directory.GetFiles(Path.Combine(phone.Home, "ftp", "httpdocs", "designIT", "designITReg")).Single();
                 Assert.Contains("ann@example.com", File.ReadAllText(sent));
             }
+
+            // no server: the app says so and the form stays
+            string failed = new PhoneSession().Run(PhoneSession.FirstRun.Replace("tap Not now", "tap Register designIT"), false,
+                new Dictionary<string, string> { ["DESIGNIT_FTP_HOST"] = "127.0.0.1:" + FreePort() });
+            Assert.Contains("ALERT: designIT registration - The registration could not be sent", failed);
+            Assert.DoesNotContain("has been sent", failed);
         }
 
         // Runs a first run and the script with the downloads server (stubs/downloads, or the folder given) on a free port; gives what the phone showed and the server's log.

@@ -49,9 +49,9 @@ namespace solsaFen.Matrix
 
                     inCol2 = "<b>" + inCol2 + "</b>";
                 }
-            }
 
-            this.mDCElements.Add(new calsavikCS_DCElementTitleValuePair(inCol1, inCol2, calsavikCS_DCElementTitleValuePair.calsavikEnumIndent.None, 230));
+                this.mDCElements.Add(new calsavikCS_DCElementTitleValuePair(inCol1, inCol2, calsavikCS_DCElementTitleValuePair.calsavikEnumIndent.None, 230));
+            }
         }
 
         public List<calsavikCS_DCElement> DCElements()

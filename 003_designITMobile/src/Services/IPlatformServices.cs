@@ -25,7 +25,7 @@ namespace designIT_Mobile.Services
     }
 
     /// <summary>
-    /// Sends a file to a folder of an FTP server.
+    /// Sends a file to a folder of an FTP server; gives the server's last reply (2xx once the file is stored), or what went wrong.
     /// </summary>
     public interface IFtpWebRequest
     {

@@ -312,6 +312,8 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                     if (SupportsInUplift.Length - 1 > 0 && !ReRunForDynamicUplift(DynamicJoist, ref DD1000Kn, ref PointLoadPos, SupportsInUplift, mMatrixParameters.G41, SpanCount))
                     {
                         AllResultsSatisfied = false;
+                        // a failed uplift re-run's deflection is the span's dynamic deflection
+                        ActualDynamicDeflection[SpanCount] = Math.Max(ActualDynamicDeflection[SpanCount], DD1000Kn[1]);
                     }
 
                     Xc1 = Xc1 + DynamicJoist.SpanSupportModified.ItemSpan(SpanCount).Pos.Length;

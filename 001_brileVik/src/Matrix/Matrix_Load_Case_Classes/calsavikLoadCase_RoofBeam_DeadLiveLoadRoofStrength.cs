@@ -36,7 +36,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
                 var load = new calsavikMatrixLoad();
                 load.LoadLength = item.Position.Length;
                 rfsw = sw / 100;
-                load.LoadValue = rfsw * Factors.DL_COMBINED_DOWN_FACTOR + Factors.Q_LOAD_FACTOR;
+                load.LoadValue = rfsw * Factors.DL_COMBINED_DOWN_FACTOR;
 
                 mMatrixLoads.Add(load);
             }

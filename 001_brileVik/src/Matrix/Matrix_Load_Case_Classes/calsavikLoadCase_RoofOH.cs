@@ -138,16 +138,16 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 						//Special Processing for Load and span max
 						if (Position1 <= mMatrixParameters.SpanSupportModified.CantileverALength)
 						{
-							LoadInfoList.Add(new calsavikLoadInfo(Position1 - StartPos, true));
+							LoadInfoList.Add(new calsavikLoadInfo(Position1 - StartPos, true) { RLW = Obj.RLW });
 						}
 						else
 						{
 							if (StartPos < mMatrixParameters.SpanSupportModified.CantileverALength)
 							{
-								LoadInfoList.Add(new calsavikLoadInfo(mMatrixParameters.SpanSupportModified.CantileverALength - StartPos, true));
+								LoadInfoList.Add(new calsavikLoadInfo(mMatrixParameters.SpanSupportModified.CantileverALength - StartPos, true) { RLW = Obj.RLW });
 								StartPos = mMatrixParameters.SpanSupportModified.CantileverALength;
 							}
-							LoadInfoList.Add(new calsavikLoadInfo(Position1 - StartPos, false));
+							LoadInfoList.Add(new calsavikLoadInfo(Position1 - StartPos, false) { RLW = Obj.RLW });
 						}
 						StartPos = Position1;
 						if (Position1 >= mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers)
@@ -164,16 +164,16 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 						//Special Processing for Load and span max
 						if (Position1 <= mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - mMatrixParameters.SpanSupportModified.CantileverBLength)
 						{
-							LoadInfoList.Add(new calsavikLoadInfo(Position1 - StartPos, false));
+							LoadInfoList.Add(new calsavikLoadInfo(Position1 - StartPos, false) { RLW = Obj.RLW });
 						}
 						else
 						{
 							if (StartPos < mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - mMatrixParameters.SpanSupportModified.CantileverBLength)
 							{
-								LoadInfoList.Add(new calsavikLoadInfo(mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - mMatrixParameters.SpanSupportModified.CantileverBLength - StartPos, false));
+								LoadInfoList.Add(new calsavikLoadInfo(mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - mMatrixParameters.SpanSupportModified.CantileverBLength - StartPos, false) { RLW = Obj.RLW });
 								StartPos = mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers - mMatrixParameters.SpanSupportModified.CantileverBLength;
 							}
-							LoadInfoList.Add(new calsavikLoadInfo(Position1 - StartPos, true));
+							LoadInfoList.Add(new calsavikLoadInfo(Position1 - StartPos, true) { RLW = Obj.RLW });
 						}
 						StartPos = Position1;
 						if (Position1 >= mMatrixParameters.SpanSupportModified.TotalLengthInSpansAndCantilevers)
@@ -245,15 +245,16 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 		{
 			double SW;
 			double DL1;
+			double RoofLoad;
 			try
 			{
 				if (OHA)
 				{
-					double RoofLoad = mMatrixParameters.qRoofOHA;
+					RoofLoad = mMatrixParameters.qRoofOHA;
 				}
 				else
 				{
-					double RoofLoad = mMatrixParameters.qRoofOHB;
+					RoofLoad = mMatrixParameters.qRoofOHB;
 				}
 
 				System.Collections.Generic.List<calsavikLoadInfo> LoadInfo = this.GetLoadInfo_RoofBeam(OHA);
@@ -265,7 +266,7 @@ namespace solsaFen.Matrix.Matrix_Load_Case_Classes
 					Obj = new calsavikMatrixLoad();
 					Obj.LoadLength = LI.LoadLength;
 					DL1 = Factors.DL_COMBINED_DOWN_FACTOR * (SW / 100f);
-					Obj.LoadValue = DL1;
+					Obj.LoadValue = LI.OH ? DL1 + Factors.Q_LOAD_FACTOR * RoofLoad * LI.RLW : DL1;
 					this.mMatrixLoads.Add(Obj);
 				}
 				this.mMatrixParameters.DeadLoadOnlyFactor = Factors.DL_COMBINED_DOWN_FACTOR;

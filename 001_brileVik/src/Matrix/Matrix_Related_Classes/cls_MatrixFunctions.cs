@@ -108,11 +108,11 @@ namespace solsaFen.Matrix.Matrix_Related_Classes
                         {
                             if (CumulativeLength2 > mparms.SpanSupportModified.CantileverALength)
                             {
-                                mparms.qRoofAreaOHA += item.RLW * ((mparms.SpanSupportModified.CantileverALength - CumulativeLength) * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
+                                mparms.qRoofAreaOHA += item.RLW * ((mparms.SpanSupportModified.CantileverALength - CumulativeLength) / 1000d * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
                             }
                             else
                             {
-                                mparms.qRoofAreaOHA += item.RLW * ((item.Position.Length) * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
+                                mparms.qRoofAreaOHA += item.RLW * ((item.Position.Length / 1000d) * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
                             }
                         }
                         CumulativeLength += item.Position.Length;
@@ -121,11 +121,11 @@ namespace solsaFen.Matrix.Matrix_Related_Classes
                         {
                             if (CumulativeLength <= mparms.SpanSupportModified.TotalLengthInSpansAndCantilevers)
                             {
-                                mparms.qRoofAreaOHB += item.RLW * (Math.Min(item.Position.Length, CumulativeLength2 - (mparms.SpanSupportModified.TotalLengthInSpansAndCantilevers - mparms.SpanSupportModified.CantileverBLength)) * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
+                                mparms.qRoofAreaOHB += item.RLW * (Math.Min(item.Position.Length, CumulativeLength2 - (mparms.SpanSupportModified.TotalLengthInSpansAndCantilevers - mparms.SpanSupportModified.CantileverBLength)) / 1000d * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
                             }
                             else
                             {
-                                mparms.qRoofAreaOHB += item.RLW * ((mparms.SpanSupportModified.TotalLengthInSpansAndCantilevers - CumulativeLength) * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
+                                mparms.qRoofAreaOHB += item.RLW * ((mparms.SpanSupportModified.TotalLengthInSpansAndCantilevers - CumulativeLength) / 1000d * Math.Cos((mparms.RoofPitch * Math.PI) / 180));
 
                             }
                         }

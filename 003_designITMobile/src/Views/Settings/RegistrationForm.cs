@@ -159,7 +159,12 @@ namespace designIT_Mobile.Views.Settings
 				else
 				{
                                 var regstr = await WriteFTPFile();
-                                DependencyService.Get<IFtpWebRequest>().upload("ftp://downloads.example", regstr, "<FTP_USER>", "<FTP_PASSWORD>", "/httpdocs/designIT/designITReg");
+                                var reply = DependencyService.Get<IFtpWebRequest>().upload("ftp://downloads.example", regstr, "<FTP_USER>", "<FTP_PASSWORD>", "/httpdocs/designIT/designITReg");
+                                if (!reply.StartsWith("2"))
+                                {
+                                    Globals.MessageBox("The registration could not be sent: " + reply, "designIT registration");
+                                    return;
+                                }
                                 Globals.MessageBox("The registration has been sent","Registraion");
                                     
 				designIT_Mobile.Helpers.DITSettings.Registered = "true";
