@@ -12,29 +12,27 @@ namespace designIT.Tests
     // -> the load cases -> calsavikMatrix, on a 3.6 m hyJOIST HJ240 63 floor joist at 450 centres.
     public class FloorJoistScenarioTests
     {
-        [Fact]
-        public void FloorJoistRunsItsLoadCasesAndCollatesTheResults()
+        // A New Zealand design of the given length on one hyJOIST section at the given spacing, in the first wind class, without snow.
+        internal static calsavikCS_ScenarioDesign HyJoistDesign(int Length, string Size, int Spacing)
         {
             calsavikEnumCountry country = calsavikEnumCountry.NewZealand;
             designITLists.CallingSystem = calsavikEnumSystem.designIT;
             calsavikCS_Region region = new calsavikColl_Regions(country).GetItem("All");
             calsavikColl_Products products = new calsavikColl_Products(country, region);
             calsavikCS_Product hyJoist = products.Item("hyJOIST", true);
-            calsavikCS_Section section = null;
-            foreach (calsavikCS_Section s in hyJoist.SizeList())
-            {
-                if ((int)s.DepthDisplay == 240 && (int)s.BreadthDisplay == 63)
-                {
-                    section = s;
-                }
-            }
-            calsavikCS_WindClass wind = designITLists.VARIOUSLISTS.GetWindClassList(country, region)[0];
-            var joist = new calsavikCS_ScenarioDesign(country, region, products, 3600,
-                new calsavikCS_ProductAndSection(country, region, 1, hyJoist, section), 450, wind, new calsavikCS_SnowLoad(), new calsavikCS_Settings(country, region));
+            return new calsavikCS_ScenarioDesign(country, region, products, Length,
+                new calsavikCS_ProductAndSection(country, region, 1, hyJoist, hyJoist.SizeList().Item(Size, true)), Spacing,
+                designITLists.VARIOUSLISTS.GetWindClassList(country, region)[0], new calsavikCS_SnowLoad(), new calsavikCS_Settings(country, region));
+        }
+
+        [Fact]
+        public void FloorJoistRunsItsLoadCasesAndCollatesTheResults()
+        {
+            var joist = HyJoistDesign(3600, "HJ240 63", 450);
             joist.AddSupport(3600, 0, 90);
             joist.AddSupport(3600, 3510, 90);
             joist.AddDeadLoad(0, 3600, 40);
-            joist.AddLiveLoad(0, 3600, designITLists.VARIOUSLISTS.GetLiveLoadList(country)[1.5]);
+            joist.AddLiveLoad(0, 3600, designITLists.VARIOUSLISTS.GetLiveLoadList(calsavikEnumCountry.NewZealand)[1.5]);
 
             string message = "";
             Assert.True(joist.AnalyseFloorJoist(ref message), message);
@@ -52,21 +50,13 @@ namespace designIT.Tests
             // each span is half the member: the 1 kN case must still place its point load on both
             double OneKilonewtonRatio(int span, int secondSpan, string size = "HJ240 90")
             {
-                calsavikEnumCountry country = calsavikEnumCountry.NewZealand;
-                designITLists.CallingSystem = calsavikEnumSystem.designIT;
-                calsavikCS_Region region = new calsavikColl_Regions(country).GetItem("All");
-                calsavikColl_Products products = new calsavikColl_Products(country, region);
-                calsavikCS_Product hyJoist = products.Item("hyJOIST", true);
-                calsavikCS_Section section = hyJoist.SizeList().Item(size, true);
                 int length = span + secondSpan + 90;
-                var joist = new calsavikCS_ScenarioDesign(country, region, products, length,
-                    new calsavikCS_ProductAndSection(country, region, 1, hyJoist, section), 450,
-                    designITLists.VARIOUSLISTS.GetWindClassList(country, region)[0], new calsavikCS_SnowLoad(), new calsavikCS_Settings(country, region));
+                var joist = HyJoistDesign(length, size, 450);
                 joist.AddSupport(length, 0, 90);
                 joist.AddSupport(length, span, 90);
                 joist.AddSupport(length, span + secondSpan, 90);
                 joist.AddDeadLoad(0, length, 40);
-                joist.AddLiveLoad(0, length, designITLists.VARIOUSLISTS.GetLiveLoadList(country)[1.5]);
+                joist.AddLiveLoad(0, length, designITLists.VARIOUSLISTS.GetLiveLoadList(calsavikEnumCountry.NewZealand)[1.5]);
                 string message = "";
                 Assert.True(joist.AnalyseFloorJoist(ref message), message);
                 return joist.Results.LoadCaseCollection.Single(c => c.LoadCaseId == calsavikEnumLoadCases.DynamicPointLoad).RR;

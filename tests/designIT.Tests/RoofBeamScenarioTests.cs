@@ -11,14 +11,7 @@ namespace designIT.Tests
         [Fact]
         public void ARoofBeamCarriesTheOverhangsLiveLoadThereAndItsOtherLiveLoadsOnItsPointLoads()
         {
-            calsavikEnumCountry country = calsavikEnumCountry.NewZealand;
-            designITLists.CallingSystem = calsavikEnumSystem.designIT;
-            calsavikCS_Region region = new calsavikColl_Regions(country).GetItem("All");
-            calsavikColl_Products products = new calsavikColl_Products(country, region);
-            calsavikCS_Product hyJoist = products.Item("hyJOIST", true);
-            var beam = new calsavikCS_ScenarioDesign(country, region, products, 5000,
-                new calsavikCS_ProductAndSection(country, region, 1, hyJoist, hyJoist.SizeList().Item("HJ240 90", true)), 900,
-                designITLists.VARIOUSLISTS.GetWindClassList(country, region)[0], new calsavikCS_SnowLoad(), new calsavikCS_Settings(country, region));
+            var beam = FloorJoistScenarioTests.HyJoistDesign(5000, "HJ240 90", 900);
             beam.AddSupport(5000, 1000, 90);
             beam.AddSupport(5000, 4910, 90);
             beam.AddRLW(0, 5000, 1.0);
